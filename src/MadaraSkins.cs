@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using HG;
 using KinematicCharacterController;
-using Mono.Cecil.Cil;
-using MonoMod.Cil;
 using MadaraMod.Modules;
 using MadaraMod;
 using RoR2;

@@ -1,5 +1,4 @@
 using RoR2;
-using RoR2.Networking;
 using RoR2.Skills;
 using System;
 using System.Collections.Generic;

@@ -3,7 +3,6 @@ using MadaraMod.Modules.BaseStates;
 using MadaraMod.Survivors.Madara.Components;
 using R2API;
 using RoR2;
-using RoR2.Audio;
 using System.Runtime.CompilerServices;
 using UnityEngine;
 using UnityEngine.Networking;

@@ -3,12 +3,10 @@ using MadaraMod.Modules;
 using MadaraMod.Modules.BaseStates;
 using MadaraMod.Survivors.Madara.Components;
 using RoR2;
-using RoR2.Networking;
 using RoR2.Projectile;
 using R2API;
 using System.Runtime.CompilerServices;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.Networking;
 namespace MadaraMod.Survivors.Madara.SkillStates
 {

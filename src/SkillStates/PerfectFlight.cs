@@ -1,6 +1,5 @@
 using EntityStates;
 using R2API;
-using Rewired;
 using MadaraMod.Forms;
 using MadaraMod.Survivors.Madara.Components;
 using RoR2;

@@ -2,7 +2,6 @@ using System.Linq;
 using EntityStates;
 using R2API;
 using RoR2;
-using RoR2.Audio;
 using UnityEngine;
 using UnityEngine.Networking;
 

@@ -1,0 +1,44 @@
+// Stand-in for R2API.RecalculateStatsAPI: GEN
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using EntityStates;
+using EntityStates.Commando;
+using EntityStates.FalseSonBoss;
+using EntityStates.Huntress;
+using HG.BlendableTypes;
+using KinematicCharacterController;
+using R2API;
+using RoR2;
+using RoR2.Achievements;
+using RoR2.CharacterAI;
+using RoR2.Projectile;
+using RoR2.Skills;
+using RoR2.SurvivorMannequins;
+using RoR2.UI;
+using RoR2.WwiseUtils;
+using TMPro;
+using UnityEngine;
+using UnityEngine.AddressableAssets;
+using UnityEngine.EventSystems;
+using UnityEngine.Networking;
+using UnityEngine.Rendering;
+using UnityEngine.ResourceManagement.AsyncOperations;
+using UnityEngine.UI;
+
+namespace R2API
+{
+    public static partial class RecalculateStatsAPI
+    {
+        public static event StatHookEventHandler GetStatCoefficients;
+        public partial class StatHookEventArgs
+        {
+            public float armorAdd;
+            public float attackSpeedMultAdd;
+            public float damageMultAdd;
+            public float moveSpeedMultAdd;
+            public float moveSpeedReductionMultAdd;
+        }
+        public delegate void StatHookEventHandler(RoR2.CharacterBody sender, StatHookEventArgs args);
+    }
+}

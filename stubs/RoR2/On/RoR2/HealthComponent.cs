@@ -1,0 +1,36 @@
+// Stand-in for On.RoR2.HealthComponent: GEN
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using EntityStates;
+using EntityStates.Commando;
+using EntityStates.FalseSonBoss;
+using EntityStates.Huntress;
+using HG.BlendableTypes;
+using KinematicCharacterController;
+using RoR2;
+using RoR2.Achievements;
+using RoR2.CharacterAI;
+using RoR2.Projectile;
+using RoR2.Skills;
+using RoR2.SurvivorMannequins;
+using RoR2.UI;
+using RoR2.WwiseUtils;
+using TMPro;
+using UnityEngine;
+using UnityEngine.AddressableAssets;
+using UnityEngine.EventSystems;
+using UnityEngine.Networking;
+using UnityEngine.Rendering;
+using UnityEngine.ResourceManagement.AsyncOperations;
+using UnityEngine.UI;
+
+namespace On.RoR2
+{
+    public static partial class HealthComponent
+    {
+        public static event hook_TakeDamageProcess TakeDamageProcess;
+        public delegate void hook_TakeDamageProcess(orig_TakeDamageProcess orig, global::RoR2.HealthComponent self, global::RoR2.DamageInfo damageInfo);
+        public delegate void orig_TakeDamageProcess(global::RoR2.HealthComponent self, global::RoR2.DamageInfo damageInfo);
+    }
+}

@@ -1,0 +1,48 @@
+// Stand-in for RoR2.InputBankTest: GEN
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using EntityStates;
+using EntityStates.Commando;
+using EntityStates.FalseSonBoss;
+using EntityStates.Huntress;
+using HG.BlendableTypes;
+using KinematicCharacterController;
+using RoR2;
+using RoR2.Achievements;
+using RoR2.CharacterAI;
+using RoR2.Projectile;
+using RoR2.Skills;
+using RoR2.SurvivorMannequins;
+using RoR2.UI;
+using RoR2.WwiseUtils;
+using TMPro;
+using UnityEngine;
+using UnityEngine.AddressableAssets;
+using UnityEngine.EventSystems;
+using UnityEngine.Networking;
+using UnityEngine.Rendering;
+using UnityEngine.ResourceManagement.AsyncOperations;
+using UnityEngine.UI;
+
+namespace RoR2
+{
+    public partial class InputBankTest : global::UnityEngine.MonoBehaviour
+    {
+        public Vector3 aimDirection { get; set; }
+        public virtual Ray GetAimRay() => default;
+        public ButtonState jump;
+        public Vector3 moveVector { get; set; }
+        public ButtonState skill1;
+        public ButtonState skill2;
+        public ButtonState skill3;
+        public ButtonState skill4;
+        public ButtonState sprint;
+        public partial struct ButtonState
+        {
+            public bool down;
+            public bool hasPressBeenClaimed;
+            public bool justPressed { get => default; set { } }
+        }
+    }
+}

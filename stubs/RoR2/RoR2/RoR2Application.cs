@@ -1,0 +1,37 @@
+// Stand-in for RoR2.RoR2Application: GEN
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using EntityStates;
+using EntityStates.Commando;
+using EntityStates.FalseSonBoss;
+using EntityStates.Huntress;
+using HG.BlendableTypes;
+using KinematicCharacterController;
+using RoR2;
+using RoR2.Achievements;
+using RoR2.CharacterAI;
+using RoR2.Projectile;
+using RoR2.Skills;
+using RoR2.SurvivorMannequins;
+using RoR2.UI;
+using RoR2.WwiseUtils;
+using TMPro;
+using UnityEngine;
+using UnityEngine.AddressableAssets;
+using UnityEngine.EventSystems;
+using UnityEngine.Networking;
+using UnityEngine.Rendering;
+using UnityEngine.ResourceManagement.AsyncOperations;
+using UnityEngine.UI;
+
+namespace RoR2
+{
+    public partial class RoR2Application : global::UnityEngine.MonoBehaviour
+    {
+        public static RoR2Application instance { get; set; }
+        public static event Action onFixedUpdate;
+        public static event Action onLoad;
+        public static event Action onUpdate;
+    }
+}

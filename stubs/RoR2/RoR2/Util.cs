@@ -1,0 +1,39 @@
+// Stand-in for RoR2.Util: GEN
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using EntityStates;
+using EntityStates.Commando;
+using EntityStates.FalseSonBoss;
+using EntityStates.Huntress;
+using HG.BlendableTypes;
+using KinematicCharacterController;
+using RoR2;
+using RoR2.Achievements;
+using RoR2.CharacterAI;
+using RoR2.Projectile;
+using RoR2.Skills;
+using RoR2.SurvivorMannequins;
+using RoR2.UI;
+using RoR2.WwiseUtils;
+using TMPro;
+using UnityEngine;
+using UnityEngine.AddressableAssets;
+using UnityEngine.EventSystems;
+using UnityEngine.Networking;
+using UnityEngine.Rendering;
+using UnityEngine.ResourceManagement.AsyncOperations;
+using UnityEngine.UI;
+
+namespace RoR2
+{
+    public static partial class Util
+    {
+        public static bool CharacterRaycast(GameObject bodyObject, Ray ray, out RaycastHit hitInfo, float maxDistance, LayerMask layerMask, QueryTriggerInteraction queryTriggerInteraction) => throw new NotImplementedException();
+        public static GameObject FindNetworkObject(NetworkInstanceId id) => default;
+        public static uint PlayAttackSpeedSound(string soundString, GameObject gameObject, float attackSpeedStat) => default;
+        public static uint PlaySound(string soundString, GameObject gameObject) => default;
+        public static Quaternion QuaternionSafeLookRotation(Vector3 forward) => default;
+        public static Quaternion QuaternionSafeLookRotation(Vector3 forward, Vector3 upwards) => default;
+    }
+}

@@ -1,0 +1,19 @@
+// Stand-in for TMPro.TextMeshProUGUI: GEN
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using TMPro;
+using UnityEngine;
+using UnityEngine.AddressableAssets;
+using UnityEngine.EventSystems;
+using UnityEngine.Networking;
+using UnityEngine.Rendering;
+using UnityEngine.ResourceManagement.AsyncOperations;
+using UnityEngine.UI;
+
+namespace TMPro
+{
+    public partial class TextMeshProUGUI : global::TMPro.TMP_Text
+    {
+    }
+}

@@ -1,0 +1,20 @@
+// Stand-in for UnityEngine.AssetBundle: GEN
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using TMPro;
+using UnityEngine;
+using UnityEngine.AddressableAssets;
+using UnityEngine.EventSystems;
+using UnityEngine.Networking;
+using UnityEngine.Rendering;
+using UnityEngine.ResourceManagement.AsyncOperations;
+using UnityEngine.UI;
+
+namespace UnityEngine
+{
+    public partial class AssetBundle : global::UnityEngine.Object
+    {
+        public virtual T LoadAsset<T>(string n) => default;
+    }
+}

@@ -1,0 +1,19 @@
+// Stand-in for UnityEngine.Motion: GEN
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using TMPro;
+using UnityEngine;
+using UnityEngine.AddressableAssets;
+using UnityEngine.EventSystems;
+using UnityEngine.Networking;
+using UnityEngine.Rendering;
+using UnityEngine.ResourceManagement.AsyncOperations;
+using UnityEngine.UI;
+
+namespace UnityEngine
+{
+    public partial class Motion : global::UnityEngine.Object
+    {
+    }
+}

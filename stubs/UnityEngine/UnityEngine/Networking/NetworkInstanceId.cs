@@ -1,0 +1,21 @@
+// Stand-in for UnityEngine.Networking.NetworkInstanceId: GEN
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using TMPro;
+using UnityEngine;
+using UnityEngine.AddressableAssets;
+using UnityEngine.EventSystems;
+using UnityEngine.Networking;
+using UnityEngine.Rendering;
+using UnityEngine.ResourceManagement.AsyncOperations;
+using UnityEngine.UI;
+
+namespace UnityEngine.Networking
+{
+    public partial struct NetworkInstanceId
+    {
+        public NetworkInstanceId(uint value) { }
+        public uint Value { get => default; set { } }
+    }
+}

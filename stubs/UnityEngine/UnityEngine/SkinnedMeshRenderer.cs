@@ -1,0 +1,22 @@
+// Stand-in for UnityEngine.SkinnedMeshRenderer: GEN
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using TMPro;
+using UnityEngine;
+using UnityEngine.AddressableAssets;
+using UnityEngine.EventSystems;
+using UnityEngine.Networking;
+using UnityEngine.Rendering;
+using UnityEngine.ResourceManagement.AsyncOperations;
+using UnityEngine.UI;
+
+namespace UnityEngine
+{
+    public partial class SkinnedMeshRenderer : global::UnityEngine.Renderer
+    {
+        public virtual void BakeMesh(Mesh m) { }
+        public Transform[] bones { get; set; }
+        public Mesh sharedMesh { get; set; }
+    }
+}

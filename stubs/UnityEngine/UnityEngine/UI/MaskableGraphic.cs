@@ -1,0 +1,19 @@
+// Stand-in for UnityEngine.UI.MaskableGraphic: GEN
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using TMPro;
+using UnityEngine;
+using UnityEngine.AddressableAssets;
+using UnityEngine.EventSystems;
+using UnityEngine.Networking;
+using UnityEngine.Rendering;
+using UnityEngine.ResourceManagement.AsyncOperations;
+using UnityEngine.UI;
+
+namespace UnityEngine.UI
+{
+    public abstract partial class MaskableGraphic : global::UnityEngine.UI.Graphic
+    {
+    }
+}
