@@ -3,6 +3,7 @@ using RoR2;
 using RoR2.Projectile;
 using UnityEngine;
 using UnityEngine.Networking;
+using MadaraMod.Survivors.Madara.Components;
 
 namespace MadaraMod.Survivors.Madara
 {

@@ -43,7 +43,7 @@ namespace MadaraMod.Survivors.Madara
             GameObject[] shared = Parts(sharedParts, children);
 
             // The default passes null, so it needs no unlock.
-            SkinDef edoSkin = MadaraMod.Modules.Skins.CreateSkinDef("DEFAULT_SKIN", defaultIcon,
+            SkinDef edoSkin = MadaraMod.Modules.Skins.CreateSkinDef(MadaraSurvivor.MADARA_PREFIX + "DEFAULT_SKIN", defaultIcon,
                 model.baseRendererInfos, model.gameObject,
                 Cat(edo, shared), Cat(robe, bare), null);
 

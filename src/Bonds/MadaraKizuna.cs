@@ -163,8 +163,8 @@ namespace MadaraMod.Survivors.Madara.Bonds
             // Sasuke's damage and Sasuke owns it.
             Vector3 at = sasuke.footPosition + direction * 2f;
             at.y = GroundPath.GroundY(at);
-            FireWallSweep.Launch(sasuke.gameObject, at, direction, 2f * sasuke.damage, sasuke.RollCrit(), KizunaKit.TeamOf(sasuke));
-            GokaMekkyaku.ShowWall(at, direction);
+            FireWallSweep.Launch(sasuke.gameObject, at, direction, 2f * sasuke.damage, sasuke.RollCrit(), KizunaKit.TeamOf(sasuke), DamageSource.Secondary);
+            GokaMekkyaku.ShowWall(at, direction, 0);
             Util.PlaySound(MadaraSounds.fire, sasuke.gameObject);
             Kizuna.Thread(madara, sasuke);
         }

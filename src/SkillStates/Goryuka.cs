@@ -55,7 +55,7 @@ namespace MadaraMod.Survivors.Madara.SkillStates
         void Blow()
         {
             Ray aim = GetAimRay();
-            HurtBox under = Components.Targets.UnderCrosshair(gameObject, GetTeam(), aim, 70f);
+            HurtBox under = Components.Targets.UnderCrosshair(gameObject, GetTeam(), aim, 70f, 20f);
             CharacterBody prey = under && under.healthComponent ? under.healthComponent.body : null;
             Vector3 landing = prey ? prey.footPosition : Components.Targets.Ground(Components.Targets.AimPoint(gameObject, aim, 70f));
             Transform mouth = FindModelChild("MouthPoint");
@@ -85,7 +85,7 @@ namespace MadaraMod.Survivors.Madara.SkillStates
                 Vector3 d = Quaternion.AngleAxis(a0 + i * 120f + Random.Range(-20f, 20f), Vector3.up) * flat;
                 spots[i] = Components.Targets.Ground(landing + d * (7.5f * Random.Range(0.8f, 1.15f)) + Vector3.up * 4f, 12f);
             }
-            Components.Later.Do(time, delegate
+            Later.Do(time, delegate
             {
                 if (!self) return;
                 // The impact follows the target only if it is still alive and within 8 units of
@@ -102,7 +102,7 @@ namespace MadaraMod.Survivors.Madara.SkillStates
                     // around where it actually hit.
                     Vector3 spot = raw + (point - landing);
                     Fly(point + Vector3.up * 1.5f, spot, 0.45f, 0.912f);
-                    Components.Later.Do(0.45f, delegate
+                    Later.Do(0.45f, delegate
                     {
                         if (!self) return;
                         Burn(self, team, spot + Vector3.up * 1.5f, 5f, pillar, crit, 1200f);

@@ -81,13 +81,13 @@ namespace MadaraMod.Survivors.Madara.SkillStates
             // target's position, so the crush lands where the bite did, even if the target moves
             // afterwards.
             Vector3 held = bitten;
-            Components.Later.Do(flight, delegate
+            Later.Do(flight, delegate
             {
                 if (prey && prey.healthComponent && prey.healthComponent.alive) held = prey.corePosition;
                 Squeeze(self, team, held, radius + 2f, bite, crit, MadaraDamage.dragon, MadaraSounds.woodHeavy);
             });
             // The crush comes 1.1 s after the bite, with a 0.5 wider radius than the bite.
-            Components.Later.Do(flight + 1.1f, delegate
+            Later.Do(flight + 1.1f, delegate
             {
                 Squeeze(self, team, held, radius + 2.5f, crush, crit, MadaraDamage.dragonDrain, MadaraSounds.rockCrush);
             });
@@ -99,7 +99,7 @@ namespace MadaraMod.Survivors.Madara.SkillStates
             Util.PlaySound(MadaraSounds.woodHeavy, gameObject);
             ShakeEmitter.CreateSimpleShakeEmitter(ground, new Wave { amplitude = 2.2f, frequency = 16f }, 0.6f, 60f, true);
             // The ground shatter follows 0.3 s after the crush.
-            Components.Later.Do(flight + 1.1f + 0.3f, delegate
+            Later.Do(flight + 1.1f + 0.3f, delegate
             {
                 if (!self) return;
                 Vector3 under2 = Components.Targets.Ground(held);

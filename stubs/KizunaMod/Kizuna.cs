@@ -1,9 +1,8 @@
-// Stand-in for KizunaMod, the shared library of the author's characters: SKELETON
+// Stand-in for KizunaMod's Kizuna: the signal bus, character keys, partners and what other characters register.
 using System;
 using System.Collections.Generic;
-using R2API;
+using BepInEx.Logging;
 using RoR2;
-using RoR2.Skills;
 using UnityEngine;
 
 namespace KizunaMod
@@ -11,61 +10,94 @@ namespace KizunaMod
     public static class Kizuna
     {
         public class Signal { public CharacterBody source; public Vector3 point; public float value; }
-        public static void On(string name, Action<Signal> handler) => throw new NotImplementedException();
-        public static void Raise(string name, Signal signal) => throw new NotImplementedException();
-        public static string CharacterOf(CharacterBody body) => throw new NotImplementedException();
-        public static bool Is(CharacterBody body, string character) => throw new NotImplementedException();
-        public static List<CharacterBody> Partners(CharacterBody body, string character) => throw new NotImplementedException();
-        public static bool Check(string name, CharacterBody body) => throw new NotImplementedException();
-        public static IEnumerable<Vector3> Places(string name, CharacterBody owner) => throw new NotImplementedException();
-        public static GameObject Shared(string name) => throw new NotImplementedException();
-        public static void Thread(CharacterBody from, CharacterBody to) => throw new NotImplementedException();
-        public static Vector3 Level(Vector3 direction, Vector3 fallback) => throw new NotImplementedException();
-        public static void ShowWhile(BuffDef buff, Func<GameObject> visual) => throw new NotImplementedException();
-        public static GameObject KuramaCloak() => throw new NotImplementedException();
+
+        internal static readonly ManualLogSource log = BepInEx.Logging.Logger.CreateLogSource("KizunaMod");
+        static readonly Dictionary<string, List<Action<Signal>>> handlers = new Dictionary<string, List<Action<Signal>>>();
+        static readonly HashSet<(string, CharacterBody)> checks = new HashSet<(string, CharacterBody)>();
+        static readonly Dictionary<(string, CharacterBody), List<Vector3>> places = new Dictionary<(string, CharacterBody), List<Vector3>>();
+        static readonly Dictionary<string, GameObject> shared = new Dictionary<string, GameObject>();
+        static readonly List<(BuffDef buff, Func<GameObject> visual)> shows = new List<(BuffDef, Func<GameObject>)>();
+        public static readonly List<(CharacterBody from, CharacterBody to)> threads = new List<(CharacterBody, CharacterBody)>();
+        public static event Action<string, Signal> onRaised;
+        public static event Action<CharacterBody, CharacterBody> onThread;
+        public const string prefix = "Quanenia";
+
+        static Kizuna() { Run.onRunDestroyGlobal += run => { checks.Clear(); places.Clear(); threads.Clear(); KizunaKit.Forget(); KizunaGifts.Forget(); }; }
+
+        public static void On(string name, Action<Signal> handler)
+        {
+            if (!handlers.TryGetValue(name, out var list)) handlers[name] = list = new List<Action<Signal>>();
+            list.Add(handler);
+        }
+
+        public static void Raise(string name, Signal signal)
+        {
+            onRaised?.Invoke(name, signal);
+            if (!handlers.TryGetValue(name, out var list)) return;
+            foreach (var handler in list.ToArray())
+            {
+                try { handler(signal); }
+                catch (Exception e) { log.LogError($"{name}: {e}"); }
+            }
+        }
+
+        // Character key: the body's name without "(Clone)" and without the author's prefix, so the
+        // registered "QuaneniaMadaraBody" and the "MadaraBody" the bonds ask for meet.
+        public static string Key(string name)
+        {
+            if (name == null) return null;
+            name = name.Replace("(Clone)", "").Trim();
+            return name.StartsWith(prefix) ? name.Substring(prefix.Length) : name;
+        }
+        public static string CharacterOf(CharacterBody body) => body ? Key(body.name) : null;
+        public static bool Is(CharacterBody body, string character) => body && CharacterOf(body) == Key(character);
+
+        // Other live bodies of the body's team that are that character, in the order the game lists them.
+        public static List<CharacterBody> Partners(CharacterBody body, string character)
+        {
+            var list = new List<CharacterBody>();
+            if (!body) return list;
+            TeamIndex team = KizunaKit.TeamOf(body);
+            foreach (CharacterBody other in CharacterBody.readOnlyInstancesList)
+                if (other && other != body && KizunaKit.Alive(other) && KizunaKit.TeamOf(other) == team && Is(other, character)) list.Add(other);
+            return list;
+        }
+
+        // Host side, as the other characters' mods would call: mark a body under a check name, add a
+        // place a body owns under a name, share a prefab under a name.
+        public static void SetCheck(string name, CharacterBody body, bool on) { if (on) checks.Add((name, body)); else checks.Remove((name, body)); }
+        public static bool Check(string name, CharacterBody body) => body && checks.Contains((name, body));
+
+        public static void AddPlace(string name, CharacterBody owner, Vector3 place)
+        {
+            if (!places.TryGetValue((name, owner), out var list)) places[(name, owner)] = list = new List<Vector3>();
+            list.Add(place);
+        }
+        public static void ClearPlaces(string name, CharacterBody owner) => places.Remove((name, owner));
+        public static IEnumerable<Vector3> Places(string name, CharacterBody owner)
+            => owner && places.TryGetValue((name, owner), out var list) ? list.ToArray() : new Vector3[0];
+
+        public static void Share(string name, GameObject prefab) => shared[name] = prefab;
+        public static GameObject Shared(string name) => shared.TryGetValue(name, out var prefab) && prefab ? prefab : null;
+
+        // The visible link from the partner who lends to the one who benefits: kept for the host.
+        public static void Thread(CharacterBody from, CharacterBody to)
+        {
+            threads.Add((from, to));
+            onThread?.Invoke(from, to);
+        }
+
+        public static Vector3 Level(Vector3 direction, Vector3 fallback)
+        {
+            direction.y = 0f;
+            if (direction.sqrMagnitude > 0.0001f) return direction.normalized;
+            fallback.y = 0f;
+            return fallback.sqrMagnitude > 0.0001f ? fallback.normalized : Vector3.forward;
+        }
+
+        // Visuals shown while a body holds the buff: kept for the host (ShowWhiles).
+        public static void ShowWhile(BuffDef buff, Func<GameObject> visual) => shows.Add((buff, visual));
+        public static IReadOnlyList<(BuffDef buff, Func<GameObject> visual)> ShowWhiles => shows;
+        public static GameObject KuramaCloak() => Shared("Kizuna.KuramaCloak");
     }
-    public static class KizunaKit
-    {
-        public static DamageAPI.ModdedDamageType echo;
-        public static IEnumerable<CharacterBody> PartnersNear(CharacterBody body, string character, Vector3 point, float radius) => throw new NotImplementedException();
-        public static CharacterBody PartnerNear(CharacterBody body, string character, Vector3 point, float radius) => throw new NotImplementedException();
-        public static bool Ready(CharacterBody a, CharacterBody b, string key, float gap) => throw new NotImplementedException();
-        public static bool Alive(CharacterBody body) => throw new NotImplementedException();
-        public static TeamIndex TeamOf(CharacterBody body) => throw new NotImplementedException();
-        public static bool Burning(CharacterBody body) => throw new NotImplementedException();
-        public static bool IsDot(DamageInfo info) => throw new NotImplementedException();
-        public static bool IsEcho(DamageInfo info) => throw new NotImplementedException();
-        public static void Blast(CharacterBody attacker, Vector3 position, float radius, float coefficient,
-            Vector3 force = default, DamageType type = DamageType.Generic, float procCoefficient = 1f, float baseForce = 0f) => throw new NotImplementedException();
-        public static void Line(CharacterBody attacker, Vector3 from, Vector3 direction, float length, float radius,
-            float coefficient, Vector3 force) => throw new NotImplementedException();
-        public static void Recharge(CharacterBody body, SkillSlot slot, float fraction) => throw new NotImplementedException();
-        public static void Renew(CharacterBody body, BuffDef buff, float duration) => throw new NotImplementedException();
-        public static GameObject GameVisual(string name) => throw new NotImplementedException();
-    }
-    public static class KizunaMarks
-    {
-        public static DamageAPI.ModdedDamageType enton, wind;
-        public static bool Has(DamageInfo info, DamageAPI.ModdedDamageType mark) => throw new NotImplementedException();
-    }
-    public static class KizunaReactions
-    {
-        public static bool Touch(string element, CharacterBody source, Vector3 point, float radius) => throw new NotImplementedException();
-    }
-    public static class KizunaGifts
-    {
-        public static IEnumerable<CharacterBody> Givers(string character) => throw new NotImplementedException();
-        public static IEnumerable<CharacterBody> Receivers(CharacterBody giver, float range) => throw new NotImplementedException();
-        public static bool Receives(CharacterBody giver, CharacterBody receiver) => throw new NotImplementedException();
-        public static void Give(CharacterBody giver, CharacterBody receiver, float duration) => throw new NotImplementedException();
-        public static void Mark(CharacterBody receiver, string character, float duration) => throw new NotImplementedException();
-    }
-    public static class KizunaSkillList
-    {
-        public class Row { }
-        public static void Register(string bodyName, Func<IEnumerable<Row>> rows) => throw new NotImplementedException();
-        public static Row Key(Sprite icon, string nameToken, string descriptionToken, Color color, string keyLabel) => throw new NotImplementedException();
-        public static Row Skill(SkillDef skill, Color color) => throw new NotImplementedException();
-    }
-    public static class Susanoo { public const int Perfect = 1; }   // or nested in KizunaGifts; see §9
 }

@@ -173,8 +173,8 @@ namespace MadaraMod.Forms
 			var level = Level(body);
 			// Any language name starting with "es" gets the Spanish text. Everything else gets
 			// English.
-			var spanish = Language.currentLanguageName != null && Language.currentLanguageName.StartsWith("es");
-			var skill = Language.GetString(definition.descriptionToken);
+			var spanish = RoR2.Language.currentLanguageName != null && RoR2.Language.currentLanguageName.StartsWith("es");
+			var skill = RoR2.Language.GetString(definition.descriptionToken);
 			var damage = Mathf.RoundToInt(100f * DamageBonus(level));
 			var fill = Mathf.RoundToInt(100f * (FillScale(body) - 1f));
 			var apply = spanish

@@ -1,35 +1,18 @@
-// Stand-in for R2API.PrefabAPI: GEN
-using System;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using EntityStates;
-using EntityStates.Commando;
-using EntityStates.FalseSonBoss;
-using EntityStates.Huntress;
-using HG.BlendableTypes;
-using KinematicCharacterController;
-using R2API;
-using RoR2;
-using RoR2.Achievements;
-using RoR2.CharacterAI;
-using RoR2.Projectile;
-using RoR2.Skills;
-using RoR2.SurvivorMannequins;
-using RoR2.UI;
-using RoR2.WwiseUtils;
-using TMPro;
+// Stand-in for R2API.PrefabAPI: clones a GameObject into a new prefab under a new name.
 using UnityEngine;
-using UnityEngine.AddressableAssets;
-using UnityEngine.EventSystems;
-using UnityEngine.Networking;
-using UnityEngine.Rendering;
-using UnityEngine.ResourceManagement.AsyncOperations;
-using UnityEngine.UI;
 
 namespace R2API
 {
     public static partial class PrefabAPI
     {
-        public static GameObject InstantiateClone(this GameObject g, string nameToSet, bool networked) => default;
+        static GameObject parent;
+        // As R2API: the copy is made under a prefab parent, so it never wakes and stays a prefab.
+        public static GameObject InstantiateClone(this GameObject g, string nameToSet, bool networked = true)
+        {
+            if (!parent) GameObject.MarkAsPrefab(parent = new GameObject("PrefabAPIPrefabParent"));
+            GameObject clone = Object.Instantiate(g, parent.transform);
+            clone.name = nameToSet;
+            return clone;
+        }
     }
 }

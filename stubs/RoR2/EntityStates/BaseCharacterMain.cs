@@ -1,38 +1,34 @@
-// Stand-in for EntityStates.BaseCharacterMain: GEN
-using System;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using EntityStates;
-using EntityStates.Commando;
-using EntityStates.FalseSonBoss;
-using EntityStates.Huntress;
-using HG.BlendableTypes;
-using KinematicCharacterController;
-using RoR2;
-using RoR2.Achievements;
-using RoR2.CharacterAI;
-using RoR2.Projectile;
-using RoR2.Skills;
-using RoR2.SurvivorMannequins;
-using RoR2.UI;
-using RoR2.WwiseUtils;
-using TMPro;
+// Stand-in for the game's BaseCharacterMain: component flags, the model animator and an estimated velocity.
 using UnityEngine;
-using UnityEngine.AddressableAssets;
-using UnityEngine.EventSystems;
-using UnityEngine.Networking;
-using UnityEngine.Rendering;
-using UnityEngine.ResourceManagement.AsyncOperations;
-using UnityEngine.UI;
 
 namespace EntityStates
 {
-    public partial class BaseCharacterMain : global::EntityStates.BaseState
+    public partial class BaseCharacterMain : BaseState
     {
-        public Vector3 estimatedVelocity { get; set; }
-        public bool hasCharacterDirection;
-        public bool hasCharacterMotor;
-        public bool hasInputBank;
         public Animator modelAnimator;
+        public bool hasCharacterMotor, hasCharacterDirection, hasCharacterBody, hasInputBank, hasSkillLocator, hasModelAnimator;
+        public Vector3 estimatedVelocity { get; set; }
+        Vector3 previousPosition;
+
+        public override void OnEnter()
+        {
+            base.OnEnter();
+            modelAnimator = GetModelAnimator();
+            hasModelAnimator = modelAnimator;
+            hasCharacterMotor = characterMotor;
+            hasCharacterDirection = characterDirection;
+            hasCharacterBody = characterBody;
+            hasInputBank = inputBank;
+            hasSkillLocator = skillLocator;
+            previousPosition = transform.position;
+        }
+
+        public override void FixedUpdate()
+        {
+            base.FixedUpdate();
+            Vector3 position = transform.position;
+            if (Time.fixedDeltaTime > 0f) estimatedVelocity = (position - previousPosition) / Time.fixedDeltaTime;
+            previousPosition = position;
+        }
     }
 }

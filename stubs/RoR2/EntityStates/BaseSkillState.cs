@@ -1,33 +1,30 @@
-// Stand-in for EntityStates.BaseSkillState: GEN
-using System;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using EntityStates;
-using EntityStates.Commando;
-using EntityStates.FalseSonBoss;
-using EntityStates.Huntress;
-using HG.BlendableTypes;
-using KinematicCharacterController;
+// Stand-in for the game's BaseSkillState and ISkillState: a state started by a skill slot.
 using RoR2;
-using RoR2.Achievements;
-using RoR2.CharacterAI;
-using RoR2.Projectile;
-using RoR2.Skills;
-using RoR2.SurvivorMannequins;
-using RoR2.UI;
-using RoR2.WwiseUtils;
-using TMPro;
-using UnityEngine;
-using UnityEngine.AddressableAssets;
-using UnityEngine.EventSystems;
-using UnityEngine.Networking;
-using UnityEngine.Rendering;
-using UnityEngine.ResourceManagement.AsyncOperations;
-using UnityEngine.UI;
 
 namespace EntityStates
 {
-    public partial class BaseSkillState : global::EntityStates.BaseState
+    public interface ISkillState
     {
+        GenericSkill activatorSkillSlot { get; set; }
+    }
+
+    public partial class BaseSkillState : BaseState, ISkillState
+    {
+        public GenericSkill activatorSkillSlot { get; set; }
+
+        public bool IsKeyDownAuthority()
+        {
+            var locator = skillLocator;
+            var bank = inputBank;
+            if (!locator || !bank || !activatorSkillSlot) return false;
+            switch (locator.FindSkillSlot(activatorSkillSlot))
+            {
+                case SkillSlot.Primary: return bank.skill1.down;
+                case SkillSlot.Secondary: return bank.skill2.down;
+                case SkillSlot.Utility: return bank.skill3.down;
+                case SkillSlot.Special: return bank.skill4.down;
+                default: return false;
+            }
+        }
     }
 }

@@ -1,44 +1,57 @@
-// Stand-in for EntityStates.BaseState: GEN
-using System;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using EntityStates;
-using EntityStates.Commando;
-using EntityStates.FalseSonBoss;
-using EntityStates.Huntress;
-using HG.BlendableTypes;
-using KinematicCharacterController;
+// Stand-in for the game's BaseState: stat snapshot on entry, aim ray, aim mode, crits and hit box groups.
 using RoR2;
-using RoR2.Achievements;
-using RoR2.CharacterAI;
-using RoR2.Projectile;
-using RoR2.Skills;
-using RoR2.SurvivorMannequins;
-using RoR2.UI;
-using RoR2.WwiseUtils;
-using TMPro;
 using UnityEngine;
-using UnityEngine.AddressableAssets;
-using UnityEngine.EventSystems;
-using UnityEngine.Networking;
-using UnityEngine.Rendering;
-using UnityEngine.ResourceManagement.AsyncOperations;
-using UnityEngine.UI;
 
 namespace EntityStates
 {
-    public partial class BaseState : global::EntityStates.EntityState
+    public partial class BaseState : EntityState
     {
-        public float attackSpeedStat;
-        public float damageStat;
-        public virtual HitBoxGroup FindHitBoxGroup(string groupName) => default;
-        public virtual void FixedUpdate() { }
-        public virtual Ray GetAimRay() => default;
-        public bool isGrounded { get; set; }
-        public float moveSpeedStat;
-        public virtual void OnEnter() { }
-        public virtual void OnExit() { }
-        public virtual bool RollCrit() => default;
-        public virtual void StartAimMode(float duration = 2, bool snap = false) { }
+        public float attackSpeedStat = 1f, damageStat, critStat, moveSpeedStat;
+
+        public override void OnEnter()
+        {
+            base.OnEnter();
+            var body = characterBody;
+            if (!body) return;
+            attackSpeedStat = body.attackSpeed;
+            damageStat = body.damage;
+            critStat = body.crit;
+            moveSpeedStat = body.moveSpeed;
+        }
+
+        public bool isGrounded { get { var m = characterMotor; return m && m.isGrounded; } }
+
+        public Ray GetAimRay()
+        {
+            var bank = inputBank;
+            if (bank) return new Ray(bank.aimOrigin, bank.aimDirection);
+            return new Ray(transform.position, transform.forward);
+        }
+
+        public void StartAimMode(float duration = 2f, bool snap = false) => StartAimMode(GetAimRay(), duration, snap);
+
+        public void StartAimMode(Ray aimRay, float duration = 2f, bool snap = false)
+        {
+            var dir = characterDirection;
+            if (dir && aimRay.direction != Vector3.zero)
+            {
+                if (snap) dir.forward = aimRay.direction;
+                dir.moveVector = aimRay.direction;
+            }
+            var body = characterBody;
+            if (body) body.SetAimTimer(duration);
+        }
+
+        public bool RollCrit() => critStat >= 100f || (critStat > 0f && Random.value * 100f < critStat);
+
+        public HitBoxGroup FindHitBoxGroup(string groupName)
+        {
+            Transform model = GetModelTransform();
+            GameObject on = model ? model.gameObject : gameObject;
+            if (!on) return null;
+            foreach (var group in on.GetComponents<HitBoxGroup>())
+                if (group.groupName == groupName) return group;
+            return null;
+        }
     }
 }

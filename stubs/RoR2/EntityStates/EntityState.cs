@@ -1,55 +1,52 @@
-// Stand-in for EntityStates.EntityState: GEN
-using System;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using EntityStates;
-using EntityStates.Commando;
-using EntityStates.FalseSonBoss;
-using EntityStates.Huntress;
-using HG.BlendableTypes;
-using KinematicCharacterController;
+// Stand-in for the game's EntityState: the base of every state, with shortcuts to the machine's components.
 using RoR2;
-using RoR2.Achievements;
-using RoR2.CharacterAI;
-using RoR2.Projectile;
-using RoR2.Skills;
-using RoR2.SurvivorMannequins;
-using RoR2.UI;
-using RoR2.WwiseUtils;
-using TMPro;
 using UnityEngine;
-using UnityEngine.AddressableAssets;
-using UnityEngine.EventSystems;
 using UnityEngine.Networking;
-using UnityEngine.Rendering;
-using UnityEngine.ResourceManagement.AsyncOperations;
-using UnityEngine.UI;
 
 namespace EntityStates
 {
     public partial class EntityState
     {
-        public float age { get; set; }
-        public CharacterBody characterBody { get; set; }
-        public CharacterDirection characterDirection { get; set; }
-        public CharacterMotor characterMotor { get; set; }
-        public virtual Transform FindModelChild(string childName) => default;
-        public float fixedAge { get; set; }
-        public GameObject gameObject { get; set; }
-        public virtual AimAnimator GetAimAnimator() => default;
-        public virtual T GetComponent<T>() => default;
-        public virtual InterruptPriority GetMinimumInterruptPriority() => default;
-        public virtual Animator GetModelAnimator() => default;
-        public virtual TeamIndex GetTeam() => default;
-        public InputBankTest inputBank { get; set; }
-        public bool isAuthority { get; set; }
-        public virtual void OnDeserialize(NetworkReader reader) { }
-        public virtual void OnSerialize(NetworkWriter writer) { }
         public EntityStateMachine outer;
-        public virtual void PlayCrossfade(string layerName, string animationStateName, float crossfadeDuration) { }
-        public virtual void PlayCrossfade(string layerName, string animationStateName, string playbackRateParam, float duration, float crossfadeDuration) { }
-        public SkillLocator skillLocator { get; set; }
-        public Transform transform { get; set; }
+        public float fixedAge { get; set; }
+        public float age { get; set; }
+
+        public GameObject gameObject => outer ? outer.gameObject : null;
+        public Transform transform => outer ? outer.transform : null;
+        public bool isAuthority => true;
+        public CharacterBody characterBody => GetComponent<CharacterBody>();
+        public CharacterMotor characterMotor => GetComponent<CharacterMotor>();
+        public CharacterDirection characterDirection => GetComponent<CharacterDirection>();
+        public InputBankTest inputBank => GetComponent<InputBankTest>();
+        public SkillLocator skillLocator => GetComponent<SkillLocator>();
+        public HealthComponent healthComponent => GetComponent<HealthComponent>();
+        public ModelLocator modelLocator => GetComponent<ModelLocator>();
+        public TeamComponent teamComponent => GetComponent<TeamComponent>();
+        public Rigidbody rigidbody => GetComponent<Rigidbody>();
+
+        public virtual void OnEnter() { }
+        public virtual void OnExit() { }
+        public virtual void FixedUpdate() { }
         public virtual void Update() { }
+        public virtual InterruptPriority GetMinimumInterruptPriority() => InterruptPriority.Any;
+        public virtual void OnSerialize(NetworkWriter writer) { }
+        public virtual void OnDeserialize(NetworkReader reader) { }
+
+        public T GetComponent<T>() where T : Component => outer ? outer.GetComponent<T>() : null;
+        public static void Destroy(Object obj) => Object.Destroy(obj);
+        public TeamIndex GetTeam() => teamComponent ? teamComponent.teamIndex : TeamIndex.None;
+
+        public Transform GetModelTransform() { var ml = modelLocator; return ml ? ml.modelTransform : null; }
+        public Transform GetModelBaseTransform() { var ml = modelLocator; return ml ? ml.modelBaseTransform : null; }
+        public ChildLocator GetModelChildLocator() { var m = GetModelTransform(); return m ? m.GetComponent<ChildLocator>() : null; }
+        public Transform FindModelChild(string childName) { var cl = GetModelChildLocator(); return cl ? cl.FindChild(childName) : null; }
+        public Animator GetModelAnimator() { var m = GetModelTransform(); return m ? m.GetComponent<Animator>() : null; }
+        public AimAnimator GetAimAnimator() { var m = GetModelTransform(); return m ? m.GetComponent<AimAnimator>() : null; }
+
+        // Animation calls only name clips; the stand-in plays nothing.
+        public void PlayAnimation(string layerName, string animationStateName) { }
+        public void PlayAnimation(string layerName, string animationStateName, string playbackRateParam, float duration, float crossfadeDuration = 0f) { }
+        public void PlayCrossfade(string layerName, string animationStateName, float crossfadeDuration) { }
+        public void PlayCrossfade(string layerName, string animationStateName, string playbackRateParam, float duration, float crossfadeDuration) { }
     }
 }

@@ -1,33 +1,41 @@
-// Stand-in for EntityStates.GenericCharacterDeath: GEN
-using System;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using EntityStates;
-using EntityStates.Commando;
-using EntityStates.FalseSonBoss;
-using EntityStates.Huntress;
-using HG.BlendableTypes;
-using KinematicCharacterController;
+// Stand-in for the game's GenericCharacterDeath: the body stops and is destroyed after a short while.
 using RoR2;
-using RoR2.Achievements;
-using RoR2.CharacterAI;
-using RoR2.Projectile;
-using RoR2.Skills;
-using RoR2.SurvivorMannequins;
-using RoR2.UI;
-using RoR2.WwiseUtils;
-using TMPro;
 using UnityEngine;
-using UnityEngine.AddressableAssets;
-using UnityEngine.EventSystems;
-using UnityEngine.Networking;
-using UnityEngine.Rendering;
-using UnityEngine.ResourceManagement.AsyncOperations;
-using UnityEngine.UI;
 
 namespace EntityStates
 {
-    public partial class GenericCharacterDeath : global::EntityStates.BaseState
+    public partial class GenericCharacterDeath : BaseState
     {
+        public static float bodyPreservationDuration = 2f;
+        bool destroyed;
+
+        public override void OnEnter()
+        {
+            base.OnEnter();
+            var motor = characterMotor;
+            if (motor)
+            {
+                motor.moveDirection = Vector3.zero;
+                motor.velocity = new Vector3(0f, Mathf.Min(0f, motor.velocity.y), 0f);
+            }
+            var dir = characterDirection;
+            if (dir) dir.moveVector = dir.forward;
+            var body = characterBody;
+            if (body) body.isSprinting = false;
+        }
+
+        public override void FixedUpdate()
+        {
+            base.FixedUpdate();
+            var motor = characterMotor;
+            if (motor) motor.moveDirection = Vector3.zero;
+            if (!destroyed && fixedAge >= bodyPreservationDuration)
+            {
+                destroyed = true;
+                Object.Destroy(gameObject);
+            }
+        }
+
+        public override InterruptPriority GetMinimumInterruptPriority() => InterruptPriority.Death;
     }
 }

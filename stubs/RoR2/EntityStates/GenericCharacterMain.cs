@@ -1,44 +1,90 @@
-// Stand-in for EntityStates.GenericCharacterMain: GEN
-using System;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using EntityStates;
-using EntityStates.Commando;
-using EntityStates.FalseSonBoss;
-using EntityStates.Huntress;
-using HG.BlendableTypes;
-using KinematicCharacterController;
+// Stand-in for the game's GenericCharacterMain: reads the input bank, moves, jumps, sprints and fires skills.
 using RoR2;
-using RoR2.Achievements;
-using RoR2.CharacterAI;
-using RoR2.Projectile;
-using RoR2.Skills;
-using RoR2.SurvivorMannequins;
-using RoR2.UI;
-using RoR2.WwiseUtils;
-using TMPro;
 using UnityEngine;
-using UnityEngine.AddressableAssets;
-using UnityEngine.EventSystems;
-using UnityEngine.Networking;
-using UnityEngine.Rendering;
-using UnityEngine.ResourceManagement.AsyncOperations;
-using UnityEngine.UI;
 
 namespace EntityStates
 {
-    public partial class GenericCharacterMain : global::EntityStates.BaseCharacterMain
+    public partial class GenericCharacterMain : BaseCharacterMain
     {
-        public Vector3 aimDirection;
-        public virtual void FixedUpdate() { }
-        public virtual void GatherInputs() { }
-        public virtual void HandleMovements() { }
-        public bool jumpInputReceived;
-        public Vector3 moveVector;
-        public virtual void OnEnter() { }
-        public virtual void OnExit() { }
-        public virtual void ProcessJump() { }
-        public bool sprintInputReceived;
-        public virtual void Update() { }
+        public Vector3 moveVector, aimDirection;
+        public bool jumpInputReceived, sprintInputReceived;
+
+        public override void OnEnter()
+        {
+            base.OnEnter();
+            var aim = GetAimAnimator();
+            if (aim) aim.enabled = true;
+        }
+
+        public override void OnExit() => base.OnExit();
+        public override void Update() => base.Update();
+
+        public override void FixedUpdate()
+        {
+            base.FixedUpdate();
+            GatherInputs();
+            HandleMovements();
+            PerformInputs();
+        }
+
+        public virtual void GatherInputs()
+        {
+            if (!hasInputBank) return;
+            moveVector = inputBank.moveVector;
+            aimDirection = inputBank.aimDirection;
+            jumpInputReceived |= inputBank.jump.justPressed;
+            sprintInputReceived |= inputBank.sprint.down;
+        }
+
+        public virtual void HandleMovements()
+        {
+            if (hasCharacterMotor) characterMotor.moveDirection = moveVector;
+            if (hasCharacterDirection)
+                characterDirection.moveVector = hasCharacterBody && characterBody.shouldAim ? aimDirection : moveVector;
+            ProcessJump();
+            if (hasCharacterBody)
+                characterBody.isSprinting = sprintInputReceived && moveVector.magnitude > 0.5f;
+        }
+
+        public virtual void ProcessJump()
+        {
+            if (!hasCharacterMotor || !jumpInputReceived || !hasCharacterBody) return;
+            jumpInputReceived = false;
+            if (characterMotor.jumpCount >= characterBody.maxJumpCount) return;
+            float bonus = characterMotor.jumpCount >= characterBody.baseJumpCount ? 1.5f : 1f;
+            ApplyJumpVelocity(characterMotor, characterBody, bonus, bonus);
+            characterMotor.jumpCount++;
+        }
+
+        public static void ApplyJumpVelocity(CharacterMotor characterMotor, CharacterBody characterBody, float horizontalBonus, float verticalBonus, bool vault = false)
+        {
+            Vector3 flat = characterMotor.moveDirection;
+            flat.y = 0f;
+            if (flat.sqrMagnitude > 0f) flat = flat.normalized;
+            Vector3 v = flat * characterBody.moveSpeed * horizontalBonus;
+            v.y = characterBody.jumpPower * verticalBonus;
+            characterMotor.velocity = v;
+            characterMotor.Motor.ForceUnground();
+        }
+
+        // As the game: each held skill button fires its slot when ready; a claimed press needs a new one when mustKeyPress.
+        public void PerformInputs()
+        {
+            if (isAuthority && hasSkillLocator && hasInputBank)
+            {
+                HandleSkill(skillLocator.primary, ref inputBank.skill1);
+                HandleSkill(skillLocator.secondary, ref inputBank.skill2);
+                HandleSkill(skillLocator.utility, ref inputBank.skill3);
+                HandleSkill(skillLocator.special, ref inputBank.skill4);
+            }
+            jumpInputReceived = false;
+            sprintInputReceived = false;
+        }
+
+        static void HandleSkill(GenericSkill skill, ref InputBankTest.ButtonState button)
+        {
+            if (button.down && skill && (!skill.mustKeyPress || !button.hasPressBeenClaimed) && skill.ExecuteIfReady())
+                button.hasPressBeenClaimed = true;
+        }
     }
 }

@@ -1,34 +1,42 @@
-// Stand-in for EntityStates.SerializableEntityStateType: GEN
+// Stand-in for the game's SerializableEntityStateType: a state type by name.
 using System;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using EntityStates;
-using EntityStates.Commando;
-using EntityStates.FalseSonBoss;
-using EntityStates.Huntress;
-using HG.BlendableTypes;
-using KinematicCharacterController;
-using RoR2;
-using RoR2.Achievements;
-using RoR2.CharacterAI;
-using RoR2.Projectile;
-using RoR2.Skills;
-using RoR2.SurvivorMannequins;
-using RoR2.UI;
-using RoR2.WwiseUtils;
-using TMPro;
-using UnityEngine;
-using UnityEngine.AddressableAssets;
-using UnityEngine.EventSystems;
-using UnityEngine.Networking;
-using UnityEngine.Rendering;
-using UnityEngine.ResourceManagement.AsyncOperations;
-using UnityEngine.UI;
 
 namespace EntityStates
 {
-    public partial class SerializableEntityStateType
+    [Serializable]
+    public partial struct SerializableEntityStateType
     {
-        public SerializableEntityStateType(Type t) { }
+        public string _typeName;
+        Type cached;
+
+        public SerializableEntityStateType(Type stateType) { cached = null; _typeName = null; this.stateType = stateType; }
+        public SerializableEntityStateType(string typeName) { cached = null; _typeName = typeName; }
+
+        public string typeName { get => _typeName; set { _typeName = value; cached = null; } }
+
+        public Type stateType
+        {
+            get
+            {
+                if (cached != null || string.IsNullOrEmpty(_typeName)) return cached;
+                cached = Type.GetType(_typeName);
+                if (cached == null)
+                    foreach (var asm in AppDomain.CurrentDomain.GetAssemblies())
+                        if ((cached = asm.GetType(_typeName)) != null) break;
+                return cached;
+            }
+            set
+            {
+                bool ok = value != null && typeof(EntityState).IsAssignableFrom(value) && !value.IsAbstract;
+                cached = ok ? value : null;
+                _typeName = ok ? value.AssemblyQualifiedName : "";
+            }
+        }
+
+        public EntityState Instantiate()
+        {
+            Type t = stateType;
+            return t == null ? null : (EntityState)Activator.CreateInstance(t);
+        }
     }
 }

@@ -1,34 +1,22 @@
-// Stand-in for KinematicCharacterController.BaseCharacterController: GEN
-using System;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using EntityStates;
-using EntityStates.Commando;
-using EntityStates.FalseSonBoss;
-using EntityStates.Huntress;
-using HG.BlendableTypes;
-using KinematicCharacterController;
-using RoR2;
-using RoR2.Achievements;
-using RoR2.CharacterAI;
-using RoR2.Projectile;
-using RoR2.Skills;
-using RoR2.SurvivorMannequins;
-using RoR2.UI;
-using RoR2.WwiseUtils;
-using TMPro;
-using UnityEngine;
-using UnityEngine.AddressableAssets;
-using UnityEngine.EventSystems;
+// Stand-in for KinematicCharacterController's BaseCharacterController: the controller that owns a motor.
 using UnityEngine.Networking;
-using UnityEngine.Rendering;
-using UnityEngine.ResourceManagement.AsyncOperations;
-using UnityEngine.UI;
 
 namespace KinematicCharacterController
 {
-    public abstract partial class BaseCharacterController : global::UnityEngine.Networking.NetworkBehaviour
+    public abstract partial class BaseCharacterController : NetworkBehaviour
     {
-        public KinematicCharacterMotor Motor { get; set; }
+        KinematicCharacterMotor motor;
+
+        public KinematicCharacterMotor Motor
+        {
+            get
+            {
+                if (!motor) motor = GetComponent<KinematicCharacterMotor>();
+                if (!motor && gameObject) { motor = gameObject.AddComponent<KinematicCharacterMotor>(); }
+                if (motor) motor.CharacterController = this;
+                return motor;
+            }
+            set => motor = value;
+        }
     }
 }

@@ -1,34 +1,24 @@
-// Stand-in for KinematicCharacterController.KinematicCharacterMotor: GEN
-using System;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using EntityStates;
-using EntityStates.Commando;
-using EntityStates.FalseSonBoss;
-using EntityStates.Huntress;
-using HG.BlendableTypes;
-using KinematicCharacterController;
-using RoR2;
-using RoR2.Achievements;
-using RoR2.CharacterAI;
-using RoR2.Projectile;
-using RoR2.Skills;
-using RoR2.SurvivorMannequins;
-using RoR2.UI;
-using RoR2.WwiseUtils;
-using TMPro;
+// Stand-in for KinematicCharacterController's KinematicCharacterMotor: the unground timer the character motor reads.
 using UnityEngine;
-using UnityEngine.AddressableAssets;
-using UnityEngine.EventSystems;
-using UnityEngine.Networking;
-using UnityEngine.Rendering;
-using UnityEngine.ResourceManagement.AsyncOperations;
-using UnityEngine.UI;
 
 namespace KinematicCharacterController
 {
-    public partial class KinematicCharacterMotor : global::UnityEngine.MonoBehaviour
+    public partial class KinematicCharacterMotor : MonoBehaviour
     {
-        public virtual void ForceUnground(float time = 0.1f) { }
+        public BaseCharacterController CharacterController;
+        public float mustUngroundTimer;
+        public bool mustUnground;
+
+        public CapsuleCollider Capsule => GetComponent<CapsuleCollider>();
+
+        public void ForceUnground(float time = 0.1f)
+        {
+            mustUnground = true;
+            mustUngroundTimer = time;
+        }
+
+        public bool MustUnground() => mustUnground || mustUngroundTimer > 0f;
+
+        public void SetPosition(Vector3 position, bool bypassInterpolation = true) => transform.position = position;
     }
 }

@@ -1,34 +1,16 @@
-// Stand-in for RoR2.AimAnimator: GEN
-using System;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using EntityStates;
-using EntityStates.Commando;
-using EntityStates.FalseSonBoss;
-using EntityStates.Huntress;
-using HG.BlendableTypes;
-using KinematicCharacterController;
-using RoR2;
-using RoR2.Achievements;
-using RoR2.CharacterAI;
-using RoR2.Projectile;
-using RoR2.Skills;
-using RoR2.SurvivorMannequins;
-using RoR2.UI;
-using RoR2.WwiseUtils;
-using TMPro;
+// Stand-in for the game's AimAnimator: keeps its settings; aims nothing.
 using UnityEngine;
-using UnityEngine.AddressableAssets;
-using UnityEngine.EventSystems;
-using UnityEngine.Networking;
-using UnityEngine.Rendering;
-using UnityEngine.ResourceManagement.AsyncOperations;
-using UnityEngine.UI;
 
 namespace RoR2
 {
-    public partial class AimAnimator : global::UnityEngine.MonoBehaviour
+    public partial class AimAnimator : MonoBehaviour
     {
-        public bool enableAimWeight;
+        public InputBankTest inputBank;
+        public CharacterDirection directionComponent;
+        public bool enableAimWeight, fullYaw;
+        public float pitchRangeMin = -70f, pitchRangeMax = 70f, yawRangeMin = -135f, yawRangeMax = 135f;
+        public float pitchGiveupRange = 40f, yawGiveupRange = 20f, giveupDuration = 8f;
+        public float raisedApproachSpeed = 720f, loweredApproachSpeed = 360f, smoothTime = 0.1f;
+        public void AimImmediate() { }
     }
 }

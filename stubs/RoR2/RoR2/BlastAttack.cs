@@ -1,55 +1,77 @@
-// Stand-in for RoR2.BlastAttack: GEN
-using System;
+// Stand-in for the game's BlastAttack: a sphere of damage hitting each enemy health once, with falloff and force.
 using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using EntityStates;
-using EntityStates.Commando;
-using EntityStates.FalseSonBoss;
-using EntityStates.Huntress;
-using HG.BlendableTypes;
-using KinematicCharacterController;
-using RoR2;
-using RoR2.Achievements;
-using RoR2.CharacterAI;
-using RoR2.Projectile;
-using RoR2.Skills;
-using RoR2.SurvivorMannequins;
-using RoR2.UI;
-using RoR2.WwiseUtils;
-using TMPro;
 using UnityEngine;
-using UnityEngine.AddressableAssets;
-using UnityEngine.EventSystems;
-using UnityEngine.Networking;
-using UnityEngine.Rendering;
-using UnityEngine.ResourceManagement.AsyncOperations;
-using UnityEngine.UI;
 
 namespace RoR2
 {
     public partial class BlastAttack
     {
-        public BlastAttack() { }
-        public GameObject attacker;
-        public AttackerFiltering attackerFiltering;
-        public float baseDamage;
-        public float baseForce;
-        public Vector3 bonusForce;
-        public bool crit;
-        public DamageTypeCombo damageType;
-        public FalloffModel falloffModel;
-        public virtual Result Fire() => default;
-        public GameObject inflictor;
-        public Vector3 position;
-        public float procCoefficient;
-        public float radius;
+        public GameObject attacker, inflictor;
         public TeamIndex teamIndex;
-        public enum FalloffModel
+        public AttackerFiltering attackerFiltering;
+        public Vector3 position, bonusForce;
+        public float radius, baseDamage, baseForce, procCoefficient = 1f;
+        public bool crit, canRejectForce = true;
+        public DamageTypeCombo damageType;
+        public DamageColorIndex damageColorIndex;
+        public FalloffModel falloffModel = FalloffModel.Linear;
+        public ProcChainMask procChainMask;
+        public LoSType losType;
+        public EffectIndex impactEffect = EffectIndex.Invalid;
+        public List<int> moddedDamageTypes = new List<int>();
+
+        public enum FalloffModel { None, Linear, SweetSpot }
+        public enum LoSType { None, NearestHit }
+        public struct HitPoint { public HurtBox hurtBox; public Vector3 hitPosition, hitNormal; public float distanceSqr; }
+        public struct Result { public int hitCount; public HitPoint[] hitPoints; }
+
+        public virtual Result Fire()
         {
-            None,
-        }
-        public partial struct Result
-        {
+            var best = new Dictionary<HealthComponent, HitPoint>();
+            foreach (var col in Physics.OverlapSphere(position, radius, LayerIndex.entityPrecise.mask, QueryTriggerInteraction.Collide))
+            {
+                var hb = col.GetComponent<HurtBox>();
+                var hc = Util.HealthOf(hb);
+                if (!hc) continue;
+                var p = col.ClosestPoint(position);
+                float d = (p - position).sqrMagnitude;
+                if (!best.TryGetValue(hc, out var old) || d < old.distanceSqr) best[hc] = new HitPoint { hurtBox = hb, hitPosition = p, hitNormal = (p - position).normalized, distanceSqr = d };
+            }
+            foreach (var b in Util.BodiesWithoutHurtBoxes())
+            {
+                float d = Mathf.Max(0f, Vector3.Distance(b.corePosition, position) - b.radius);
+                if (d <= radius && !best.ContainsKey(b.healthComponent)) best[b.healthComponent] = new HitPoint { hitPosition = b.corePosition, hitNormal = (b.corePosition - position).normalized, distanceSqr = d * d };
+            }
+            var hits = new List<KeyValuePair<HealthComponent, HitPoint>>();
+            foreach (var kv in best)
+            {
+                var hc = kv.Key;
+                bool self = attacker && hc.gameObject == attacker;
+                if (!hc.alive || (self ? attackerFiltering != AttackerFiltering.AlwaysHit && attackerFiltering != AttackerFiltering.AlwaysHitSelf
+                                       : !FriendlyFireManager.ShouldSplashHitProceed(hc, teamIndex))) continue;
+                var to = kv.Value.hitPosition - position;
+                if (losType == LoSType.NearestHit && to.sqrMagnitude > 0.0001f && Physics.Raycast(position, to, to.magnitude, LayerIndex.world.mask, QueryTriggerInteraction.Ignore)) continue;
+                hits.Add(kv);
+            }
+            hits.Sort((a, b) => a.Value.distanceSqr.CompareTo(b.Value.distanceSqr));
+            var points = new HitPoint[hits.Count];
+            for (int i = 0; i < hits.Count; i++)
+            {
+                var hc = hits[i].Key; var hp = points[i] = hits[i].Value;
+                float dist = Mathf.Sqrt(hp.distanceSqr);
+                float f = falloffModel == FalloffModel.Linear ? 1f - Mathf.Clamp01(dist / radius)
+                        : falloffModel == FalloffModel.SweetSpot ? (dist > radius * 0.5f ? 0.25f : 1f) : 1f;
+                hc.TakeDamage(new DamageInfo
+                {
+                    attacker = attacker, inflictor = inflictor, damage = baseDamage * f, crit = crit, position = hp.hitPosition,
+                    force = (bonusForce + baseForce * hp.hitNormal) * f, procCoefficient = procCoefficient, procChainMask = procChainMask,
+                    damageType = damageType, damageColorIndex = damageColorIndex, canRejectForce = canRejectForce,
+                    inflictedHurtbox = hp.hurtBox, moddedDamageTypes = new List<int>(moddedDamageTypes),
+                });
+                if (impactEffect != EffectIndex.Invalid)
+                    EffectManager.SpawnEffect(impactEffect, new EffectData { origin = hp.hitPosition, rotation = Util.QuaternionSafeLookRotation(hp.hitNormal) }, true);
+            }
+            return new Result { hitCount = hits.Count, hitPoints = points };
         }
     }
 }

@@ -1,35 +1,34 @@
-// Stand-in for RoR2.BodyCatalog: GEN
-using System;
+// Stand-in for the game's BodyCatalog: body prefabs by index and name, filled from content packs.
 using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using EntityStates;
-using EntityStates.Commando;
-using EntityStates.FalseSonBoss;
-using EntityStates.Huntress;
-using HG.BlendableTypes;
-using KinematicCharacterController;
-using RoR2;
-using RoR2.Achievements;
-using RoR2.CharacterAI;
-using RoR2.Projectile;
-using RoR2.Skills;
-using RoR2.SurvivorMannequins;
-using RoR2.UI;
-using RoR2.WwiseUtils;
-using TMPro;
 using UnityEngine;
-using UnityEngine.AddressableAssets;
-using UnityEngine.EventSystems;
-using UnityEngine.Networking;
-using UnityEngine.Rendering;
-using UnityEngine.ResourceManagement.AsyncOperations;
-using UnityEngine.UI;
 
 namespace RoR2
 {
     public static partial class BodyCatalog
     {
-        public static BodyIndex FindBodyIndex(string name) => default;
-        public static string GetBodyName(BodyIndex i) => default;
+        static readonly List<GameObject> prefabs = new List<GameObject>();
+        public static int bodyCount => prefabs.Count;
+        public static IEnumerable<GameObject> allBodyPrefabs => prefabs;
+
+        public static void SetBodyPrefabs(GameObject[] newBodyPrefabs)
+        {
+            prefabs.Clear();
+            foreach (var p in newBodyPrefabs)
+            {
+                if (!p || prefabs.Contains(p)) continue;
+                var body = p.GetComponent<CharacterBody>();
+                if (body) body.bodyIndex = (BodyIndex)prefabs.Count;
+                prefabs.Add(p);
+            }
+        }
+
+        public static GameObject GetBodyPrefab(BodyIndex i) => (int)i >= 0 && (int)i < prefabs.Count ? prefabs[(int)i] : null;
+        public static CharacterBody GetBodyPrefabBodyComponent(BodyIndex i) { var p = GetBodyPrefab(i); return p ? p.GetComponent<CharacterBody>() : null; }
+        public static string GetBodyName(BodyIndex i) { var p = GetBodyPrefab(i); return p ? p.name : null; }
+        public static BodyIndex FindBodyIndex(string name) => (BodyIndex)prefabs.FindIndex(p => p && p.name == name);
+        public static BodyIndex FindBodyIndexCaseInsensitive(string name) => (BodyIndex)prefabs.FindIndex(p => p && string.Equals(p.name, name, System.StringComparison.OrdinalIgnoreCase));
+        public static BodyIndex FindBodyIndex(GameObject bodyObject) { var b = bodyObject ? bodyObject.GetComponent<CharacterBody>() : null; return b ? b.bodyIndex : BodyIndex.None; }
+        public static BodyIndex FindBodyIndex(CharacterBody body) => body ? body.bodyIndex : BodyIndex.None;
+        public static GameObject FindBodyPrefab(string name) => GetBodyPrefab(FindBodyIndex(name));
     }
 }

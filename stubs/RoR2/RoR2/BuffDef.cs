@@ -1,35 +1,14 @@
-// Stand-in for RoR2.BuffDef: GEN
-using System;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using EntityStates;
-using EntityStates.Commando;
-using EntityStates.FalseSonBoss;
-using EntityStates.Huntress;
-using HG.BlendableTypes;
-using KinematicCharacterController;
-using RoR2;
-using RoR2.Achievements;
-using RoR2.CharacterAI;
-using RoR2.Projectile;
-using RoR2.Skills;
-using RoR2.SurvivorMannequins;
-using RoR2.UI;
-using RoR2.WwiseUtils;
-using TMPro;
+// Stand-in for the game's BuffDef: a buff's data and its catalog index.
 using UnityEngine;
-using UnityEngine.AddressableAssets;
-using UnityEngine.EventSystems;
-using UnityEngine.Networking;
-using UnityEngine.Rendering;
-using UnityEngine.ResourceManagement.AsyncOperations;
-using UnityEngine.UI;
 
 namespace RoR2
 {
-    public partial class BuffDef : global::UnityEngine.ScriptableObject
+    public partial class BuffDef : ScriptableObject
     {
-        public BuffIndex buffIndex { get; set; }
-        public bool isHidden;
+        public BuffIndex buffIndex { get; set; } = BuffIndex.None;
+        public Color buffColor = new Color(1f, 1f, 1f, 1f);
+        public bool canStack, isDebuff, isCooldown, isHidden, isDOT, ignoreGrowthNectar;
+        public Sprite iconSprite;
+        public NetworkSoundEventDef startSfx;
     }
 }

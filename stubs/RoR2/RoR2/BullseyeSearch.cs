@@ -1,49 +1,53 @@
-// Stand-in for RoR2.BullseyeSearch: GEN
-using System;
+// Stand-in for the game's BullseyeSearch: hurt boxes of chosen teams by distance, angle and line of sight.
 using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using EntityStates;
-using EntityStates.Commando;
-using EntityStates.FalseSonBoss;
-using EntityStates.Huntress;
-using HG.BlendableTypes;
-using KinematicCharacterController;
-using RoR2;
-using RoR2.Achievements;
-using RoR2.CharacterAI;
-using RoR2.Projectile;
-using RoR2.Skills;
-using RoR2.SurvivorMannequins;
-using RoR2.UI;
-using RoR2.WwiseUtils;
-using TMPro;
+using System.Linq;
 using UnityEngine;
-using UnityEngine.AddressableAssets;
-using UnityEngine.EventSystems;
-using UnityEngine.Networking;
-using UnityEngine.Rendering;
-using UnityEngine.ResourceManagement.AsyncOperations;
-using UnityEngine.UI;
 
 namespace RoR2
 {
     public partial class BullseyeSearch
     {
-        public BullseyeSearch() { }
-        public bool filterByLoS;
-        public virtual void FilterOutGameObject(GameObject go) { }
-        public virtual IEnumerable<HurtBox> GetResults() => default;
-        public float maxAngleFilter;
-        public float maxDistanceFilter;
-        public virtual void RefreshCandidates() { }
-        public Vector3 searchDirection;
-        public Vector3 searchOrigin;
-        public SortMode sortMode;
-        public TeamMask teamMaskFilter;
-        public enum SortMode
+        public CharacterBody viewer;
+        public Vector3 searchOrigin, searchDirection;
+        public float minDistanceFilter, maxDistanceFilter = float.PositiveInfinity, maxAngleFilter = 180f;
+        public TeamMask teamMaskFilter = TeamMask.all;
+        public bool filterByLoS = true, filterByDistinctEntity;
+        public QueryTriggerInteraction queryTriggerInteraction;
+        public SortMode sortMode = SortMode.Distance;
+        List<(HurtBox hb, float distance, float dot)> candidates = new List<(HurtBox, float, float)>();
+
+        public enum SortMode { None, Distance, Angle, DistanceAndAngle }
+
+        public virtual void RefreshCandidates()
         {
-            Angle,
-            Distance,
+            candidates.Clear();
+            float cos = Mathf.Cos(Mathf.Clamp(maxAngleFilter, 0f, 180f) * Mathf.Deg2Rad);
+            var dir = searchDirection.normalized;
+            if (CharacterBody.readOnlyInstancesList == null) return;
+            foreach (var body in CharacterBody.readOnlyInstancesList)
+            {
+                if (!body || !body.healthComponent || !body.healthComponent.alive || !teamMaskFilter.HasTeam(TeamComponent.GetObjectTeam(body.gameObject))) continue;
+                foreach (var hb in Util.HurtBoxesOf(body))
+                {
+                    var to = (hb.collider ? hb.collider.bounds.center : hb.transform.position) - searchOrigin;
+                    float dist = to.magnitude, dot = dist > 0f ? Vector3.Dot(dir, to / dist) : 1f;
+                    if (dist < minDistanceFilter || dist > maxDistanceFilter || (maxAngleFilter < 180f && dot < cos)) continue;
+                    if (filterByLoS && dist > 0f && Physics.Raycast(searchOrigin, to, dist, LayerIndex.world.mask, queryTriggerInteraction)) continue;
+                    candidates.Add((hb, dist, dot));
+                }
+            }
+            if (sortMode == SortMode.Distance) candidates.Sort((a, b) => a.distance.CompareTo(b.distance));
+            else if (sortMode == SortMode.Angle) candidates.Sort((a, b) => b.dot.CompareTo(a.dot));
+            else if (sortMode == SortMode.DistanceAndAngle) candidates.Sort((a, b) => (-a.dot * a.distance).CompareTo(-b.dot * b.distance));
+        }
+
+        public virtual void FilterOutGameObject(GameObject go)
+            => candidates.RemoveAll(c => !c.hb || !c.hb.healthComponent || c.hb.healthComponent.gameObject == go);
+
+        public virtual IEnumerable<HurtBox> GetResults()
+        {
+            var seen = new HashSet<HealthComponent>();
+            return candidates.Where(c => c.hb && (!filterByDistinctEntity || seen.Add(c.hb.healthComponent))).Select(c => c.hb).ToList();
         }
     }
 }

@@ -1,41 +1,55 @@
-// Stand-in for RoR2.CameraRigController: GEN
-using System;
+// Stand-in for the game's CameraRigController: follows the viewer's body and hands its state to an override camera.
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using EntityStates;
-using EntityStates.Commando;
-using EntityStates.FalseSonBoss;
-using EntityStates.Huntress;
-using HG.BlendableTypes;
-using KinematicCharacterController;
-using RoR2;
-using RoR2.Achievements;
-using RoR2.CharacterAI;
-using RoR2.Projectile;
-using RoR2.Skills;
-using RoR2.SurvivorMannequins;
-using RoR2.UI;
-using RoR2.WwiseUtils;
-using TMPro;
 using UnityEngine;
-using UnityEngine.AddressableAssets;
-using UnityEngine.EventSystems;
-using UnityEngine.Networking;
-using UnityEngine.Rendering;
-using UnityEngine.ResourceManagement.AsyncOperations;
-using UnityEngine.UI;
 
 namespace RoR2
 {
-    public partial class CameraRigController : global::UnityEngine.MonoBehaviour
+    public partial class CameraRigController : MonoBehaviour
     {
-        public CameraState currentCameraState { get; set; }
-        public bool enableFading;
-        public bool hasOverride { get; set; }
-        public virtual bool IsOverrideCam(ICameraStateProvider cam) => default;
-        public static ReadOnlyCollection<CameraRigController> readOnlyInstancesList { get; set; }
-        public virtual void SetOverrideCam(ICameraStateProvider newOverrideCam, float lerpDuration = 1) { }
+        static readonly List<CameraRigController> instancesList = new List<CameraRigController>();
+        static readonly ReadOnlyCollection<CameraRigController> readOnlyList = instancesList.AsReadOnly();
+        public static ReadOnlyCollection<CameraRigController> readOnlyInstancesList { get { instancesList.RemoveAll(r => !r || !r.isActiveAndEnabled); return readOnlyList; } }
+
         public GameObject target { get; set; }
         public NetworkUser viewer { get; set; }
+        public LocalUser localUserViewer { get; set; }
+        public CameraState currentCameraState { get; set; }
+        public CameraState lerpCameraState;
+        public bool enableFading = true;
+        public float lerpDuration;
+        ICameraStateProvider overrideCam;
+
+        public bool hasOverride => overrideCam != null;
+        public bool IsOverrideCam(ICameraStateProvider cam) => overrideCam == cam;
+
+        public void SetOverrideCam(ICameraStateProvider newOverrideCam, float lerpDuration = 1f)
+        {
+            overrideCam = newOverrideCam;
+            this.lerpDuration = lerpDuration;
+            lerpCameraState = currentCameraState;
+        }
+
+        public void OnEnable() { if (!instancesList.Contains(this)) instancesList.Add(this); }
+        public void OnDisable() => instancesList.Remove(this);
+        public void OnDestroy() => instancesList.Remove(this);
+
+        public void Update()
+        {
+            if (viewer)
+            {
+                CharacterBody body = viewer.GetCurrentBody();
+                target = body ? body.gameObject : null;
+            }
+        }
+
+        public void LateUpdate()
+        {
+            if (overrideCam == null) return;
+            if (overrideCam is Object o && !o) { overrideCam = null; return; }
+            CameraState state = currentCameraState;
+            overrideCam.GetCameraState(this, ref state);
+            currentCameraState = state;
+        }
     }
 }

@@ -1,43 +1,51 @@
-// Stand-in for RoR2.CameraTargetParams: GEN
-using System;
+// Stand-in for the game's CameraTargetParams: keeps the camera parameters and a list of overrides.
 using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using EntityStates;
-using EntityStates.Commando;
-using EntityStates.FalseSonBoss;
-using EntityStates.Huntress;
-using HG.BlendableTypes;
-using KinematicCharacterController;
-using RoR2;
-using RoR2.Achievements;
-using RoR2.CharacterAI;
-using RoR2.Projectile;
-using RoR2.Skills;
-using RoR2.SurvivorMannequins;
-using RoR2.UI;
-using RoR2.WwiseUtils;
-using TMPro;
 using UnityEngine;
-using UnityEngine.AddressableAssets;
-using UnityEngine.EventSystems;
-using UnityEngine.Networking;
-using UnityEngine.Rendering;
-using UnityEngine.ResourceManagement.AsyncOperations;
-using UnityEngine.UI;
 
 namespace RoR2
 {
-    public partial class CameraTargetParams : global::UnityEngine.MonoBehaviour
+    public partial class CameraTargetParams : MonoBehaviour
     {
-        public virtual CameraParamsOverrideHandle AddParamsOverride(CameraParamsOverrideRequest request, float transitionDuration = 0.2f) => default;
         public CharacterCameraParams cameraParams;
-        public virtual CameraParamsOverrideHandle RemoveParamsOverride(CameraParamsOverrideHandle handle, float transitionDuration = 0.2f) => default;
+        public readonly List<CameraParamsOverrideRequest> overrides = new List<CameraParamsOverrideRequest>();
+        readonly List<object> handles = new List<object>();
+
+        public CameraParamsOverrideHandle AddParamsOverride(CameraParamsOverrideRequest request, float transitionDuration = 0.2f)
+        {
+            var handle = new CameraParamsOverrideHandle { target = new object() };
+            overrides.Add(request);
+            handles.Add(handle.target);
+            return handle;
+        }
+
+        public CameraParamsOverrideHandle RemoveParamsOverride(CameraParamsOverrideHandle handle, float transitionDuration = 0.2f)
+        {
+            int i = handles.IndexOf(handle.target);
+            if (i >= 0) { handles.RemoveAt(i); overrides.RemoveAt(i); }
+            return default;
+        }
+
+        // Host side: the parameters with every override laid over them in priority order.
+        public CharacterCameraParamsData currentCameraParamsData
+        {
+            get
+            {
+                CharacterCameraParamsData data = cameraParams ? cameraParams.data : default;
+                var sorted = new List<CameraParamsOverrideRequest>(overrides);
+                sorted.Sort((a, b) => a.priority.CompareTo(b.priority));
+                foreach (var o in sorted) data = CharacterCameraParamsData.Blend(data, o.cameraParamsData);
+                return data;
+            }
+        }
+
         public partial struct CameraParamsOverrideHandle
         {
+            public object target;
+            public bool isValid => target != null;
         }
+
         public partial struct CameraParamsOverrideRequest
         {
-            public CameraParamsOverrideRequest() { }
             public CharacterCameraParamsData cameraParamsData;
             public float priority;
         }

@@ -1,34 +1,36 @@
-// Stand-in for RoR2.CharacterDeathBehavior: GEN
-using System;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
+// Stand-in for the game's CharacterDeathBehavior: puts the death state on the body's machine when it dies.
 using EntityStates;
-using EntityStates.Commando;
-using EntityStates.FalseSonBoss;
-using EntityStates.Huntress;
-using HG.BlendableTypes;
-using KinematicCharacterController;
-using RoR2;
-using RoR2.Achievements;
-using RoR2.CharacterAI;
-using RoR2.Projectile;
-using RoR2.Skills;
-using RoR2.SurvivorMannequins;
-using RoR2.UI;
-using RoR2.WwiseUtils;
-using TMPro;
 using UnityEngine;
-using UnityEngine.AddressableAssets;
-using UnityEngine.EventSystems;
-using UnityEngine.Networking;
-using UnityEngine.Rendering;
-using UnityEngine.ResourceManagement.AsyncOperations;
-using UnityEngine.UI;
 
 namespace RoR2
 {
-    public partial class CharacterDeathBehavior : global::UnityEngine.MonoBehaviour
+    public partial class CharacterDeathBehavior : MonoBehaviour
     {
-        public SerializableEntityStateType deathState;
+        public EntityStateMachine deathStateMachine;
+        public SerializableEntityStateType deathState = new SerializableEntityStateType(typeof(GenericCharacterDeath));
+        public EntityStateMachine[] idleStateMachine = new EntityStateMachine[0];
+        bool dead;
+
+        public void Awake() { GlobalEventManager.onCharacterDeathGlobal -= OnDeathGlobal; GlobalEventManager.onCharacterDeathGlobal += OnDeathGlobal; }
+        public void OnDestroy() => GlobalEventManager.onCharacterDeathGlobal -= OnDeathGlobal;
+
+        void OnDeathGlobal(DamageReport report)
+        {
+            if (this && report != null && report.victimBody && report.victimBody.gameObject == gameObject) OnDeath();
+        }
+
+        public void OnDeath()
+        {
+            if (dead) return;
+            dead = true;
+            EntityStateMachine machine = deathStateMachine ? deathStateMachine : EntityStateMachine.FindByCustomName(gameObject, "Body");
+            if (machine)
+                machine.SetNextState(deathState.Instantiate() ?? new GenericCharacterDeath());
+            if (idleStateMachine != null)
+                foreach (var m in idleStateMachine)
+                    if (m) m.SetNextState(new Idle());
+            var body = GetComponent<CharacterBody>();
+            if (body && body.master) body.master.OnBodyDeath(body);
+        }
     }
 }

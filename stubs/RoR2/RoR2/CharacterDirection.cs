@@ -1,36 +1,56 @@
-// Stand-in for RoR2.CharacterDirection: GEN
-using System;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using EntityStates;
-using EntityStates.Commando;
-using EntityStates.FalseSonBoss;
-using EntityStates.Huntress;
-using HG.BlendableTypes;
-using KinematicCharacterController;
-using RoR2;
-using RoR2.Achievements;
-using RoR2.CharacterAI;
-using RoR2.Projectile;
-using RoR2.Skills;
-using RoR2.SurvivorMannequins;
-using RoR2.UI;
-using RoR2.WwiseUtils;
-using TMPro;
+// Stand-in for the game's CharacterDirection: turns the model's yaw toward the move vector at turnSpeed.
 using UnityEngine;
-using UnityEngine.AddressableAssets;
-using UnityEngine.EventSystems;
 using UnityEngine.Networking;
-using UnityEngine.Rendering;
-using UnityEngine.ResourceManagement.AsyncOperations;
-using UnityEngine.UI;
 
 namespace RoR2
 {
-    public partial class CharacterDirection : global::UnityEngine.Networking.NetworkBehaviour
+    public partial class CharacterDirection : NetworkBehaviour
     {
-        public Vector3 forward { get; set; }
         public Vector3 moveVector;
-        public float turnSpeed;
+        public Transform targetTransform;
+        public Animator modelAnimator;
+        public float turnSpeed = 360f;
+        public float yaw;
+
+        public Vector3 forward
+        {
+            get => Quaternion.Euler(0f, yaw, 0f) * new Vector3(0f, 0f, 1f);
+            set
+            {
+                value.y = 0f;
+                if (value.sqrMagnitude < 1e-6f) return;
+                yaw = Mathf.Atan2(value.x, value.z) * Mathf.Rad2Deg;
+                Apply();
+            }
+        }
+
+        public Vector3 animatorForward => forward;
+
+        public void Start()
+        {
+            if (!targetTransform)
+            {
+                var ml = GetComponent<ModelLocator>();
+                if (ml) targetTransform = ml.modelBaseTransform ? ml.modelBaseTransform : ml.modelTransform;
+            }
+            Vector3 f = targetTransform ? targetTransform.forward : transform.forward;
+            if (f.x * f.x + f.z * f.z > 1e-6f) yaw = Mathf.Atan2(f.x, f.z) * Mathf.Rad2Deg;
+        }
+
+        public void Update() => Simulate(Time.deltaTime);
+
+        public void Simulate(float deltaTime)
+        {
+            Vector3 v = moveVector;
+            v.y = 0f;
+            if (v.sqrMagnitude > 1e-4f)
+                yaw = Mathf.MoveTowardsAngle(yaw, Mathf.Atan2(v.x, v.z) * Mathf.Rad2Deg, turnSpeed * deltaTime);
+            Apply();
+        }
+
+        void Apply()
+        {
+            if (targetTransform) targetTransform.rotation = Quaternion.Euler(0f, yaw, 0f);
+        }
     }
 }

@@ -1,36 +1,85 @@
-// Stand-in for RoR2.CharacterMaster: GEN
+// Stand-in for the game's CharacterMaster: spawns and tracks its body, with team, player and minion links.
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using EntityStates;
-using EntityStates.Commando;
-using EntityStates.FalseSonBoss;
-using EntityStates.Huntress;
-using HG.BlendableTypes;
-using KinematicCharacterController;
-using RoR2;
-using RoR2.Achievements;
 using RoR2.CharacterAI;
-using RoR2.Projectile;
-using RoR2.Skills;
-using RoR2.SurvivorMannequins;
-using RoR2.UI;
-using RoR2.WwiseUtils;
-using TMPro;
 using UnityEngine;
-using UnityEngine.AddressableAssets;
-using UnityEngine.EventSystems;
 using UnityEngine.Networking;
-using UnityEngine.Rendering;
-using UnityEngine.ResourceManagement.AsyncOperations;
-using UnityEngine.UI;
 
 namespace RoR2
 {
-    public partial class CharacterMaster : global::UnityEngine.Networking.NetworkBehaviour
+    public partial class CharacterMaster : NetworkBehaviour
     {
-        public virtual CharacterBody GetBody() => default;
-        public MinionOwnership minionOwnership { get; set; }
-        public PlayerCharacterMasterController playerCharacterMasterController { get; set; }
+        static readonly List<CharacterMaster> instancesList = new List<CharacterMaster>();
+        static readonly ReadOnlyCollection<CharacterMaster> readOnlyList = instancesList.AsReadOnly();
+        public static ReadOnlyCollection<CharacterMaster> readOnlyInstancesList { get { instancesList.RemoveAll(m => !m || !m.isActiveAndEnabled); return readOnlyList; } }
+        public static event Action<CharacterMaster> onStartGlobal;
+
+        public GameObject bodyPrefab;
+        public TeamIndex _teamIndex = TeamIndex.Monster;
+        public bool isBoss, godMode, destroyOnBodyDeath = true, preventGameOver = true, spawnOnStart;
+        public float luck;
+        public event Action<CharacterBody> onBodyStart, onBodyDestroyed;
+        public event Action onBodyDeath;
+
+        GameObject bodyInstanceObject;
+
+        public TeamIndex teamIndex
+        {
+            get => _teamIndex;
+            set
+            {
+                _teamIndex = value;
+                var body = GetBody();
+                if (body && body.teamComponent) body.teamComponent.teamIndex = value;
+            }
+        }
+
+        public PlayerCharacterMasterController playerCharacterMasterController => GetComponent<PlayerCharacterMasterController>();
+        public MinionOwnership minionOwnership => GetComponent<MinionOwnership>();
+        public BaseAI[] aiComponents => GetComponents<BaseAI>();
+        public bool hasBody => bodyInstanceObject;
+
+        public CharacterBody GetBody() => bodyInstanceObject ? bodyInstanceObject.GetComponent<CharacterBody>() : null;
+        public GameObject GetBodyObject() => bodyInstanceObject ? bodyInstanceObject : null;
+
+        public void OnEnable() { if (!instancesList.Contains(this)) instancesList.Add(this); }
+        public void OnDisable() => instancesList.Remove(this);
+        public void OnDestroy() => instancesList.Remove(this);
+        public void Start() => onStartGlobal?.Invoke(this);
+
+        // Instantiates the body prefab, links it to this master, sets its team; a player's body starts in its preferred state.
+        public CharacterBody SpawnBody(Vector3 position, Quaternion rotation)
+        {
+            if (!bodyPrefab) return null;
+            GameObject bodyObject = Instantiate(bodyPrefab, position, rotation);
+            CharacterBody body = bodyObject.GetComponent<CharacterBody>();
+            if (!body) return null;
+            bodyInstanceObject = bodyObject;
+            body.masterObject = gameObject;
+            var team = body.teamComponent;
+            if (team) team.teamIndex = teamIndex;
+            if (playerCharacterMasterController && body.preferredInitialStateType.stateType != null)
+            {
+                var machine = EntityStateMachine.FindByCustomName(bodyObject, "Body");
+                if (machine) machine.initialStateType = body.preferredInitialStateType;
+            }
+            body.RecalculateStats();
+            return body;
+        }
+
+        public void OnBodyStart(CharacterBody body) => onBodyStart?.Invoke(body);
+
+        public void OnBodyDeath(CharacterBody body)
+        {
+            onBodyDeath?.Invoke();
+            if (destroyOnBodyDeath && !playerCharacterMasterController) Destroy(gameObject, 1f);
+        }
+
+        public void OnBodyDestroyed(CharacterBody body)
+        {
+            if (body && body.gameObject == bodyInstanceObject) bodyInstanceObject = null;
+            onBodyDestroyed?.Invoke(body);
+        }
     }
 }

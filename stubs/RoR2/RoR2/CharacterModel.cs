@@ -1,41 +1,38 @@
-// Stand-in for RoR2.CharacterModel: GEN
-using System;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using EntityStates;
-using EntityStates.Commando;
-using EntityStates.FalseSonBoss;
-using EntityStates.Huntress;
-using HG.BlendableTypes;
-using KinematicCharacterController;
-using RoR2;
-using RoR2.Achievements;
-using RoR2.CharacterAI;
-using RoR2.Projectile;
-using RoR2.Skills;
-using RoR2.SurvivorMannequins;
-using RoR2.UI;
-using RoR2.WwiseUtils;
-using TMPro;
+// Stand-in for the game's CharacterModel: keeps its renderer infos and settings.
 using UnityEngine;
-using UnityEngine.AddressableAssets;
-using UnityEngine.EventSystems;
-using UnityEngine.Networking;
 using UnityEngine.Rendering;
-using UnityEngine.ResourceManagement.AsyncOperations;
-using UnityEngine.UI;
 
 namespace RoR2
 {
-    public partial class CharacterModel : global::UnityEngine.MonoBehaviour
+    public partial class CharacterModel : MonoBehaviour
     {
-        public RendererInfo[] baseRendererInfos;
         public CharacterBody body;
+        public RendererInfo[] baseRendererInfos = new RendererInfo[0];
+        public LightInfo[] baseLightInfos = new LightInfo[0];
+        public Object itemDisplayRuleSet;
+        public bool autoPopulateLightInfos = true;
+        public SkinnedMeshRenderer mainSkinnedMeshRenderer;
+        public int invisibilityCount;
+        public bool isGhost, isDoppelganger;
         public VisibilityLevel visibility;
+
+        public void Start()
+        {
+            if (!body) body = GetComponentInParent<CharacterBody>();
+        }
+
         public partial struct RendererInfo
         {
-            public Material defaultMaterial;
             public Renderer renderer;
+            public Material defaultMaterial;
+            public ShadowCastingMode defaultShadowCastingMode;
+            public bool ignoreOverlays, hideOnDeath, ignoresMaterialOverrides;
+        }
+
+        public partial struct LightInfo
+        {
+            public Light light;
+            public Color defaultColor;
         }
     }
 }

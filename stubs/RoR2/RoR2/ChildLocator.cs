@@ -1,34 +1,51 @@
-// Stand-in for RoR2.ChildLocator: GEN
+// Stand-in for the game's ChildLocator: named children, falling back to a search of the descendants by name.
 using System;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using EntityStates;
-using EntityStates.Commando;
-using EntityStates.FalseSonBoss;
-using EntityStates.Huntress;
-using HG.BlendableTypes;
-using KinematicCharacterController;
-using RoR2;
-using RoR2.Achievements;
-using RoR2.CharacterAI;
-using RoR2.Projectile;
-using RoR2.Skills;
-using RoR2.SurvivorMannequins;
-using RoR2.UI;
-using RoR2.WwiseUtils;
-using TMPro;
 using UnityEngine;
-using UnityEngine.AddressableAssets;
-using UnityEngine.EventSystems;
-using UnityEngine.Networking;
-using UnityEngine.Rendering;
-using UnityEngine.ResourceManagement.AsyncOperations;
-using UnityEngine.UI;
 
 namespace RoR2
 {
-    public partial class ChildLocator : global::UnityEngine.MonoBehaviour
+    public partial class ChildLocator : MonoBehaviour
     {
-        public virtual Transform FindChild(string name) => default;
+        [Serializable]
+        public struct NameTransformPair
+        {
+            public string name;
+            public Transform transform;
+        }
+
+        public NameTransformPair[] transformPairs = new NameTransformPair[0];
+
+        public int Count => transformPairs.Length;
+
+        public int FindChildIndex(string childName)
+        {
+            for (int i = 0; i < transformPairs.Length; i++)
+                if (transformPairs[i].name == childName) return i;
+            return -1;
+        }
+
+        public int FindChildIndex(Transform childTransform)
+        {
+            for (int i = 0; i < transformPairs.Length; i++)
+                if (transformPairs[i].transform == childTransform) return i;
+            return -1;
+        }
+
+        public Transform FindChild(int childIndex)
+            => childIndex >= 0 && childIndex < transformPairs.Length ? transformPairs[childIndex].transform : null;
+
+        public Transform FindChild(string childName)
+        {
+            int i = FindChildIndex(childName);
+            if (i >= 0) return FindChild(i);
+            if (string.IsNullOrEmpty(childName)) return null;
+            foreach (var t in GetComponentsInChildren<Transform>(true))
+                if (t.name == childName) return t;
+            return null;
+        }
+
+        public GameObject FindChildGameObject(string childName) { var t = FindChild(childName); return t ? t.gameObject : null; }
+        public GameObject FindChildGameObject(int childIndex) { var t = FindChild(childIndex); return t ? t.gameObject : null; }
+        public T FindChildComponent<T>(string childName) where T : Component { var t = FindChild(childName); return t ? t.GetComponent<T>() : null; }
     }
 }

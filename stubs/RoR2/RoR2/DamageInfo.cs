@@ -1,41 +1,25 @@
-// Stand-in for RoR2.DamageInfo: GEN
-using System;
+// Stand-in for the game's DamageInfo: one hit as the damage pipeline receives it.
 using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using EntityStates;
-using EntityStates.Commando;
-using EntityStates.FalseSonBoss;
-using EntityStates.Huntress;
-using HG.BlendableTypes;
-using KinematicCharacterController;
-using RoR2;
-using RoR2.Achievements;
-using RoR2.CharacterAI;
-using RoR2.Projectile;
-using RoR2.Skills;
-using RoR2.SurvivorMannequins;
-using RoR2.UI;
-using RoR2.WwiseUtils;
-using TMPro;
 using UnityEngine;
-using UnityEngine.AddressableAssets;
-using UnityEngine.EventSystems;
-using UnityEngine.Networking;
-using UnityEngine.Rendering;
-using UnityEngine.ResourceManagement.AsyncOperations;
-using UnityEngine.UI;
 
 namespace RoR2
 {
     public partial class DamageInfo
     {
-        public GameObject attacker;
-        public bool crit;
         public float damage;
-        public DamageTypeCombo damageType;
+        public bool crit;
         public GameObject inflictor;
+        public GameObject attacker;
         public Vector3 position;
-        public float procCoefficient;
+        public Vector3 force;
         public bool rejected;
+        public ProcChainMask procChainMask;
+        public float procCoefficient = 1f;
+        public DamageTypeCombo damageType;
+        public DamageColorIndex damageColorIndex;
+        public DotController.DotIndex dotIndex = DotController.DotIndex.None;
+        public bool canRejectForce = true;
+        public HurtBox inflictedHurtbox;
+        public List<int> moddedDamageTypes = new List<int>();
     }
 }

@@ -1,40 +1,15 @@
-// Stand-in for RoR2.DamageType: GEN
+// Stand-in for the game's DamageType flags (the game's bit values).
 using System;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using EntityStates;
-using EntityStates.Commando;
-using EntityStates.FalseSonBoss;
-using EntityStates.Huntress;
-using HG.BlendableTypes;
-using KinematicCharacterController;
-using RoR2;
-using RoR2.Achievements;
-using RoR2.CharacterAI;
-using RoR2.Projectile;
-using RoR2.Skills;
-using RoR2.SurvivorMannequins;
-using RoR2.UI;
-using RoR2.WwiseUtils;
-using TMPro;
-using UnityEngine;
-using UnityEngine.AddressableAssets;
-using UnityEngine.EventSystems;
-using UnityEngine.Networking;
-using UnityEngine.Rendering;
-using UnityEngine.ResourceManagement.AsyncOperations;
-using UnityEngine.UI;
 
 namespace RoR2
 {
-    public enum DamageType
+    [Flags]
+    public enum DamageType : uint
     {
-        FallDamage,
-        Freeze2s,
-        Generic,
-        IgniteOnHit,
-        OutOfBounds,
-        Stun1s,
-        VoidDeath,
+        Generic = 0, NonLethal = 1u, BypassArmor = 2u, ResetCooldownsOnKill = 4u, SlowOnHit = 8u, WeakPointHit = 16u,
+        Stun1s = 32u, BypassBlock = 64u, IgniteOnHit = 128u, Freeze2s = 256u, ClayGoo = 512u, BleedOnHit = 1024u,
+        Silent = 2048u, PoisonOnHit = 4096u, PercentIgniteOnHit = 8192u, Nullify = 32768u, Shock5s = 65536u,
+        BypassOneShotProtection = 131072u, AOE = 524288u, DoT = 67108864u, OutOfBounds = 134217728u,
+        VoidDeath = 268435456u, FallDamage = 536870912u,
     }
 }

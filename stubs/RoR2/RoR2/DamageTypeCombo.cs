@@ -1,36 +1,27 @@
-// Stand-in for RoR2.DamageTypeCombo: GEN
-using System;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using EntityStates;
-using EntityStates.Commando;
-using EntityStates.FalseSonBoss;
-using EntityStates.Huntress;
-using HG.BlendableTypes;
-using KinematicCharacterController;
-using RoR2;
-using RoR2.Achievements;
-using RoR2.CharacterAI;
-using RoR2.Projectile;
-using RoR2.Skills;
-using RoR2.SurvivorMannequins;
-using RoR2.UI;
-using RoR2.WwiseUtils;
-using TMPro;
-using UnityEngine;
-using UnityEngine.AddressableAssets;
-using UnityEngine.EventSystems;
-using UnityEngine.Networking;
-using UnityEngine.Rendering;
-using UnityEngine.ResourceManagement.AsyncOperations;
-using UnityEngine.UI;
-
+// Stand-in for the game's DamageTypeCombo: damage type, extended type and source together.
 namespace RoR2
 {
     public partial struct DamageTypeCombo
     {
-        public DamageTypeCombo(DamageType dt, DamageTypeExtended ext, DamageSource src) { }
         public DamageType damageType;
-        public static DamageTypeCombo GenericPrimary { get; set; }
+        public DamageTypeExtended damageTypeExtended;
+        public DamageSource damageSource;
+
+        public DamageTypeCombo(DamageType dt, DamageTypeExtended ext, DamageSource src) { damageType = dt; damageTypeExtended = ext; damageSource = src; }
+
+        public static DamageTypeCombo Generic => default;
+        public static DamageTypeCombo GenericPrimary => new DamageTypeCombo(DamageType.Generic, DamageTypeExtended.Generic, DamageSource.Primary);
+        public static DamageTypeCombo GenericSecondary => new DamageTypeCombo(DamageType.Generic, DamageTypeExtended.Generic, DamageSource.Secondary);
+        public static DamageTypeCombo GenericUtility => new DamageTypeCombo(DamageType.Generic, DamageTypeExtended.Generic, DamageSource.Utility);
+        public static DamageTypeCombo GenericSpecial => new DamageTypeCombo(DamageType.Generic, DamageTypeExtended.Generic, DamageSource.Special);
+        public bool IsDamageSourceSkillBased => (damageSource & (DamageSource.Primary | DamageSource.Secondary | DamageSource.Utility | DamageSource.Special)) != 0;
+
+        public static implicit operator DamageTypeCombo(DamageType dt) => new DamageTypeCombo(dt, DamageTypeExtended.Generic, DamageSource.NoneSpecified);
+        public static explicit operator DamageType(DamageTypeCombo c) => c.damageType;
+        public static DamageTypeCombo operator |(DamageTypeCombo a, DamageType b) { a.damageType |= b; return a; }
+        public static DamageTypeCombo operator |(DamageTypeCombo a, DamageTypeCombo b) => new DamageTypeCombo(a.damageType | b.damageType, a.damageTypeExtended | b.damageTypeExtended, a.damageSource | b.damageSource);
+        public static DamageType operator &(DamageTypeCombo a, DamageType b) => a.damageType & b;
+        public static DamageTypeCombo operator &(DamageTypeCombo a, DamageTypeCombo b) => new DamageTypeCombo(a.damageType & b.damageType, a.damageTypeExtended & b.damageTypeExtended, a.damageSource & b.damageSource);
+        public override string ToString() => damageType + "/" + damageSource;
     }
 }

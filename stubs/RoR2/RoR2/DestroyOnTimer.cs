@@ -1,34 +1,19 @@
-// Stand-in for RoR2.DestroyOnTimer: GEN
-using System;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using EntityStates;
-using EntityStates.Commando;
-using EntityStates.FalseSonBoss;
-using EntityStates.Huntress;
-using HG.BlendableTypes;
-using KinematicCharacterController;
-using RoR2;
-using RoR2.Achievements;
-using RoR2.CharacterAI;
-using RoR2.Projectile;
-using RoR2.Skills;
-using RoR2.SurvivorMannequins;
-using RoR2.UI;
-using RoR2.WwiseUtils;
-using TMPro;
+// Stand-in for the game's DestroyOnTimer: destroys its GameObject once it has lived `duration` seconds.
 using UnityEngine;
-using UnityEngine.AddressableAssets;
-using UnityEngine.EventSystems;
-using UnityEngine.Networking;
-using UnityEngine.Rendering;
-using UnityEngine.ResourceManagement.AsyncOperations;
-using UnityEngine.UI;
 
 namespace RoR2
 {
-    public partial class DestroyOnTimer : global::UnityEngine.MonoBehaviour
+    public partial class DestroyOnTimer : MonoBehaviour
     {
-        public float duration;
+        public float duration, age;
+        public bool resetAgeOnDisable;
+
+        void FixedUpdate()
+        {
+            age += Time.fixedDeltaTime;
+            if (age >= duration) Destroy(gameObject);
+        }
+
+        void OnDisable() { if (resetAgeOnDisable) age = 0f; }
     }
 }

@@ -1,35 +1,25 @@
-// Stand-in for RoR2.EffectComponent: GEN
-using System;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using EntityStates;
-using EntityStates.Commando;
-using EntityStates.FalseSonBoss;
-using EntityStates.Huntress;
-using HG.BlendableTypes;
-using KinematicCharacterController;
-using RoR2;
-using RoR2.Achievements;
-using RoR2.CharacterAI;
-using RoR2.Projectile;
-using RoR2.Skills;
-using RoR2.SurvivorMannequins;
-using RoR2.UI;
-using RoR2.WwiseUtils;
-using TMPro;
+// Stand-in for the game's EffectComponent: the EffectData a spawned effect was given, its sound and its parenting.
 using UnityEngine;
-using UnityEngine.AddressableAssets;
-using UnityEngine.EventSystems;
-using UnityEngine.Networking;
-using UnityEngine.Rendering;
-using UnityEngine.ResourceManagement.AsyncOperations;
-using UnityEngine.UI;
 
 namespace RoR2
 {
-    public partial class EffectComponent : global::UnityEngine.MonoBehaviour
+    public partial class EffectComponent : MonoBehaviour
     {
-        public bool applyScale;
+        public EffectIndex effectIndex = EffectIndex.Invalid;
         public EffectData effectData;
+        public bool positionAtReferencedTransform, parentToReferencedTransform, applyScale, disregardZScale;
+        public string soundName;
+
+        void Start()
+        {
+            if (effectData != null)
+            {
+                var root = effectData.ResolveNetworkedObjectReference();
+                if (root && positionAtReferencedTransform) transform.SetPositionAndRotation(root.transform.position, root.transform.rotation);
+                if (root && parentToReferencedTransform) transform.SetParent(root.transform, true);
+                if (applyScale) { float s = effectData.scale; transform.localScale = new Vector3(s, s, disregardZScale ? transform.localScale.z : s); }
+            }
+            if (!string.IsNullOrEmpty(soundName)) Util.PlaySound(soundName, gameObject);
+        }
     }
 }

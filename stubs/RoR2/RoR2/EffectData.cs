@@ -1,42 +1,26 @@
-// Stand-in for RoR2.EffectData: GEN
-using System;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using EntityStates;
-using EntityStates.Commando;
-using EntityStates.FalseSonBoss;
-using EntityStates.Huntress;
-using HG.BlendableTypes;
-using KinematicCharacterController;
-using RoR2;
-using RoR2.Achievements;
-using RoR2.CharacterAI;
-using RoR2.Projectile;
-using RoR2.Skills;
-using RoR2.SurvivorMannequins;
-using RoR2.UI;
-using RoR2.WwiseUtils;
-using TMPro;
+// Stand-in for the game's EffectData: where and how an effect shows, handed to the spawned effect.
 using UnityEngine;
-using UnityEngine.AddressableAssets;
-using UnityEngine.EventSystems;
-using UnityEngine.Networking;
-using UnityEngine.Rendering;
-using UnityEngine.ResourceManagement.AsyncOperations;
-using UnityEngine.UI;
 
 namespace RoR2
 {
     public partial class EffectData
     {
-        public EffectData() { }
-        public bool genericBool;
-        public float genericFloat;
+        public Vector3 origin, start;
+        public Quaternion rotation = Quaternion.identity;
+        public float scale = 1f, genericFloat;
+        public Color color = Color.white;
         public uint genericUInt;
-        public Vector3 origin;
+        public bool genericBool;
+        public int modelChildIndex = -1;
         public GameObject rootObject { get; set; }
-        public Quaternion rotation;
-        public float scale;
-        public Vector3 start;
+        public HurtBox hurtBox;
+
+        public void SetNetworkedObjectReference(GameObject networkedObject) => rootObject = networkedObject;
+        public GameObject ResolveNetworkedObjectReference() => rootObject;
+        public void SetHurtBoxReference(HurtBox hurtBox) { this.hurtBox = hurtBox; rootObject = hurtBox ? hurtBox.gameObject : null; }
+        public void SetHurtBoxReference(GameObject gameObject) => SetHurtBoxReference(gameObject ? gameObject.GetComponent<HurtBox>() : null);
+        public GameObject ResolveHurtBoxReference() => hurtBox ? hurtBox.gameObject : rootObject;
+        public EffectData Clone() => (EffectData)MemberwiseClone();
+        public void Reset() { origin = start = Vector3.zero; rotation = Quaternion.identity; scale = 1f; genericFloat = 0f; genericUInt = 0; genericBool = false; rootObject = null; hurtBox = null; modelChildIndex = -1; }
     }
 }

@@ -1,35 +1,49 @@
-// Stand-in for RoR2.EffectManager: GEN
+// Stand-in for the game's EffectManager: instantiates effect prefabs with their EffectData (host hook onEffectSpawned).
 using System;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using EntityStates;
-using EntityStates.Commando;
-using EntityStates.FalseSonBoss;
-using EntityStates.Huntress;
-using HG.BlendableTypes;
-using KinematicCharacterController;
-using RoR2;
-using RoR2.Achievements;
-using RoR2.CharacterAI;
-using RoR2.Projectile;
-using RoR2.Skills;
-using RoR2.SurvivorMannequins;
-using RoR2.UI;
-using RoR2.WwiseUtils;
-using TMPro;
 using UnityEngine;
-using UnityEngine.AddressableAssets;
-using UnityEngine.EventSystems;
-using UnityEngine.Networking;
-using UnityEngine.Rendering;
-using UnityEngine.ResourceManagement.AsyncOperations;
-using UnityEngine.UI;
 
 namespace RoR2
 {
     public static partial class EffectManager
     {
-        public static void SimpleSoundEffect(NetworkSoundEventIndex soundEventIndex, Vector3 soundPosition, bool transmit) { }
-        public static void SpawnEffect(GameObject effectPrefab, EffectData effectData, bool transmit) { }
+        public static event Action<GameObject, EffectData> onEffectSpawned;
+
+        public static void SpawnEffect(GameObject effectPrefab, EffectData effectData, bool transmit)
+        {
+            if (!effectPrefab || effectData == null) return;
+            var data = effectData.Clone();
+            var go = UnityEngine.Object.Instantiate(effectPrefab, data.origin, data.rotation);
+            var ec = go.GetComponent<EffectComponent>();
+            if (ec) ec.effectData = data;
+            onEffectSpawned?.Invoke(go, data);
+        }
+
+        public static void SpawnEffect(EffectIndex effectIndex, EffectData effectData, bool transmit)
+        {
+            var def = EffectCatalog.GetEffectDef(effectIndex);
+            if (def != null) SpawnEffect(def.prefab, effectData, transmit);
+        }
+
+        public static void SimpleEffect(GameObject effectPrefab, Vector3 position, Quaternion rotation, bool transmit)
+            => SpawnEffect(effectPrefab, new EffectData { origin = position, rotation = rotation }, transmit);
+
+        public static void SimpleImpactEffect(GameObject effectPrefab, Vector3 hitPos, Vector3 normal, bool transmit)
+            => SpawnEffect(effectPrefab, new EffectData { origin = hitPos, rotation = Util.QuaternionSafeLookRotation(normal) }, transmit);
+
+        public static void SimpleMuzzleFlash(GameObject effectPrefab, GameObject obj, string muzzleName, bool transmit)
+        {
+            if (!obj) return;
+            var model = obj.GetComponent<ModelLocator>();
+            var locator = model && model.modelTransform ? model.modelTransform.GetComponent<ChildLocator>() : null;
+            var muzzle = locator ? locator.FindChild(muzzleName) : null;
+            var at = muzzle ? muzzle : obj.transform;
+            SpawnEffect(effectPrefab, new EffectData { origin = at.position, rotation = at.rotation, rootObject = obj }, transmit);
+        }
+
+        public static void SimpleSoundEffect(NetworkSoundEventIndex soundEventIndex, Vector3 soundPosition, bool transmit)
+        {
+            var name = NetworkSoundEventCatalog.GetEventNameFromNetworkIndex(soundEventIndex);
+            if (!string.IsNullOrEmpty(name)) AkSoundEngine.PostEvent(name, null);
+        }
     }
 }

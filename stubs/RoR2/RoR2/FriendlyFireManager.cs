@@ -1,34 +1,11 @@
-// Stand-in for RoR2.FriendlyFireManager: GEN
-using System;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using EntityStates;
-using EntityStates.Commando;
-using EntityStates.FalseSonBoss;
-using EntityStates.Huntress;
-using HG.BlendableTypes;
-using KinematicCharacterController;
-using RoR2;
-using RoR2.Achievements;
-using RoR2.CharacterAI;
-using RoR2.Projectile;
-using RoR2.Skills;
-using RoR2.SurvivorMannequins;
-using RoR2.UI;
-using RoR2.WwiseUtils;
-using TMPro;
-using UnityEngine;
-using UnityEngine.AddressableAssets;
-using UnityEngine.EventSystems;
-using UnityEngine.Networking;
-using UnityEngine.Rendering;
-using UnityEngine.ResourceManagement.AsyncOperations;
-using UnityEngine.UI;
-
+// Stand-in for the game's FriendlyFireManager, friendly fire off: only other teams are hit.
 namespace RoR2
 {
     public static partial class FriendlyFireManager
     {
-        public static bool ShouldDirectHitProceed(HealthComponent victim, TeamIndex attackerTeam) => default;
+        public static bool ShouldDirectHitProceed(HealthComponent victim, TeamIndex attackerTeam)
+            => !victim || attackerTeam == TeamIndex.None || TeamComponent.GetObjectTeam(victim.gameObject) != attackerTeam;
+
+        public static bool ShouldSplashHitProceed(HealthComponent victim, TeamIndex attackerTeam) => ShouldDirectHitProceed(victim, attackerTeam);
     }
 }

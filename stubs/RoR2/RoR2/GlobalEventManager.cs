@@ -1,35 +1,19 @@
-// Stand-in for RoR2.GlobalEventManager: GEN
+// Stand-in for the game's GlobalEventManager: the server's damage and death events.
 using System;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using EntityStates;
-using EntityStates.Commando;
-using EntityStates.FalseSonBoss;
-using EntityStates.Huntress;
-using HG.BlendableTypes;
-using KinematicCharacterController;
-using RoR2;
-using RoR2.Achievements;
-using RoR2.CharacterAI;
-using RoR2.Projectile;
-using RoR2.Skills;
-using RoR2.SurvivorMannequins;
-using RoR2.UI;
-using RoR2.WwiseUtils;
-using TMPro;
 using UnityEngine;
-using UnityEngine.AddressableAssets;
-using UnityEngine.EventSystems;
-using UnityEngine.Networking;
-using UnityEngine.Rendering;
-using UnityEngine.ResourceManagement.AsyncOperations;
-using UnityEngine.UI;
 
 namespace RoR2
 {
-    public partial class GlobalEventManager : global::UnityEngine.MonoBehaviour
+    public partial class GlobalEventManager : MonoBehaviour
     {
+        public static GlobalEventManager instance;
         public static event Action<DamageReport> onCharacterDeathGlobal;
         public static event Action<DamageReport> onServerDamageDealt;
+
+        void OnEnable() => instance = this;
+        void OnDisable() { if (instance == this) instance = null; }
+
+        public static void ServerDamageDealt(DamageReport damageReport) => onServerDamageDealt?.Invoke(damageReport);
+        public static void OnCharacterDeath(DamageReport damageReport) => onCharacterDeathGlobal?.Invoke(damageReport);
     }
 }

@@ -1,34 +1,15 @@
-// Stand-in for RoR2.InstanceTracker: GEN
-using System;
+// Stand-in for the game's InstanceTracker: live instances of a component type, added on enable.
 using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using EntityStates;
-using EntityStates.Commando;
-using EntityStates.FalseSonBoss;
-using EntityStates.Huntress;
-using HG.BlendableTypes;
-using KinematicCharacterController;
-using RoR2;
-using RoR2.Achievements;
-using RoR2.CharacterAI;
-using RoR2.Projectile;
-using RoR2.Skills;
-using RoR2.SurvivorMannequins;
-using RoR2.UI;
-using RoR2.WwiseUtils;
-using TMPro;
-using UnityEngine;
-using UnityEngine.AddressableAssets;
-using UnityEngine.EventSystems;
-using UnityEngine.Networking;
-using UnityEngine.Rendering;
-using UnityEngine.ResourceManagement.AsyncOperations;
-using UnityEngine.UI;
 
 namespace RoR2
 {
     public static partial class InstanceTracker
     {
-        public static List<T> GetInstancesList<T>() => default;
+        static class Store<T> { public static readonly List<T> list = new List<T>(); }
+
+        public static List<T> GetInstancesList<T>() => Store<T>.list;
+        public static void Add<T>(T instance) { if (!Store<T>.list.Contains(instance)) Store<T>.list.Add(instance); }
+        public static void Remove<T>(T instance) => Store<T>.list.Remove(instance);
+        public static bool Any<T>() => Store<T>.list.Count > 0;
     }
 }

@@ -1,35 +1,22 @@
-// Stand-in for RoR2.LocalUser: GEN
-using System;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using EntityStates;
-using EntityStates.Commando;
-using EntityStates.FalseSonBoss;
-using EntityStates.Huntress;
-using HG.BlendableTypes;
-using KinematicCharacterController;
-using RoR2;
-using RoR2.Achievements;
-using RoR2.CharacterAI;
-using RoR2.Projectile;
-using RoR2.Skills;
-using RoR2.SurvivorMannequins;
+// Stand-in for the game's LocalUser: the local player, their network user, master, body and camera.
 using RoR2.UI;
-using RoR2.WwiseUtils;
-using TMPro;
 using UnityEngine;
-using UnityEngine.AddressableAssets;
-using UnityEngine.EventSystems;
-using UnityEngine.Networking;
-using UnityEngine.Rendering;
-using UnityEngine.ResourceManagement.AsyncOperations;
-using UnityEngine.UI;
 
 namespace RoR2
 {
     public partial class LocalUser
     {
-        public CharacterBody cachedBody { get; set; }
+        public int id;
+        public NetworkUser currentNetworkUser { get; set; }
+        public CameraRigController cameraRigController { get; set; }
         public MPEventSystem eventSystem { get; set; }
+        UserProfile profile;
+        public UserProfile userProfile { get => profile ?? AchievementManager.userProfile; set => profile = value; }
+
+        public CharacterMaster cachedMaster => currentNetworkUser ? currentNetworkUser.master : null;
+        public GameObject cachedMasterObject { get { var m = cachedMaster; return m ? m.gameObject : null; } }
+        public PlayerCharacterMasterController cachedMasterController { get { var m = cachedMaster; return m ? m.playerCharacterMasterController : null; } }
+        public CharacterBody cachedBody { get { var m = cachedMaster; return m ? m.GetBody() : null; } }
+        public GameObject cachedBodyObject { get { var b = cachedBody; return b ? b.gameObject : null; } }
     }
 }

@@ -1,34 +1,37 @@
-// Stand-in for RoR2.LocalUserManager: GEN
-using System;
+// Stand-in for the game's LocalUserManager: the local users, with a host-side way to add the local player.
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using EntityStates;
-using EntityStates.Commando;
-using EntityStates.FalseSonBoss;
-using EntityStates.Huntress;
-using HG.BlendableTypes;
-using KinematicCharacterController;
-using RoR2;
-using RoR2.Achievements;
-using RoR2.CharacterAI;
-using RoR2.Projectile;
-using RoR2.Skills;
-using RoR2.SurvivorMannequins;
-using RoR2.UI;
-using RoR2.WwiseUtils;
-using TMPro;
 using UnityEngine;
-using UnityEngine.AddressableAssets;
-using UnityEngine.EventSystems;
-using UnityEngine.Networking;
-using UnityEngine.Rendering;
-using UnityEngine.ResourceManagement.AsyncOperations;
-using UnityEngine.UI;
 
 namespace RoR2
 {
     public static partial class LocalUserManager
     {
-        public static ReadOnlyCollection<LocalUser> readOnlyLocalUsersList { get; set; }
+        static readonly List<LocalUser> localUsersList = new List<LocalUser>();
+
+        // Users whose network user was destroyed (e.g. by a world reset) are dropped.
+        public static ReadOnlyCollection<LocalUser> readOnlyLocalUsersList
+        {
+            get { localUsersList.RemoveAll(u => !u.currentNetworkUser); return localUsersList.AsReadOnly(); }
+        }
+
+        public static LocalUser GetFirstLocalUser() { var list = readOnlyLocalUsersList; return list.Count > 0 ? list[0] : null; }
+
+        // Host side: makes the master the local player's, with a PlayerCharacterMasterController, a NetworkUser, a LocalUser and a camera rig.
+        public static LocalUser AddLocalPlayer(CharacterMaster master)
+        {
+            var controller = master.GetComponent<PlayerCharacterMasterController>();
+            if (!controller) controller = master.gameObject.AddComponent<PlayerCharacterMasterController>();
+            var networkUser = new GameObject("NetworkUser").AddComponent<NetworkUser>();
+            var user = new LocalUser { id = readOnlyLocalUsersList.Count, currentNetworkUser = networkUser };
+            networkUser.localUser = user;
+            controller.LinkToNetworkUserServer(networkUser);
+            var rig = new GameObject("CameraRig").AddComponent<CameraRigController>();
+            rig.viewer = networkUser;
+            rig.localUserViewer = user;
+            user.cameraRigController = rig;
+            localUsersList.Add(user);
+            return user;
+        }
     }
 }

@@ -1,35 +1,20 @@
-// Stand-in for RoR2.ModelLocator: GEN
+// Stand-in for the game's ModelLocator: where a body's model is (the model stays a child of the body).
 using System;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using EntityStates;
-using EntityStates.Commando;
-using EntityStates.FalseSonBoss;
-using EntityStates.Huntress;
-using HG.BlendableTypes;
-using KinematicCharacterController;
-using RoR2;
-using RoR2.Achievements;
-using RoR2.CharacterAI;
-using RoR2.Projectile;
-using RoR2.Skills;
-using RoR2.SurvivorMannequins;
-using RoR2.UI;
-using RoR2.WwiseUtils;
-using TMPro;
 using UnityEngine;
-using UnityEngine.AddressableAssets;
-using UnityEngine.EventSystems;
-using UnityEngine.Networking;
-using UnityEngine.Rendering;
-using UnityEngine.ResourceManagement.AsyncOperations;
-using UnityEngine.UI;
 
 namespace RoR2
 {
-    public partial class ModelLocator : global::UnityEngine.MonoBehaviour
+    public partial class ModelLocator : MonoBehaviour
     {
+        public Transform _modelTransform;
         public Transform modelBaseTransform;
-        public Transform modelTransform { get; set; }
+        public bool autoUpdateModelTransform = true, dontDetatchFromParent, noCorpse, dontReleaseModelOnDeath, preserveModel, normalizeToFloor;
+        public event Action<Transform> onModelChanged;
+
+        public Transform modelTransform
+        {
+            get => _modelTransform;
+            set { _modelTransform = value; onModelChanged?.Invoke(value); }
+        }
     }
 }

@@ -1,34 +1,28 @@
-// Stand-in for RoR2.ModelSkinController: GEN
-using System;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using EntityStates;
-using EntityStates.Commando;
-using EntityStates.FalseSonBoss;
-using EntityStates.Huntress;
-using HG.BlendableTypes;
-using KinematicCharacterController;
-using RoR2;
-using RoR2.Achievements;
-using RoR2.CharacterAI;
-using RoR2.Projectile;
-using RoR2.Skills;
-using RoR2.SurvivorMannequins;
-using RoR2.UI;
-using RoR2.WwiseUtils;
-using TMPro;
+// Stand-in for the game's ModelSkinController: a model's skins, the body's skin applied at start.
 using UnityEngine;
-using UnityEngine.AddressableAssets;
-using UnityEngine.EventSystems;
-using UnityEngine.Networking;
-using UnityEngine.Rendering;
-using UnityEngine.ResourceManagement.AsyncOperations;
-using UnityEngine.UI;
 
 namespace RoR2
 {
-    public partial class ModelSkinController : global::UnityEngine.MonoBehaviour
+    public partial class ModelSkinController : MonoBehaviour
     {
-        public SkinDef[] skins;
+        public SkinDef[] skins = new SkinDef[0];
+        public int currentSkinIndex = -1;
+        public CharacterModel characterModel;
+
+        void Awake() => characterModel = GetComponent<CharacterModel>();
+
+        void Start()
+        {
+            if (currentSkinIndex >= 0) return;
+            var body = characterModel ? characterModel.body : null;
+            ApplySkin(body ? (int)body.skinIndex : 0);
+        }
+
+        public virtual void ApplySkin(int skinIndex)
+        {
+            if (skins == null || skinIndex < 0 || skinIndex >= skins.Length || !skins[skinIndex]) return;
+            currentSkinIndex = skinIndex;
+            skins[skinIndex].Apply(gameObject);
+        }
     }
 }

@@ -1,35 +1,26 @@
-// Stand-in for RoR2.NetworkUser: GEN
-using System;
+// Stand-in for the game's NetworkUser: a connected player, its local user and its master.
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using EntityStates;
-using EntityStates.Commando;
-using EntityStates.FalseSonBoss;
-using EntityStates.Huntress;
-using HG.BlendableTypes;
-using KinematicCharacterController;
-using RoR2;
-using RoR2.Achievements;
-using RoR2.CharacterAI;
-using RoR2.Projectile;
-using RoR2.Skills;
-using RoR2.SurvivorMannequins;
-using RoR2.UI;
-using RoR2.WwiseUtils;
-using TMPro;
 using UnityEngine;
-using UnityEngine.AddressableAssets;
-using UnityEngine.EventSystems;
 using UnityEngine.Networking;
-using UnityEngine.Rendering;
-using UnityEngine.ResourceManagement.AsyncOperations;
-using UnityEngine.UI;
 
 namespace RoR2
 {
-    public partial class NetworkUser : global::UnityEngine.Networking.NetworkBehaviour
+    public partial class NetworkUser : NetworkBehaviour
     {
-        public virtual CharacterBody GetCurrentBody() => default;
+        static readonly List<NetworkUser> instancesList = new List<NetworkUser>();
+        public static ReadOnlyCollection<NetworkUser> readOnlyInstancesList => instancesList.FindAll(u => u && u.isActiveAndEnabled).AsReadOnly();
+        public static ReadOnlyCollection<NetworkUser> readOnlyLocalPlayersList => instancesList.FindAll(u => u && u.localUser != null).AsReadOnly();
+
         public LocalUser localUser;
+        public string userName = "Player";
+        public GameObject masterObject { get; set; }
+        public CharacterMaster master => masterObject ? masterObject.GetComponent<CharacterMaster>() : null;
+
+        public CharacterBody GetCurrentBody() { var m = master; return m ? m.GetBody() : null; }
+
+        public void OnEnable() { if (!instancesList.Contains(this)) instancesList.Add(this); }
+        public void OnDisable() => instancesList.Remove(this);
+        public void OnDestroy() => instancesList.Remove(this);
     }
 }

@@ -1,47 +1,77 @@
-// Stand-in for RoR2.OverlapAttack: GEN
-using System;
+// Stand-in for the game's OverlapAttack: hit boxes against hurt boxes, each health hit once per attack.
 using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using EntityStates;
-using EntityStates.Commando;
-using EntityStates.FalseSonBoss;
-using EntityStates.Huntress;
-using HG.BlendableTypes;
-using KinematicCharacterController;
-using RoR2;
-using RoR2.Achievements;
-using RoR2.CharacterAI;
-using RoR2.Projectile;
-using RoR2.Skills;
-using RoR2.SurvivorMannequins;
-using RoR2.UI;
-using RoR2.WwiseUtils;
-using TMPro;
 using UnityEngine;
-using UnityEngine.AddressableAssets;
-using UnityEngine.EventSystems;
-using UnityEngine.Networking;
-using UnityEngine.Rendering;
-using UnityEngine.ResourceManagement.AsyncOperations;
-using UnityEngine.UI;
 
 namespace RoR2
 {
     public partial class OverlapAttack
     {
-        public OverlapAttack() { }
-        public GameObject attacker;
-        public float damage;
-        public DamageTypeCombo damageType;
-        public virtual bool Fire(List<HurtBox> hitResults = null) => default;
-        public Vector3 forceVector;
-        public HitBoxGroup hitBoxGroup;
-        public GameObject hitEffectPrefab;
-        public NetworkSoundEventIndex impactSound;
-        public GameObject inflictor;
-        public bool isCrit;
-        public float procCoefficient;
-        public float pushAwayForce;
+        public GameObject attacker, inflictor, hitEffectPrefab;
         public TeamIndex teamIndex;
+        public AttackerFiltering attackerFiltering = AttackerFiltering.NeverHitSelf;
+        public Vector3 forceVector;
+        public float pushAwayForce, damage = 1f, procCoefficient = 1f;
+        public bool isCrit;
+        public ProcChainMask procChainMask;
+        public HitBoxGroup hitBoxGroup;
+        public NetworkSoundEventIndex impactSound = NetworkSoundEventIndex.Invalid;
+        public DamageColorIndex damageColorIndex;
+        public DamageTypeCombo damageType;
+        public int maximumOverlapTargets = 100;
+        public List<int> moddedDamageTypes = new List<int>();
+        public readonly List<HealthComponent> ignoredHealthComponentList = new List<HealthComponent>();
+
+        public virtual bool Fire(List<HurtBox> hitResults = null)
+        {
+            if (!hitBoxGroup || hitBoxGroup.hitBoxes == null) return false;
+            var found = new List<(HealthComponent hc, HurtBox hb, Vector3 at)>();
+            void Consider(HealthComponent hc, HurtBox hb, Vector3 at)
+            {
+                if (!hc || !hc.alive || ignoredHealthComponentList.Contains(hc) || found.Exists(f => f.hc == hc)) return;
+                bool self = attacker && hc.gameObject == attacker;
+                if (self ? attackerFiltering != AttackerFiltering.AlwaysHit && attackerFiltering != AttackerFiltering.AlwaysHitSelf
+                         : !FriendlyFireManager.ShouldDirectHitProceed(hc, teamIndex)) return;
+                found.Add((hc, hb, at));
+            }
+            foreach (var box in hitBoxGroup.hitBoxes)
+            {
+                if (!box || !box.gameObject.activeInHierarchy) continue;
+                var t = box.transform;
+                var scale = t.lossyScale;
+                foreach (var col in Physics.OverlapBox(t.position, scale * 0.5f, t.rotation, LayerIndex.entityPrecise.mask, QueryTriggerInteraction.Collide))
+                {
+                    var hb = col.GetComponent<HurtBox>();
+                    Consider(Util.HealthOf(hb), hb, col.bounds.center);
+                }
+                foreach (var b in Util.BodiesWithoutHurtBoxes())
+                {
+                    var l = t.InverseTransformPoint(b.corePosition);
+                    if (Mathf.Abs(l.x) <= 0.5f + b.radius / Mathf.Max(0.01f, Mathf.Abs(scale.x)) && Mathf.Abs(l.y) <= 0.5f + b.radius / Mathf.Max(0.01f, Mathf.Abs(scale.y))
+                        && Mathf.Abs(l.z) <= 0.5f + b.radius / Mathf.Max(0.01f, Mathf.Abs(scale.z))) Consider(b.healthComponent, null, b.corePosition);
+                }
+            }
+            int n = 0;
+            var from = attacker ? attacker.transform.position : hitBoxGroup.transform.position;
+            foreach (var (hc, hb, at) in found)
+            {
+                if (n >= maximumOverlapTargets) break;
+                n++;
+                ignoredHealthComponentList.Add(hc);
+                var push = at - from;
+                push.y = 0f;
+                hc.TakeDamage(new DamageInfo
+                {
+                    attacker = attacker, inflictor = inflictor, damage = damage, crit = isCrit, position = at,
+                    force = forceVector + pushAwayForce * push.normalized, procCoefficient = procCoefficient, procChainMask = procChainMask,
+                    damageType = damageType, damageColorIndex = damageColorIndex, inflictedHurtbox = hb, moddedDamageTypes = new List<int>(moddedDamageTypes),
+                });
+                hitResults?.Add(hb);
+                if (hitEffectPrefab) EffectManager.SimpleImpactEffect(hitEffectPrefab, at, -push.normalized, true);
+                if (impactSound != NetworkSoundEventIndex.Invalid) EffectManager.SimpleSoundEffect(impactSound, at, true);
+            }
+            return n > 0;
+        }
+
+        public void ResetIgnoredHealthComponents() => ignoredHealthComponentList.Clear();
     }
 }

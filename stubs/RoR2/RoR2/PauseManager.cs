@@ -1,34 +1,11 @@
-// Stand-in for RoR2.PauseManager: GEN
-using System;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using EntityStates;
-using EntityStates.Commando;
-using EntityStates.FalseSonBoss;
-using EntityStates.Huntress;
-using HG.BlendableTypes;
-using KinematicCharacterController;
-using RoR2;
-using RoR2.Achievements;
-using RoR2.CharacterAI;
-using RoR2.Projectile;
-using RoR2.Skills;
-using RoR2.SurvivorMannequins;
-using RoR2.UI;
-using RoR2.WwiseUtils;
-using TMPro;
+// Stand-in for the game's PauseManager: never paused unless the host says so.
 using UnityEngine;
-using UnityEngine.AddressableAssets;
-using UnityEngine.EventSystems;
-using UnityEngine.Networking;
-using UnityEngine.Rendering;
-using UnityEngine.ResourceManagement.AsyncOperations;
-using UnityEngine.UI;
 
 namespace RoR2
 {
-    public partial class PauseManager : global::UnityEngine.MonoBehaviour
+    public partial class PauseManager : MonoBehaviour
     {
-        public static bool PauseScreenIsOpen() => default;
+        public static bool isPaused;
+        public static bool PauseScreenIsOpen() => isPaused;
     }
 }

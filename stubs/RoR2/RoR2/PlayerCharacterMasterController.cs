@@ -1,34 +1,37 @@
-// Stand-in for RoR2.PlayerCharacterMasterController: GEN
-using System;
+// Stand-in for the game's PlayerCharacterMasterController: links a master to its network user; the host feeds the body's inputs.
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using EntityStates;
-using EntityStates.Commando;
-using EntityStates.FalseSonBoss;
-using EntityStates.Huntress;
-using HG.BlendableTypes;
-using KinematicCharacterController;
-using RoR2;
-using RoR2.Achievements;
-using RoR2.CharacterAI;
-using RoR2.Projectile;
-using RoR2.Skills;
-using RoR2.SurvivorMannequins;
-using RoR2.UI;
-using RoR2.WwiseUtils;
-using TMPro;
 using UnityEngine;
-using UnityEngine.AddressableAssets;
-using UnityEngine.EventSystems;
 using UnityEngine.Networking;
-using UnityEngine.Rendering;
-using UnityEngine.ResourceManagement.AsyncOperations;
-using UnityEngine.UI;
 
 namespace RoR2
 {
-    public partial class PlayerCharacterMasterController : global::UnityEngine.Networking.NetworkBehaviour
+    public partial class PlayerCharacterMasterController : NetworkBehaviour
     {
-        public NetworkUser networkUser { get; set; }
+        static readonly List<PlayerCharacterMasterController> _instances = new List<PlayerCharacterMasterController>();
+        public static ReadOnlyCollection<PlayerCharacterMasterController> instances => _instances.FindAll(p => p && p.isActiveAndEnabled).AsReadOnly();
+
+        public GameObject networkUserObject;
+
+        public NetworkUser networkUser
+        {
+            get => networkUserObject ? networkUserObject.GetComponent<NetworkUser>() : null;
+            set => networkUserObject = value ? value.gameObject : null;
+        }
+
+        public bool isConnected => networkUserObject;
+        public CharacterMaster master => GetComponent<CharacterMaster>();
+        public CharacterBody body { get { var m = master; return m ? m.GetBody() : null; } }
+        public InputBankTest bodyInputs { get { var b = body; return b ? b.inputBank : null; } }
+
+        public void LinkToNetworkUserServer(NetworkUser user)
+        {
+            networkUser = user;
+            if (user) user.masterObject = gameObject;
+        }
+
+        public void OnEnable() { if (!_instances.Contains(this)) _instances.Add(this); }
+        public void OnDisable() => _instances.Remove(this);
+        public void OnDestroy() => _instances.Remove(this);
     }
 }

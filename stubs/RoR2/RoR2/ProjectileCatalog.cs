@@ -1,34 +1,33 @@
-// Stand-in for RoR2.ProjectileCatalog: GEN
-using System;
+// Stand-in for the game's ProjectileCatalog: projectile prefabs by index, filled from content packs.
 using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using EntityStates;
-using EntityStates.Commando;
-using EntityStates.FalseSonBoss;
-using EntityStates.Huntress;
-using HG.BlendableTypes;
-using KinematicCharacterController;
-using RoR2;
-using RoR2.Achievements;
-using RoR2.CharacterAI;
 using RoR2.Projectile;
-using RoR2.Skills;
-using RoR2.SurvivorMannequins;
-using RoR2.UI;
-using RoR2.WwiseUtils;
-using TMPro;
 using UnityEngine;
-using UnityEngine.AddressableAssets;
-using UnityEngine.EventSystems;
-using UnityEngine.Networking;
-using UnityEngine.Rendering;
-using UnityEngine.ResourceManagement.AsyncOperations;
-using UnityEngine.UI;
 
 namespace RoR2
 {
     public static partial class ProjectileCatalog
     {
-        public static GameObject GetProjectilePrefab(int index) => default;
+        static readonly List<GameObject> prefabs = new List<GameObject>();
+        public static int projectilePrefabCount => prefabs.Count;
+
+        public static void SetProjectilePrefabs(GameObject[] newProjectilePrefabs)
+        {
+            prefabs.Clear();
+            foreach (var p in newProjectilePrefabs) if (p) Register(p);
+        }
+
+        // Stand-in: a prefab fired without being in a content pack is appended.
+        public static int Register(GameObject prefab)
+        {
+            prefabs.Add(prefab);
+            var pc = prefab.GetComponent<ProjectileController>();
+            if (pc) pc.catalogIndex = prefabs.Count - 1;
+            return prefabs.Count - 1;
+        }
+
+        public static GameObject GetProjectilePrefab(int index) => index >= 0 && index < prefabs.Count ? prefabs[index] : null;
+        public static int GetProjectileIndex(GameObject projectileObject) => projectileObject ? prefabs.IndexOf(projectileObject) : -1;
+        public static int FindProjectileIndex(string projectileName) => prefabs.FindIndex(p => p && p.name == projectileName);
+        public static string GetProjectileName(int index) { var p = GetProjectilePrefab(index); return p ? p.name : null; }
     }
 }

@@ -1,34 +1,19 @@
-// Stand-in for RoR2.RegisterAchievementAttribute: GEN
+// Stand-in for the game's RegisterAchievementAttribute: marks a BaseAchievement class with its identifier, reward and server tracker.
 using System;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using EntityStates;
-using EntityStates.Commando;
-using EntityStates.FalseSonBoss;
-using EntityStates.Huntress;
-using HG.BlendableTypes;
-using KinematicCharacterController;
-using RoR2;
-using RoR2.Achievements;
-using RoR2.CharacterAI;
-using RoR2.Projectile;
-using RoR2.Skills;
-using RoR2.SurvivorMannequins;
-using RoR2.UI;
-using RoR2.WwiseUtils;
-using TMPro;
-using UnityEngine;
-using UnityEngine.AddressableAssets;
-using UnityEngine.EventSystems;
-using UnityEngine.Networking;
-using UnityEngine.Rendering;
-using UnityEngine.ResourceManagement.AsyncOperations;
-using UnityEngine.UI;
 
 namespace RoR2
 {
-    public partial class RegisterAchievementAttribute : System.Attribute
+    [AttributeUsage(AttributeTargets.Class)]
+    public partial class RegisterAchievementAttribute : Attribute
     {
-        public RegisterAchievementAttribute(string identifier, string unlockableRewardIdentifier, string prerequisiteAchievementIdentifier, uint lunarCoinReward, Type serverTrackerType = null) { }
+        public readonly string identifier, unlockableRewardIdentifier, prerequisiteAchievementIdentifier;
+        public readonly uint lunarCoinReward;
+        public readonly Type serverTrackerType;
+
+        public RegisterAchievementAttribute(string identifier, string unlockableRewardIdentifier, string prerequisiteAchievementIdentifier, uint lunarCoinReward, Type serverTrackerType = null)
+        {
+            this.identifier = identifier; this.unlockableRewardIdentifier = unlockableRewardIdentifier;
+            this.prerequisiteAchievementIdentifier = prerequisiteAchievementIdentifier; this.lunarCoinReward = lunarCoinReward; this.serverTrackerType = serverTrackerType;
+        }
     }
 }

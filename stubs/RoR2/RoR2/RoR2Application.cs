@@ -1,37 +1,30 @@
-// Stand-in for RoR2.RoR2Application: GEN
+// Stand-in for the game's RoR2Application: the app object whose ticks raise onFixedUpdate/onUpdate; onLoad after content loads.
 using System;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using EntityStates;
-using EntityStates.Commando;
-using EntityStates.FalseSonBoss;
-using EntityStates.Huntress;
-using HG.BlendableTypes;
-using KinematicCharacterController;
-using RoR2;
-using RoR2.Achievements;
-using RoR2.CharacterAI;
-using RoR2.Projectile;
-using RoR2.Skills;
-using RoR2.SurvivorMannequins;
-using RoR2.UI;
-using RoR2.WwiseUtils;
-using TMPro;
 using UnityEngine;
-using UnityEngine.AddressableAssets;
-using UnityEngine.EventSystems;
-using UnityEngine.Networking;
-using UnityEngine.Rendering;
-using UnityEngine.ResourceManagement.AsyncOperations;
-using UnityEngine.UI;
 
 namespace RoR2
 {
-    public partial class RoR2Application : global::UnityEngine.MonoBehaviour
+    public partial class RoR2Application : MonoBehaviour
     {
         public static RoR2Application instance { get; set; }
-        public static event Action onFixedUpdate;
-        public static event Action onLoad;
-        public static event Action onUpdate;
+        public static event Action onFixedUpdate, onUpdate, onLateUpdate, onLoad;
+        public static bool isInSinglePlayer => true;
+        public static bool isInMultiPlayer => false;
+        public static bool loadFinished { get; private set; }
+
+        internal static void RaiseLoad() { loadFinished = true; onLoad?.Invoke(); }
+        internal static RoR2Application Ensure() => instance ? instance : new GameObject("RoR2Application").AddComponent<RoR2Application>();
+
+        void Awake()
+        {
+            instance = this;
+            if (!GetComponent<GlobalEventManager>()) gameObject.AddComponent<GlobalEventManager>();
+            if (!GetComponent<Projectile.ProjectileManager>()) gameObject.AddComponent<Projectile.ProjectileManager>();
+        }
+
+        void FixedUpdate() => onFixedUpdate?.Invoke();
+        void Update() => onUpdate?.Invoke();
+        void LateUpdate() => onLateUpdate?.Invoke();
+        void OnDestroy() { if (instance == this) instance = null; }
     }
 }

@@ -1,34 +1,27 @@
-// Stand-in for RoR2.ShakeEmitter: GEN
-using System;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using EntityStates;
-using EntityStates.Commando;
-using EntityStates.FalseSonBoss;
-using EntityStates.Huntress;
-using HG.BlendableTypes;
-using KinematicCharacterController;
-using RoR2;
-using RoR2.Achievements;
-using RoR2.CharacterAI;
-using RoR2.Projectile;
-using RoR2.Skills;
-using RoR2.SurvivorMannequins;
-using RoR2.UI;
-using RoR2.WwiseUtils;
-using TMPro;
+// Stand-in for the game's ShakeEmitter: keeps the shake's values and removes itself when it has run out.
 using UnityEngine;
-using UnityEngine.AddressableAssets;
-using UnityEngine.EventSystems;
-using UnityEngine.Networking;
-using UnityEngine.Rendering;
-using UnityEngine.ResourceManagement.AsyncOperations;
-using UnityEngine.UI;
 
 namespace RoR2
 {
-    public partial class ShakeEmitter : global::UnityEngine.MonoBehaviour
+    public partial class ShakeEmitter : MonoBehaviour
     {
-        public static ShakeEmitter CreateSimpleShakeEmitter(Vector3 position, Wave wave, float duration, float radius, bool amplitudeTimeDecay) => default;
+        public Wave wave;
+        public float duration, radius, age;
+        public bool amplitudeTimeDecay, scaleShakeRadiusWithLocalScale, shakeOnStart = true;
+
+        public static ShakeEmitter CreateSimpleShakeEmitter(Vector3 position, Wave wave, float duration, float radius, bool amplitudeTimeDecay)
+        {
+            var go = new GameObject("ShakeEmitter");
+            go.transform.position = position;
+            var s = go.AddComponent<ShakeEmitter>();
+            s.wave = wave; s.duration = duration; s.radius = radius; s.amplitudeTimeDecay = amplitudeTimeDecay;
+            return s;
+        }
+
+        void Update()
+        {
+            age += Time.deltaTime;
+            if (age >= duration) Destroy(gameObject);
+        }
     }
 }

@@ -1,34 +1,25 @@
-// Stand-in for RoR2.TeamComponent: GEN
-using System;
+// Stand-in for the game's TeamComponent: the body's team and the members of each team.
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using EntityStates;
-using EntityStates.Commando;
-using EntityStates.FalseSonBoss;
-using EntityStates.Huntress;
-using HG.BlendableTypes;
-using KinematicCharacterController;
-using RoR2;
-using RoR2.Achievements;
-using RoR2.CharacterAI;
-using RoR2.Projectile;
-using RoR2.Skills;
-using RoR2.SurvivorMannequins;
-using RoR2.UI;
-using RoR2.WwiseUtils;
-using TMPro;
-using UnityEngine;
-using UnityEngine.AddressableAssets;
-using UnityEngine.EventSystems;
 using UnityEngine.Networking;
-using UnityEngine.Rendering;
-using UnityEngine.ResourceManagement.AsyncOperations;
-using UnityEngine.UI;
 
 namespace RoR2
 {
-    public partial class TeamComponent : global::UnityEngine.Networking.NetworkBehaviour
+    public partial class TeamComponent : NetworkBehaviour
     {
-        public TeamIndex teamIndex { get; set; }
+        static readonly List<TeamComponent> members = new List<TeamComponent>();
+
+        public TeamIndex _teamIndex = TeamIndex.None;
+        public bool hideAllyCardDisplay;
+
+        public TeamIndex teamIndex { get => _teamIndex; set => _teamIndex = value; }
+        public CharacterBody body => GetComponent<CharacterBody>();
+
+        public static ReadOnlyCollection<TeamComponent> GetTeamMembers(TeamIndex teamIndex)
+            => members.FindAll(m => m && m.isActiveAndEnabled && m.teamIndex == teamIndex).AsReadOnly();
+
+        public void OnEnable() { if (!members.Contains(this)) members.Add(this); }
+        public void OnDisable() => members.Remove(this);
+        public void OnDestroy() => members.Remove(this);
     }
 }

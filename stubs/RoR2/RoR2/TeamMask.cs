@@ -1,34 +1,20 @@
-// Stand-in for RoR2.TeamMask: GEN
-using System;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using EntityStates;
-using EntityStates.Commando;
-using EntityStates.FalseSonBoss;
-using EntityStates.Huntress;
-using HG.BlendableTypes;
-using KinematicCharacterController;
-using RoR2;
-using RoR2.Achievements;
-using RoR2.CharacterAI;
-using RoR2.Projectile;
-using RoR2.Skills;
-using RoR2.SurvivorMannequins;
-using RoR2.UI;
-using RoR2.WwiseUtils;
-using TMPro;
-using UnityEngine;
-using UnityEngine.AddressableAssets;
-using UnityEngine.EventSystems;
-using UnityEngine.Networking;
-using UnityEngine.Rendering;
-using UnityEngine.ResourceManagement.AsyncOperations;
-using UnityEngine.UI;
-
+// Stand-in for the game's TeamMask: a set of teams.
 namespace RoR2
 {
     public partial struct TeamMask
     {
-        public static TeamMask GetEnemyTeams(TeamIndex t) => default;
+        public byte a;
+
+        public static readonly TeamMask none = default;
+        public static readonly TeamMask all = new TeamMask { a = 0x1F };
+        public static readonly TeamMask allButNeutral = AllExcept(TeamIndex.Neutral);
+
+        public bool HasTeam(TeamIndex teamIndex) => teamIndex >= 0 && teamIndex < TeamIndex.Count && (a & (1 << (int)teamIndex)) != 0;
+        public void AddTeam(TeamIndex teamIndex) { if (teamIndex >= 0 && teamIndex < TeamIndex.Count) a |= (byte)(1 << (int)teamIndex); }
+        public void RemoveTeam(TeamIndex teamIndex) { if (teamIndex >= 0 && teamIndex < TeamIndex.Count) a &= (byte)~(1 << (int)teamIndex); }
+
+        public static TeamMask AllExcept(TeamIndex teamIndex) { TeamMask m = all; m.RemoveTeam(teamIndex); return m; }
+        public static TeamMask GetEnemyTeams(TeamIndex teamIndex) { TeamMask m = allButNeutral; m.RemoveTeam(teamIndex); return m; }
+        public static TeamMask GetUnprotectedTeams(TeamIndex teamIndex) => AllExcept(teamIndex);
     }
 }

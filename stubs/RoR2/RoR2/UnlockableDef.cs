@@ -1,33 +1,18 @@
-// Stand-in for RoR2.UnlockableDef: GEN
+// Stand-in for the game's UnlockableDef: an unlock (skin, character) by name, with its token and icon.
 using System;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using EntityStates;
-using EntityStates.Commando;
-using EntityStates.FalseSonBoss;
-using EntityStates.Huntress;
-using HG.BlendableTypes;
-using KinematicCharacterController;
-using RoR2;
-using RoR2.Achievements;
-using RoR2.CharacterAI;
-using RoR2.Projectile;
-using RoR2.Skills;
-using RoR2.SurvivorMannequins;
-using RoR2.UI;
-using RoR2.WwiseUtils;
-using TMPro;
 using UnityEngine;
-using UnityEngine.AddressableAssets;
-using UnityEngine.EventSystems;
-using UnityEngine.Networking;
-using UnityEngine.Rendering;
-using UnityEngine.ResourceManagement.AsyncOperations;
-using UnityEngine.UI;
 
 namespace RoR2
 {
-    public partial class UnlockableDef : global::UnityEngine.ScriptableObject
+    public enum UnlockableIndex { None = -1 }
+
+    public partial class UnlockableDef : ScriptableObject
     {
+        public string cachedName, nameToken = "???";
+        public Sprite achievementIcon;
+        public bool hidden;
+        public int sortScore;
+        public UnlockableIndex index = UnlockableIndex.None;
+        public Func<string> getHowToUnlockString, getUnlockedString;
     }
 }

@@ -1,39 +1,81 @@
-// Stand-in for RoR2.Util: GEN
+// Stand-in for the game's Util: sounds (posted by name, host hook onSoundPosted), rolls, rotations, raycasts and lookups.
 using System;
 using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using EntityStates;
-using EntityStates.Commando;
-using EntityStates.FalseSonBoss;
-using EntityStates.Huntress;
-using HG.BlendableTypes;
-using KinematicCharacterController;
-using RoR2;
-using RoR2.Achievements;
-using RoR2.CharacterAI;
-using RoR2.Projectile;
-using RoR2.Skills;
-using RoR2.SurvivorMannequins;
-using RoR2.UI;
-using RoR2.WwiseUtils;
-using TMPro;
 using UnityEngine;
-using UnityEngine.AddressableAssets;
-using UnityEngine.EventSystems;
 using UnityEngine.Networking;
-using UnityEngine.Rendering;
-using UnityEngine.ResourceManagement.AsyncOperations;
-using UnityEngine.UI;
 
 namespace RoR2
 {
     public static partial class Util
     {
-        public static bool CharacterRaycast(GameObject bodyObject, Ray ray, out RaycastHit hitInfo, float maxDistance, LayerMask layerMask, QueryTriggerInteraction queryTriggerInteraction) => throw new NotImplementedException();
-        public static GameObject FindNetworkObject(NetworkInstanceId id) => default;
-        public static uint PlayAttackSpeedSound(string soundString, GameObject gameObject, float attackSpeedStat) => default;
-        public static uint PlaySound(string soundString, GameObject gameObject) => default;
-        public static Quaternion QuaternionSafeLookRotation(Vector3 forward) => default;
-        public static Quaternion QuaternionSafeLookRotation(Vector3 forward, Vector3 upwards) => default;
+        public static event Action<string, GameObject> onSoundPosted;
+        internal static void SoundPosted(string name, GameObject go) => onSoundPosted?.Invoke(name, go);
+
+        public static uint PlaySound(string soundString, GameObject gameObject) => string.IsNullOrEmpty(soundString) ? 0u : AkSoundEngine.PostEvent(soundString, gameObject);
+        public static uint PlayAttackSpeedSound(string soundString, GameObject gameObject, float attackSpeedStat) => PlaySound(soundString, gameObject);
+        public static uint PlayScaledSound(string soundString, GameObject gameObject, float playbackRate) => PlaySound(soundString, gameObject);
+
+        public static bool CheckRoll(float percentChance, float luck = 0f, CharacterMaster effectOriginMaster = null)
+            => percentChance >= 100f || (percentChance > 0f && UnityEngine.Random.Range(0f, 100f) < percentChance);
+        public static bool CheckRoll(float percentChance, CharacterMaster effectOriginMaster) => CheckRoll(percentChance, 0f, effectOriginMaster);
+
+        public static Quaternion QuaternionSafeLookRotation(Vector3 forward) => forward.sqrMagnitude > Mathf.Epsilon ? Quaternion.LookRotation(forward) : Quaternion.identity;
+        public static Quaternion QuaternionSafeLookRotation(Vector3 forward, Vector3 upwards) => forward.sqrMagnitude > Mathf.Epsilon && upwards.sqrMagnitude > Mathf.Epsilon ? Quaternion.LookRotation(forward, upwards) : Quaternion.identity;
+
+        public static Vector3 GetCorePosition(CharacterBody body) => body ? body.corePosition : Vector3.zero;
+        public static Vector3 GetCorePosition(GameObject gameObject)
+        {
+            var body = gameObject ? gameObject.GetComponent<CharacterBody>() : null;
+            return body ? body.corePosition : gameObject ? gameObject.transform.position : Vector3.zero;
+        }
+
+        public static bool HasEffectiveAuthority(GameObject gameObject) => gameObject;
+        public static bool HasEffectiveAuthority(NetworkIdentity networkIdentity) => networkIdentity;
+        public static GameObject FindNetworkObject(NetworkInstanceId id) => NetworkServer.FindLocalObject(id);
+
+        public static NetworkUser LookUpBodyNetworkUser(CharacterBody body)
+            => body && body.master && body.master.playerCharacterMasterController ? body.master.playerCharacterMasterController.networkUser : null;
+        public static NetworkUser LookUpBodyNetworkUser(GameObject bodyObject) => LookUpBodyNetworkUser(bodyObject ? bodyObject.GetComponent<CharacterBody>() : null);
+
+        public static string GetBestBodyName(GameObject bodyObject)
+        {
+            var body = bodyObject ? bodyObject.GetComponent<CharacterBody>() : null;
+            return body ? Language.GetString(body.baseNameToken) : "???";
+        }
+
+        public static bool CharacterRaycast(GameObject bodyObject, Ray ray, out RaycastHit hitInfo, float maxDistance, LayerMask layerMask, QueryTriggerInteraction queryTriggerInteraction)
+        {
+            var hits = Physics.RaycastAll(ray.origin, ray.direction, maxDistance, layerMask, queryTriggerInteraction);
+            Array.Sort(hits, (a, b) => a.distance.CompareTo(b.distance));
+            foreach (var hit in hits)
+            {
+                var hc = HealthOf(hit.collider.GetComponent<HurtBox>());
+                if (bodyObject && ((hc && hc.gameObject == bodyObject) || hit.collider.transform.IsChildOf(bodyObject.transform))) continue;
+                hitInfo = hit;
+                return true;
+            }
+            hitInfo = default;
+            return false;
+        }
+
+        internal static HealthComponent HealthOf(HurtBox hb) => !hb ? null : hb.healthComponent ? hb.healthComponent : hb.GetComponentInParent<HealthComponent>();
+
+        internal static HurtBox[] HurtBoxesOf(CharacterBody body)
+        {
+            var boxes = body.GetComponentsInChildren<HurtBox>();
+            var model = body.modelLocator ? body.modelLocator.modelTransform : null;
+            if (boxes.Length == 0 && model) boxes = model.GetComponentsInChildren<HurtBox>();
+            foreach (var hb in boxes) if (!hb.healthComponent) hb.healthComponent = body.healthComponent;
+            return boxes;
+        }
+
+        internal static IEnumerable<CharacterBody> BodiesWithoutHurtBoxes()
+        {
+            var list = new List<CharacterBody>();
+            if (CharacterBody.readOnlyInstancesList != null)
+                foreach (var b in CharacterBody.readOnlyInstancesList)
+                    if (b && b.healthComponent && HurtBoxesOf(b).Length == 0) list.Add(b);
+            return list;
+        }
     }
 }

@@ -1,34 +1,16 @@
-// Stand-in for RoR2.VFXAttributes: GEN
-using System;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using EntityStates;
-using EntityStates.Commando;
-using EntityStates.FalseSonBoss;
-using EntityStates.Huntress;
-using HG.BlendableTypes;
-using KinematicCharacterController;
-using RoR2;
-using RoR2.Achievements;
-using RoR2.CharacterAI;
-using RoR2.Projectile;
-using RoR2.Skills;
-using RoR2.SurvivorMannequins;
-using RoR2.UI;
-using RoR2.WwiseUtils;
-using TMPro;
+// Stand-in for the game's VFXAttributes: effect priority and pooling flags, kept as values.
 using UnityEngine;
-using UnityEngine.AddressableAssets;
-using UnityEngine.EventSystems;
-using UnityEngine.Networking;
-using UnityEngine.Rendering;
-using UnityEngine.ResourceManagement.AsyncOperations;
-using UnityEngine.UI;
 
 namespace RoR2
 {
-    public partial class VFXAttributes : global::UnityEngine.MonoBehaviour
+    public partial class VFXAttributes : MonoBehaviour
     {
-        public bool DoNotPool;
+        public enum VFXPriority { Low, Medium, Always }
+        public enum VFXIntensity { Low, Medium, High }
+        public VFXPriority vfxPriority;
+        public VFXIntensity vfxIntensity;
+        public bool DoNotPool, DoNotCullPool;
+        public Light[] optionalLights;
+        public ParticleSystem[] secondaryParticleSystem;
     }
 }

@@ -1,19 +1,6 @@
-// Stand-in for TMPro.TextMeshProUGUI: GEN
-using System;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using TMPro;
-using UnityEngine;
-using UnityEngine.AddressableAssets;
-using UnityEngine.EventSystems;
-using UnityEngine.Networking;
-using UnityEngine.Rendering;
-using UnityEngine.ResourceManagement.AsyncOperations;
-using UnityEngine.UI;
+// Stand-in for TMPro.TextMeshProUGUI: a UI text.
+namespace TMPro;
 
-namespace TMPro
+public partial class TextMeshProUGUI : TMP_Text
 {
-    public partial class TextMeshProUGUI : global::TMPro.TMP_Text
-    {
-    }
 }

@@ -1,20 +1,8 @@
-// Stand-in for UnityEngine.AnimationClip: GEN
-using System;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using TMPro;
-using UnityEngine;
-using UnityEngine.AddressableAssets;
-using UnityEngine.EventSystems;
-using UnityEngine.Networking;
-using UnityEngine.Rendering;
-using UnityEngine.ResourceManagement.AsyncOperations;
-using UnityEngine.UI;
+// Stand-in for UnityEngine.AnimationClip: a named clip; sampling does nothing.
+namespace UnityEngine;
 
-namespace UnityEngine
+public partial class AnimationClip : Motion
 {
-    public partial class AnimationClip : global::UnityEngine.Motion
-    {
-        public virtual void SampleAnimation(GameObject go, float time) { }
-    }
+    public float length { get; set; }
+    public void SampleAnimation(GameObject go, float time) { }
 }

@@ -1,29 +1,31 @@
-// Stand-in for UnityEngine.Animator: GEN
-using System;
+// Stand-in for UnityEngine.Animator: keeps its parameters and settings (no controller, no states).
 using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using TMPro;
-using UnityEngine;
-using UnityEngine.AddressableAssets;
-using UnityEngine.EventSystems;
-using UnityEngine.Networking;
-using UnityEngine.Rendering;
-using UnityEngine.ResourceManagement.AsyncOperations;
-using UnityEngine.UI;
 
-namespace UnityEngine
+namespace UnityEngine;
+
+public partial class Animator : Behaviour
 {
-    public partial class Animator : global::UnityEngine.Behaviour
+    readonly Dictionary<int, object> v = new Dictionary<int, object>();
+    public RuntimeAnimatorController runtimeAnimatorController { get; set; }
+    public AnimatorControllerParameter[] parameters { get; set; } = new AnimatorControllerParameter[0];
+    public float speed { get; set; } = 1;
+    public bool applyRootMotion { get; set; }
+    public static int StringToHash(string n)
     {
-        public virtual int GetLayerIndex(string n) => default;
-        public virtual bool HasState(int layer, int hash) => default;
-        public AnimatorControllerParameter[] parameters { get; set; }
-        public virtual void Play(string s, int layer, float t) { }
-        public RuntimeAnimatorController runtimeAnimatorController { get; set; }
-        public virtual void SetFloat(int id, float v) { }
-        public virtual void SetFloat(string n, float v) { }
-        public float speed { get; set; }
-        public static int StringToHash(string n) => default;
-        public virtual void Update(float dt) { }
+        uint h = 2166136261;
+        foreach (char c in n) h = (h ^ c) * 16777619;
+        return (int)h;
     }
+    T Get<T>(int id) => v.TryGetValue(id, out var o) && o is T t ? t : default;
+    public void SetFloat(int id, float f) => v[id] = f;
+    public void SetFloat(string n, float f) => v[StringToHash(n)] = f;
+    public float GetFloat(int id) => Get<float>(id);
+    public float GetFloat(string n) => Get<float>(StringToHash(n));
+    public void SetBool(string n, bool b) => v[StringToHash(n)] = b;
+    public bool GetBool(string n) => Get<bool>(StringToHash(n));
+    public void SetTrigger(string n) => v[StringToHash(n)] = true;
+    public int GetLayerIndex(string n) => -1;
+    public bool HasState(int layer, int hash) => false;
+    public void Play(string s, int layer = -1, float t = float.NegativeInfinity) { }
+    public void Update(float dt) { }
 }

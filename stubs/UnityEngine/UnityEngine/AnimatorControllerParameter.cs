@@ -1,20 +1,7 @@
-// Stand-in for UnityEngine.AnimatorControllerParameter: GEN
-using System;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using TMPro;
-using UnityEngine;
-using UnityEngine.AddressableAssets;
-using UnityEngine.EventSystems;
-using UnityEngine.Networking;
-using UnityEngine.Rendering;
-using UnityEngine.ResourceManagement.AsyncOperations;
-using UnityEngine.UI;
+// Stand-in for UnityEngine.AnimatorControllerParameter: a named animator parameter.
+namespace UnityEngine;
 
-namespace UnityEngine
+public partial class AnimatorControllerParameter
 {
-    public partial class AnimatorControllerParameter
-    {
-        public string name { get; set; }
-    }
+    public string name { get; set; }
 }

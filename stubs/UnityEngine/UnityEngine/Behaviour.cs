@@ -1,20 +1,26 @@
-// Stand-in for UnityEngine.Behaviour: GEN
+// Stand-in for UnityEngine.Behaviour: the enabled flag and the Awake/OnEnable/OnDisable bookkeeping.
 using System;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using TMPro;
-using UnityEngine;
-using UnityEngine.AddressableAssets;
-using UnityEngine.EventSystems;
-using UnityEngine.Networking;
-using UnityEngine.Rendering;
-using UnityEngine.ResourceManagement.AsyncOperations;
-using UnityEngine.UI;
 
-namespace UnityEngine
+namespace UnityEngine;
+
+public partial class Behaviour : Component
 {
-    public partial class Behaviour : global::UnityEngine.Component
+    internal bool _enabled = true;
+    [NonSerialized] internal bool awoken, started, on;
+    [NonSerialized] internal int order;
+    public bool enabled { get => _enabled; set { if (_enabled == value) return; _enabled = value; if (go != null) Sync(go.live); } }
+    public bool isActiveAndEnabled => on;
+    internal void Sync(bool act)
     {
-        public bool enabled { get; set; }
+        if (act && !awoken)
+        {
+            awoken = true;
+            PlayerLoop.Track(this);
+            PlayerLoop.Send(this, 0);
+            if (destroyed) return;
+            act = go.live;
+        }
+        bool want = act && _enabled && awoken && !destroyed;
+        if (want != on) { on = want; PlayerLoop.Send(this, want ? 1 : 6); }
     }
 }

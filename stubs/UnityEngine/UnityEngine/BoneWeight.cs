@@ -1,27 +1,14 @@
-// Stand-in for UnityEngine.BoneWeight: GEN
-using System;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using TMPro;
-using UnityEngine;
-using UnityEngine.AddressableAssets;
-using UnityEngine.EventSystems;
-using UnityEngine.Networking;
-using UnityEngine.Rendering;
-using UnityEngine.ResourceManagement.AsyncOperations;
-using UnityEngine.UI;
+// Stand-in for UnityEngine.BoneWeight: four bone indices and weights.
+namespace UnityEngine;
 
-namespace UnityEngine
+public partial struct BoneWeight
 {
-    public partial struct BoneWeight
-    {
-        public int boneIndex0 { get => default; set { } }
-        public int boneIndex1 { get => default; set { } }
-        public int boneIndex2 { get => default; set { } }
-        public int boneIndex3 { get => default; set { } }
-        public float weight0 { get => default; set { } }
-        public float weight1 { get => default; set { } }
-        public float weight2 { get => default; set { } }
-        public float weight3 { get => default; set { } }
-    }
+    public int boneIndex0 { get; set; }
+    public int boneIndex1 { get; set; }
+    public int boneIndex2 { get; set; }
+    public int boneIndex3 { get; set; }
+    public float weight0 { get; set; }
+    public float weight1 { get; set; }
+    public float weight2 { get; set; }
+    public float weight3 { get; set; }
 }

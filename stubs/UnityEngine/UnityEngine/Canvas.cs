@@ -1,21 +1,8 @@
-// Stand-in for UnityEngine.Canvas: GEN
-using System;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using TMPro;
-using UnityEngine;
-using UnityEngine.AddressableAssets;
-using UnityEngine.EventSystems;
-using UnityEngine.Networking;
-using UnityEngine.Rendering;
-using UnityEngine.ResourceManagement.AsyncOperations;
-using UnityEngine.UI;
+// Stand-in for UnityEngine.Canvas: keeps its settings.
+namespace UnityEngine;
 
-namespace UnityEngine
+public partial class Canvas : Behaviour
 {
-    public partial class Canvas : global::UnityEngine.Behaviour
-    {
-        public RenderMode renderMode { get; set; }
-        public int sortingOrder { get; set; }
-    }
+    public RenderMode renderMode { get; set; }
+    public int sortingOrder { get; set; }
 }

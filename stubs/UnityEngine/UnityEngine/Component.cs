@@ -1,26 +1,29 @@
-// Stand-in for UnityEngine.Component: GEN
+// Stand-in for UnityEngine.Component: a part of a GameObject; lookups go through its object.
 using System;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using TMPro;
-using UnityEngine;
-using UnityEngine.AddressableAssets;
-using UnityEngine.EventSystems;
-using UnityEngine.Networking;
-using UnityEngine.Rendering;
-using UnityEngine.ResourceManagement.AsyncOperations;
-using UnityEngine.UI;
 
-namespace UnityEngine
+namespace UnityEngine;
+
+public partial class Component : Object
 {
-    public partial class Component : global::UnityEngine.Object
+    internal GameObject go;
+    public GameObject gameObject => go;
+    public Transform transform => go?.transform;
+    public string tag { get => go.tag; set => go.tag = value; }
+    public bool CompareTag(string t) => go.tag == t;
+    internal void Kill()
     {
-        public GameObject gameObject { get; set; }
-        public virtual T GetComponent<T>() => default;
-        public virtual T GetComponentInChildren<T>() => default;
-        public virtual T GetComponentInParent<T>() => default;
-        public virtual T[] GetComponentsInChildren<T>() => default;
-        public virtual T[] GetComponentsInChildren<T>(bool includeInactive) => default;
-        public Transform transform { get; set; }
+        if (this is Behaviour b) { b.Sync(false); if (b.awoken) PlayerLoop.Send(b, 7); }
+        destroyed = true; go.comps.Remove(this); PlayerLoop.Forget(this);
     }
+    public T GetComponent<T>() => go.GetComponent<T>();
+    public Component GetComponent(Type t) => go.GetComponent(t);
+    public bool TryGetComponent<T>(out T component) => go.TryGetComponent(out component);
+    public T[] GetComponents<T>() => go.GetComponents<T>();
+    public T GetComponentInChildren<T>() => go.GetComponentInChildren<T>();
+    public T GetComponentInChildren<T>(bool includeInactive) => go.GetComponentInChildren<T>(includeInactive);
+    public T[] GetComponentsInChildren<T>() => go.GetComponentsInChildren<T>();
+    public T[] GetComponentsInChildren<T>(bool includeInactive) => go.GetComponentsInChildren<T>(includeInactive);
+    public T GetComponentInParent<T>() => go.GetComponentInParent<T>();
+    public T GetComponentInParent<T>(bool includeInactive) => go.GetComponentInParent<T>(includeInactive);
+    public T[] GetComponentsInParent<T>(bool includeInactive = false) => go.GetComponentsInParent<T>(includeInactive);
 }

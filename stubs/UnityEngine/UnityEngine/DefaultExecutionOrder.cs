@@ -1,20 +1,9 @@
-// Stand-in for UnityEngine.DefaultExecutionOrder: GEN
-using System;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using TMPro;
-using UnityEngine;
-using UnityEngine.AddressableAssets;
-using UnityEngine.EventSystems;
-using UnityEngine.Networking;
-using UnityEngine.Rendering;
-using UnityEngine.ResourceManagement.AsyncOperations;
-using UnityEngine.UI;
+// Stand-in for UnityEngine.DefaultExecutionOrder: orders a script's messages in the PlayerLoop.
+namespace UnityEngine;
 
-namespace UnityEngine
+[System.AttributeUsage(System.AttributeTargets.Class)]
+public partial class DefaultExecutionOrder : System.Attribute
 {
-    public partial class DefaultExecutionOrder : System.Attribute
-    {
-        public DefaultExecutionOrder(int order) { }
-    }
+    public DefaultExecutionOrder(int order) { this.order = order; }
+    public int order { get; }
 }

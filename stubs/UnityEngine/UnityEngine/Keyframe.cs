@@ -1,20 +1,9 @@
-// Stand-in for UnityEngine.Keyframe: GEN
-using System;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using TMPro;
-using UnityEngine;
-using UnityEngine.AddressableAssets;
-using UnityEngine.EventSystems;
-using UnityEngine.Networking;
-using UnityEngine.Rendering;
-using UnityEngine.ResourceManagement.AsyncOperations;
-using UnityEngine.UI;
+// Stand-in for UnityEngine.Keyframe: a time and a value.
+namespace UnityEngine;
 
-namespace UnityEngine
+public partial struct Keyframe
 {
-    public partial struct Keyframe
-    {
-        public Keyframe(float time, float value) { }
-    }
+    public Keyframe(float time, float value) { this.time = time; this.value = value; }
+    public float time { get; set; }
+    public float value { get; set; }
 }

@@ -1,20 +1,9 @@
-// Stand-in for UnityEngine.Light: GEN
-using System;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using TMPro;
-using UnityEngine;
-using UnityEngine.AddressableAssets;
-using UnityEngine.EventSystems;
-using UnityEngine.Networking;
-using UnityEngine.Rendering;
-using UnityEngine.ResourceManagement.AsyncOperations;
-using UnityEngine.UI;
+// Stand-in for UnityEngine.Light: keeps its settings.
+namespace UnityEngine;
 
-namespace UnityEngine
+public partial class Light : Behaviour
 {
-    public partial class Light : global::UnityEngine.Behaviour
-    {
-        public float intensity { get; set; }
-    }
+    public float intensity { get; set; } = 1;
+    public float range { get; set; } = 10;
+    public Color color { get; set; } = Color.white;
 }

@@ -1,21 +1,16 @@
-// Stand-in for UnityEngine.LineRenderer: GEN
-using System;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using TMPro;
-using UnityEngine;
-using UnityEngine.AddressableAssets;
-using UnityEngine.EventSystems;
-using UnityEngine.Networking;
-using UnityEngine.Rendering;
-using UnityEngine.ResourceManagement.AsyncOperations;
-using UnityEngine.UI;
+// Stand-in for UnityEngine.LineRenderer: keeps its settings and points.
+namespace UnityEngine;
 
-namespace UnityEngine
+public partial class LineRenderer : Renderer
 {
-    public partial class LineRenderer : global::UnityEngine.Renderer
-    {
-        public Color endColor { get; set; }
-        public Color startColor { get; set; }
-    }
+    Vector3[] pts = new Vector3[0];
+    public Color startColor { get; set; } = Color.white;
+    public Color endColor { get; set; } = Color.white;
+    public float startWidth { get; set; } = 1;
+    public float endWidth { get; set; } = 1;
+    public float widthMultiplier { get; set; } = 1;
+    public bool useWorldSpace { get; set; } = true;
+    public int positionCount { get => pts.Length; set => System.Array.Resize(ref pts, value); }
+    public void SetPosition(int i, Vector3 p) => pts[i] = p;
+    public void SetPositions(Vector3[] p) { positionCount = p.Length; p.CopyTo(pts, 0); }
 }

@@ -1,20 +1,4 @@
-// Stand-in for UnityEngine.LineTextureMode: GEN
-using System;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using TMPro;
-using UnityEngine;
-using UnityEngine.AddressableAssets;
-using UnityEngine.EventSystems;
-using UnityEngine.Networking;
-using UnityEngine.Rendering;
-using UnityEngine.ResourceManagement.AsyncOperations;
-using UnityEngine.UI;
+// Stand-in for UnityEngine.LineTextureMode.
+namespace UnityEngine;
 
-namespace UnityEngine
-{
-    public enum LineTextureMode
-    {
-        Stretch,
-    }
-}
+public enum LineTextureMode { Stretch, Tile, DistributePerSegment, RepeatPerSegment }

@@ -1,37 +1,41 @@
-// Stand-in for UnityEngine.Material: GEN
-using System;
+// Stand-in for UnityEngine.Material: a shader and named properties that keep their values.
 using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using TMPro;
-using UnityEngine;
-using UnityEngine.AddressableAssets;
-using UnityEngine.EventSystems;
-using UnityEngine.Networking;
-using UnityEngine.Rendering;
-using UnityEngine.ResourceManagement.AsyncOperations;
-using UnityEngine.UI;
 
-namespace UnityEngine
+namespace UnityEngine;
+
+public partial class Material : Object
 {
-    public partial class Material : global::UnityEngine.Object
-    {
-        public Material(Material m) { }
-        public Color color { get; set; }
-        public virtual void EnableKeyword(string k) { }
-        public virtual Color GetColor(string n) => default;
-        public virtual float GetFloat(string n) => default;
-        public virtual Texture GetTexture(string n) => default;
-        public virtual bool HasProperty(string n) => default;
-        public Texture mainTexture { get; set; }
-        public Vector2 mainTextureOffset { get; set; }
-        public Vector2 mainTextureScale { get; set; }
-        public int renderQueue { get; set; }
-        public virtual void SetColor(string n, Color c) { }
-        public virtual void SetFloat(string n, float f) { }
-        public virtual void SetInt(string n, int v) { }
-        public virtual void SetTexture(string n, Texture t) { }
-        public virtual void SetTextureOffset(string n, Vector2 v) { }
-        public virtual void SetTextureScale(string n, Vector2 v) { }
-        public Shader shader { get; set; }
-    }
+    Dictionary<string, object> p = new Dictionary<string, object>();
+    List<string> kw = new List<string>();
+    Material() : this((Shader)null) { }
+    public Material(Shader shader) { this.shader = shader; _name = ""; }
+    public Material(Material m) { CopyPropertiesFromMaterial(m); shader = m.shader; renderQueue = m.renderQueue; _name = m.name; }
+    internal override void Copied(Object from) { p = new Dictionary<string, object>(p); kw = new List<string>(kw); }
+    public Shader shader { get; set; }
+    public int renderQueue { get; set; } = 2000;
+    public string[] shaderKeywords { get => kw.ToArray(); set => kw = new List<string>(value ?? new string[0]); }
+    public void EnableKeyword(string k) { if (!kw.Contains(k)) kw.Add(k); }
+    public void DisableKeyword(string k) => kw.Remove(k);
+    public bool IsKeywordEnabled(string k) => kw.Contains(k);
+    public void CopyPropertiesFromMaterial(Material m) { p = new Dictionary<string, object>(m.p); kw = new List<string>(m.kw); }
+    T Get<T>(string n) => p.TryGetValue(n, out var v) && v is T t ? t : default;
+    public bool HasProperty(string n) => p.ContainsKey(n);
+    public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
+    public Texture mainTexture { get => GetTexture("_MainTex"); set => SetTexture("_MainTex", value); }
+    public Vector2 mainTextureOffset { get => GetTextureOffset("_MainTex"); set => SetTextureOffset("_MainTex", value); }
+    public Vector2 mainTextureScale { get => GetTextureScale("_MainTex"); set => SetTextureScale("_MainTex", value); }
+    public void SetColor(string n, Color c) => p[n] = c;
+    public Color GetColor(string n) => Get<Color>(n);
+    public void SetFloat(string n, float f) => p[n] = f;
+    public float GetFloat(string n) => Get<float>(n);
+    public void SetInt(string n, int v) => p[n] = (float)v;
+    public int GetInt(string n) => (int)Get<float>(n);
+    public void SetVector(string n, Vector4 v) => p[n] = v;
+    public Vector4 GetVector(string n) => Get<Vector4>(n);
+    public void SetTexture(string n, Texture t) => p[n] = t;
+    public Texture GetTexture(string n) => Get<Texture>(n);
+    public void SetTextureOffset(string n, Vector2 v) => p[n + "_ST.o"] = v;
+    public Vector2 GetTextureOffset(string n) => Get<Vector2>(n + "_ST.o");
+    public void SetTextureScale(string n, Vector2 v) => p[n + "_ST.s"] = v;
+    public Vector2 GetTextureScale(string n) => p.ContainsKey(n + "_ST.s") ? Get<Vector2>(n + "_ST.s") : Vector2.one;
 }

@@ -1,23 +1,23 @@
-// Stand-in for UnityEngine.MaterialPropertyBlock: GEN
-using System;
+// Stand-in for UnityEngine.MaterialPropertyBlock: per-renderer property overrides that keep their values.
 using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using TMPro;
-using UnityEngine;
-using UnityEngine.AddressableAssets;
-using UnityEngine.EventSystems;
-using UnityEngine.Networking;
-using UnityEngine.Rendering;
-using UnityEngine.ResourceManagement.AsyncOperations;
-using UnityEngine.UI;
 
-namespace UnityEngine
+namespace UnityEngine;
+
+public partial class MaterialPropertyBlock
 {
-    public partial class MaterialPropertyBlock
-    {
-        public MaterialPropertyBlock() { }
-        public virtual void SetColor(string n, Color c) { }
-        public virtual void SetFloat(int id, float f) { }
-        public virtual void SetFloat(string n, float f) { }
-    }
+    internal Dictionary<int, object> p = new Dictionary<int, object>();
+    public MaterialPropertyBlock() { }
+    public bool isEmpty => p.Count == 0;
+    public void Clear() => p.Clear();
+    T Get<T>(int id) => p.TryGetValue(id, out var v) && v is T t ? t : default;
+    public void SetFloat(int id, float f) => p[id] = f;
+    public void SetFloat(string n, float f) => SetFloat(Shader.PropertyToID(n), f);
+    public float GetFloat(int id) => Get<float>(id);
+    public float GetFloat(string n) => GetFloat(Shader.PropertyToID(n));
+    public void SetColor(int id, Color c) => p[id] = c;
+    public void SetColor(string n, Color c) => SetColor(Shader.PropertyToID(n), c);
+    public Color GetColor(int id) => Get<Color>(id);
+    public Color GetColor(string n) => GetColor(Shader.PropertyToID(n));
+    public void SetVector(string n, Vector4 v) => p[Shader.PropertyToID(n)] = v;
+    public void SetTexture(string n, Texture t) => p[Shader.PropertyToID(n)] = t;
 }

@@ -1,46 +1,64 @@
-// Stand-in for UnityEngine.Mathf: GEN
+// Stand-in for UnityEngine.Mathf: the engine's float helpers, with Unity's definitions.
 using System;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using TMPro;
-using UnityEngine;
-using UnityEngine.AddressableAssets;
-using UnityEngine.EventSystems;
-using UnityEngine.Networking;
-using UnityEngine.Rendering;
-using UnityEngine.ResourceManagement.AsyncOperations;
-using UnityEngine.UI;
 
-namespace UnityEngine
+namespace UnityEngine;
+
+public static partial class Mathf
 {
-    public static partial class Mathf
+    public const float PI = (float)Math.PI, Infinity = float.PositiveInfinity, NegativeInfinity = float.NegativeInfinity;
+    public const float Deg2Rad = PI * 2f / 360f, Rad2Deg = 1f / Deg2Rad;
+    public static readonly float Epsilon = float.Epsilon;
+    public static float Abs(float f) => Math.Abs(f);
+    public static int Abs(int f) => Math.Abs(f);
+    public static float Sqrt(float f) => (float)Math.Sqrt(f);
+    public static float Pow(float f, float p) => (float)Math.Pow(f, p);
+    public static float Exp(float f) => (float)Math.Exp(f);
+    public static float Log(float f) => (float)Math.Log(f);
+    public static float Sin(float f) => (float)Math.Sin(f);
+    public static float Cos(float f) => (float)Math.Cos(f);
+    public static float Asin(float f) => (float)Math.Asin(f);
+    public static float Acos(float f) => (float)Math.Acos(f);
+    public static float Atan2(float y, float x) => (float)Math.Atan2(y, x);
+    public static float Floor(float f) => (float)Math.Floor(f);
+    public static float Ceil(float f) => (float)Math.Ceiling(f);
+    public static float Round(float f) => (float)Math.Round(f);
+    public static int FloorToInt(float f) => (int)Math.Floor(f);
+    public static int CeilToInt(float f) => (int)Math.Ceiling(f);
+    public static int RoundToInt(float f) => (int)Math.Round(f);
+    public static float Sign(float f) => f >= 0 ? 1 : -1;
+    public static float Min(float a, float b) => a < b ? a : b;
+    public static int Min(int a, int b) => a < b ? a : b;
+    public static float Max(float a, float b) => a > b ? a : b;
+    public static int Max(int a, int b) => a > b ? a : b;
+    public static float Clamp(float v, float min, float max) => v < min ? min : v > max ? max : v;
+    public static int Clamp(int v, int min, int max) => v < min ? min : v > max ? max : v;
+    public static float Clamp01(float v) => Clamp(v, 0, 1);
+    public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
+    public static float LerpUnclamped(float a, float b, float t) => a + (b - a) * t;
+    public static float InverseLerp(float a, float b, float v) => a != b ? Clamp01((v - a) / (b - a)) : 0;
+    public static float Repeat(float t, float length) => Clamp(t - Floor(t / length) * length, 0, length);
+    public static float PingPong(float t, float length) { t = Repeat(t, length * 2); return length - Abs(t - length); }
+    public static float DeltaAngle(float a, float b) { float d = Repeat(b - a, 360); return d > 180 ? d - 360 : d; }
+    public static float LerpAngle(float a, float b, float t) => a + DeltaAngle(a, b) * Clamp01(t);
+    public static float MoveTowards(float a, float b, float d) => Abs(b - a) <= d ? b : a + Sign(b - a) * d;
+    public static float MoveTowardsAngle(float a, float b, float d)
     {
-        public static float Abs(float f) => default;
-        public static float Asin(float f) => default;
-        public static float Atan2(float y, float x) => default;
-        public static int CeilToInt(float f) => default;
-        public static float Clamp(float v, float min, float max) => default;
-        public static int Clamp(int v, int min, int max) => default;
-        public static float Clamp01(float v) => default;
-        public static float Cos(float f) => default;
-        public const float Deg2Rad = 0;
-        public static float DeltaAngle(float a, float b) => default;
-        public static float Exp(float f) => default;
-        public static int FloorToInt(float f) => default;
-        public const float Infinity = 0;
-        public static float InverseLerp(float a, float b, float v) => default;
-        public static float Lerp(float a, float b, float t) => default;
-        public static float Max(float a, float b) => default;
-        public static int Max(int a, int b) => default;
-        public static float Min(float a, float b) => default;
-        public static int Min(int a, int b) => default;
-        public static float MoveTowards(float a, float b, float d) => default;
-        public static float MoveTowardsAngle(float a, float b, float d) => default;
-        public const float PI = 0;
-        public const float Rad2Deg = 0;
-        public static float Round(float f) => default;
-        public static int RoundToInt(float f) => default;
-        public static float Sin(float f) => default;
-        public static float SmoothStep(float a, float b, float t) => default;
+        float delta = DeltaAngle(a, b);
+        return -d < delta && delta < d ? b : MoveTowards(a, a + delta, d);
+    }
+    public static float SmoothStep(float from, float to, float t) { t = Clamp01(t); t = -2f * t * t * t + 3f * t * t; return to * t + from * (1f - t); }
+    public static bool Approximately(float a, float b) => Abs(b - a) < Max(1e-6f * Max(Abs(a), Abs(b)), Epsilon * 8);
+    public static float SmoothDamp(float current, float target, ref float velocity, float smoothTime) => SmoothDamp(current, target, ref velocity, smoothTime, Infinity, Time.deltaTime);
+    public static float SmoothDamp(float current, float target, ref float velocity, float smoothTime, float maxSpeed, float deltaTime)
+    {
+        smoothTime = Max(0.0001f, smoothTime);
+        float omega = 2f / smoothTime, x = omega * deltaTime, exp = 1f / (1f + x + 0.48f * x * x + 0.235f * x * x * x);
+        float change = Clamp(current - target, -maxSpeed * smoothTime, maxSpeed * smoothTime), to = target;
+        target = current - change;
+        float temp = (velocity + omega * change) * deltaTime;
+        velocity = (velocity - omega * temp) * exp;
+        float output = target + (change + temp) * exp;
+        if (to - current > 0 == output > to) { output = to; velocity = (output - to) / deltaTime; }
+        return output;
     }
 }

@@ -1,30 +1,25 @@
-// Stand-in for UnityEngine.Mesh: GEN
-using System;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using TMPro;
-using UnityEngine;
-using UnityEngine.AddressableAssets;
-using UnityEngine.EventSystems;
-using UnityEngine.Networking;
-using UnityEngine.Rendering;
-using UnityEngine.ResourceManagement.AsyncOperations;
-using UnityEngine.UI;
+// Stand-in for UnityEngine.Mesh: vertex data that keeps its values (a mesh without vertices is not readable).
+namespace UnityEngine;
 
-namespace UnityEngine
+public partial class Mesh : Object
 {
-    public partial class Mesh : global::UnityEngine.Object
+    public Mesh() { _name = ""; }
+    public Vector3[] vertices { get; set; } = new Vector3[0];
+    public Vector3[] normals { get; set; } = new Vector3[0];
+    public Vector2[] uv { get; set; } = new Vector2[0];
+    public int[] triangles { get; set; } = new int[0];
+    public BoneWeight[] boneWeights { get; set; } = new BoneWeight[0];
+    public Matrix4x4[] bindposes { get; set; } = new Matrix4x4[0];
+    public Bounds bounds { get; set; }
+    public int vertexCount => vertices.Length;
+    public bool isReadable => vertices.Length > 0;
+    public void MarkDynamic() { }
+    public void RecalculateNormals() { }
+    public void RecalculateBounds()
     {
-        public Mesh() { }
-        public Matrix4x4[] bindposes { get; set; }
-        public BoneWeight[] boneWeights { get; set; }
-        public bool isReadable { get; set; }
-        public virtual void MarkDynamic() { }
-        public Vector3[] normals { get; set; }
-        public virtual void RecalculateBounds() { }
-        public int[] triangles { get; set; }
-        public Vector2[] uv { get; set; }
-        public int vertexCount { get; set; }
-        public Vector3[] vertices { get; set; }
+        if (vertices.Length == 0) { bounds = default; return; }
+        var b = new Bounds(vertices[0], Vector3.zero);
+        foreach (var v in vertices) b.Encapsulate(v);
+        bounds = b;
     }
 }

@@ -1,20 +1,8 @@
-// Stand-in for UnityEngine.MeshFilter: GEN
-using System;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using TMPro;
-using UnityEngine;
-using UnityEngine.AddressableAssets;
-using UnityEngine.EventSystems;
-using UnityEngine.Networking;
-using UnityEngine.Rendering;
-using UnityEngine.ResourceManagement.AsyncOperations;
-using UnityEngine.UI;
+// Stand-in for UnityEngine.MeshFilter: holds a mesh.
+namespace UnityEngine;
 
-namespace UnityEngine
+public partial class MeshFilter : Component
 {
-    public partial class MeshFilter : global::UnityEngine.Component
-    {
-        public Mesh sharedMesh { get; set; }
-    }
+    public Mesh sharedMesh { get; set; }
+    public Mesh mesh { get => sharedMesh; set => sharedMesh = value; }
 }

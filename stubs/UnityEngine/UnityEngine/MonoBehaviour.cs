@@ -1,19 +1,6 @@
-// Stand-in for UnityEngine.MonoBehaviour: GEN
-using System;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using TMPro;
-using UnityEngine;
-using UnityEngine.AddressableAssets;
-using UnityEngine.EventSystems;
-using UnityEngine.Networking;
-using UnityEngine.Rendering;
-using UnityEngine.ResourceManagement.AsyncOperations;
-using UnityEngine.UI;
+// Stand-in for UnityEngine.MonoBehaviour: the base of scripts; PlayerLoop sends its messages by reflection.
+namespace UnityEngine;
 
-namespace UnityEngine
+public partial class MonoBehaviour : Behaviour
 {
-    public partial class MonoBehaviour : global::UnityEngine.Behaviour
-    {
-    }
 }

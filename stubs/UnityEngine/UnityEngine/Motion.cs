@@ -1,19 +1,6 @@
-// Stand-in for UnityEngine.Motion: GEN
-using System;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using TMPro;
-using UnityEngine;
-using UnityEngine.AddressableAssets;
-using UnityEngine.EventSystems;
-using UnityEngine.Networking;
-using UnityEngine.Rendering;
-using UnityEngine.ResourceManagement.AsyncOperations;
-using UnityEngine.UI;
+// Stand-in for UnityEngine.Motion: base of animation clips.
+namespace UnityEngine;
 
-namespace UnityEngine
+public partial class Motion : Object
 {
-    public partial class Motion : global::UnityEngine.Object
-    {
-    }
 }

@@ -1,64 +1,75 @@
-// Stand-in for UnityEngine.ParticleSystem: GEN
-using System;
+// Stand-in for UnityEngine.ParticleSystem: keeps its settings; the module structs write through to it.
 using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using TMPro;
-using UnityEngine;
-using UnityEngine.AddressableAssets;
-using UnityEngine.EventSystems;
-using UnityEngine.Networking;
-using UnityEngine.Rendering;
-using UnityEngine.ResourceManagement.AsyncOperations;
-using UnityEngine.UI;
 
-namespace UnityEngine
+namespace UnityEngine;
+
+public partial class ParticleSystem : Component
 {
-    public partial class ParticleSystem : global::UnityEngine.Component
+    internal bool loop = true, emit = true, sheet, playing = true;
+    internal int maxParticles = 1000;
+    internal ParticleSystemSimulationSpace space;
+    internal MinMaxGradient startColor = Color.white;
+    internal float life = 1, size = 1, rate = 10, rateDist;
+    internal List<Burst> bursts = new List<Burst>();
+    public MainModule main => new MainModule { s = this };
+    public EmissionModule emission => new EmissionModule { s = this };
+    public TextureSheetAnimationModule textureSheetAnimation => new TextureSheetAnimationModule { s = this };
+    public bool isPlaying => playing;
+    public void Play() => Play(true);
+    public void Play(bool withChildren) { foreach (var p in Of(withChildren)) p.playing = true; }
+    public void Stop() => Stop(true, ParticleSystemStopBehavior.StopEmitting);
+    public void Stop(bool withChildren, ParticleSystemStopBehavior b = ParticleSystemStopBehavior.StopEmitting) { foreach (var p in Of(withChildren)) p.playing = false; }
+    public void Clear() { }
+    ParticleSystem[] Of(bool children) => children ? GetComponentsInChildren<ParticleSystem>(true) : new[] { this };
+
+    public partial struct MainModule
     {
-        public virtual void Clear() { }
-        public EmissionModule emission { get; set; }
-        public MainModule main { get; set; }
-        public virtual void Stop(bool withChildren, ParticleSystemStopBehavior b) { }
-        public TextureSheetAnimationModule textureSheetAnimation { get; set; }
-        public partial struct Burst
-        {
-            public MinMaxCurve count { get => default; set { } }
-        }
-        public partial struct EmissionModule
-        {
-            public int burstCount { get => default; set { } }
-            public bool enabled { get => default; set { } }
-            public Burst GetBurst(int i) => default;
-            public float rateOverDistanceMultiplier { get => default; set { } }
-            public float rateOverTimeMultiplier { get => default; set { } }
-            public void SetBurst(int i, Burst b) { }
-        }
-        public partial struct MainModule
-        {
-            public bool loop { get => default; set { } }
-            public int maxParticles { get => default; set { } }
-            public ParticleSystemSimulationSpace simulationSpace { get => default; set { } }
-            public MinMaxGradient startColor { get => default; set { } }
-            public float startLifetimeMultiplier { get => default; set { } }
-            public float startSizeMultiplier { get => default; set { } }
-        }
-        public partial struct MinMaxCurve
-        {
-            public MinMaxCurve(float c) { }
-            public float constantMax { get => default; set { } }
-        }
-        public partial struct MinMaxGradient
-        {
-            public MinMaxGradient(Color a, Color b) { }
-            public Color color { get => default; set { } }
-            public Color colorMax { get => default; set { } }
-            public Color colorMin { get => default; set { } }
-            public ParticleSystemGradientMode mode { get => default; set { } }
-            public static implicit operator MinMaxGradient(Color c) => default;
-        }
-        public partial struct TextureSheetAnimationModule
-        {
-            public bool enabled { get => default; set { } }
-        }
+        internal ParticleSystem s;
+        public bool loop { get => s.loop; set => s.loop = value; }
+        public int maxParticles { get => s.maxParticles; set => s.maxParticles = value; }
+        public ParticleSystemSimulationSpace simulationSpace { get => s.space; set => s.space = value; }
+        public MinMaxGradient startColor { get => s.startColor; set => s.startColor = value; }
+        public float startLifetimeMultiplier { get => s.life; set => s.life = value; }
+        public float startSizeMultiplier { get => s.size; set => s.size = value; }
+    }
+    public partial struct EmissionModule
+    {
+        internal ParticleSystem s;
+        public bool enabled { get => s.emit; set => s.emit = value; }
+        public float rateOverTimeMultiplier { get => s.rate; set => s.rate = value; }
+        public float rateOverDistanceMultiplier { get => s.rateDist; set => s.rateDist = value; }
+        public int burstCount { get => s.bursts.Count; set { while (s.bursts.Count < value) s.bursts.Add(default); if (value < s.bursts.Count) s.bursts.RemoveRange(value, s.bursts.Count - value); } }
+        public Burst GetBurst(int i) => s.bursts[i];
+        public void SetBurst(int i, Burst b) => s.bursts[i] = b;
+    }
+    public partial struct TextureSheetAnimationModule
+    {
+        internal ParticleSystem s;
+        public bool enabled { get => s.sheet; set => s.sheet = value; }
+    }
+    public partial struct Burst
+    {
+        public Burst(float time, MinMaxCurve count) { this.time = time; this.count = count; }
+        public float time { get; set; }
+        public MinMaxCurve count { get; set; }
+    }
+    public partial struct MinMaxCurve
+    {
+        public MinMaxCurve(float c) { constantMin = 0; constantMax = c; }
+        public MinMaxCurve(float min, float max) { constantMin = min; constantMax = max; }
+        public float constant { get => constantMax; set => constantMax = value; }
+        public float constantMin { get; set; }
+        public float constantMax { get; set; }
+        public static implicit operator MinMaxCurve(float c) => new MinMaxCurve(c);
+    }
+    public partial struct MinMaxGradient
+    {
+        public MinMaxGradient(Color c) { colorMin = colorMax = c; mode = ParticleSystemGradientMode.Color; }
+        public MinMaxGradient(Color a, Color b) { colorMin = a; colorMax = b; mode = ParticleSystemGradientMode.TwoColors; }
+        public Color color { get => colorMax; set => colorMax = value; }
+        public Color colorMin { get; set; }
+        public Color colorMax { get; set; }
+        public ParticleSystemGradientMode mode { get; set; }
+        public static implicit operator MinMaxGradient(Color c) => new MinMaxGradient(c);
     }
 }

@@ -1,19 +1,6 @@
-// Stand-in for UnityEngine.ParticleSystemRenderer: GEN
-using System;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using TMPro;
-using UnityEngine;
-using UnityEngine.AddressableAssets;
-using UnityEngine.EventSystems;
-using UnityEngine.Networking;
-using UnityEngine.Rendering;
-using UnityEngine.ResourceManagement.AsyncOperations;
-using UnityEngine.UI;
+// Stand-in for UnityEngine.ParticleSystemRenderer: a Renderer that keeps values.
+namespace UnityEngine;
 
-namespace UnityEngine
+public partial class ParticleSystemRenderer : Renderer
 {
-    public partial class ParticleSystemRenderer : global::UnityEngine.Renderer
-    {
-    }
 }

@@ -1,21 +1,4 @@
-// Stand-in for UnityEngine.QueryTriggerInteraction: GEN
-using System;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using TMPro;
-using UnityEngine;
-using UnityEngine.AddressableAssets;
-using UnityEngine.EventSystems;
-using UnityEngine.Networking;
-using UnityEngine.Rendering;
-using UnityEngine.ResourceManagement.AsyncOperations;
-using UnityEngine.UI;
+// Stand-in for UnityEngine.QueryTriggerInteraction: whether physics queries see trigger colliders.
+namespace UnityEngine;
 
-namespace UnityEngine
-{
-    public enum QueryTriggerInteraction
-    {
-        Collide,
-        Ignore,
-    }
-}
+public enum QueryTriggerInteraction { UseGlobal, Ignore, Collide }

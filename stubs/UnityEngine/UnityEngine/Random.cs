@@ -1,22 +1,14 @@
-// Stand-in for UnityEngine.Random: GEN
-using System;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using TMPro;
-using UnityEngine;
-using UnityEngine.AddressableAssets;
-using UnityEngine.EventSystems;
-using UnityEngine.Networking;
-using UnityEngine.Rendering;
-using UnityEngine.ResourceManagement.AsyncOperations;
-using UnityEngine.UI;
+// Stand-in for UnityEngine.Random: a seedable random source with the engine's helpers.
+namespace UnityEngine;
 
-namespace UnityEngine
+public static partial class Random
 {
-    public static partial class Random
-    {
-        public static Vector3 insideUnitSphere { get; set; }
-        public static float Range(float a, float b) => default;
-        public static float value { get; set; }
-    }
+    static System.Random rng = new System.Random();
+    public static void InitState(int seed) => rng = new System.Random(seed);
+    public static float value => (float)rng.NextDouble();
+    public static float Range(float a, float b) => a + (b - a) * value;
+    public static int Range(int a, int b) => a < b ? rng.Next(a, b) : a;
+    public static Vector3 insideUnitSphere { get { Vector3 v; do v = new Vector3(Range(-1f, 1f), Range(-1f, 1f), Range(-1f, 1f)); while (v.sqrMagnitude > 1); return v; } }
+    public static Vector3 onUnitSphere { get { Vector3 v; do v = insideUnitSphere; while (v.sqrMagnitude < 1e-4f); return v.normalized; } }
+    public static Vector2 insideUnitCircle { get { Vector2 v; do v = new Vector2(Range(-1f, 1f), Range(-1f, 1f)); while (v.sqrMagnitude > 1); return v; } }
 }

@@ -1,22 +1,12 @@
-// Stand-in for UnityEngine.Ray: GEN
-using System;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using TMPro;
-using UnityEngine;
-using UnityEngine.AddressableAssets;
-using UnityEngine.EventSystems;
-using UnityEngine.Networking;
-using UnityEngine.Rendering;
-using UnityEngine.ResourceManagement.AsyncOperations;
-using UnityEngine.UI;
+// Stand-in for UnityEngine.Ray: an origin and a unit direction.
+namespace UnityEngine;
 
-namespace UnityEngine
+public partial struct Ray
 {
-    public partial struct Ray
-    {
-        public Vector3 direction { get => default; set { } }
-        public Vector3 GetPoint(float distance) => default;
-        public Vector3 origin { get => default; set { } }
-    }
+    Vector3 d;
+    public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; d = direction.normalized; }
+    public Vector3 origin { get; set; }
+    public Vector3 direction { get => d; set => d = value.normalized; }
+    public Vector3 GetPoint(float distance) => origin + d * distance;
+    public override string ToString() => $"Origin: {origin}, Dir: {d}";
 }

@@ -1,23 +1,12 @@
-// Stand-in for UnityEngine.RaycastHit: GEN
-using System;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using TMPro;
-using UnityEngine;
-using UnityEngine.AddressableAssets;
-using UnityEngine.EventSystems;
-using UnityEngine.Networking;
-using UnityEngine.Rendering;
-using UnityEngine.ResourceManagement.AsyncOperations;
-using UnityEngine.UI;
+// Stand-in for UnityEngine.RaycastHit: what a ray or sphere cast hit.
+namespace UnityEngine;
 
-namespace UnityEngine
+public partial struct RaycastHit
 {
-    public partial struct RaycastHit
-    {
-        public Collider collider { get => default; set { } }
-        public float distance { get => default; set { } }
-        public Vector3 normal { get => default; set { } }
-        public Vector3 point { get => default; set { } }
-    }
+    public Collider collider { get; set; }
+    public float distance { get; set; }
+    public Vector3 normal { get; set; }
+    public Vector3 point { get; set; }
+    public Transform transform => collider ? collider.transform : null;
+    public Rigidbody rigidbody => collider ? collider.attachedRigidbody : null;
 }

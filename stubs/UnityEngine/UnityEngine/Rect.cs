@@ -1,22 +1,19 @@
-// Stand-in for UnityEngine.Rect: GEN
-using System;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using TMPro;
-using UnityEngine;
-using UnityEngine.AddressableAssets;
-using UnityEngine.EventSystems;
-using UnityEngine.Networking;
-using UnityEngine.Rendering;
-using UnityEngine.ResourceManagement.AsyncOperations;
-using UnityEngine.UI;
+// Stand-in for UnityEngine.Rect: a 2D rectangle (position and size).
+namespace UnityEngine;
 
-namespace UnityEngine
+public partial struct Rect
 {
-    public partial struct Rect
-    {
-        public Rect(float x, float y, float w, float h) { }
-        public bool Contains(Vector2 p) => default;
-        public float height { get => default; set { } }
-    }
+    public float x, y, width, height;
+    public Rect(float x, float y, float w, float h) { this.x = x; this.y = y; width = w; height = h; }
+    public Rect(Vector2 position, Vector2 size) : this(position.x, position.y, size.x, size.y) { }
+    public static Rect zero => default;
+    public float xMin => x;
+    public float yMin => y;
+    public float xMax => x + width;
+    public float yMax => y + height;
+    public Vector2 position => new Vector2(x, y);
+    public Vector2 size => new Vector2(width, height);
+    public Vector2 center => new Vector2(x + width / 2, y + height / 2);
+    public bool Contains(Vector2 p) => p.x >= xMin && p.x < xMax && p.y >= yMin && p.y < yMax;
+    public override string ToString() => $"(x:{x:F2}, y:{y:F2}, width:{width:F2}, height:{height:F2})";
 }

@@ -1,20 +1,11 @@
-// Stand-in for UnityEngine.Rigidbody: GEN
-using System;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using TMPro;
-using UnityEngine;
-using UnityEngine.AddressableAssets;
-using UnityEngine.EventSystems;
-using UnityEngine.Networking;
-using UnityEngine.Rendering;
-using UnityEngine.ResourceManagement.AsyncOperations;
-using UnityEngine.UI;
+// Stand-in for UnityEngine.Rigidbody: keeps its values (no simulation).
+namespace UnityEngine;
 
-namespace UnityEngine
+public partial class Rigidbody : Component
 {
-    public partial class Rigidbody : global::UnityEngine.Component
-    {
-        public Vector3 velocity { get; set; }
-    }
+    public Vector3 velocity { get; set; }
+    public Vector3 angularVelocity { get; set; }
+    public float mass { get; set; } = 1;
+    public bool isKinematic { get; set; }
+    public bool useGravity { get; set; } = true;
 }

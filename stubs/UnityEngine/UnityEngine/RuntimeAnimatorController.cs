@@ -1,20 +1,7 @@
-// Stand-in for UnityEngine.RuntimeAnimatorController: GEN
-using System;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using TMPro;
-using UnityEngine;
-using UnityEngine.AddressableAssets;
-using UnityEngine.EventSystems;
-using UnityEngine.Networking;
-using UnityEngine.Rendering;
-using UnityEngine.ResourceManagement.AsyncOperations;
-using UnityEngine.UI;
+// Stand-in for UnityEngine.RuntimeAnimatorController: a controller asset holding clips.
+namespace UnityEngine;
 
-namespace UnityEngine
+public partial class RuntimeAnimatorController : Object
 {
-    public partial class RuntimeAnimatorController : global::UnityEngine.Object
-    {
-        public AnimationClip[] animationClips { get; set; }
-    }
+    public AnimationClip[] animationClips { get; set; } = new AnimationClip[0];
 }

@@ -1,20 +1,8 @@
-// Stand-in for UnityEngine.Screen: GEN
-using System;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using TMPro;
-using UnityEngine;
-using UnityEngine.AddressableAssets;
-using UnityEngine.EventSystems;
-using UnityEngine.Networking;
-using UnityEngine.Rendering;
-using UnityEngine.ResourceManagement.AsyncOperations;
-using UnityEngine.UI;
+// Stand-in for UnityEngine.Screen: a fixed 1920x1080 screen.
+namespace UnityEngine;
 
-namespace UnityEngine
+public static partial class Screen
 {
-    public static partial class Screen
-    {
-        public static int height { get; set; }
-    }
+    public static int width { get; set; } = 1920;
+    public static int height { get; set; } = 1080;
 }

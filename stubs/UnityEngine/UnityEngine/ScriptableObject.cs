@@ -1,19 +1,16 @@
-// Stand-in for UnityEngine.ScriptableObject: GEN
+// Stand-in for UnityEngine.ScriptableObject: data assets; CreateInstance runs Awake and OnEnable.
 using System;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using TMPro;
-using UnityEngine;
-using UnityEngine.AddressableAssets;
-using UnityEngine.EventSystems;
-using UnityEngine.Networking;
-using UnityEngine.Rendering;
-using UnityEngine.ResourceManagement.AsyncOperations;
-using UnityEngine.UI;
 
-namespace UnityEngine
+namespace UnityEngine;
+
+public partial class ScriptableObject : Object
 {
-    public partial class ScriptableObject : global::UnityEngine.Object
+    public static T CreateInstance<T>() where T : ScriptableObject => (T)CreateInstance(typeof(T));
+    public static ScriptableObject CreateInstance(Type t)
     {
+        var s = (ScriptableObject)Activator.CreateInstance(t, true);
+        s._name = "";
+        PlayerLoop.Send(s, 0); PlayerLoop.Send(s, 1);
+        return s;
     }
 }

@@ -1,20 +1,12 @@
-// Stand-in for UnityEngine.Shader: GEN
-using System;
+// Stand-in for UnityEngine.Shader: named shaders and property ids.
 using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using TMPro;
-using UnityEngine;
-using UnityEngine.AddressableAssets;
-using UnityEngine.EventSystems;
-using UnityEngine.Networking;
-using UnityEngine.Rendering;
-using UnityEngine.ResourceManagement.AsyncOperations;
-using UnityEngine.UI;
 
-namespace UnityEngine
+namespace UnityEngine;
+
+public partial class Shader : Object
 {
-    public partial class Shader : global::UnityEngine.Object
-    {
-        public static int PropertyToID(string n) => default;
-    }
+    static readonly Dictionary<string, Shader> all = new Dictionary<string, Shader>();
+    static readonly Dictionary<string, int> ids = new Dictionary<string, int>();
+    public static Shader Find(string n) => all.TryGetValue(n, out var s) ? s : all[n] = new Shader { _name = n };
+    public static int PropertyToID(string n) => ids.TryGetValue(n, out var i) ? i : ids[n] = ids.Count + 1;
 }

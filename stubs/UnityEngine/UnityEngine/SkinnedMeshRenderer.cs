@@ -1,22 +1,15 @@
-// Stand-in for UnityEngine.SkinnedMeshRenderer: GEN
-using System;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using TMPro;
-using UnityEngine;
-using UnityEngine.AddressableAssets;
-using UnityEngine.EventSystems;
-using UnityEngine.Networking;
-using UnityEngine.Rendering;
-using UnityEngine.ResourceManagement.AsyncOperations;
-using UnityEngine.UI;
+// Stand-in for UnityEngine.SkinnedMeshRenderer: keeps its mesh and bones; BakeMesh copies the mesh data.
+namespace UnityEngine;
 
-namespace UnityEngine
+public partial class SkinnedMeshRenderer : Renderer
 {
-    public partial class SkinnedMeshRenderer : global::UnityEngine.Renderer
+    public Transform[] bones { get; set; } = new Transform[0];
+    public Transform rootBone { get; set; }
+    public Mesh sharedMesh { get; set; }
+    public void BakeMesh(Mesh m)
     {
-        public virtual void BakeMesh(Mesh m) { }
-        public Transform[] bones { get; set; }
-        public Mesh sharedMesh { get; set; }
+        var s = sharedMesh;
+        if (!s || !m) return;
+        m.vertices = (Vector3[])s.vertices.Clone(); m.normals = (Vector3[])s.normals.Clone(); m.uv = (Vector2[])s.uv.Clone(); m.triangles = (int[])s.triangles.Clone();
     }
 }

@@ -1,20 +1,4 @@
-// Stand-in for UnityEngine.Space: GEN
-using System;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using TMPro;
-using UnityEngine;
-using UnityEngine.AddressableAssets;
-using UnityEngine.EventSystems;
-using UnityEngine.Networking;
-using UnityEngine.Rendering;
-using UnityEngine.ResourceManagement.AsyncOperations;
-using UnityEngine.UI;
+// Stand-in for UnityEngine.Space: world or local axes for Transform.Rotate.
+namespace UnityEngine;
 
-namespace UnityEngine
-{
-    public enum Space
-    {
-        World,
-    }
-}
+public enum Space { World, Self }

@@ -1,19 +1,10 @@
-// Stand-in for UnityEngine.Sprite: GEN
-using System;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using TMPro;
-using UnityEngine;
-using UnityEngine.AddressableAssets;
-using UnityEngine.EventSystems;
-using UnityEngine.Networking;
-using UnityEngine.Rendering;
-using UnityEngine.ResourceManagement.AsyncOperations;
-using UnityEngine.UI;
+// Stand-in for UnityEngine.Sprite: a texture region.
+namespace UnityEngine;
 
-namespace UnityEngine
+public partial class Sprite : Object
 {
-    public partial class Sprite : global::UnityEngine.Object
-    {
-    }
+    public Texture2D texture { get; set; }
+    public Rect rect { get; set; }
+    public Vector2 pivot { get; set; }
+    public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { texture = texture, rect = rect, pivot = pivot, _name = "" };
 }

@@ -1,21 +1,10 @@
-// Stand-in for UnityEngine.Texture: GEN
-using System;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using TMPro;
-using UnityEngine;
-using UnityEngine.AddressableAssets;
-using UnityEngine.EventSystems;
-using UnityEngine.Networking;
-using UnityEngine.Rendering;
-using UnityEngine.ResourceManagement.AsyncOperations;
-using UnityEngine.UI;
+// Stand-in for UnityEngine.Texture: a texture's size and sampling settings.
+namespace UnityEngine;
 
-namespace UnityEngine
+public partial class Texture : Object
 {
-    public partial class Texture : global::UnityEngine.Object
-    {
-        public FilterMode filterMode { get; set; }
-        public TextureWrapMode wrapMode { get; set; }
-    }
+    public int width { get; set; }
+    public int height { get; set; }
+    public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
+    public TextureWrapMode wrapMode { get; set; }
 }

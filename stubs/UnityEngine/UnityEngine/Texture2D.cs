@@ -1,25 +1,18 @@
-// Stand-in for UnityEngine.Texture2D: GEN
-using System;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using TMPro;
-using UnityEngine;
-using UnityEngine.AddressableAssets;
-using UnityEngine.EventSystems;
-using UnityEngine.Networking;
-using UnityEngine.Rendering;
-using UnityEngine.ResourceManagement.AsyncOperations;
-using UnityEngine.UI;
+// Stand-in for UnityEngine.Texture2D: a pixel array that keeps what is written.
+namespace UnityEngine;
 
-namespace UnityEngine
+public partial class Texture2D : Texture
 {
-    public partial class Texture2D : global::UnityEngine.Texture
-    {
-        public Texture2D(int w, int h, TextureFormat f, bool mipChain) { }
-        public virtual void Apply() { }
-        public virtual void Apply(bool updateMipmaps, bool makeNoLongerReadable) { }
-        public virtual void SetPixel(int x, int y, Color c) { }
-        public virtual void SetPixels(Color[] c) { }
-        public static Texture2D whiteTexture { get; set; }
-    }
+    Color[] px;
+    Texture2D() : this(0, 0) { }
+    public Texture2D(int w, int h) : this(w, h, TextureFormat.RGBA32, true) { }
+    public Texture2D(int w, int h, TextureFormat f, bool mipChain) { width = w; height = h; format = f; px = new Color[w * h]; _name = ""; }
+    public TextureFormat format { get; }
+    static Texture2D white;
+    public static Texture2D whiteTexture { get { if (!white) { white = new Texture2D(4, 4) { name = "UnityWhite" }; for (int i = 0; i < 16; i++) white.px[i] = Color.white; } return white; } }
+    public void SetPixel(int x, int y, Color c) { if (px != null && x >= 0 && y >= 0 && x < width && y < height) px[y * width + x] = c; }
+    public Color GetPixel(int x, int y) => px != null && x >= 0 && y >= 0 && x < width && y < height ? px[y * width + x] : default;
+    public void SetPixels(Color[] c) { if (px != null) System.Array.Copy(c, px, System.Math.Min(c.Length, px.Length)); }
+    public void Apply() { }
+    public void Apply(bool updateMipmaps, bool makeNoLongerReadable) { }
 }

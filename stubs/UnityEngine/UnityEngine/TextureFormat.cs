@@ -1,20 +1,4 @@
-// Stand-in for UnityEngine.TextureFormat: GEN
-using System;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using TMPro;
-using UnityEngine;
-using UnityEngine.AddressableAssets;
-using UnityEngine.EventSystems;
-using UnityEngine.Networking;
-using UnityEngine.Rendering;
-using UnityEngine.ResourceManagement.AsyncOperations;
-using UnityEngine.UI;
+// Stand-in for UnityEngine.TextureFormat.
+namespace UnityEngine;
 
-namespace UnityEngine
-{
-    public enum TextureFormat
-    {
-        RGBA32,
-    }
-}
+public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }

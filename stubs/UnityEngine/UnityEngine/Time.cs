@@ -1,24 +1,14 @@
-// Stand-in for UnityEngine.Time: GEN
-using System;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using TMPro;
-using UnityEngine;
-using UnityEngine.AddressableAssets;
-using UnityEngine.EventSystems;
-using UnityEngine.Networking;
-using UnityEngine.Rendering;
-using UnityEngine.ResourceManagement.AsyncOperations;
-using UnityEngine.UI;
+// Stand-in for UnityEngine.Time: the simulated clock that PlayerLoop advances.
+namespace UnityEngine;
 
-namespace UnityEngine
+public static partial class Time
 {
-    public static partial class Time
-    {
-        public static float deltaTime { get; set; }
-        public static float fixedDeltaTime { get; set; }
-        public static float fixedTime { get; set; }
-        public static float time { get; set; }
-        public static float unscaledTime { get; set; }
-    }
+    public static float deltaTime { get; set; } = PlayerLoop.step;
+    public static float fixedDeltaTime { get; set; } = PlayerLoop.step;
+    public static float unscaledDeltaTime { get; set; } = PlayerLoop.step;
+    public static float time { get; set; }
+    public static float fixedTime { get; set; }
+    public static float unscaledTime { get; set; }
+    public static float timeScale { get; set; } = 1;
+    public static int frameCount { get; set; }
 }

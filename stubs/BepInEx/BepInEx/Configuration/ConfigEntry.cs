@@ -1,21 +1,27 @@
-// Stand-in for BepInEx.Configuration.ConfigEntry<T>: GEN
+// Stand-in for BepInEx.Configuration.ConfigEntry<T>: a typed setting that saves its file when it changes.
 using System;
 using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using BepInEx.Configuration;
-using TMPro;
-using UnityEngine;
-using UnityEngine.AddressableAssets;
-using UnityEngine.EventSystems;
-using UnityEngine.Networking;
-using UnityEngine.Rendering;
-using UnityEngine.ResourceManagement.AsyncOperations;
-using UnityEngine.UI;
 
 namespace BepInEx.Configuration
 {
-    public partial class ConfigEntry<T> : global::BepInEx.Configuration.ConfigEntryBase
+    public partial class ConfigEntry<T> : ConfigEntryBase
     {
-        public T Value { get; set; }
+        public event EventHandler SettingChanged;
+        T value;
+        internal ConfigEntry(ConfigFile file, ConfigDefinition definition, T defaultValue, ConfigDescription description)
+            : base(file, definition, typeof(T), defaultValue, description) { value = defaultValue; }
+        public T Value
+        {
+            get => value;
+            set
+            {
+                if (EqualityComparer<T>.Default.Equals(this.value, value)) return;
+                this.value = value;
+                var args = new SettingChangedEventArgs(this);
+                SettingChanged?.Invoke(this, args);
+                ConfigFile.OnSettingChanged(this, args);
+            }
+        }
+        public override object BoxedValue { get => Value; set => Value = (T)value; }
     }
 }

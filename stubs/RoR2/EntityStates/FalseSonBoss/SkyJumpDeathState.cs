@@ -1,34 +1,21 @@
-// Stand-in for EntityStates.FalseSonBoss.SkyJumpDeathState: GEN
+// Stand-in for the game's False Son SkyJumpDeathState: raises falseSonDeathEvent when entered.
 using System;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using EntityStates;
-using EntityStates.Commando;
-using EntityStates.FalseSonBoss;
-using EntityStates.Huntress;
-using HG.BlendableTypes;
-using KinematicCharacterController;
-using RoR2;
-using RoR2.Achievements;
-using RoR2.CharacterAI;
-using RoR2.Projectile;
-using RoR2.Skills;
-using RoR2.SurvivorMannequins;
-using RoR2.UI;
-using RoR2.WwiseUtils;
-using TMPro;
-using UnityEngine;
-using UnityEngine.AddressableAssets;
-using UnityEngine.EventSystems;
-using UnityEngine.Networking;
-using UnityEngine.Rendering;
-using UnityEngine.ResourceManagement.AsyncOperations;
-using UnityEngine.UI;
 
 namespace EntityStates.FalseSonBoss
 {
-    public partial class SkyJumpDeathState : global::EntityStates.BaseState
+    public partial class SkyJumpDeathState : BaseState
     {
         public static event Action falseSonDeathEvent;
+
+        // Host side: the boss's defeat without a boss.
+        public static void RaiseDeathEvent() => falseSonDeathEvent?.Invoke();
+
+        public override void OnEnter()
+        {
+            base.OnEnter();
+            RaiseDeathEvent();
+        }
+
+        public override InterruptPriority GetMinimumInterruptPriority() => InterruptPriority.Death;
     }
 }

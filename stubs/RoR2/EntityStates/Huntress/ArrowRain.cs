@@ -1,34 +1,11 @@
-// Stand-in for EntityStates.Huntress.ArrowRain: GEN
-using System;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using EntityStates;
-using EntityStates.Commando;
-using EntityStates.FalseSonBoss;
-using EntityStates.Huntress;
-using HG.BlendableTypes;
-using KinematicCharacterController;
-using RoR2;
-using RoR2.Achievements;
-using RoR2.CharacterAI;
-using RoR2.Projectile;
-using RoR2.Skills;
-using RoR2.SurvivorMannequins;
-using RoR2.UI;
-using RoR2.WwiseUtils;
-using TMPro;
+// Stand-in for the game's Huntress ArrowRain: only its area indicator prefab (null unless the host sets one).
 using UnityEngine;
-using UnityEngine.AddressableAssets;
-using UnityEngine.EventSystems;
-using UnityEngine.Networking;
-using UnityEngine.Rendering;
-using UnityEngine.ResourceManagement.AsyncOperations;
-using UnityEngine.UI;
 
 namespace EntityStates.Huntress
 {
-    public partial class ArrowRain : global::EntityStates.BaseState
+    public partial class ArrowRain : BaseState
     {
         public static GameObject areaIndicatorPrefab;
+        public static float arrowRainRadius = 7.5f;
     }
 }

@@ -1,30 +1,4 @@
-// Stand-in for On.RoR2.HealthComponent: GEN
-using System;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using EntityStates;
-using EntityStates.Commando;
-using EntityStates.FalseSonBoss;
-using EntityStates.Huntress;
-using HG.BlendableTypes;
-using KinematicCharacterController;
-using RoR2;
-using RoR2.Achievements;
-using RoR2.CharacterAI;
-using RoR2.Projectile;
-using RoR2.Skills;
-using RoR2.SurvivorMannequins;
-using RoR2.UI;
-using RoR2.WwiseUtils;
-using TMPro;
-using UnityEngine;
-using UnityEngine.AddressableAssets;
-using UnityEngine.EventSystems;
-using UnityEngine.Networking;
-using UnityEngine.Rendering;
-using UnityEngine.ResourceManagement.AsyncOperations;
-using UnityEngine.UI;
-
+// Stand-in for MMHOOK's On.RoR2.HealthComponent: the TakeDamageProcess hook chain (last subscribed outermost).
 namespace On.RoR2
 {
     public static partial class HealthComponent
@@ -32,5 +6,13 @@ namespace On.RoR2
         public static event hook_TakeDamageProcess TakeDamageProcess;
         public delegate void hook_TakeDamageProcess(orig_TakeDamageProcess orig, global::RoR2.HealthComponent self, global::RoR2.DamageInfo damageInfo);
         public delegate void orig_TakeDamageProcess(global::RoR2.HealthComponent self, global::RoR2.DamageInfo damageInfo);
+
+        internal static void Run(global::RoR2.HealthComponent self, global::RoR2.DamageInfo damageInfo)
+        {
+            orig_TakeDamageProcess o = (s, d) => s.TakeDamageProcess(d);
+            if (TakeDamageProcess != null)
+                foreach (hook_TakeDamageProcess h in TakeDamageProcess.GetInvocationList()) { var inner = o; o = (s, d) => h(inner, s, d); }
+            o(self, damageInfo);
+        }
     }
 }

@@ -1,37 +1,48 @@
-// Stand-in for RoR2.Achievements.BaseAchievement: GEN
+// Stand-in for the game's BaseAchievement: a client achievement with a required body, server tracking and Grant.
 using System;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using EntityStates;
-using EntityStates.Commando;
-using EntityStates.FalseSonBoss;
-using EntityStates.Huntress;
-using HG.BlendableTypes;
-using KinematicCharacterController;
-using RoR2;
-using RoR2.Achievements;
-using RoR2.CharacterAI;
-using RoR2.Projectile;
-using RoR2.Skills;
-using RoR2.SurvivorMannequins;
-using RoR2.UI;
-using RoR2.WwiseUtils;
-using TMPro;
-using UnityEngine;
-using UnityEngine.AddressableAssets;
-using UnityEngine.EventSystems;
-using UnityEngine.Networking;
-using UnityEngine.Rendering;
-using UnityEngine.ResourceManagement.AsyncOperations;
-using UnityEngine.UI;
 
 namespace RoR2.Achievements
 {
     public abstract partial class BaseAchievement
     {
-        public virtual BodyIndex LookUpRequiredBodyIndex() => default;
-        public virtual void OnBodyRequirementBroken() { }
+        public AchievementDef achievementDef;
+        public UserProfile userProfile;
+        public BaseServerAchievement serverAchievement;
+        public BodyIndex requiredBodyIndex { get; private set; } = BodyIndex.None;
+        public bool meetsBodyRequirement { get; private set; }
+        public LocalUser localUser { get { var u = LocalUserManager.readOnlyLocalUsersList; return u != null && u.Count > 0 ? u[0] : null; } }
+
+        public virtual void OnInstall() => requiredBodyIndex = LookUpRequiredBodyIndex();
+        public virtual void OnUninstall() => SetServerTracked(false);
+        public virtual BodyIndex LookUpRequiredBodyIndex() => BodyIndex.None;
         public virtual void OnBodyRequirementMet() { }
-        public virtual void SetServerTracked(bool setTracked) { }
+        public virtual void OnBodyRequirementBroken() { }
+        public virtual float ProgressForAchievement() => 0f;
+        public virtual void Grant() => AchievementManager.Grant(this);
+
+        internal void UpdateBodyRequirement(CharacterBody body)
+        {
+            bool meets = requiredBodyIndex != BodyIndex.None && body && body.bodyIndex == requiredBodyIndex;
+            if (meets == meetsBodyRequirement) return;
+            meetsBodyRequirement = meets;
+            if (meets) OnBodyRequirementMet(); else OnBodyRequirementBroken();
+        }
+
+        public virtual void SetServerTracked(bool setTracked)
+        {
+            if (setTracked && serverAchievement == null && achievementDef?.serverTrackerType != null)
+            {
+                serverAchievement = (BaseServerAchievement)Activator.CreateInstance(achievementDef.serverTrackerType, true);
+                serverAchievement.achievementDef = achievementDef;
+                serverAchievement.clientAchievement = this;
+                serverAchievement.OnInstall();
+            }
+            else if (!setTracked && serverAchievement != null)
+            {
+                var s = serverAchievement;
+                serverAchievement = null;
+                s.OnUninstall();
+            }
+        }
     }
 }

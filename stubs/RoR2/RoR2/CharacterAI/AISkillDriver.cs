@@ -1,67 +1,34 @@
-// Stand-in for RoR2.CharacterAI.AISkillDriver: GEN
-using System;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using EntityStates;
-using EntityStates.Commando;
-using EntityStates.FalseSonBoss;
-using EntityStates.Huntress;
-using HG.BlendableTypes;
-using KinematicCharacterController;
-using RoR2;
-using RoR2.Achievements;
-using RoR2.CharacterAI;
-using RoR2.Projectile;
+// Stand-in for the game's AISkillDriver: one rule of an AI (when it applies, how to move, aim and press).
 using RoR2.Skills;
-using RoR2.SurvivorMannequins;
-using RoR2.UI;
-using RoR2.WwiseUtils;
-using TMPro;
 using UnityEngine;
-using UnityEngine.AddressableAssets;
-using UnityEngine.EventSystems;
-using UnityEngine.Networking;
-using UnityEngine.Rendering;
-using UnityEngine.ResourceManagement.AsyncOperations;
-using UnityEngine.UI;
 
 namespace RoR2.CharacterAI
 {
-    public partial class AISkillDriver : global::UnityEngine.MonoBehaviour
+    public partial class AISkillDriver : MonoBehaviour
     {
-        public bool activationRequiresAimConfirmation;
-        public bool activationRequiresAimTargetLoS;
-        public bool activationRequiresTargetLoS;
-        public AimType aimType;
-        public ButtonPressType buttonPressType;
         public string customName;
-        public float maxDistance;
-        public int maxTimesSelected;
-        public float minDistance;
-        public float moveInputScale;
-        public MovementType movementType;
+        public SkillSlot skillSlot = SkillSlot.None;
+        public SkillDef requiredSkill;
+        public bool requireSkillReady, requireEquipmentReady;
+        public float minUserHealthFraction = float.NegativeInfinity, maxUserHealthFraction = float.PositiveInfinity;
+        public float minTargetHealthFraction = float.NegativeInfinity, maxTargetHealthFraction = float.PositiveInfinity;
+        public float minDistance, maxDistance = float.PositiveInfinity;
+        public bool selectionRequiresTargetLoS, selectionRequiresOnGround, selectionRequiresAimTarget;
+        public int maxTimesSelected = -1;
         public TargetType moveTargetType;
-        public bool requireSkillReady;
-        public bool selectionRequiresAimTarget;
-        public bool selectionRequiresOnGround;
-        public bool selectionRequiresTargetLoS;
-        public SkillSlot skillSlot;
-        public enum AimType
-        {
-            AtMoveTarget,
-        }
-        public enum ButtonPressType
-        {
-            Hold,
-            TapContinuous,
-        }
-        public enum MovementType
-        {
-            ChaseMoveTarget,
-        }
-        public enum TargetType
-        {
-            CurrentEnemy,
-        }
+        public bool activationRequiresTargetLoS, activationRequiresAimTargetLoS, activationRequiresAimConfirmation;
+        public MovementType movementType = MovementType.ChaseMoveTarget;
+        public float moveInputScale = 1f;
+        public AimType aimType = AimType.AtMoveTarget;
+        public bool ignoreNodeGraph, shouldSprint, shouldFireEquipment, shouldTapButton, resetCurrentEnemyOnNextDriverSelection, noRepeat;
+        public ButtonPressType buttonPressType;
+        public float driverUpdateTimerOverride = -1f;
+        public AISkillDriver nextHighPriorityOverride;
+        public int timesSelected { get; set; }
+
+        public enum AimType { None, AtMoveTarget, AtCurrentEnemy, AtCurrentLeader, MoveDirection }
+        public enum ButtonPressType { Hold, Abstain, TapContinuous }
+        public enum MovementType { Stop, ChaseMoveTarget, StrafeMovetarget, FleeMoveTarget }
+        public enum TargetType { CurrentEnemy, NearestFriendlyInSkillRange, CurrentLeader, Custom }
     }
 }

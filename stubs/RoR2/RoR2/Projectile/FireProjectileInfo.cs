@@ -1,41 +1,20 @@
-// Stand-in for RoR2.Projectile.FireProjectileInfo: GEN
-using System;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using EntityStates;
-using EntityStates.Commando;
-using EntityStates.FalseSonBoss;
-using EntityStates.Huntress;
-using HG.BlendableTypes;
-using KinematicCharacterController;
-using RoR2;
-using RoR2.Achievements;
-using RoR2.CharacterAI;
-using RoR2.Projectile;
-using RoR2.Skills;
-using RoR2.SurvivorMannequins;
-using RoR2.UI;
-using RoR2.WwiseUtils;
-using TMPro;
+// Stand-in for the game's FireProjectileInfo: what ProjectileManager.FireProjectile spawns and with which numbers.
 using UnityEngine;
-using UnityEngine.AddressableAssets;
-using UnityEngine.EventSystems;
-using UnityEngine.Networking;
-using UnityEngine.Rendering;
-using UnityEngine.ResourceManagement.AsyncOperations;
-using UnityEngine.UI;
 
 namespace RoR2.Projectile
 {
     public partial struct FireProjectileInfo
     {
-        public FireProjectileInfo() { }
-        public bool crit;
-        public float damage;
-        public float force;
-        public GameObject owner;
+        public GameObject projectilePrefab, owner, target;
         public Vector3 position;
-        public GameObject projectilePrefab;
         public Quaternion rotation;
+        public float damage, force;
+        public bool crit;
+        public DamageColorIndex damageColorIndex;
+        public ProcChainMask procChainMask;
+        public DamageTypeCombo? damageTypeOverride;
+        public bool useSpeedOverride;
+        float _speedOverride;
+        public float speedOverride { get => _speedOverride; set { useSpeedOverride = true; _speedOverride = value; } }
     }
 }

@@ -1,36 +1,29 @@
-// Stand-in for RoR2.Projectile.ProjectileController: GEN
-using System;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using EntityStates;
-using EntityStates.Commando;
-using EntityStates.FalseSonBoss;
-using EntityStates.Huntress;
-using HG.BlendableTypes;
-using KinematicCharacterController;
-using RoR2;
-using RoR2.Achievements;
-using RoR2.CharacterAI;
-using RoR2.Projectile;
-using RoR2.Skills;
-using RoR2.SurvivorMannequins;
-using RoR2.UI;
-using RoR2.WwiseUtils;
-using TMPro;
+// Stand-in for the game's ProjectileController: owner, team and catalog index of a live shot, tracked while enabled.
 using UnityEngine;
-using UnityEngine.AddressableAssets;
-using UnityEngine.EventSystems;
 using UnityEngine.Networking;
-using UnityEngine.Rendering;
-using UnityEngine.ResourceManagement.AsyncOperations;
-using UnityEngine.UI;
 
 namespace RoR2.Projectile
 {
-    public partial class ProjectileController : global::UnityEngine.Networking.NetworkBehaviour
+    public partial class ProjectileController : NetworkBehaviour
     {
-        public int catalogIndex;
+        public int catalogIndex = -1;
         public GameObject owner { get; set; }
         public TeamFilter teamFilter;
+        public float procCoefficient = 1f;
+        public ProcChainMask procChainMask;
+        public GameObject ghostPrefab, target;
+        public string startSound;
+        public bool cannotBeDeleted;
+        public Rigidbody rigidbody;
+
+        void Awake()
+        {
+            if (!teamFilter) teamFilter = GetComponent<TeamFilter>();
+            if (!rigidbody) rigidbody = GetComponent<Rigidbody>();
+        }
+
+        void Start() => Util.PlaySound(startSound, gameObject);
+        void OnEnable() => InstanceTracker.Add(this);
+        void OnDisable() => InstanceTracker.Remove(this);
     }
 }

@@ -1,34 +1,13 @@
-// Stand-in for RoR2.Projectile.TeamFilter: GEN
-using System;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using EntityStates;
-using EntityStates.Commando;
-using EntityStates.FalseSonBoss;
-using EntityStates.Huntress;
-using HG.BlendableTypes;
-using KinematicCharacterController;
-using RoR2;
-using RoR2.Achievements;
-using RoR2.CharacterAI;
-using RoR2.Projectile;
-using RoR2.Skills;
-using RoR2.SurvivorMannequins;
-using RoR2.UI;
-using RoR2.WwiseUtils;
-using TMPro;
-using UnityEngine;
-using UnityEngine.AddressableAssets;
-using UnityEngine.EventSystems;
+// Stand-in for the game's TeamFilter: the team an object (a shot) belongs to.
 using UnityEngine.Networking;
-using UnityEngine.Rendering;
-using UnityEngine.ResourceManagement.AsyncOperations;
-using UnityEngine.UI;
 
 namespace RoR2.Projectile
 {
-    public partial class TeamFilter : global::UnityEngine.Networking.NetworkBehaviour
+    public partial class TeamFilter : NetworkBehaviour
     {
-        public TeamIndex teamIndex { get; set; }
+        public TeamIndex defaultTeam = TeamIndex.None;
+        bool set;
+        TeamIndex team;
+        public TeamIndex teamIndex { get => set ? team : defaultTeam; set { set = true; team = value; } }
     }
 }

@@ -1,33 +1,31 @@
-// Stand-in for RoR2.Skills.SkillFamily: GEN
+// Stand-in for the game's SkillFamily: the variants a skill slot can hold and the default one.
 using System;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using EntityStates;
-using EntityStates.Commando;
-using EntityStates.FalseSonBoss;
-using EntityStates.Huntress;
-using HG.BlendableTypes;
-using KinematicCharacterController;
-using RoR2;
-using RoR2.Achievements;
-using RoR2.CharacterAI;
-using RoR2.Projectile;
-using RoR2.Skills;
-using RoR2.SurvivorMannequins;
-using RoR2.UI;
-using RoR2.WwiseUtils;
-using TMPro;
 using UnityEngine;
-using UnityEngine.AddressableAssets;
-using UnityEngine.EventSystems;
-using UnityEngine.Networking;
-using UnityEngine.Rendering;
-using UnityEngine.ResourceManagement.AsyncOperations;
-using UnityEngine.UI;
 
 namespace RoR2.Skills
 {
-    public partial class SkillFamily : global::UnityEngine.ScriptableObject
+    public partial class SkillFamily : ScriptableObject
     {
+        [Serializable]
+        public struct Variant
+        {
+            public SkillDef skillDef;
+            public UnlockableDef unlockableDef;
+            public string unlockableName;
+        }
+
+        public Variant[] variants = new Variant[0];
+        public uint defaultVariantIndex;
+        public int catalogIndex { get; set; } = -1;
+
+        public SkillDef defaultSkillDef
+            => variants != null && defaultVariantIndex < variants.Length ? variants[defaultVariantIndex].skillDef : null;
+
+        public int GetVariantIndex(string skillName)
+        {
+            for (int i = 0; i < variants.Length; i++)
+                if (variants[i].skillDef && variants[i].skillDef.skillName == skillName) return i;
+            return -1;
+        }
     }
 }

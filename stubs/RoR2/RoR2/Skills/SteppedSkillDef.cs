@@ -1,39 +1,51 @@
-// Stand-in for RoR2.Skills.SteppedSkillDef: GEN
-using System;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
+// Stand-in for the game's SteppedSkillDef: a combo whose step advances on each use and resets after a pause.
 using EntityStates;
-using EntityStates.Commando;
-using EntityStates.FalseSonBoss;
-using EntityStates.Huntress;
-using HG.BlendableTypes;
-using KinematicCharacterController;
-using RoR2;
-using RoR2.Achievements;
-using RoR2.CharacterAI;
-using RoR2.Projectile;
-using RoR2.Skills;
-using RoR2.SurvivorMannequins;
-using RoR2.UI;
-using RoR2.WwiseUtils;
-using TMPro;
-using UnityEngine;
-using UnityEngine.AddressableAssets;
-using UnityEngine.EventSystems;
-using UnityEngine.Networking;
-using UnityEngine.Rendering;
-using UnityEngine.ResourceManagement.AsyncOperations;
-using UnityEngine.UI;
 
 namespace RoR2.Skills
 {
-    public partial class SteppedSkillDef : global::RoR2.Skills.SkillDef
+    public partial class SteppedSkillDef : SkillDef
     {
-        public int stepCount;
-        public float stepGraceDuration;
-        public partial interface IStepSetter
+        public int stepCount = 2;
+        public float stepGraceDuration = 0.1f;
+        public bool resetStepsOnIdle;
+
+        public class InstanceData : BaseSkillInstanceData
+        {
+            public int step;
+            public float stepResetTimer;
+        }
+
+        public interface IStepSetter
         {
             void SetStep(int i);
+        }
+
+        public override BaseSkillInstanceData OnAssigned(GenericSkill skillSlot) => new InstanceData();
+
+        public override EntityState InstantiateNextState(GenericSkill skillSlot)
+        {
+            EntityState state = base.InstantiateNextState(skillSlot);
+            if (state is IStepSetter setter && skillSlot.skillInstanceData is InstanceData data) setter.SetStep(data.step);
+            return state;
+        }
+
+        public override void OnExecute(GenericSkill skillSlot)
+        {
+            base.OnExecute(skillSlot);
+            if (!(skillSlot.skillInstanceData is InstanceData data)) return;
+            data.step++;
+            if (data.step >= stepCount) data.step = 0;
+            data.stepResetTimer = 0f;
+        }
+
+        // The grace time runs while the skill could be used again; past it the combo starts over.
+        public override void OnFixedUpdate(GenericSkill skillSlot, float deltaTime)
+        {
+            base.OnFixedUpdate(skillSlot, deltaTime);
+            if (!(skillSlot.skillInstanceData is InstanceData data)) return;
+            if (skillSlot.CanExecute()) data.stepResetTimer += deltaTime;
+            else data.stepResetTimer = 0f;
+            if (data.stepResetTimer > stepGraceDuration) data.step = 0;
         }
     }
 }

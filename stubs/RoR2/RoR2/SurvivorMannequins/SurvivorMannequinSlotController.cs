@@ -1,34 +1,13 @@
-// Stand-in for RoR2.SurvivorMannequins.SurvivorMannequinSlotController: GEN
-using System;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using EntityStates;
-using EntityStates.Commando;
-using EntityStates.FalseSonBoss;
-using EntityStates.Huntress;
-using HG.BlendableTypes;
-using KinematicCharacterController;
-using RoR2;
-using RoR2.Achievements;
-using RoR2.CharacterAI;
-using RoR2.Projectile;
-using RoR2.Skills;
-using RoR2.SurvivorMannequins;
-using RoR2.UI;
-using RoR2.WwiseUtils;
-using TMPro;
+// Stand-in for the game's SurvivorMannequinSlotController: a lobby slot's survivor and user (values the host sets).
 using UnityEngine;
-using UnityEngine.AddressableAssets;
-using UnityEngine.EventSystems;
-using UnityEngine.Networking;
-using UnityEngine.Rendering;
-using UnityEngine.ResourceManagement.AsyncOperations;
-using UnityEngine.UI;
 
 namespace RoR2.SurvivorMannequins
 {
-    public partial class SurvivorMannequinSlotController : global::UnityEngine.MonoBehaviour
+    public partial class SurvivorMannequinSlotController : MonoBehaviour
     {
+        public SurvivorDef currentSurvivorDef;
         public NetworkUser networkUser { get; set; }
+        public Transform mannequinInstanceTransform;
+        public bool loadoutDirty;
     }
 }

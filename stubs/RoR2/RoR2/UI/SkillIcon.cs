@@ -1,41 +1,18 @@
-// Stand-in for RoR2.UI.SkillIcon: GEN
-using System;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using EntityStates;
-using EntityStates.Commando;
-using EntityStates.FalseSonBoss;
-using EntityStates.Huntress;
-using HG.BlendableTypes;
-using KinematicCharacterController;
-using RoR2;
-using RoR2.Achievements;
-using RoR2.CharacterAI;
-using RoR2.Projectile;
-using RoR2.Skills;
-using RoR2.SurvivorMannequins;
-using RoR2.UI;
-using RoR2.WwiseUtils;
+// Stand-in for the game's SkillIcon: the parts of a HUD skill slot and the skill it shows (values only).
 using TMPro;
 using UnityEngine;
-using UnityEngine.AddressableAssets;
-using UnityEngine.EventSystems;
-using UnityEngine.Networking;
-using UnityEngine.Rendering;
-using UnityEngine.ResourceManagement.AsyncOperations;
 using UnityEngine.UI;
 
 namespace RoR2.UI
 {
-    public partial class SkillIcon : global::UnityEngine.MonoBehaviour
+    public partial class SkillIcon : MonoBehaviour
     {
-        public RawImage cooldownRemapPanel;
-        public TextMeshProUGUI cooldownText;
-        public GameObject flashPanelObject;
-        public Image iconImage;
-        public GameObject isReadyPanelObject;
-        public TextMeshProUGUI stockText;
+        public SkillSlot targetSkillSlot;
         public GenericSkill targetSkill;
+        public Image iconImage;
+        public RawImage cooldownRemapPanel;
+        public TextMeshProUGUI cooldownText, stockText;
+        public GameObject flashPanelObject, isReadyPanelObject;
         public TooltipProvider tooltipProvider;
     }
 }

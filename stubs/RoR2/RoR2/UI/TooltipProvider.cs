@@ -1,37 +1,13 @@
-// Stand-in for RoR2.UI.TooltipProvider: GEN
-using System;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using EntityStates;
-using EntityStates.Commando;
-using EntityStates.FalseSonBoss;
-using EntityStates.Huntress;
-using HG.BlendableTypes;
-using KinematicCharacterController;
-using RoR2;
-using RoR2.Achievements;
-using RoR2.CharacterAI;
-using RoR2.Projectile;
-using RoR2.Skills;
-using RoR2.SurvivorMannequins;
-using RoR2.UI;
-using RoR2.WwiseUtils;
-using TMPro;
+// Stand-in for the game's TooltipProvider: a tooltip's tokens, texts and colours (values only).
 using UnityEngine;
-using UnityEngine.AddressableAssets;
-using UnityEngine.EventSystems;
-using UnityEngine.Networking;
-using UnityEngine.Rendering;
-using UnityEngine.ResourceManagement.AsyncOperations;
-using UnityEngine.UI;
 
 namespace RoR2.UI
 {
-    public partial class TooltipProvider : global::UnityEngine.MonoBehaviour
+    public partial class TooltipProvider : MonoBehaviour
     {
-        public string bodyToken;
-        public string overrideBodyText;
-        public Color titleColor;
-        public string titleToken;
+        public string titleToken = "", bodyToken = "", overrideTitleText = "", overrideBodyText = "";
+        public Color titleColor = Color.clear, bodyColor;
+        public string titleText => string.IsNullOrEmpty(overrideTitleText) ? Language.GetString(titleToken) : overrideTitleText;
+        public string bodyText => string.IsNullOrEmpty(overrideBodyText) ? Language.GetString(bodyToken) : overrideBodyText;
     }
 }

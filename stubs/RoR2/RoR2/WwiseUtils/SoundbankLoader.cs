@@ -1,34 +1,16 @@
-// Stand-in for RoR2.WwiseUtils.SoundbankLoader: GEN
-using System;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using EntityStates;
-using EntityStates.Commando;
-using EntityStates.FalseSonBoss;
-using EntityStates.Huntress;
-using HG.BlendableTypes;
-using KinematicCharacterController;
-using RoR2;
-using RoR2.Achievements;
-using RoR2.CharacterAI;
-using RoR2.Projectile;
-using RoR2.Skills;
-using RoR2.SurvivorMannequins;
-using RoR2.UI;
-using RoR2.WwiseUtils;
-using TMPro;
+// Stand-in for the game's SoundbankLoader: loads its banks through AkSoundEngine at start.
 using UnityEngine;
-using UnityEngine.AddressableAssets;
-using UnityEngine.EventSystems;
-using UnityEngine.Networking;
-using UnityEngine.Rendering;
-using UnityEngine.ResourceManagement.AsyncOperations;
-using UnityEngine.UI;
 
 namespace RoR2.WwiseUtils
 {
-    public partial class SoundbankLoader : global::UnityEngine.MonoBehaviour
+    public partial class SoundbankLoader : MonoBehaviour
     {
         public string[] soundbankStrings;
+        public bool decodeBanks;
+
+        void Start()
+        {
+            if (soundbankStrings != null) foreach (var s in soundbankStrings) AkSoundEngine.LoadBank(s, out _);
+        }
     }
 }

@@ -1,20 +1,14 @@
-// Stand-in for UnityEngine.AddressableAssets.Addressables: GEN
-using System;
+// Stand-in for UnityEngine.AddressableAssets.Addressables: a key registry the host fills.
 using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using TMPro;
-using UnityEngine;
-using UnityEngine.AddressableAssets;
-using UnityEngine.EventSystems;
-using UnityEngine.Networking;
-using UnityEngine.Rendering;
 using UnityEngine.ResourceManagement.AsyncOperations;
-using UnityEngine.UI;
 
-namespace UnityEngine.AddressableAssets
+namespace UnityEngine.AddressableAssets;
+
+public static partial class Addressables
 {
-    public static partial class Addressables
-    {
-        public static AsyncOperationHandle<T> LoadAssetAsync<T>(string key) => default;
-    }
+    static readonly Dictionary<string, Object> keys = new Dictionary<string, Object>();
+    public static void Register(string key, Object asset) => keys[key] = asset;
+    internal static void Clear() => keys.Clear();
+    public static AsyncOperationHandle<T> LoadAssetAsync<T>(string key) =>
+        new AsyncOperationHandle<T>(key != null && keys.TryGetValue(key, out var a) && a is T t ? t : default);
 }

@@ -1,20 +1,8 @@
-// Stand-in for UnityEngine.EventSystems.EventSystem: GEN
-using System;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using TMPro;
-using UnityEngine;
-using UnityEngine.AddressableAssets;
-using UnityEngine.EventSystems;
-using UnityEngine.Networking;
-using UnityEngine.Rendering;
-using UnityEngine.ResourceManagement.AsyncOperations;
-using UnityEngine.UI;
+// Stand-in for UnityEngine.EventSystems.EventSystem: keeps the selected object.
+namespace UnityEngine.EventSystems;
 
-namespace UnityEngine.EventSystems
+public partial class EventSystem : UIBehaviour
 {
-    public partial class EventSystem : global::UnityEngine.EventSystems.UIBehaviour
-    {
-        public GameObject currentSelectedGameObject { get; set; }
-    }
+    public static EventSystem current { get; set; }
+    public GameObject currentSelectedGameObject { get; set; }
 }

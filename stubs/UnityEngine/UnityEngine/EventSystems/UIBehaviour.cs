@@ -1,19 +1,6 @@
-// Stand-in for UnityEngine.EventSystems.UIBehaviour: GEN
-using System;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using TMPro;
-using UnityEngine;
-using UnityEngine.AddressableAssets;
-using UnityEngine.EventSystems;
-using UnityEngine.Networking;
-using UnityEngine.Rendering;
-using UnityEngine.ResourceManagement.AsyncOperations;
-using UnityEngine.UI;
+// Stand-in for UnityEngine.EventSystems.UIBehaviour: base of UI components.
+namespace UnityEngine.EventSystems;
 
-namespace UnityEngine.EventSystems
+public abstract partial class UIBehaviour : MonoBehaviour
 {
-    public abstract partial class UIBehaviour : global::UnityEngine.MonoBehaviour
-    {
-    }
 }

@@ -1,20 +1,13 @@
-// Stand-in for UnityEngine.Networking.NetworkBehaviour: GEN
-using System;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using TMPro;
-using UnityEngine;
-using UnityEngine.AddressableAssets;
-using UnityEngine.EventSystems;
-using UnityEngine.Networking;
-using UnityEngine.Rendering;
-using UnityEngine.ResourceManagement.AsyncOperations;
-using UnityEngine.UI;
+// Stand-in for UnityEngine.Networking.NetworkBehaviour: authority flags (all true here) and the object's net id.
+namespace UnityEngine.Networking;
 
-namespace UnityEngine.Networking
+public partial class NetworkBehaviour : MonoBehaviour
 {
-    public partial class NetworkBehaviour : global::UnityEngine.MonoBehaviour
-    {
-        public bool isLocalPlayer { get; set; }
-    }
+    public bool isLocalPlayer { get; set; } = true;
+    public bool hasAuthority { get; set; } = true;
+    public bool isServer { get; set; } = true;
+    public bool isClient { get; set; } = true;
+    public bool localPlayerAuthority { get; set; } = true;
+    public NetworkIdentity netIdentity => GetComponent<NetworkIdentity>();
+    public NetworkInstanceId netId => netIdentity ? netIdentity.netId : NetworkInstanceId.Invalid;
 }

@@ -1,20 +1,23 @@
-// Stand-in for UnityEngine.Networking.NetworkIdentity: GEN
+// Stand-in for UnityEngine.Networking.NetworkIdentity: gives scene objects a net id that can be looked up.
 using System;
 using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using TMPro;
-using UnityEngine;
-using UnityEngine.AddressableAssets;
-using UnityEngine.EventSystems;
-using UnityEngine.Networking;
-using UnityEngine.Rendering;
-using UnityEngine.ResourceManagement.AsyncOperations;
-using UnityEngine.UI;
 
-namespace UnityEngine.Networking
+namespace UnityEngine.Networking;
+
+public partial class NetworkIdentity : MonoBehaviour
 {
-    public partial class NetworkIdentity : global::UnityEngine.MonoBehaviour
+    static uint last;
+    static readonly Dictionary<uint, NetworkIdentity> ids = new Dictionary<uint, NetworkIdentity>();
+    [NonSerialized] uint id;
+    public bool hasAuthority { get; set; } = true;
+    public bool isServer { get; set; } = true;
+    public bool isClient { get; set; } = true;
+    public bool isLocalPlayer { get; set; } = true;
+    public bool localPlayerAuthority { get; set; } = true;
+    public NetworkInstanceId netId
     {
-        public NetworkInstanceId netId { get; set; }
+        get { if (id == 0 && gameObject && !gameObject.asset) ids[id = ++last] = this; return new NetworkInstanceId(id); }
     }
+    internal static GameObject Find(NetworkInstanceId n) => ids.TryGetValue(n.Value, out var i) && i ? i.gameObject : null;
+    internal static void Clear() => ids.Clear();
 }

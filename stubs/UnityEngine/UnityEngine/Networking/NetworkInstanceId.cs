@@ -1,21 +1,16 @@
-// Stand-in for UnityEngine.Networking.NetworkInstanceId: GEN
-using System;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using TMPro;
-using UnityEngine;
-using UnityEngine.AddressableAssets;
-using UnityEngine.EventSystems;
-using UnityEngine.Networking;
-using UnityEngine.Rendering;
-using UnityEngine.ResourceManagement.AsyncOperations;
-using UnityEngine.UI;
+// Stand-in for UnityEngine.Networking.NetworkInstanceId: a net object id (0 = invalid).
+namespace UnityEngine.Networking;
 
-namespace UnityEngine.Networking
+public partial struct NetworkInstanceId : System.IEquatable<NetworkInstanceId>
 {
-    public partial struct NetworkInstanceId
-    {
-        public NetworkInstanceId(uint value) { }
-        public uint Value { get => default; set { } }
-    }
+    public NetworkInstanceId(uint value) { Value = value; }
+    public uint Value { get; }
+    public static NetworkInstanceId Invalid => new NetworkInstanceId(uint.MaxValue);
+    public bool IsEmpty() => Value == 0;
+    public static bool operator ==(NetworkInstanceId a, NetworkInstanceId b) => a.Value == b.Value;
+    public static bool operator !=(NetworkInstanceId a, NetworkInstanceId b) => a.Value != b.Value;
+    public bool Equals(NetworkInstanceId o) => Value == o.Value;
+    public override bool Equals(object o) => o is NetworkInstanceId n && n.Value == Value;
+    public override int GetHashCode() => (int)Value;
+    public override string ToString() => Value.ToString();
 }

@@ -1,22 +1,27 @@
-// Stand-in for UnityEngine.Networking.NetworkReader: GEN
+// Stand-in for UnityEngine.Networking.NetworkReader: reads back, in order, what a NetworkWriter wrote.
 using System;
 using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using TMPro;
-using UnityEngine;
-using UnityEngine.AddressableAssets;
-using UnityEngine.EventSystems;
-using UnityEngine.Networking;
-using UnityEngine.Rendering;
-using UnityEngine.ResourceManagement.AsyncOperations;
-using UnityEngine.UI;
 
-namespace UnityEngine.Networking
+namespace UnityEngine.Networking;
+
+public partial class NetworkReader
 {
-    public partial class NetworkReader
+    readonly Queue<object> q;
+    public NetworkReader(NetworkWriter writer) { q = writer.q; }
+    T R<T>()
     {
-        public virtual GameObject ReadGameObject() => default;
-        public virtual int ReadInt32() => default;
-        public virtual Vector3 ReadVector3() => default;
+        object v = q.Dequeue();
+        return v is T t ? t : v == null ? default : (T)Convert.ChangeType(v, typeof(T));
     }
+    public GameObject ReadGameObject() => R<GameObject>();
+    public Vector3 ReadVector3() => R<Vector3>();
+    public Quaternion ReadQuaternion() => R<Quaternion>();
+    public int ReadInt32() => R<int>();
+    public uint ReadUInt32() => R<uint>();
+    public byte ReadByte() => R<byte>();
+    public float ReadSingle() => R<float>();
+    public bool ReadBoolean() => R<bool>();
+    public string ReadString() => R<string>();
+    public NetworkInstanceId ReadNetworkId() => R<NetworkInstanceId>();
+    public uint ReadPackedUInt32() => R<uint>();
 }

@@ -1,20 +1,10 @@
-// Stand-in for UnityEngine.Networking.NetworkServer: GEN
-using System;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using TMPro;
-using UnityEngine;
-using UnityEngine.AddressableAssets;
-using UnityEngine.EventSystems;
-using UnityEngine.Networking;
-using UnityEngine.Rendering;
-using UnityEngine.ResourceManagement.AsyncOperations;
-using UnityEngine.UI;
+// Stand-in for UnityEngine.Networking.NetworkServer: a single process that is always the server.
+namespace UnityEngine.Networking;
 
-namespace UnityEngine.Networking
+public static partial class NetworkServer
 {
-    public static partial class NetworkServer
-    {
-        public static bool active { get; set; }
-    }
+    public static bool active { get; set; } = true;
+    public static void Spawn(GameObject obj) { var i = obj ? obj.GetComponent<NetworkIdentity>() : null; if (i) _ = i.netId; }
+    public static void Destroy(GameObject obj) => Object.Destroy(obj);
+    public static GameObject FindLocalObject(NetworkInstanceId id) => NetworkIdentity.Find(id);
 }

@@ -1,22 +1,21 @@
-// Stand-in for UnityEngine.Networking.NetworkWriter: GEN
-using System;
+// Stand-in for UnityEngine.Networking.NetworkWriter: writes values into a queue a NetworkReader replays.
 using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using TMPro;
-using UnityEngine;
-using UnityEngine.AddressableAssets;
-using UnityEngine.EventSystems;
-using UnityEngine.Networking;
-using UnityEngine.Rendering;
-using UnityEngine.ResourceManagement.AsyncOperations;
-using UnityEngine.UI;
 
-namespace UnityEngine.Networking
+namespace UnityEngine.Networking;
+
+public partial class NetworkWriter
 {
-    public partial class NetworkWriter
-    {
-        public virtual void Write(GameObject v) { }
-        public virtual void Write(Vector3 v) { }
-        public virtual void Write(int v) { }
-    }
+    internal readonly Queue<object> q = new Queue<object>();
+    public NetworkWriter() { }
+    public void Write(GameObject v) => q.Enqueue(v);
+    public void Write(Vector3 v) => q.Enqueue(v);
+    public void Write(Quaternion v) => q.Enqueue(v);
+    public void Write(int v) => q.Enqueue(v);
+    public void Write(uint v) => q.Enqueue(v);
+    public void Write(byte v) => q.Enqueue(v);
+    public void Write(float v) => q.Enqueue(v);
+    public void Write(bool v) => q.Enqueue(v);
+    public void Write(string v) => q.Enqueue(v);
+    public void Write(NetworkInstanceId v) => q.Enqueue(v);
+    public void WritePackedUInt32(uint v) => q.Enqueue(v);
 }

@@ -1,20 +1,4 @@
-// Stand-in for UnityEngine.Rendering.ShadowCastingMode: GEN
-using System;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using TMPro;
-using UnityEngine;
-using UnityEngine.AddressableAssets;
-using UnityEngine.EventSystems;
-using UnityEngine.Networking;
-using UnityEngine.Rendering;
-using UnityEngine.ResourceManagement.AsyncOperations;
-using UnityEngine.UI;
+// Stand-in for UnityEngine.Rendering.ShadowCastingMode.
+namespace UnityEngine.Rendering;
 
-namespace UnityEngine.Rendering
-{
-    public enum ShadowCastingMode
-    {
-        Off,
-    }
-}
+public enum ShadowCastingMode { Off, On, TwoSided, ShadowsOnly }

@@ -1,22 +1,10 @@
-// Stand-in for UnityEngine.UI.Graphic: GEN
-using System;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using TMPro;
-using UnityEngine;
-using UnityEngine.AddressableAssets;
-using UnityEngine.EventSystems;
-using UnityEngine.Networking;
-using UnityEngine.Rendering;
-using UnityEngine.ResourceManagement.AsyncOperations;
-using UnityEngine.UI;
+// Stand-in for UnityEngine.UI.Graphic: a UI element's colour and rect (its Transform becomes a RectTransform).
+namespace UnityEngine.UI;
 
-namespace UnityEngine.UI
+public partial class Graphic : EventSystems.UIBehaviour
 {
-    public partial class Graphic : global::UnityEngine.EventSystems.UIBehaviour
-    {
-        public Color color { get; set; }
-        public bool raycastTarget { get; set; }
-        public RectTransform rectTransform { get; set; }
-    }
+    public Color color { get; set; } = Color.white;
+    public bool raycastTarget { get; set; } = true;
+    public Material material { get; set; }
+    public RectTransform rectTransform => transform as RectTransform ?? gameObject.AddComponent<RectTransform>();
 }

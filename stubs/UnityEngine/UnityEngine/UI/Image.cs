@@ -1,20 +1,8 @@
-// Stand-in for UnityEngine.UI.Image: GEN
-using System;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using TMPro;
-using UnityEngine;
-using UnityEngine.AddressableAssets;
-using UnityEngine.EventSystems;
-using UnityEngine.Networking;
-using UnityEngine.Rendering;
-using UnityEngine.ResourceManagement.AsyncOperations;
-using UnityEngine.UI;
+// Stand-in for UnityEngine.UI.Image: keeps its sprite and fill.
+namespace UnityEngine.UI;
 
-namespace UnityEngine.UI
+public partial class Image : MaskableGraphic
 {
-    public partial class Image : global::UnityEngine.UI.MaskableGraphic
-    {
-        public Sprite sprite { get; set; }
-    }
+    public Sprite sprite { get; set; }
+    public float fillAmount { get; set; } = 1;
 }

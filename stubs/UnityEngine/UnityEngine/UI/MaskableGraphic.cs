@@ -1,19 +1,6 @@
-// Stand-in for UnityEngine.UI.MaskableGraphic: GEN
-using System;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using TMPro;
-using UnityEngine;
-using UnityEngine.AddressableAssets;
-using UnityEngine.EventSystems;
-using UnityEngine.Networking;
-using UnityEngine.Rendering;
-using UnityEngine.ResourceManagement.AsyncOperations;
-using UnityEngine.UI;
+// Stand-in for UnityEngine.UI.MaskableGraphic: base of images and texts.
+namespace UnityEngine.UI;
 
-namespace UnityEngine.UI
+public abstract partial class MaskableGraphic : Graphic
 {
-    public abstract partial class MaskableGraphic : global::UnityEngine.UI.Graphic
-    {
-    }
 }

@@ -1,19 +1,7 @@
-// Stand-in for UnityEngine.UI.RawImage: GEN
-using System;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using TMPro;
-using UnityEngine;
-using UnityEngine.AddressableAssets;
-using UnityEngine.EventSystems;
-using UnityEngine.Networking;
-using UnityEngine.Rendering;
-using UnityEngine.ResourceManagement.AsyncOperations;
-using UnityEngine.UI;
+// Stand-in for UnityEngine.UI.RawImage: keeps its texture.
+namespace UnityEngine.UI;
 
-namespace UnityEngine.UI
+public partial class RawImage : MaskableGraphic
 {
-    public partial class RawImage : global::UnityEngine.UI.MaskableGraphic
-    {
-    }
+    public Texture texture { get; set; }
 }

@@ -1,30 +1,4 @@
-// Stand-in for On.RoR2.UI.HUD: GEN
-using System;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using EntityStates;
-using EntityStates.Commando;
-using EntityStates.FalseSonBoss;
-using EntityStates.Huntress;
-using HG.BlendableTypes;
-using KinematicCharacterController;
-using RoR2;
-using RoR2.Achievements;
-using RoR2.CharacterAI;
-using RoR2.Projectile;
-using RoR2.Skills;
-using RoR2.SurvivorMannequins;
-using RoR2.UI;
-using RoR2.WwiseUtils;
-using TMPro;
-using UnityEngine;
-using UnityEngine.AddressableAssets;
-using UnityEngine.EventSystems;
-using UnityEngine.Networking;
-using UnityEngine.Rendering;
-using UnityEngine.ResourceManagement.AsyncOperations;
-using UnityEngine.UI;
-
+// Stand-in for MMHOOK's On.RoR2.UI.HUD: the Awake hook chain (last subscribed outermost).
 namespace On.RoR2.UI
 {
     public static partial class HUD
@@ -32,5 +6,13 @@ namespace On.RoR2.UI
         public static event hook_Awake Awake;
         public delegate void hook_Awake(orig_Awake orig, global::RoR2.UI.HUD self);
         public delegate void orig_Awake(global::RoR2.UI.HUD self);
+
+        internal static void Run(global::RoR2.UI.HUD self)
+        {
+            orig_Awake o = s => s.AwakeProcess();
+            if (Awake != null)
+                foreach (hook_Awake h in Awake.GetInvocationList()) { var inner = o; o = s => h(inner, s); }
+            o(self);
+        }
     }
 }

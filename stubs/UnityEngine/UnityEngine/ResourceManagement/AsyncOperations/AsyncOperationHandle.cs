@@ -1,20 +1,10 @@
-// Stand-in for UnityEngine.ResourceManagement.AsyncOperations.AsyncOperationHandle<T>: GEN
-using System;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using TMPro;
-using UnityEngine;
-using UnityEngine.AddressableAssets;
-using UnityEngine.EventSystems;
-using UnityEngine.Networking;
-using UnityEngine.Rendering;
-using UnityEngine.ResourceManagement.AsyncOperations;
-using UnityEngine.UI;
+// Stand-in for UnityEngine.ResourceManagement.AsyncOperations.AsyncOperationHandle<T>: an already-finished load.
+namespace UnityEngine.ResourceManagement.AsyncOperations;
 
-namespace UnityEngine.ResourceManagement.AsyncOperations
+public partial struct AsyncOperationHandle<T>
 {
-    public partial struct AsyncOperationHandle<T>
-    {
-        public T WaitForCompletion() => default;
-    }
+    public AsyncOperationHandle(T result) { Result = result; }
+    public T Result { get; }
+    public bool IsDone => true;
+    public T WaitForCompletion() => Result;
 }

@@ -1,0 +1,47 @@
+// Stand-in for Wwise's AkSoundEngine: events and banks are kept by name, nothing plays.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+public enum AKRESULT { AK_NotImplemented = 0, AK_Success = 1, AK_Fail = 2 }
+
+public static partial class AkSoundEngine
+{
+    public static readonly List<string> postedEvents = new List<string>();
+    public static readonly List<string> loadedBanks = new List<string>();
+    public static readonly Dictionary<string, float> rtpcValues = new Dictionary<string, float>();
+    static uint lastPlayingId;
+
+    public static uint PostEvent(string in_pszEventName, GameObject in_gameObjectID)
+    {
+        postedEvents.Add(in_pszEventName);
+        RoR2.Util.SoundPosted(in_pszEventName, in_gameObjectID);
+        return ++lastPlayingId;
+    }
+
+    public static uint PostEvent(uint in_eventID, GameObject in_gameObjectID) => PostEvent(in_eventID.ToString(), in_gameObjectID);
+    public static void StopPlayingID(uint in_playingID) { }
+    public static void StopAll(GameObject in_gameObjectID) { }
+    public static AKRESULT SetRTPCValue(string in_pszRtpcName, float in_value, GameObject in_gameObjectID = null) { rtpcValues[in_pszRtpcName] = in_value; return AKRESULT.AK_Success; }
+
+    public static AKRESULT LoadBank(string in_pszString, out uint out_bankID)
+    {
+        loadedBanks.Add(in_pszString);
+        out_bankID = GetIDFromString(in_pszString);
+        return AKRESULT.AK_Success;
+    }
+
+    public static AKRESULT LoadBank(IntPtr in_pInMemoryBankPtr, uint in_uInMemoryBankSize, out uint out_bankID)
+    {
+        loadedBanks.Add("memory:" + in_uInMemoryBankSize);
+        out_bankID = (uint)loadedBanks.Count;
+        return AKRESULT.AK_Success;
+    }
+
+    public static uint GetIDFromString(string in_pszString)
+    {
+        uint h = 2166136261;
+        foreach (char c in in_pszString.ToLowerInvariant()) { h *= 16777619; h ^= (byte)c; }
+        return h;
+    }
+}

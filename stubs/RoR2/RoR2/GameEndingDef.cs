@@ -1,0 +1,14 @@
+// Stand-in for the game's GameEndingDef: how a run ended, and whether that counts as a win.
+using UnityEngine;
+
+namespace RoR2
+{
+    public partial class GameEndingDef : ScriptableObject
+    {
+        public string cachedName, endingTextToken;
+        public bool isWin, showCredits;
+        public uint lunarCoinReward;
+        public Color backgroundColor, foregroundColor;
+        public Sprite icon;
+    }
+}

@@ -1,0 +1,10 @@
+// Stand-in for the game's RagdollController (added by MODULES, declaration only): the bones that fall on death.
+using UnityEngine;
+
+namespace RoR2
+{
+    public partial class RagdollController : MonoBehaviour
+    {
+        public Transform[] bones = new Transform[0];
+    }
+}
