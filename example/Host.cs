@@ -45,15 +45,19 @@ namespace MadaraExample
         void Listen()
         {
             EntityStateMachine.onStateEntered += (machine, state) =>
-                print($"{Name(machine.GetComponent<CharacterBody>())} {machine.customName}: {state.GetType().Name}");
+                print($"{Name(machine.GetComponent<CharacterBody>())} {machine.customName}: {state.GetType().Name}{(state is MadaraMod.Modules.BaseStates.BaseMeleeAttack m ? " " + m.swingIndex : "")}");
             GlobalEventManager.onServerDamageDealt += report =>
                 print($"damage {Name(report.attackerBody)} -> {Name(report.victimBody)} {report.damageDealt:0.##}{(report.damageInfo.crit ? " crit" : "")}" +
                     $" [{MadaraDamage.Tag(report.damageInfo)}] health {report.victim.health:0.##}");
             GlobalEventManager.onCharacterDeathGlobal += report => print($"death {Name(report.victimBody)} by {Name(report.attackerBody)}");
             CharacterBody.onBuffCountChanged += (body, buff, count) => print($"buff {Name(body)} {BuffCatalog.GetBuffDef(buff).name} = {count}");
             Kizuna.onRaised += (name, signal) => print($"signal {name} from {Name(signal.source)} value {signal.value}");
+            Kizuna.onThread += (from, to) => print($"thread {Name(from)} -> {Name(to)}");
             Util.onSoundPosted += (sound, obj) => print($"sound {sound}");
+            AkSoundEngine.onStopped += sound => print($"sound stopped {sound}");
+            RoR2.CharacterAI.BaseAI.onDriverSelected += (ai, driver) => print($"{Name(ai.body)} AI: {(driver ? driver.customName : "idle")}");
             EffectManager.onEffectSpawned += (effect, data) => print($"effect {effect.name} at {data.origin}");
+            AchievementManager.onAchievementGranted += def => print($"achievement {def.identifier} unlocks {def.unlockableRewardIdentifier}");
         }
 
         // A fresh run on flat ground: every body, shot and effect of the last one is gone.
@@ -195,10 +199,11 @@ namespace MadaraExample
 
         void Push(ref InputBankTest.ButtonState button, string name) => button.PushState(held.Contains(name) || pressed.Contains(name));
 
-        // An enemy blow on a body, struck from a point.
+        // An enemy blow on a body, struck from a point: by the enemy standing within 2 m of it, else by no one.
         public void Hit(CharacterBody victim, float damage, Vector3 from)
         {
-            var attacker = bodies.FirstOrDefault(b => b && b.teamComponent.teamIndex != victim.teamComponent.teamIndex);
+            var attacker = bodies.Where(b => b && b.teamComponent.teamIndex != victim.teamComponent.teamIndex && (b.corePosition - from).sqrMagnitude < 4f)
+                .OrderBy(b => (b.corePosition - from).sqrMagnitude).FirstOrDefault();
             victim.healthComponent.TakeDamage(new DamageInfo
             {
                 attacker = attacker ? attacker.gameObject : null,
@@ -210,10 +215,11 @@ namespace MadaraExample
             });
         }
 
-        // An enemy projectile fired at a body from a point; its owner is an enemy of the body (a shooter stands there if none).
-        public void Shoot(CharacterBody victim, Vector3 from)
+        // A stock enemy projectile (the game's Fireball) fired at a body from a point, by the enemy standing within 2 m of it
+        // (a shooter stands there if none).
+        public void Shoot(CharacterBody victim, Vector3 from, float damage = 20f)
         {
-            var owner = bodies.FirstOrDefault(b => b && b.teamComponent.teamIndex != victim.teamComponent.teamIndex && b != victim);
+            var owner = bodies.FirstOrDefault(b => b && b.teamComponent.teamIndex != victim.teamComponent.teamIndex && (b.corePosition - from).sqrMagnitude < 4f);
             if (!owner)
             {
                 owner = Plain("ShooterBody", from, 100f);
@@ -222,31 +228,41 @@ namespace MadaraExample
             }
             ProjectileManager.instance.FireProjectile(new FireProjectileInfo
             {
-                projectilePrefab = ProjectileCatalog.GetProjectilePrefab(0),
+                projectilePrefab = ProjectileCatalog.GetProjectilePrefab(ProjectileCatalog.FindProjectileIndex("Fireball")),
                 owner = owner.gameObject,
                 position = from,
                 rotation = Quaternion.LookRotation(victim.corePosition - from),
-                damage = 20f,
+                damage = damage,
                 force = 100f,
             });
         }
 
-        public void Wall(Vector3 at, float width, float height)
+        public void Wall(Vector3 at, float width, float height, float tilt = 0f)
         {
             var wall = new GameObject("Wall") { layer = LayerIndex.world.intVal };
             wall.transform.position = at + Vector3.up * (height / 2f);
+            wall.transform.rotation = Quaternion.Euler(tilt, 0f, 0f);
             wall.AddComponent<BoxCollider>().size = new Vector3(width, height, 1f);
         }
 
-        public void Deal(CharacterBody attacker, CharacterBody victim, float damage) =>
-            victim.healthComponent.TakeDamage(new DamageInfo
+        // A hit from one body on another; marks are game damage types (IgniteOnHit, DoT, …) or the modded ones
+        // other mods put on their damage, by field name (KizunaMarks wind/enton, KizunaKit echo, MadaraDamage fire/…).
+        public void Deal(CharacterBody attacker, CharacterBody victim, float damage, params string[] marks)
+        {
+            var info = new DamageInfo
             {
                 attacker = attacker.gameObject,
                 damage = damage,
                 position = victim.corePosition,
                 procCoefficient = 1f,
                 damageType = DamageType.Generic,
-            });
+            };
+            foreach (string mark in marks)
+                if (Enum.TryParse(mark, out DamageType type)) info.damageType |= type;
+                else R2API.DamageAPI.AddModdedDamageType(info, (R2API.DamageAPI.ModdedDamageType)new[] { typeof(KizunaMarks), typeof(KizunaKit), typeof(MadaraDamage) }
+                    .Select(t => t.GetField(mark)).First(f => f != null).GetValue(null));
+            victim.healthComponent.TakeDamage(info);
+        }
 
         GameObject display, mannequin;
 
@@ -264,10 +280,10 @@ namespace MadaraExample
 
         public void Skin(int index)
         {
-            var skins = Display().GetComponentInChildren<ModelSkinController>();
+            var skins = Display().GetComponentInChildren<ModelSkinController>(true);
             skins.ApplySkin(index);
-            var shown = skins.GetComponentsInChildren<Transform>(true).Where(t => t.gameObject.activeSelf && t.name.StartsWith("Madara")).Select(t => t.name);
-            print($"skin {index} ({skins.skins[index].nameToken}): {string.Join(" ", shown)}");
+            var shown = skins.GetComponentsInChildren<Transform>(true).Where(t => t != skins.transform && t.gameObject.activeSelf && t.name.StartsWith("Madara")).Select(t => t.name);
+            print($"skin {index} ({skins.skins[index].nameToken}, unlock {skins.skins[index].unlockableDef?.cachedName ?? "none"}): {string.Join(" ", shown)}");
         }
 
         public void Lobby(bool on)
@@ -277,12 +293,33 @@ namespace MadaraExample
             Wait(0.5f);
         }
 
-        // The run is cleared as the current survivor at a difficulty coefficient; a new run follows.
+        // The run is cleared as the current survivor at a difficulty coefficient; a new run follows, the bodies stay.
         public void Win(float difficulty)
         {
             Run.instance.difficultyCoefficient = difficulty;
             Run.instance.EndRun(true);
+            Run.StartRun();
             Tick();
+        }
+
+        RoR2.UI.HUD hud;
+
+        // The game's HUD for the local player (made once), and what the form's slot on it shows.
+        public Transform Hud()
+        {
+            if (!hud) hud = new GameObject("HUD").AddComponent<RoR2.UI.HUD>();
+            hud.targetMaster = player ? player.master : null;
+            Tick();
+            var slot = hud.GetComponentsInChildren<Transform>(true).FirstOrDefault(t => t.name == "FormSlot");
+            if (!slot || !slot.gameObject.activeSelf) { print("hud: no form slot"); return null; }
+            T Part<T>(string name) where T : Component => slot.GetComponentsInChildren<T>(true).First(c => c.name == name);
+            var icon = Part<UnityEngine.UI.Image>("IconImage");
+            var glow = Part<UnityEngine.UI.Image>("FormGlow");
+            print($"hud slot: icon {icon.sprite?.name} {(icon.color == Color.white ? "lit" : "grey")} gauge {Part<TMPro.TextMeshProUGUI>("CooldownText").text}%" +
+                $" key '{Part<TMPro.TextMeshProUGUI>("SkillKeyText").text}' ready {Part<Transform>("IsReadyPanel").gameObject.activeSelf}" +
+                $" flash {Part<Transform>("FlashPanel").gameObject.activeSelf} glow {(glow.enabled ? glow.color.a : 0f):0.##}");
+            Part<Transform>("FlashPanel").gameObject.SetActive(false);
+            return slot;
         }
 
         public void Signal(string name, CharacterBody source, Vector3? point, float value) =>

@@ -67,8 +67,8 @@ namespace MadaraExample
                 case "ticks": for (int i = 0; i < int.Parse(a[1]); i++) host.Tick(); break;
                 case "hit": host.Hit(Body(host, a[1]), F(a[2]), V(a, 4)); break;
                 case "shoot": host.Shoot(Body(host, a[1]), V(a, 3)); break;
-                case "wall": host.Wall(V(a, 1), F(a[4]), F(a[5])); break;
-                case "deal": host.Deal(Body(host, a[1]), Body(host, a[2]), F(a[3])); break;
+                case "wall": host.Wall(V(a, 1), F(a[4]), F(a[5]), a.Length > 6 ? F(a[6]) : 0f); break;
+                case "deal": host.Deal(Body(host, a[1]), Body(host, a[2]), F(a[3]), a.Skip(4).ToArray()); break;
                 case "signal": host.Signal(a[1], Body(host, a[2]), a.Length > 5 ? V(a, 3) : (Vector3?)null, a.Length > 6 ? F(a[6]) : 0f); break;
                 case "check": KizunaMod.Kizuna.SetCheck(a[1], Body(host, a[2]), a.Length < 4 || a[3] != "off"); break;
                 case "place": KizunaMod.Kizuna.AddPlace(a[1], Body(host, a[2]), V(a, 3)); break;
@@ -76,6 +76,7 @@ namespace MadaraExample
                 case "lobby": host.Lobby(a.Length < 2 || a[1] != "off"); break;
                 case "win": host.Win(F(a[1])); break;
                 case "falseson": EntityStates.FalseSonBoss.SkyJumpDeathState.RaiseDeathEvent(); host.Tick(); break;
+                case "hud": host.Hud(); break;
                 case "show": foreach (var b in a.Length > 1 ? new[] { Body(host, a[1]) } : host.bodies.Where(b => b).ToArray()) Show(b); break;
                 default: Console.WriteLine($"unknown command '{a[0]}'"); break;
             }
@@ -84,14 +85,16 @@ namespace MadaraExample
         static void Show(CharacterBody body)
         {
             Console.WriteLine($"  {Host.Name(body)}: health {body.healthComponent.health:0.##}/{body.healthComponent.fullHealth:0.##} armor {body.armor:0.##} damage {body.damage:0.##}" +
-                $" speed {body.moveSpeed:0.##} at {body.transform.position} velocity {(body.characterMotor ? body.characterMotor.velocity : Vector3.zero)}");
+                $" speed {body.moveSpeed:0.##} at {body.transform.position} velocity {(body.characterMotor ? body.characterMotor.velocity : Vector3.zero)}" +
+                $" gravity {(body.characterMotor && !body.characterMotor.useGravity ? "off" : "on")}" +
+                $"{(body.characterDirection ? $" facing {body.characterDirection.forward}" : "")}{(body.isSprinting ? " sprinting" : "")}");
             foreach (var machine in body.GetComponents<EntityStateMachine>())
                 Console.WriteLine($"    {machine.customName}: {machine.state?.GetType().Name}");
             var buffs = BuffCatalog.buffDefs.Where(b => body.GetBuffCount(b) > 0).Select(b => $"{b.name} {body.GetBuffCount(b)}");
             Console.WriteLine($"    buffs: {string.Join(", ", buffs)}");
             if (body.skillLocator)
                 foreach (var skill in body.skillLocator.allSkills)
-                    Console.WriteLine($"    {skill.skillName ?? skill.skillDef?.skillName}: stock {skill.stock}/{skill.maxStock} cooldown {skill.cooldownRemaining:0.##}");
+                    Console.WriteLine($"    {skill.skillName}: {skill.skillDef?.skillName} stock {skill.stock}/{skill.maxStock} cooldown {skill.cooldownRemaining:0.##} icon {(skill.icon ? skill.icon.name : "none")}");
             var gauge = FormGauge.Of(body);
             if (gauge && MadaraSurvivor.IsMadara(body))
                 Console.WriteLine($"    form gauge {gauge.value:0.##}, mastery level {FormMastery.Level(body)}, stage {MadaraSusanoo.Stage(body)}, risen {MadaraSusanoo.IsRisen(body)}");

@@ -65,7 +65,8 @@ namespace MadaraMod.Modules
 
         private static void OnDamageDealt(DamageReport report)
         {
-            if (report == null || !report.attackerBody || !report.victimBody || !owner(report.attackerBody)) return;
+            // Damage over time ticks are no hits.
+            if (report == null || report.dotType != DotController.DotIndex.None || !report.attackerBody || !report.victimBody || !owner(report.attackerBody)) return;
             Transform model = report.victimBody.modelLocator ? report.victimBody.modelLocator.modelTransform : null;
             Animator animator = model ? model.GetComponent<Animator>() : null;
             if (!animator) return;

@@ -22,11 +22,12 @@ namespace KizunaMod
         public static CharacterBody PartnerNear(CharacterBody body, string character, Vector3 point, float radius)
             => PartnersNear(body, character, point, radius).FirstOrDefault();
 
-        // True at most once per gap seconds for each (a, b, key).
+        // True at most once per gap seconds for each (a, b, key); half a fixed step of slack, so a float clock
+        // late in a run still counts exactly gap later as ready.
         public static bool Ready(CharacterBody a, CharacterBody b, string key, float gap)
         {
             float now = Time.fixedTime;
-            if (stamps.TryGetValue((a, b, key), out float last) && now - last < gap - 0.0001f) return false;
+            if (stamps.TryGetValue((a, b, key), out float last) && now - last < gap - 0.01f) return false;
             stamps[(a, b, key)] = now;
             return true;
         }

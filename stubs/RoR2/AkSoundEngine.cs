@@ -1,4 +1,4 @@
-// Stand-in for Wwise's AkSoundEngine: events and banks are kept by name, nothing plays.
+// Stand-in for Wwise's AkSoundEngine: events and banks are kept by name, nothing plays; a stopped event is reported.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -11,16 +11,19 @@ public static partial class AkSoundEngine
     public static readonly List<string> loadedBanks = new List<string>();
     public static readonly Dictionary<string, float> rtpcValues = new Dictionary<string, float>();
     static uint lastPlayingId;
+    static readonly Dictionary<uint, string> playing = new Dictionary<uint, string>();
+    public static event Action<string> onStopped; // host side: a playing event stopped
 
     public static uint PostEvent(string in_pszEventName, GameObject in_gameObjectID)
     {
         postedEvents.Add(in_pszEventName);
         RoR2.Util.SoundPosted(in_pszEventName, in_gameObjectID);
-        return ++lastPlayingId;
+        playing[++lastPlayingId] = in_pszEventName;
+        return lastPlayingId;
     }
 
     public static uint PostEvent(uint in_eventID, GameObject in_gameObjectID) => PostEvent(in_eventID.ToString(), in_gameObjectID);
-    public static void StopPlayingID(uint in_playingID) { }
+    public static void StopPlayingID(uint in_playingID) { if (playing.TryGetValue(in_playingID, out var name) && playing.Remove(in_playingID)) onStopped?.Invoke(name); }
     public static void StopAll(GameObject in_gameObjectID) { }
     public static AKRESULT SetRTPCValue(string in_pszRtpcName, float in_value, GameObject in_gameObjectID = null) { rtpcValues[in_pszRtpcName] = in_value; return AKRESULT.AK_Success; }
 

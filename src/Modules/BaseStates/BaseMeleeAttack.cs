@@ -45,6 +45,7 @@ namespace MadaraMod.Modules.BaseStates
             base.OnEnter();
             duration = baseDuration / attackSpeedStat;
             animator = GetModelAnimator();
+            StartAimMode(0.5f + duration, false);
             PlayAttackAnimation();
             attack = new OverlapAttack
             {

@@ -1,4 +1,4 @@
-// Stand-in for the game's own content (RoR2Content): the buffs and game endings the mod and the host use.
+// Stand-in for the game's own content (RoR2Content): the buffs and game endings the mod and the host use, a stock enemy shot, and the game effects whose materials the mod borrows.
 using RoR2.ContentManagement;
 using UnityEngine;
 
@@ -28,9 +28,38 @@ namespace RoR2
             return field;
         }
 
+        // A stock enemy shot (the Lemurian's fireball): flies straight and hits the first enemy it meets.
+        static GameObject fireball;
+        static GameObject Fireball()
+        {
+            if (fireball) return fireball;
+            GameObject.MarkAsPrefab(fireball = new GameObject("Fireball") { layer = LayerIndex.projectile.intVal });
+            foreach (var t in new[] { typeof(Rigidbody), typeof(Projectile.TeamFilter), typeof(Projectile.ProjectileController), typeof(Projectile.ProjectileDamage), typeof(Projectile.ProjectileSimple) })
+                fireball.AddComponent(t);
+            return fireball;
+        }
+
+        // The game's own effect prefabs whose particle materials mods borrow, as blank objects at their addresses.
+        static void VanillaEffect(string address, params string[] systems)
+        {
+            var prefab = new GameObject(address.Substring(address.LastIndexOf('/') + 1).Replace(".prefab", ""));
+            GameObject.MarkAsPrefab(prefab);
+            foreach (string system in systems)
+            {
+                var child = new GameObject(system);
+                child.transform.SetParent(prefab.transform, false);
+                child.AddComponent<ParticleSystem>();
+                child.AddComponent<ParticleSystemRenderer>().sharedMaterial = new Material(Shader.Find("Hopoo Games/FX/Cloud Remap")) { name = "mat" + system.Replace(" ", "") };
+            }
+            UnityEngine.AddressableAssets.Addressables.Register(address, prefab);
+        }
+
         internal static ContentPack CreateContentPack()
         {
+            VanillaEffect("RoR2/Base/Meteor/MeteorStrikeImpact.prefab", "Dust");
+            VanillaEffect("RoR2/Base/Common/VFX/OmniExplosionVFX.prefab", "Unscaled Flames", "Physics Sparks");
             var pack = new ContentPack { identifier = "RoR2.BaseContent" };
+            pack.projectilePrefabs.Add(new[] { Fireball() });
             pack.buffDefs.Add(new[]
             {
                 Buff(ref Buffs.HiddenInvincibility, "bdHiddenInvincibility"), Buff(ref Buffs.Immune, "bdImmune"), Buff(ref Buffs.Entangle, "bdEntangle", true),

@@ -8,8 +8,9 @@ using System.Reflection;
 namespace UnityEngine;
 
 // Lines ('#' starts a comment): "GameObject root/child/... [ComponentType ...]" creates (or reuses) that
-// path under the prefab root and adds the components to its last object; "<AssetType> <name>" declares
-// a blank asset of that engine type.
+// path under the prefab root and adds the components to its last object ("a b" quoted keeps spaces;
+// property=asset after a component sets that property to a bundle asset declared above); "<AssetType> <name>"
+// declares a blank asset of that engine type.
 public partial class AssetBundle : Object
 {
     readonly List<Object> assets = new List<Object>();
@@ -21,7 +22,7 @@ public partial class AssetBundle : Object
         {
             string line = raw.Split('#')[0].Trim();
             if (line.Length == 0) continue;
-            string[] w = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+            string[] w = System.Text.RegularExpressions.Regex.Matches(line, "\"[^\"]*\"|\\S+").Select(m => m.Value.Trim('"')).ToArray();
             if (w[0] == "GameObject") b.Add(w[1].Split('/'), w.Skip(2));
             else
             {
@@ -42,7 +43,10 @@ public partial class AssetBundle : Object
             if (t == null) { var c = new GameObject(n); GameObject.MarkAsPrefab(c); c.transform.SetParent(g.transform, false); t = c.transform; }
             g = t.gameObject;
         }
-        foreach (var n in types) g.AddComponent(Find(n, typeof(Component)));
+        Component last = null;
+        foreach (var n in types)
+            if (n.Contains('=')) last.GetType().GetProperty(n.Split('=')[0]).SetValue(last, assets.First(a => a.name == n.Split('=')[1]));
+            else last = g.AddComponent(Find(n, typeof(Component)));
     }
     static object Make(Type t)
     {

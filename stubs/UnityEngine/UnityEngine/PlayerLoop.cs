@@ -66,7 +66,7 @@ public static partial class PlayerLoop
         try
         {
             Time.fixedDeltaTime = Time.deltaTime = Time.unscaledDeltaTime = step;
-            Time.time += step; Time.fixedTime += step; Time.unscaledTime += step; Time.frameCount++;
+            Time.frameCount++; Time.time = Time.fixedTime = Time.unscaledTime = (float)(Time.frameCount * (double)step);
             Starts();
             Phase(3); Raise(onFixedUpdate); Object.Flush(false);
             Starts();
