@@ -38,7 +38,7 @@ namespace MadaraExample
             Console.WriteLine($"registered masters: {string.Join(", ", MasterCatalog.allMasters.Select(m => m.name))}");
             Console.WriteLine($"registered survivors: {string.Join(", ", SurvivorCatalog.allSurvivorDefs.Select(s => s.cachedName))}");
             Console.WriteLine($"registered skill families: {string.Join(", ", SkillCatalog.allSkillFamilies.Select(f => $"{f.name} ({string.Join(" ", f.variants.Select(v => v.skillDef.skillName))})"))}");
-            Console.WriteLine($"registered states: {EntityStateCatalog.stateTypes.Count(t => t.Namespace?.StartsWith("MadaraMod") == true)}");
+            Console.WriteLine($"registered states: {string.Join(", ", EntityStateCatalog.stateTypes.Where(t => t.Namespace?.StartsWith("MadaraMod") == true).Select(t => t.Name))}");
             Console.WriteLine($"registered buffs: {string.Join(", ", BuffCatalog.buffDefs.Where(b => b.name.StartsWith("Madara") || b.name.Contains("Susanoo") || b.name.Contains("Form")).Select(b => b.name))}");
         }
 

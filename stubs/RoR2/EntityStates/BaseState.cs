@@ -7,6 +7,7 @@ namespace EntityStates
     public partial class BaseState : EntityState
     {
         public float attackSpeedStat = 1f, damageStat, critStat, moveSpeedStat;
+        public void AddRecoil(float verticalMin, float verticalMax, float horizontalMin, float horizontalMax) { }
 
         public override void OnEnter()
         {

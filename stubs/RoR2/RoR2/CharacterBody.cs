@@ -11,6 +11,7 @@ namespace RoR2
     public partial class CharacterBody : NetworkBehaviour
     {
         static readonly List<CharacterBody> instancesList = new List<CharacterBody>();
+        public uint skinIndex;
         static readonly ReadOnlyCollection<CharacterBody> readOnlyList = instancesList.AsReadOnly();
         // Bodies that stopped running (destroyed, disabled, or turned into prefabs) are dropped when the list is read.
         public static ReadOnlyCollection<CharacterBody> readOnlyInstancesList { get { instancesList.RemoveAll(b => !b || !b.isActiveAndEnabled); return readOnlyList; } }

@@ -1,6 +1,7 @@
 // Stand-in for the game's TeamComponent: the body's team and the members of each team.
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using UnityEngine;
 using UnityEngine.Networking;
 
 namespace RoR2
@@ -8,6 +9,11 @@ namespace RoR2
     public partial class TeamComponent : NetworkBehaviour
     {
         static readonly List<TeamComponent> members = new List<TeamComponent>();
+        public static TeamIndex GetObjectTeam(GameObject gameObject)
+        {
+            var t = gameObject ? gameObject.GetComponent<TeamComponent>() : null;
+            return t ? t.teamIndex : TeamIndex.None;
+        }
 
         public TeamIndex _teamIndex = TeamIndex.None;
         public bool hideAllyCardDisplay;
