@@ -322,6 +322,15 @@ namespace MadaraExample
             return slot;
         }
 
+        // Something another character's mod placed that reacts to an element touching it (e.g. ice to Madara.Fire).
+        public void React(string element, Vector3 at, float radius) =>
+            KizunaReactions.Register(element, (source, point, reach) =>
+            {
+                if ((point - at).magnitude > radius + reach) return false;
+                print($"reaction {element} from {Name(source)} at {point}");
+                return true;
+            });
+
         public void Signal(string name, CharacterBody source, Vector3? point, float value) =>
             Kizuna.Raise(name, new Kizuna.Signal { source = source, point = point ?? source.corePosition, value = value });
     }

@@ -71,6 +71,7 @@ namespace MadaraExample
                 case "deal": host.Deal(Body(host, a[1]), Body(host, a[2]), F(a[3]), a.Skip(4).ToArray()); break;
                 case "signal": host.Signal(a[1], Body(host, a[2]), a.Length > 5 ? V(a, 3) : (Vector3?)null, a.Length > 6 ? F(a[6]) : 0f); break;
                 case "check": KizunaMod.Kizuna.SetCheck(a[1], Body(host, a[2]), a.Length < 4 || a[3] != "off"); break;
+                case "react": host.React(a[1], V(a, 2), a.Length > 5 ? F(a[5]) : 1f); break;
                 case "place": KizunaMod.Kizuna.AddPlace(a[1], Body(host, a[2]), V(a, 3)); break;
                 case "skin": host.Skin(int.Parse(a[1])); break;
                 case "lobby": host.Lobby(a.Length < 2 || a[1] != "off"); break;

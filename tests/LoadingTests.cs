@@ -2,7 +2,6 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using BepInEx;
 using EntityStates.FalseSonBoss;
 using KizunaMod;
@@ -131,7 +130,7 @@ namespace MadaraTests
                 AchievementManager.userProfile.achievementsList.Remove(id);
                 AchievementManager.userProfile.unlockables.RemoveAll(u => u.cachedName == AchievementManager.GetAchievementDef(id).unlockableRewardIdentifier);
             }
-            typeof(AchievementManager).GetMethod("CollectAchievementDefs", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
+            AchievementManager.CollectAchievementDefs();
         }
 
         // Mastery: a run cleared as Madara at a difficulty coefficient of 3 or more; False Son: his death while Madara is played.

@@ -73,11 +73,9 @@ namespace KizunaMod
             if (!places.TryGetValue((name, owner), out var list)) places[(name, owner)] = list = new List<Vector3>();
             list.Add(place);
         }
-        public static void ClearPlaces(string name, CharacterBody owner) => places.Remove((name, owner));
         public static IEnumerable<Vector3> Places(string name, CharacterBody owner)
             => owner && places.TryGetValue((name, owner), out var list) ? list.ToArray() : new Vector3[0];
 
-        public static void Share(string name, GameObject prefab) => shared[name] = prefab;
         public static GameObject Shared(string name) => shared.TryGetValue(name, out var prefab) && prefab ? prefab : null;
 
         // The visible link from the partner who lends to the one who benefits: kept for the host.
@@ -97,7 +95,6 @@ namespace KizunaMod
 
         // Visuals shown while a body holds the buff: kept for the host (ShowWhiles).
         public static void ShowWhile(BuffDef buff, Func<GameObject> visual) => shows.Add((buff, visual));
-        public static IReadOnlyList<(BuffDef buff, Func<GameObject> visual)> ShowWhiles => shows;
         public static GameObject KuramaCloak() => Shared("Kizuna.KuramaCloak");
     }
 }

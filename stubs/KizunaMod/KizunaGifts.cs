@@ -14,7 +14,6 @@ namespace KizunaMod
         public const float defaultRange = 40f;
         static readonly Dictionary<CharacterBody, float> reach = new Dictionary<CharacterBody, float>();
         static readonly Dictionary<(CharacterBody, string), float> held = new Dictionary<(CharacterBody, string), float>();
-        public static event Action<CharacterBody, CharacterBody> onGive;
         internal static void Forget() { reach.Clear(); held.Clear(); }
 
         public static IEnumerable<CharacterBody> Givers(string character)
@@ -39,32 +38,25 @@ namespace KizunaMod
         {
             Mark(receiver, Kizuna.CharacterOf(giver), duration);
             Kizuna.Thread(giver, receiver);
-            onGive?.Invoke(giver, receiver);
         }
 
         public static void Mark(CharacterBody receiver, string character, float duration) => held[(receiver, Kizuna.Key(character))] = Time.fixedTime + duration;
-
-        // Host side: whether the receiver still holds that character's gift.
-        public static bool Holds(CharacterBody receiver, string character)
-            => receiver && held.TryGetValue((receiver, Kizuna.Key(character)), out float until) && Time.fixedTime < until;
     }
 
     public static class KizunaSkillList
     {
         public class Row
         {
-            public Sprite icon;
-            public string nameToken, descriptionToken, keyLabel;
-            public Color color;
+            public string keyLabel;
             public SkillDef skill;
         }
         static readonly Dictionary<string, Func<IEnumerable<Row>>> lists = new Dictionary<string, Func<IEnumerable<Row>>>();
 
         public static void Register(string bodyName, Func<IEnumerable<Row>> rows) => lists[bodyName] = rows;
         public static Row Key(Sprite icon, string nameToken, string descriptionToken, Color color, string keyLabel)
-            => new Row { icon = icon, nameToken = nameToken, descriptionToken = descriptionToken, color = color, keyLabel = keyLabel };
+            => new Row { keyLabel = keyLabel };
         public static Row Skill(SkillDef skill, Color color)
-            => new Row { skill = skill, icon = skill.icon, nameToken = skill.skillNameToken, descriptionToken = skill.skillDescriptionToken, color = color };
+            => new Row { skill = skill };
 
         // Host side: the rows of a body's lobby list, built now.
         public static List<Row> Rows(string bodyName) => lists.TryGetValue(bodyName, out var rows) ? rows().ToList() : new List<Row>();

@@ -105,7 +105,7 @@ namespace KizunaMod
     {
         static readonly Dictionary<string, List<Func<CharacterBody, Vector3, float, bool>>> reactors = new Dictionary<string, List<Func<CharacterBody, Vector3, float, bool>>>();
 
-        // Host side: what reacts to an element offered at a point (true = it reacted).
+        // Another character's mod registers what reacts to an element (Haku's ice, a wind technique, …).
         public static void Register(string element, Func<CharacterBody, Vector3, float, bool> reactor)
         {
             if (!reactors.TryGetValue(element, out var list)) reactors[element] = list = new List<Func<CharacterBody, Vector3, float, bool>>();

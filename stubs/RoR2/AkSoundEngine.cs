@@ -9,7 +9,6 @@ public static partial class AkSoundEngine
 {
     public static readonly List<string> postedEvents = new List<string>();
     public static readonly List<string> loadedBanks = new List<string>();
-    public static readonly Dictionary<string, float> rtpcValues = new Dictionary<string, float>();
     static uint lastPlayingId;
     static readonly Dictionary<uint, string> playing = new Dictionary<uint, string>();
     public static event Action<string> onStopped; // host side: a playing event stopped
@@ -22,22 +21,12 @@ public static partial class AkSoundEngine
         return lastPlayingId;
     }
 
-    public static uint PostEvent(uint in_eventID, GameObject in_gameObjectID) => PostEvent(in_eventID.ToString(), in_gameObjectID);
     public static void StopPlayingID(uint in_playingID) { if (playing.TryGetValue(in_playingID, out var name) && playing.Remove(in_playingID)) onStopped?.Invoke(name); }
-    public static void StopAll(GameObject in_gameObjectID) { }
-    public static AKRESULT SetRTPCValue(string in_pszRtpcName, float in_value, GameObject in_gameObjectID = null) { rtpcValues[in_pszRtpcName] = in_value; return AKRESULT.AK_Success; }
 
     public static AKRESULT LoadBank(string in_pszString, out uint out_bankID)
     {
         loadedBanks.Add(in_pszString);
         out_bankID = GetIDFromString(in_pszString);
-        return AKRESULT.AK_Success;
-    }
-
-    public static AKRESULT LoadBank(IntPtr in_pInMemoryBankPtr, uint in_uInMemoryBankSize, out uint out_bankID)
-    {
-        loadedBanks.Add("memory:" + in_uInMemoryBankSize);
-        out_bankID = (uint)loadedBanks.Count;
         return AKRESULT.AK_Success;
     }
 

@@ -1,4 +1,4 @@
-// Stand-in for BepInEx's plug-in base, attributes, plug-in info and paths.
+// Stand-in for BepInEx's plug-in base, attributes and paths.
 using System;
 using System.IO;
 using System.Reflection;
@@ -12,13 +12,11 @@ namespace BepInEx
     {
         public ManualLogSource Logger { get; }
         public ConfigFile Config { get; }
-        public PluginInfo Info { get; }
 
         protected BaseUnityPlugin()
         {
             var meta = GetType().GetCustomAttribute<BepInPlugin>()
                 ?? throw new InvalidOperationException("Can't create an instance of " + GetType().FullName + " because it inherits from BaseUnityPlugin and the BepInPlugin attribute is missing.");
-            Info = new PluginInfo { Metadata = meta, Instance = this, Location = GetType().Assembly.Location };
             Logger = BepInEx.Logging.Logger.CreateLogSource(meta.Name);
             Config = new ConfigFile(Path.Combine(Paths.ConfigPath, meta.GUID + ".cfg"), false, meta);
         }
@@ -41,20 +39,7 @@ namespace BepInEx
     public partial class BepInDependency : Attribute
     {
         [Flags] public enum DependencyFlags { HardDependency = 1, SoftDependency = 2 }
-        public string DependencyGUID { get; }
-        public DependencyFlags Flags { get; }
-        public BepInDependency(string DependencyGUID, DependencyFlags Flags = DependencyFlags.HardDependency)
-        {
-            this.DependencyGUID = DependencyGUID; this.Flags = Flags;
-        }
-    }
-
-    public partial class PluginInfo
-    {
-        public BepInPlugin Metadata { get; set; }
-        public BaseUnityPlugin Instance { get; set; }
-        public string Location { get; set; }
-        public override string ToString() => Metadata?.Name + " " + Metadata?.Version;
+        public BepInDependency(string DependencyGUID, DependencyFlags Flags = DependencyFlags.HardDependency) { }
     }
 
     public static partial class Paths

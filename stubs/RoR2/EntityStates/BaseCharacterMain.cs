@@ -6,7 +6,7 @@ namespace EntityStates
     public partial class BaseCharacterMain : BaseState
     {
         public Animator modelAnimator;
-        public bool hasCharacterMotor, hasCharacterDirection, hasCharacterBody, hasInputBank, hasSkillLocator, hasModelAnimator;
+        public bool hasCharacterMotor, hasCharacterDirection, hasCharacterBody, hasInputBank, hasSkillLocator;
         public Vector3 estimatedVelocity { get; set; }
         Vector3 previousPosition;
 
@@ -14,7 +14,6 @@ namespace EntityStates
         {
             base.OnEnter();
             modelAnimator = GetModelAnimator();
-            hasModelAnimator = modelAnimator;
             hasCharacterMotor = characterMotor;
             hasCharacterDirection = characterDirection;
             hasCharacterBody = characterBody;

@@ -19,10 +19,8 @@ namespace EntityStates
         public CharacterDirection characterDirection => GetComponent<CharacterDirection>();
         public InputBankTest inputBank => GetComponent<InputBankTest>();
         public SkillLocator skillLocator => GetComponent<SkillLocator>();
-        public HealthComponent healthComponent => GetComponent<HealthComponent>();
         public ModelLocator modelLocator => GetComponent<ModelLocator>();
         public TeamComponent teamComponent => GetComponent<TeamComponent>();
-        public Rigidbody rigidbody => GetComponent<Rigidbody>();
 
         public virtual void OnEnter() { }
         public virtual void OnExit() { }
@@ -33,19 +31,15 @@ namespace EntityStates
         public virtual void OnDeserialize(NetworkReader reader) { }
 
         public T GetComponent<T>() where T : Component => outer ? outer.GetComponent<T>() : null;
-        public static void Destroy(Object obj) => Object.Destroy(obj);
         public TeamIndex GetTeam() => teamComponent ? teamComponent.teamIndex : TeamIndex.None;
 
         public Transform GetModelTransform() { var ml = modelLocator; return ml ? ml.modelTransform : null; }
-        public Transform GetModelBaseTransform() { var ml = modelLocator; return ml ? ml.modelBaseTransform : null; }
         public ChildLocator GetModelChildLocator() { var m = GetModelTransform(); return m ? m.GetComponent<ChildLocator>() : null; }
         public Transform FindModelChild(string childName) { var cl = GetModelChildLocator(); return cl ? cl.FindChild(childName) : null; }
         public Animator GetModelAnimator() { var m = GetModelTransform(); return m ? m.GetComponent<Animator>() : null; }
         public AimAnimator GetAimAnimator() { var m = GetModelTransform(); return m ? m.GetComponent<AimAnimator>() : null; }
 
         // Animation calls only name clips; the stand-in plays nothing.
-        public void PlayAnimation(string layerName, string animationStateName) { }
-        public void PlayAnimation(string layerName, string animationStateName, string playbackRateParam, float duration, float crossfadeDuration = 0f) { }
         public void PlayCrossfade(string layerName, string animationStateName, float crossfadeDuration) { }
         public void PlayCrossfade(string layerName, string animationStateName, string playbackRateParam, float duration, float crossfadeDuration) { }
     }

@@ -10,9 +10,6 @@ namespace EntityStates
         Type cached;
 
         public SerializableEntityStateType(Type stateType) { cached = null; _typeName = null; this.stateType = stateType; }
-        public SerializableEntityStateType(string typeName) { cached = null; _typeName = typeName; }
-
-        public string typeName { get => _typeName; set { _typeName = value; cached = null; } }
 
         public Type stateType
         {

@@ -13,7 +13,6 @@ namespace KinematicCharacterController
             {
                 if (!motor) motor = GetComponent<KinematicCharacterMotor>();
                 if (!motor && gameObject) { motor = gameObject.AddComponent<KinematicCharacterMotor>(); }
-                if (motor) motor.CharacterController = this;
                 return motor;
             }
             set => motor = value;

@@ -5,11 +5,8 @@ namespace KinematicCharacterController
 {
     public partial class KinematicCharacterMotor : MonoBehaviour
     {
-        public BaseCharacterController CharacterController;
         public float mustUngroundTimer;
         public bool mustUnground;
-
-        public CapsuleCollider Capsule => GetComponent<CapsuleCollider>();
 
         public void ForceUnground(float time = 0.1f)
         {
@@ -18,7 +15,5 @@ namespace KinematicCharacterController
         }
 
         public bool MustUnground() => mustUnground || mustUngroundTimer > 0f;
-
-        public void SetPosition(Vector3 position, bool bypassInterpolation = true) => transform.position = position;
     }
 }

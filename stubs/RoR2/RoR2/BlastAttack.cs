@@ -11,19 +11,17 @@ namespace RoR2
         public AttackerFiltering attackerFiltering;
         public Vector3 position, bonusForce;
         public float radius, baseDamage, baseForce, procCoefficient = 1f;
-        public bool crit, canRejectForce = true;
+        public bool crit;
         public DamageTypeCombo damageType;
-        public DamageColorIndex damageColorIndex;
         public FalloffModel falloffModel = FalloffModel.Linear;
-        public ProcChainMask procChainMask;
         public LoSType losType;
         public EffectIndex impactEffect = EffectIndex.Invalid;
         public List<int> moddedDamageTypes = new List<int>();
 
         public enum FalloffModel { None, Linear, SweetSpot }
         public enum LoSType { None, NearestHit }
-        public struct HitPoint { public HurtBox hurtBox; public Vector3 hitPosition, hitNormal; public float distanceSqr; }
-        public struct Result { public int hitCount; public HitPoint[] hitPoints; }
+        public struct HitPoint { public Vector3 hitPosition, hitNormal; public float distanceSqr; }
+        public struct Result { }
 
         public virtual Result Fire()
         {
@@ -35,7 +33,7 @@ namespace RoR2
                 if (!hc) continue;
                 var p = col.ClosestPoint(position);
                 float d = (p - position).sqrMagnitude;
-                if (!best.TryGetValue(hc, out var old) || d < old.distanceSqr) best[hc] = new HitPoint { hurtBox = hb, hitPosition = p, hitNormal = (p - position).normalized, distanceSqr = d };
+                if (!best.TryGetValue(hc, out var old) || d < old.distanceSqr) best[hc] = new HitPoint { hitPosition = p, hitNormal = (p - position).normalized, distanceSqr = d };
             }
             foreach (var b in Util.BodiesWithoutHurtBoxes())
             {
@@ -54,24 +52,22 @@ namespace RoR2
                 hits.Add(kv);
             }
             hits.Sort((a, b) => a.Value.distanceSqr.CompareTo(b.Value.distanceSqr));
-            var points = new HitPoint[hits.Count];
             for (int i = 0; i < hits.Count; i++)
             {
-                var hc = hits[i].Key; var hp = points[i] = hits[i].Value;
+                var hc = hits[i].Key; var hp = hits[i].Value;
                 float dist = Mathf.Sqrt(hp.distanceSqr);
                 float f = falloffModel == FalloffModel.Linear ? 1f - Mathf.Clamp01(dist / radius)
                         : falloffModel == FalloffModel.SweetSpot ? (dist > radius * 0.5f ? 0.25f : 1f) : 1f;
                 hc.TakeDamage(new DamageInfo
                 {
                     attacker = attacker, inflictor = inflictor, damage = baseDamage * f, crit = crit, position = hp.hitPosition,
-                    force = (bonusForce + baseForce * hp.hitNormal) * f, procCoefficient = procCoefficient, procChainMask = procChainMask,
-                    damageType = damageType, damageColorIndex = damageColorIndex, canRejectForce = canRejectForce,
-                    inflictedHurtbox = hp.hurtBox, moddedDamageTypes = new List<int>(moddedDamageTypes),
+                    force = (bonusForce + baseForce * hp.hitNormal) * f, procCoefficient = procCoefficient,
+                    damageType = damageType, moddedDamageTypes = new List<int>(moddedDamageTypes),
                 });
                 if (impactEffect != EffectIndex.Invalid)
                     EffectManager.SpawnEffect(impactEffect, new EffectData { origin = hp.hitPosition, rotation = Util.QuaternionSafeLookRotation(hp.hitNormal) }, true);
             }
-            return new Result { hitCount = hits.Count, hitPoints = points };
+            return new Result();
         }
     }
 }

@@ -7,7 +7,6 @@ namespace RoR2
     public static partial class BodyCatalog
     {
         static readonly List<GameObject> prefabs = new List<GameObject>();
-        public static int bodyCount => prefabs.Count;
         public static IEnumerable<GameObject> allBodyPrefabs => prefabs;
 
         public static void SetBodyPrefabs(GameObject[] newBodyPrefabs)
@@ -23,12 +22,8 @@ namespace RoR2
         }
 
         public static GameObject GetBodyPrefab(BodyIndex i) => (int)i >= 0 && (int)i < prefabs.Count ? prefabs[(int)i] : null;
-        public static CharacterBody GetBodyPrefabBodyComponent(BodyIndex i) { var p = GetBodyPrefab(i); return p ? p.GetComponent<CharacterBody>() : null; }
         public static string GetBodyName(BodyIndex i) { var p = GetBodyPrefab(i); return p ? p.name : null; }
         public static BodyIndex FindBodyIndex(string name) => (BodyIndex)prefabs.FindIndex(p => p && p.name == name);
-        public static BodyIndex FindBodyIndexCaseInsensitive(string name) => (BodyIndex)prefabs.FindIndex(p => p && string.Equals(p.name, name, System.StringComparison.OrdinalIgnoreCase));
-        public static BodyIndex FindBodyIndex(GameObject bodyObject) { var b = bodyObject ? bodyObject.GetComponent<CharacterBody>() : null; return b ? b.bodyIndex : BodyIndex.None; }
-        public static BodyIndex FindBodyIndex(CharacterBody body) => body ? body.bodyIndex : BodyIndex.None;
         public static GameObject FindBodyPrefab(string name) => GetBodyPrefab(FindBodyIndex(name));
     }
 }

@@ -6,7 +6,6 @@ namespace RoR2
     public static partial class BuffCatalog
     {
         public static BuffDef[] buffDefs = new BuffDef[0];
-        public static int buffCount => buffDefs.Length;
 
         public static void SetBuffDefs(BuffDef[] newBuffDefs)
         {

@@ -7,8 +7,7 @@ namespace RoR2
     {
         public BuffIndex buffIndex { get; set; } = BuffIndex.None;
         public Color buffColor = new Color(1f, 1f, 1f, 1f);
-        public bool canStack, isDebuff, isCooldown, isHidden, isDOT, ignoreGrowthNectar;
+        public bool canStack, isDebuff, isHidden;
         public Sprite iconSprite;
-        public NetworkSoundEventDef startSfx;
     }
 }

@@ -7,7 +7,6 @@ namespace RoR2
 {
     public partial class BullseyeSearch
     {
-        public CharacterBody viewer;
         public Vector3 searchOrigin, searchDirection;
         public float minDistanceFilter, maxDistanceFilter = float.PositiveInfinity, maxAngleFilter = 180f;
         public TeamMask teamMaskFilter = TeamMask.all;

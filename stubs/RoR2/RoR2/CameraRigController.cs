@@ -13,11 +13,9 @@ namespace RoR2
 
         public GameObject target { get; set; }
         public NetworkUser viewer { get; set; }
-        public LocalUser localUserViewer { get; set; }
         public CameraState currentCameraState { get; set; }
         public CameraState lerpCameraState;
         public bool enableFading = true;
-        public float lerpDuration;
         ICameraStateProvider overrideCam;
 
         public bool hasOverride => overrideCam != null;
@@ -26,7 +24,6 @@ namespace RoR2
         public void SetOverrideCam(ICameraStateProvider newOverrideCam, float lerpDuration = 1f)
         {
             overrideCam = newOverrideCam;
-            this.lerpDuration = lerpDuration;
             lerpCameraState = currentCameraState;
         }
 

@@ -41,7 +41,6 @@ namespace RoR2
         public partial struct CameraParamsOverrideHandle
         {
             public object target;
-            public bool isValid => target != null;
         }
 
         public partial struct CameraParamsOverrideRequest

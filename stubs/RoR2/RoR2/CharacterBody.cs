@@ -20,7 +20,6 @@ namespace RoR2
         public static event Action<CharacterBody> onRecalculateStatsModifiers;
         // Host side: a buff's count changed (body, buff, new count).
         public static event Action<CharacterBody, BuffIndex, int> onBuffCountChanged;
-        public static event Action<CharacterBody> onBodyStartGlobal, onBodyDestroyGlobal;
 
         public string baseNameToken, subtitleNameToken;
         public Texture portraitIcon;
@@ -28,23 +27,19 @@ namespace RoR2
         public GameObject preferredPodPrefab, defaultCrosshairPrefab;
         public SerializableEntityStateType preferredInitialStateType;
         public BodyFlags bodyFlags;
-        public HullClassification hullClassification;
         public Transform coreTransform, aimOriginTransform;
-        public bool isChampion;
 
-        public float baseMaxHealth = 100f, baseRegen = 1f, baseMaxShield, baseMoveSpeed = 7f, baseAcceleration = 80f,
+        public float baseMaxHealth = 100f, baseRegen = 1f, baseMoveSpeed = 7f, baseAcceleration = 80f,
             baseJumpPower = 15f, baseDamage = 12f, baseAttackSpeed = 1f, baseCrit = 1f, baseArmor;
-        public float levelMaxHealth = 30f, levelRegen = 0.2f, levelMaxShield, levelMoveSpeed, levelJumpPower,
+        public float levelMaxHealth = 30f, levelRegen = 0.2f, levelMoveSpeed, levelJumpPower,
             levelDamage = 2.4f, levelAttackSpeed, levelCrit, levelArmor;
         public int baseJumpCount = 1;
         public float sprintingSpeedMultiplier = 1.45f;
-        public bool autoCalculateLevelStats;
 
         float _level = 1f;
         public float level { get => _level; set { _level = value; statsDirty = true; } }
         public float maxHealth { get; set; }
         public float regen { get; set; }
-        public float maxShield { get; set; }
         public float moveSpeed { get; set; }
         public float acceleration { get; set; }
         public float jumpPower { get; set; }
@@ -72,7 +67,7 @@ namespace RoR2
         int[] buffs = new int[0];
         List<TimedBuff> timedBuffs = new List<TimedBuff>();
         bool sprinting;
-        public float aimTimer, outOfCombatStopwatch = 100f, outOfDangerStopwatch = 100f;
+        public float aimTimer, outOfCombatStopwatch = 100f;
 
         public bool isSprinting
         {
@@ -81,7 +76,6 @@ namespace RoR2
         }
         public bool shouldAim => aimTimer > 0f && !sprinting;
         public bool outOfCombat => outOfCombatStopwatch >= 5f;
-        public bool outOfDanger => outOfDangerStopwatch >= 7f;
         public void SetAimTimer(float duration) => aimTimer = duration;
 
         CapsuleCollider capsule => GetComponent<CapsuleCollider>();
@@ -120,9 +114,6 @@ namespace RoR2
         public void Start()
         {
             RecalculateStats();
-            var m = master;
-            if (m) m.OnBodyStart(this);
-            onBodyStartGlobal?.Invoke(this);
         }
 
         public void OnEnable() { if (!instancesList.Contains(this)) instancesList.Add(this); }
@@ -133,7 +124,6 @@ namespace RoR2
             instancesList.Remove(this);
             var m = master;
             if (m) m.OnBodyDestroyed(this);
-            onBodyDestroyGlobal?.Invoke(this);
         }
 
         public void FixedUpdate()
@@ -141,7 +131,6 @@ namespace RoR2
             float dt = Time.fixedDeltaTime;
             aimTimer = Mathf.Max(0f, aimTimer - dt);
             outOfCombatStopwatch += dt;
-            outOfDangerStopwatch += dt;
             for (int i = timedBuffs.Count - 1; i >= 0; i--)
             {
                 if (i >= timedBuffs.Count) continue;
@@ -156,7 +145,6 @@ namespace RoR2
 
         public void OnTakeDamageServer(DamageReport damageReport)
         {
-            if (damageReport.damageDealt > 0f) outOfDangerStopwatch = 0f;
             outOfCombatStopwatch = 0f;
         }
 
@@ -180,7 +168,6 @@ namespace RoR2
             float l = Mathf.Max(0f, level - 1f);
             maxHealth = baseMaxHealth + levelMaxHealth * l;
             regen = baseRegen + levelRegen * l;
-            maxShield = baseMaxShield + levelMaxShield * l;
             moveSpeed = baseMoveSpeed + levelMoveSpeed * l;
             jumpPower = baseJumpPower + levelJumpPower * l;
             maxJumpCount = baseJumpCount;
@@ -235,12 +222,6 @@ namespace RoR2
             AddBuff(index);
         }
 
-        public void AddTimedBuff(BuffIndex buffType, float duration)
-        {
-            BuffDef def = BuffCatalog.GetBuffDef(buffType);
-            if (def) AddTimedBuff(def, duration);
-        }
-
         public void ClearTimedBuffs(BuffIndex buffType)
         {
             for (int i = timedBuffs.Count - 1; i >= 0; i--)
@@ -269,6 +250,4 @@ namespace RoR2
             Void = 1024, ImmuneToVoidDeath = 2048, IgnoreItemUpdates = 4096, Devotion = 8192, IgnoreKnockup = 16384,
         }
     }
-
-    public enum HullClassification { Human, Golem, BeetleQueen, Count }
 }

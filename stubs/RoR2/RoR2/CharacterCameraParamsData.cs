@@ -8,7 +8,6 @@ namespace RoR2
     {
         public BlendableFloat minPitch, maxPitch, wallCushion, pivotVerticalOffset, fov;
         public BlendableVector3 idealLocalCameraPos;
-        public bool isFirstPerson;
 
         static BlendableFloat B(BlendableFloat a, BlendableFloat b) => b.alpha > 0f ? new BlendableFloat { value = Mathf.Lerp(a.value, b.value, b.alpha), alpha = 1f } : a;
 

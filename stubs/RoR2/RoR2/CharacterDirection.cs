@@ -8,7 +8,6 @@ namespace RoR2
     {
         public Vector3 moveVector;
         public Transform targetTransform;
-        public Animator modelAnimator;
         public float turnSpeed = 360f;
         public float yaw;
 
@@ -23,8 +22,6 @@ namespace RoR2
                 Apply();
             }
         }
-
-        public Vector3 animatorForward => forward;
 
         public void Start()
         {

@@ -1,8 +1,5 @@
 // Stand-in for the game's CharacterMaster: spawns and tracks its body, with team, player and minion links.
-using System;
 using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using RoR2.CharacterAI;
 using UnityEngine;
 using UnityEngine.Networking;
 
@@ -11,16 +8,10 @@ namespace RoR2
     public partial class CharacterMaster : NetworkBehaviour
     {
         static readonly List<CharacterMaster> instancesList = new List<CharacterMaster>();
-        static readonly ReadOnlyCollection<CharacterMaster> readOnlyList = instancesList.AsReadOnly();
-        public static ReadOnlyCollection<CharacterMaster> readOnlyInstancesList { get { instancesList.RemoveAll(m => !m || !m.isActiveAndEnabled); return readOnlyList; } }
-        public static event Action<CharacterMaster> onStartGlobal;
 
         public GameObject bodyPrefab;
         public TeamIndex _teamIndex = TeamIndex.Monster;
-        public bool isBoss, godMode, destroyOnBodyDeath = true, preventGameOver = true, spawnOnStart;
-        public float luck;
-        public event Action<CharacterBody> onBodyStart, onBodyDestroyed;
-        public event Action onBodyDeath;
+        public bool isBoss, destroyOnBodyDeath = true;
 
         GameObject bodyInstanceObject;
 
@@ -37,8 +28,6 @@ namespace RoR2
 
         public PlayerCharacterMasterController playerCharacterMasterController => GetComponent<PlayerCharacterMasterController>();
         public MinionOwnership minionOwnership => GetComponent<MinionOwnership>();
-        public BaseAI[] aiComponents => GetComponents<BaseAI>();
-        public bool hasBody => bodyInstanceObject;
 
         public CharacterBody GetBody() => bodyInstanceObject ? bodyInstanceObject.GetComponent<CharacterBody>() : null;
         public GameObject GetBodyObject() => bodyInstanceObject ? bodyInstanceObject : null;
@@ -46,7 +35,6 @@ namespace RoR2
         public void OnEnable() { if (!instancesList.Contains(this)) instancesList.Add(this); }
         public void OnDisable() => instancesList.Remove(this);
         public void OnDestroy() => instancesList.Remove(this);
-        public void Start() => onStartGlobal?.Invoke(this);
 
         // Instantiates the body prefab, links it to this master, sets its team; a player's body starts in its preferred state.
         public CharacterBody SpawnBody(Vector3 position, Quaternion rotation)
@@ -68,18 +56,14 @@ namespace RoR2
             return body;
         }
 
-        public void OnBodyStart(CharacterBody body) => onBodyStart?.Invoke(body);
-
         public void OnBodyDeath(CharacterBody body)
         {
-            onBodyDeath?.Invoke();
             if (destroyOnBodyDeath && !playerCharacterMasterController) Destroy(gameObject, 1f);
         }
 
         public void OnBodyDestroyed(CharacterBody body)
         {
             if (body && body.gameObject == bodyInstanceObject) bodyInstanceObject = null;
-            onBodyDestroyed?.Invoke(body);
         }
     }
 }

@@ -1,6 +1,5 @@
 // Stand-in for the game's CharacterModel: keeps its renderer infos and settings.
 using UnityEngine;
-using UnityEngine.Rendering;
 
 namespace RoR2
 {
@@ -8,12 +7,6 @@ namespace RoR2
     {
         public CharacterBody body;
         public RendererInfo[] baseRendererInfos = new RendererInfo[0];
-        public LightInfo[] baseLightInfos = new LightInfo[0];
-        public Object itemDisplayRuleSet;
-        public bool autoPopulateLightInfos = true;
-        public SkinnedMeshRenderer mainSkinnedMeshRenderer;
-        public int invisibilityCount;
-        public bool isGhost, isDoppelganger;
         public VisibilityLevel visibility;
 
         public void Start()
@@ -25,14 +18,6 @@ namespace RoR2
         {
             public Renderer renderer;
             public Material defaultMaterial;
-            public ShadowCastingMode defaultShadowCastingMode;
-            public bool ignoreOverlays, hideOnDeath, ignoresMaterialOverrides;
-        }
-
-        public partial struct LightInfo
-        {
-            public Light light;
-            public Color defaultColor;
         }
     }
 }

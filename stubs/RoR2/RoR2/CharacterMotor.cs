@@ -15,28 +15,17 @@ namespace RoR2
 
         public Vector3 velocity, moveDirection, rootMotion;
         public float airControl = 0.25f, mass = 100f, gravityScale = 1f, walkSpeedPenaltyCoefficient = 1f;
-        public bool disableAirControlUntilCollision, isAirControlForced, muteWalkMotion;
+        public bool disableAirControlUntilCollision, isAirControlForced;
         public int jumpCount;
         public bool isGrounded { get; private set; }
-        public Vector3 lastGroundedPosition { get; private set; }
         public CharacterGravityParameters gravityParameters { get; set; }
         public CharacterFlightParameters flightParameters { get; set; }
-
-        public delegate void HitGroundDelegate(ref HitGroundInfo hitGroundInfo);
-        public event HitGroundDelegate onHitGroundServer, onHitGroundAuthority;
-        public struct HitGroundInfo
-        {
-            public Vector3 velocity, position;
-            public bool isValidForEffect;
-            public GameObject ownerBodyObject;
-        }
 
         public CharacterBody body => GetComponent<CharacterBody>();
         public float walkSpeed { get { var b = body; return (b ? b.moveSpeed : 7f) * walkSpeedPenaltyCoefficient; } }
         public float acceleration { get { var b = body; return b ? b.acceleration : 80f; } }
         public bool useGravity => gravityParameters.CheckShouldUseGravity();
         public bool isFlying => flightParameters.CheckShouldUseFlight();
-        public bool atRest => velocity.sqrMagnitude < 1e-4f && moveDirection.sqrMagnitude < 1e-4f;
 
         CapsuleCollider capsule => GetComponent<CapsuleCollider>();
         public float capsuleRadius { get { var c = capsule; return c ? c.radius * Mathf.Max(transform.lossyScale.x, transform.lossyScale.z) : 0.5f; } }
@@ -132,7 +121,6 @@ namespace RoR2
                 isGrounded = false;
             }
             transform.position = pos;
-            if (isGrounded) lastGroundedPosition = pos;
             if (isGrounded && !wasGrounded) OnLanded(impact);
         }
 
@@ -179,9 +167,6 @@ namespace RoR2
         {
             jumpCount = 0;
             disableAirControlUntilCollision = false;
-            var info = new HitGroundInfo { velocity = impact, position = Foot(transform.position), isValidForEffect = true, ownerBodyObject = gameObject };
-            onHitGroundServer?.Invoke(ref info);
-            onHitGroundAuthority?.Invoke(ref info);
             FallDamage(impact);
         }
 
@@ -210,12 +195,6 @@ namespace RoR2
             if (change.y > 0f) Motor.ForceUnground();
             velocity += change;
             if (disableAirControlUntilCollision) this.disableAirControlUntilCollision = true;
-        }
-
-        public void Jump(float horizontalMultiplier, float verticalMultiplier, bool vault = false)
-        {
-            var b = body;
-            if (b) EntityStates.GenericCharacterMain.ApplyJumpVelocity(this, b, horizontalMultiplier, verticalMultiplier, vault);
         }
     }
 }

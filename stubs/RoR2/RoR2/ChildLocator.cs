@@ -15,19 +15,10 @@ namespace RoR2
 
         public NameTransformPair[] transformPairs = new NameTransformPair[0];
 
-        public int Count => transformPairs.Length;
-
         public int FindChildIndex(string childName)
         {
             for (int i = 0; i < transformPairs.Length; i++)
                 if (transformPairs[i].name == childName) return i;
-            return -1;
-        }
-
-        public int FindChildIndex(Transform childTransform)
-        {
-            for (int i = 0; i < transformPairs.Length; i++)
-                if (transformPairs[i].transform == childTransform) return i;
             return -1;
         }
 
@@ -43,9 +34,5 @@ namespace RoR2
                 if (t.name == childName) return t;
             return null;
         }
-
-        public GameObject FindChildGameObject(string childName) { var t = FindChild(childName); return t ? t.gameObject : null; }
-        public GameObject FindChildGameObject(int childIndex) { var t = FindChild(childIndex); return t ? t.gameObject : null; }
-        public T FindChildComponent<T>(string childName) where T : Component { var t = FindChild(childName); return t ? t.GetComponent<T>() : null; }
     }
 }

@@ -13,13 +13,9 @@ namespace RoR2
         public Vector3 position;
         public Vector3 force;
         public bool rejected;
-        public ProcChainMask procChainMask;
         public float procCoefficient = 1f;
         public DamageTypeCombo damageType;
-        public DamageColorIndex damageColorIndex;
         public DotController.DotIndex dotIndex = DotController.DotIndex.None;
-        public bool canRejectForce = true;
-        public HurtBox inflictedHurtbox;
         public List<int> moddedDamageTypes = new List<int>();
     }
 }

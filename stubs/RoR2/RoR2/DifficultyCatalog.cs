@@ -1,4 +1,4 @@
-// Stand-in for the game's difficulties: DifficultyIndex, DifficultyDef (scaling value, hard mode) and DifficultyCatalog.
+// Stand-in for the game's difficulties: DifficultyIndex, DifficultyDef (scaling value) and DifficultyCatalog.
 using UnityEngine;
 
 namespace RoR2
@@ -8,14 +8,10 @@ namespace RoR2
     public partial class DifficultyDef
     {
         public float scalingValue;
-        public string nameToken, descriptionToken, serverTag;
-        public Color color;
-        public bool countsAsHardMode;
 
         public DifficultyDef(float scalingValue, string nameToken, string iconPath, string descriptionToken, Color color, string serverTag, bool countsAsHardMode)
         {
-            this.scalingValue = scalingValue; this.nameToken = nameToken; this.descriptionToken = descriptionToken;
-            this.color = color; this.serverTag = serverTag; this.countsAsHardMode = countsAsHardMode;
+            this.scalingValue = scalingValue;
         }
     }
 

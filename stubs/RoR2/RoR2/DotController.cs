@@ -17,8 +17,6 @@ namespace RoR2
 
         public const float interval = 0.5f;
         public readonly List<DotStack> dotStackList = new List<DotStack>();
-        public GameObject victimObject => gameObject;
-        public CharacterBody victimBody => GetComponent<CharacterBody>();
 
         public static DotController FindDotController(GameObject victimObject) => victimObject ? victimObject.GetComponent<DotController>() : null;
 
@@ -35,8 +33,6 @@ namespace RoR2
             if (buff && hc.body) hc.body.AddTimedBuff(buff, duration);
         }
 
-        public bool HasDotActive(DotIndex dotIndex) => dotStackList.Exists(s => s.dotIndex == dotIndex);
-
         void FixedUpdate()
         {
             var hc = GetComponent<HealthComponent>();
@@ -52,7 +48,7 @@ namespace RoR2
                     {
                         attacker = s.attackerObject, inflictor = s.attackerObject, damage = s.damage, procCoefficient = 0f,
                         position = hc.body ? hc.body.corePosition : transform.position, dotIndex = s.dotIndex,
-                        damageType = new DamageTypeCombo(DamageType.DoT, DamageTypeExtended.Generic, DamageSource.DOT), damageColorIndex = DamageColorIndex.Item,
+                        damageType = new DamageTypeCombo(DamageType.DoT, DamageTypeExtended.Generic, DamageSource.DOT),
                     });
                 }
                 if (s.timer <= 0f || !hc || !hc.alive) dotStackList.Remove(s);

@@ -5,7 +5,6 @@ namespace RoR2
 {
     public partial class EffectComponent : MonoBehaviour
     {
-        public EffectIndex effectIndex = EffectIndex.Invalid;
         public EffectData effectData;
         public bool positionAtReferencedTransform, parentToReferencedTransform, applyScale, disregardZScale;
         public string soundName;

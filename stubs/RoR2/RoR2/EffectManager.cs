@@ -24,21 +24,8 @@ namespace RoR2
             if (def != null) SpawnEffect(def.prefab, effectData, transmit);
         }
 
-        public static void SimpleEffect(GameObject effectPrefab, Vector3 position, Quaternion rotation, bool transmit)
-            => SpawnEffect(effectPrefab, new EffectData { origin = position, rotation = rotation }, transmit);
-
         public static void SimpleImpactEffect(GameObject effectPrefab, Vector3 hitPos, Vector3 normal, bool transmit)
             => SpawnEffect(effectPrefab, new EffectData { origin = hitPos, rotation = Util.QuaternionSafeLookRotation(normal) }, transmit);
-
-        public static void SimpleMuzzleFlash(GameObject effectPrefab, GameObject obj, string muzzleName, bool transmit)
-        {
-            if (!obj) return;
-            var model = obj.GetComponent<ModelLocator>();
-            var locator = model && model.modelTransform ? model.modelTransform.GetComponent<ChildLocator>() : null;
-            var muzzle = locator ? locator.FindChild(muzzleName) : null;
-            var at = muzzle ? muzzle : obj.transform;
-            SpawnEffect(effectPrefab, new EffectData { origin = at.position, rotation = at.rotation, rootObject = obj }, transmit);
-        }
 
         public static void SimpleSoundEffect(NetworkSoundEventIndex soundEventIndex, Vector3 soundPosition, bool transmit)
         {

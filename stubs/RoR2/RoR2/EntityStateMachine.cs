@@ -9,8 +9,6 @@ namespace RoR2
     {
         public string customName;
         public SerializableEntityStateType initialStateType, mainStateType;
-        public NetworkStateMachine networker;
-        public bool destroying;
         public EntityState state { get; private set; }
         public EntityState nextState { get; private set; }
 
@@ -47,7 +45,6 @@ namespace RoR2
 
         public void OnDestroy()
         {
-            destroying = true;
             if (state == null) return;
             state.OnExit();
             state = null;
@@ -89,8 +86,6 @@ namespace RoR2
         public bool HasPendingState() => nextState != null;
 
         public bool IsInMainState() => state != null && mainStateType.stateType != null && state.GetType() == mainStateType.stateType;
-
-        public bool IsInInitialState() => state != null && state.GetType() == initialStateType.stateType;
 
         public static EntityStateMachine FindByCustomName(GameObject gameObject, string customName)
         {

@@ -5,10 +5,6 @@ namespace RoR2
 {
     public partial class GameEndingDef : ScriptableObject
     {
-        public string cachedName, endingTextToken;
-        public bool isWin, showCredits;
-        public uint lunarCoinReward;
-        public Color backgroundColor, foregroundColor;
-        public Sprite icon;
+        public bool isWin;
     }
 }

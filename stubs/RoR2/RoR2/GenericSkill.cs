@@ -1,5 +1,4 @@
 // Stand-in for the game's GenericSkill: a skill slot with stock, recharge, execution and prioritised overrides.
-using System;
 using System.Collections.Generic;
 using EntityStates;
 using RoR2.Skills;
@@ -26,21 +25,16 @@ namespace RoR2
         public float rechargeStopwatch { get; set; }
         public float cooldownScale = 1f, flatCooldownReduction, temporaryCooldownPenalty;
         public int bonusStockFromBody;
-        public event Action<GenericSkill> onSkillChanged;
 
         public float baseRechargeInterval => skillDef ? skillDef.GetRechargeInterval(this) : 0f;
         public float finalRechargeInterval
             => Mathf.Min(baseRechargeInterval, Mathf.Max(0.5f, baseRechargeInterval * cooldownScale - flatCooldownReduction)) + temporaryCooldownPenalty;
         public float cooldownRemaining => stock >= maxStock ? 0f : Mathf.Max(0f, finalRechargeInterval - rechargeStopwatch);
         public int rechargeStock => skillDef ? skillDef.GetRechargeStock(this) : 1;
-        public int requiredStock => skillDef ? skillDef.GetRequiredStock(this) : 1;
-        public int stockToConsume => skillDef ? skillDef.GetStockToConsume(this) : 1;
         public bool isCombatSkill => skillDef && skillDef.isCombatSkill;
         public bool mustKeyPress => skillDef && skillDef.mustKeyPress;
         public bool beginSkillCooldownOnSkillEnd => skillDef && skillDef.beginSkillCooldownOnSkillEnd;
         public Sprite icon => skillDef ? skillDef.GetCurrentIcon(this) : null;
-        public string skillNameToken => skillDef ? skillDef.GetCurrentNameToken(this) : null;
-        public string skillDescriptionToken => skillDef ? skillDef.GetCurrentDescriptionToken(this) : null;
 
         public enum SkillOverridePriority { Default, Loadout, Upgrade, Contextual, Replacement, Network }
 
@@ -104,8 +98,6 @@ namespace RoR2
             PickCurrentOverride();
         }
 
-        public bool HasSkillOverrideOfPriority(SkillOverridePriority priority) => skillOverrides.Exists(o => o.priority == priority);
-
         SkillOverride FindOverride(object source, SkillDef def, SkillOverridePriority priority)
             => skillOverrides.Find(o => o.source == source && o.skillDef == def && o.priority == priority);
 
@@ -136,7 +128,6 @@ namespace RoR2
             RecalculateMaxStock();
             if (holder.saved) { stock = Mathf.Min(holder.stock, maxStock); rechargeStopwatch = holder.rechargeStopwatch; }
             else { if (!skillDef || skillDef.fullRestockOnAssign) stock = maxStock; rechargeStopwatch = 0f; }
-            onSkillChanged?.Invoke(this);
         }
 
         public void RecalculateMaxStock()
@@ -144,8 +135,6 @@ namespace RoR2
             maxStock = (skillDef ? skillDef.GetMaxStock(this) : 1) + bonusStockFromBody;
             if (skillDef && skillDef.dontAllowPastMaxStocks) stock = Mathf.Min(stock, maxStock);
         }
-
-        public void RecalculateValues() => RecalculateMaxStock();
 
         public void RunRecharge(float dt)
         {
@@ -162,8 +151,6 @@ namespace RoR2
 
         public void AddOneStock() => stock++;
         public void RemoveAllStocks() { stock = 0; rechargeStopwatch = 0f; }
-        public void DeductStock(int count) => stock = Mathf.Max(0, stock - count);
-        public void Reset() { rechargeStopwatch = 0f; stock = maxStock; }
 
         public bool IsReady() { EnsureAssigned(); return skillDef && skillDef.IsReady(this); }
         public bool CanExecute() { EnsureAssigned(); return skillDef && skillDef.CanExecute(this); }

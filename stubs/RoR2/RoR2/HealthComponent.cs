@@ -10,20 +10,14 @@ namespace RoR2
         float _health;
         bool started;
         public float shield, barrier;
-        public bool godMode, isInFrozenState;
-        public GameObject lastHitAttacker;
-        public float lastHitTime = float.NegativeInfinity;
-        public DamageTypeCombo killingDamageType;
+        public bool godMode;
 
         public float health { get { Init(); return _health; } set { Init(); if (!started) { started = true; lastFullHealth = fullHealth; } _health = value; } }
         public float fullHealth => body ? body.maxHealth : 100f;
         public float fullShield => 0f;
         public float fullCombinedHealth => fullHealth + fullShield;
         public float combinedHealth => health + shield + barrier;
-        public float combinedHealthFraction => fullCombinedHealth > 0f ? combinedHealth / fullCombinedHealth : 0f;
-        public float missingCombinedHealth => fullCombinedHealth - combinedHealth;
         public bool alive => health > 0f;
-        public float timeSinceLastHit => Time.fixedTime - lastHitTime;
 
         float lastFullHealth;
 
@@ -69,8 +63,6 @@ namespace RoR2
             float b = Mathf.Min(barrier, rest); barrier -= b; rest -= b;
             float s = Mathf.Min(shield, rest); shield -= s; rest -= s;
             health = Mathf.Max(0f, health - rest);
-            if (d.attacker) lastHitAttacker = d.attacker;
-            lastHitTime = Time.fixedTime;
             if (d.force != Vector3.zero) TakeDamageForce(d);
 
             var report = new DamageReport(d, this, amount, before);
@@ -84,11 +76,7 @@ namespace RoR2
             }
             if (body) body.OnTakeDamageServer(report);
             GlobalEventManager.ServerDamageDealt(report);
-            if (!alive && before > 0f)
-            {
-                killingDamageType = d.damageType;
-                GlobalEventManager.OnCharacterDeath(report);
-            }
+            if (!alive && before > 0f) GlobalEventManager.OnCharacterDeath(report);
         }
 
         public virtual void TakeDamageForce(DamageInfo damageInfo, bool alwaysApply = false, bool disableAirControlUntilCollision = false)
@@ -109,15 +97,5 @@ namespace RoR2
         }
 
         public virtual float HealFraction(float fraction, ProcChainMask procChainMask) => Heal(fraction * fullHealth, procChainMask);
-
-        public virtual void Suicide(GameObject killerOverride = null, GameObject inflictorOverride = null, DamageTypeCombo damageType = default)
-        {
-            if (!alive) return;
-            TakeDamage(new DamageInfo
-            {
-                attacker = killerOverride, inflictor = inflictorOverride, damage = combinedHealth * 10f + 1f, procCoefficient = 0f,
-                position = transform.position, damageType = damageType | DamageType.BypassArmor | DamageType.BypassBlock,
-            });
-        }
     }
 }

@@ -33,31 +33,10 @@ namespace RoR2
             activateEquipment.PushState(activateEquipment.down); ping.PushState(ping.down);
         }
 
-        // Host side: hold or release a button by name (skill1..skill4, jump, sprint, interact, activateEquipment, ping).
-        public void SetButton(string name, bool down)
-        {
-            switch (name)
-            {
-                case "skill1": skill1.down = down; break;
-                case "skill2": skill2.down = down; break;
-                case "skill3": skill3.down = down; break;
-                case "skill4": skill4.down = down; break;
-                case "jump": jump.down = down; break;
-                case "sprint": sprint.down = down; break;
-                case "interact": interact.down = down; break;
-                case "activateEquipment": activateEquipment.down = down; break;
-                case "ping": ping.down = down; break;
-            }
-        }
-
-        public void SetButton(SkillSlot slot, bool down)
-            => SetButton(slot == SkillSlot.Primary ? "skill1" : slot == SkillSlot.Secondary ? "skill2" : slot == SkillSlot.Utility ? "skill3" : slot == SkillSlot.Special ? "skill4" : "", down);
-
         public partial struct ButtonState
         {
             public bool down, wasDown, hasPressBeenClaimed;
             public bool justPressed => down && !wasDown;
-            public bool justReleased => !down && wasDown;
 
             public void PushState(bool newState)
             {

@@ -10,6 +10,5 @@ namespace RoR2
         public static List<T> GetInstancesList<T>() => Store<T>.list;
         public static void Add<T>(T instance) { if (!Store<T>.list.Contains(instance)) Store<T>.list.Add(instance); }
         public static void Remove<T>(T instance) => Store<T>.list.Remove(instance);
-        public static bool Any<T>() => Store<T>.list.Count > 0;
     }
 }

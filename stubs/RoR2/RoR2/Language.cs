@@ -1,5 +1,4 @@
 // Stand-in for the game's Language: string tables by language name; GetString looks in the current language, then English, then gives the token.
-using System;
 using System.Collections.Generic;
 
 namespace RoR2
@@ -8,20 +7,17 @@ namespace RoR2
     {
         static readonly Dictionary<string, Language> languagesByName = new Dictionary<string, Language>();
         static string current = "en";
-        public readonly string name;
         public readonly Dictionary<string, string> stringsByToken = new Dictionary<string, string>();
-        public static event Action onCurrentLanguageChanged;
 
-        public Language(string name) { this.name = name; }
+        public Language(string name) { }
 
         public static Language english => GetOrCreateLanguage("en");
         public static Language currentLanguage => GetOrCreateLanguage(current);
-        public static IEnumerable<Language> GetAllLanguages() => languagesByName.Values;
 
         public static string currentLanguageName
         {
             get => current;
-            set { current = string.IsNullOrEmpty(value) ? "en" : value; onCurrentLanguageChanged?.Invoke(); }
+            set => current = string.IsNullOrEmpty(value) ? "en" : value;
         }
 
         public static Language FindLanguageByName(string languageName) => languageName != null && languagesByName.TryGetValue(languageName, out var l) ? l : null;
@@ -35,7 +31,6 @@ namespace RoR2
 
         public void SetStringByToken(string token, string localizedString) { if (token != null) stringsByToken[token] = localizedString; }
         public bool TokenIsRegistered(string token) => token != null && stringsByToken.ContainsKey(token);
-        public string GetLocalizedStringByToken(string token) => TokenIsRegistered(token) ? stringsByToken[token] : token;
 
         public static void AddString(string language, string token, string value) => GetOrCreateLanguage(string.IsNullOrEmpty(language) ? "en" : language).SetStringByToken(token, value);
 
@@ -48,8 +43,5 @@ namespace RoR2
             if (l != null && l.TokenIsRegistered(token)) return l.stringsByToken[token];
             return english.TokenIsRegistered(token) ? english.stringsByToken[token] : token;
         }
-
-        public static string GetStringFormatted(string token, params object[] args) => string.Format(GetString(token), args);
-        public static bool IsTokenInvalid(string token) => string.IsNullOrEmpty(token) || !english.TokenIsRegistered(token) && !currentLanguage.TokenIsRegistered(token);
     }
 }

@@ -23,13 +23,11 @@ namespace RoR2
             var controller = master.GetComponent<PlayerCharacterMasterController>();
             if (!controller) controller = master.gameObject.AddComponent<PlayerCharacterMasterController>();
             var networkUser = new GameObject("NetworkUser").AddComponent<NetworkUser>();
-            var user = new LocalUser { id = readOnlyLocalUsersList.Count, currentNetworkUser = networkUser };
+            var user = new LocalUser { currentNetworkUser = networkUser };
             networkUser.localUser = user;
             controller.LinkToNetworkUserServer(networkUser);
             var rig = new GameObject("CameraRig").AddComponent<CameraRigController>();
             rig.viewer = networkUser;
-            rig.localUserViewer = user;
-            user.cameraRigController = rig;
             localUsersList.Add(user);
             return user;
         }

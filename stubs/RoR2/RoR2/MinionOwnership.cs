@@ -6,6 +6,5 @@ namespace RoR2
     public partial class MinionOwnership : NetworkBehaviour
     {
         public CharacterMaster ownerMaster { get; set; }
-        public void SetOwner(CharacterMaster newOwnerMaster) => ownerMaster = newOwnerMaster;
     }
 }

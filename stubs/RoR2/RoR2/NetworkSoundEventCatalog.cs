@@ -11,11 +11,10 @@ namespace RoR2
         {
             defs.Clear();
             foreach (var d in newDefs)
-                if (d && !defs.Contains(d)) { d.index = (NetworkSoundEventIndex)defs.Count; d.akId = AkSoundEngine.GetIDFromString(d.eventName ?? ""); defs.Add(d); }
+                if (d && !defs.Contains(d)) { d.index = (NetworkSoundEventIndex)defs.Count; defs.Add(d); }
         }
 
         public static NetworkSoundEventDef GetNetworkSoundEventDef(NetworkSoundEventIndex i) => (int)i >= 0 && (int)i < defs.Count ? defs[(int)i] : null;
         public static string GetEventNameFromNetworkIndex(NetworkSoundEventIndex i) { var d = GetNetworkSoundEventDef(i); return d ? d.eventName : null; }
-        public static NetworkSoundEventIndex FindNetworkSoundEventIndex(string eventName) => (NetworkSoundEventIndex)defs.FindIndex(d => d.eventName == eventName);
     }
 }

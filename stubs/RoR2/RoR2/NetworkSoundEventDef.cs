@@ -6,7 +6,6 @@ namespace RoR2
     public partial class NetworkSoundEventDef : ScriptableObject
     {
         public string eventName;
-        public uint akId;
         public NetworkSoundEventIndex index = NetworkSoundEventIndex.Invalid;
     }
 }

@@ -1,6 +1,5 @@
 // Stand-in for the game's NetworkUser: a connected player, its local user and its master.
 using System.Collections.Generic;
-using System.Collections.ObjectModel;
 using UnityEngine;
 using UnityEngine.Networking;
 
@@ -9,11 +8,8 @@ namespace RoR2
     public partial class NetworkUser : NetworkBehaviour
     {
         static readonly List<NetworkUser> instancesList = new List<NetworkUser>();
-        public static ReadOnlyCollection<NetworkUser> readOnlyInstancesList => instancesList.FindAll(u => u && u.isActiveAndEnabled).AsReadOnly();
-        public static ReadOnlyCollection<NetworkUser> readOnlyLocalPlayersList => instancesList.FindAll(u => u && u.localUser != null).AsReadOnly();
 
         public LocalUser localUser;
-        public string userName = "Player";
         public GameObject masterObject { get; set; }
         public CharacterMaster master => masterObject ? masterObject.GetComponent<CharacterMaster>() : null;
 

@@ -12,10 +12,8 @@ namespace RoR2
         public Vector3 forceVector;
         public float pushAwayForce, damage = 1f, procCoefficient = 1f;
         public bool isCrit;
-        public ProcChainMask procChainMask;
         public HitBoxGroup hitBoxGroup;
         public NetworkSoundEventIndex impactSound = NetworkSoundEventIndex.Invalid;
-        public DamageColorIndex damageColorIndex;
         public DamageTypeCombo damageType;
         public int maximumOverlapTargets = 100;
         public List<int> moddedDamageTypes = new List<int>();
@@ -62,8 +60,8 @@ namespace RoR2
                 hc.TakeDamage(new DamageInfo
                 {
                     attacker = attacker, inflictor = inflictor, damage = damage, crit = isCrit, position = at,
-                    force = forceVector + pushAwayForce * push.normalized, procCoefficient = procCoefficient, procChainMask = procChainMask,
-                    damageType = damageType, damageColorIndex = damageColorIndex, inflictedHurtbox = hb, moddedDamageTypes = new List<int>(moddedDamageTypes),
+                    force = forceVector + pushAwayForce * push.normalized, procCoefficient = procCoefficient,
+                    damageType = damageType, moddedDamageTypes = new List<int>(moddedDamageTypes),
                 });
                 hitResults?.Add(hb);
                 if (hitEffectPrefab) EffectManager.SimpleImpactEffect(hitEffectPrefab, at, -push.normalized, true);
@@ -71,7 +69,5 @@ namespace RoR2
             }
             return n > 0;
         }
-
-        public void ResetIgnoredHealthComponents() => ignoredHealthComponentList.Clear();
     }
 }

@@ -1,6 +1,5 @@
 // Stand-in for the game's PlayerCharacterMasterController: links a master to its network user; the host feeds the body's inputs.
 using System.Collections.Generic;
-using System.Collections.ObjectModel;
 using UnityEngine;
 using UnityEngine.Networking;
 
@@ -9,7 +8,6 @@ namespace RoR2
     public partial class PlayerCharacterMasterController : NetworkBehaviour
     {
         static readonly List<PlayerCharacterMasterController> _instances = new List<PlayerCharacterMasterController>();
-        public static ReadOnlyCollection<PlayerCharacterMasterController> instances => _instances.FindAll(p => p && p.isActiveAndEnabled).AsReadOnly();
 
         public GameObject networkUserObject;
 
@@ -18,11 +16,6 @@ namespace RoR2
             get => networkUserObject ? networkUserObject.GetComponent<NetworkUser>() : null;
             set => networkUserObject = value ? value.gameObject : null;
         }
-
-        public bool isConnected => networkUserObject;
-        public CharacterMaster master => GetComponent<CharacterMaster>();
-        public CharacterBody body { get { var m = master; return m ? m.GetBody() : null; } }
-        public InputBankTest bodyInputs { get { var b = body; return b ? b.inputBank : null; } }
 
         public void LinkToNetworkUserServer(NetworkUser user)
         {

@@ -8,7 +8,6 @@ namespace RoR2
     public static partial class ProjectileCatalog
     {
         static readonly List<GameObject> prefabs = new List<GameObject>();
-        public static int projectilePrefabCount => prefabs.Count;
 
         public static void SetProjectilePrefabs(GameObject[] newProjectilePrefabs)
         {
@@ -28,6 +27,5 @@ namespace RoR2
         public static GameObject GetProjectilePrefab(int index) => index >= 0 && index < prefabs.Count ? prefabs[index] : null;
         public static int GetProjectileIndex(GameObject projectileObject) => projectileObject ? prefabs.IndexOf(projectileObject) : -1;
         public static int FindProjectileIndex(string projectileName) => prefabs.FindIndex(p => p && p.name == projectileName);
-        public static string GetProjectileName(int index) { var p = GetProjectilePrefab(index); return p ? p.name : null; }
     }
 }

@@ -6,14 +6,13 @@ namespace RoR2
     [AttributeUsage(AttributeTargets.Class)]
     public partial class RegisterAchievementAttribute : Attribute
     {
-        public readonly string identifier, unlockableRewardIdentifier, prerequisiteAchievementIdentifier;
-        public readonly uint lunarCoinReward;
+        public readonly string identifier, unlockableRewardIdentifier;
         public readonly Type serverTrackerType;
 
         public RegisterAchievementAttribute(string identifier, string unlockableRewardIdentifier, string prerequisiteAchievementIdentifier, uint lunarCoinReward, Type serverTrackerType = null)
         {
             this.identifier = identifier; this.unlockableRewardIdentifier = unlockableRewardIdentifier;
-            this.prerequisiteAchievementIdentifier = prerequisiteAchievementIdentifier; this.lunarCoinReward = lunarCoinReward; this.serverTrackerType = serverTrackerType;
+            this.serverTrackerType = serverTrackerType;
         }
     }
 }

@@ -7,12 +7,9 @@ namespace RoR2
     public partial class RoR2Application : MonoBehaviour
     {
         public static RoR2Application instance { get; set; }
-        public static event Action onFixedUpdate, onUpdate, onLateUpdate, onLoad;
-        public static bool isInSinglePlayer => true;
-        public static bool isInMultiPlayer => false;
-        public static bool loadFinished { get; private set; }
+        public static event Action onFixedUpdate, onUpdate, onLoad;
 
-        internal static void RaiseLoad() { loadFinished = true; onLoad?.Invoke(); }
+        internal static void RaiseLoad() => onLoad?.Invoke();
         internal static RoR2Application Ensure() => instance ? instance : new GameObject("RoR2Application").AddComponent<RoR2Application>();
 
         void Awake()
@@ -24,7 +21,6 @@ namespace RoR2
 
         void FixedUpdate() => onFixedUpdate?.Invoke();
         void Update() => onUpdate?.Invoke();
-        void LateUpdate() => onLateUpdate?.Invoke();
         void OnDestroy() { if (instance == this) instance = null; }
     }
 }

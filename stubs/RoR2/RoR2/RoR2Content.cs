@@ -24,7 +24,7 @@ namespace RoR2
 
         static GameEndingDef Ending(ref GameEndingDef field, string name, bool win)
         {
-            if (!field) { field = ScriptableObject.CreateInstance<GameEndingDef>(); field.name = field.cachedName = name; field.isWin = win; }
+            if (!field) { field = ScriptableObject.CreateInstance<GameEndingDef>(); field.name = name; field.isWin = win; }
             return field;
         }
 

@@ -1,4 +1,4 @@
-// Stand-in for the game's Run: the run in progress (time, difficulty, stages); host side StartRun and EndRun(win).
+// Stand-in for the game's Run: the run in progress (difficulty); host side StartRun and EndRun(win).
 using System;
 using UnityEngine;
 using UnityEngine.Networking;
@@ -8,14 +8,11 @@ namespace RoR2
     public partial class Run : NetworkBehaviour
     {
         public static Run instance { get; set; }
-        public static event Action<Run> onRunStartGlobal, onRunDestroyGlobal;
+        public static event Action<Run> onRunDestroyGlobal;
         public static event Action<Run, RunReport> onClientGameOverGlobal;
-        public static event Action<Run, GameEndingDef> onServerGameOver;
 
         public RuleBook ruleBook = new RuleBook();
         float coefficient = 1f;
-        public int stageClearCount, participatingPlayerCount = 1;
-        public float fixedTime, time;
         public bool isGameOverServer;
         bool torndown;
 
@@ -26,8 +23,6 @@ namespace RoR2
             get => coefficient;
             set { coefficient = value; selectedDifficulty = value >= 3f ? DifficultyIndex.Hard : value >= 2f ? DifficultyIndex.Normal : DifficultyIndex.Easy; }
         }
-        public float compensatedDifficultyCoefficient => difficultyCoefficient;
-        public float GetRunStopwatch() => fixedTime;
 
         // Host side: a fresh run (the old one ends without a game over).
         public static Run StartRun(float difficultyCoefficient = 1f)
@@ -36,7 +31,6 @@ namespace RoR2
             if (instance) instance.Teardown();
             var run = new GameObject("Run").AddComponent<Run>();
             run.difficultyCoefficient = difficultyCoefficient;
-            onRunStartGlobal?.Invoke(run);
             return run;
         }
 
@@ -47,7 +41,6 @@ namespace RoR2
             if (isGameOverServer) return;
             isGameOverServer = true;
             AchievementManager.UpdateBodyRequirements();
-            onServerGameOver?.Invoke(this, gameEndingDef);
             onClientGameOverGlobal?.Invoke(this, RunReport.Generate(this, gameEndingDef));
             Teardown();
         }
@@ -62,8 +55,6 @@ namespace RoR2
         }
 
         void Awake() => instance = this;
-        void FixedUpdate() => fixedTime += Time.fixedDeltaTime;
-        void Update() => time += Time.deltaTime;
         void OnDestroy() => Teardown(false);
     }
 }

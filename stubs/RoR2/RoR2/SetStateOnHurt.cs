@@ -6,13 +6,11 @@ namespace RoR2
 {
     public partial class SetStateOnHurt : MonoBehaviour
     {
-        public bool canBeStunned = true, canBeFrozen = true, canBeHitStunned = true;
+        public bool canBeStunned = true, canBeFrozen = true;
         public EntityStateMachine targetStateMachine;
         public EntityStateMachine[] idleStateMachine = new EntityStateMachine[0];
         public float stunTimer, frozenTimer;
         EntityState held;
-        public bool isStunned => stunTimer > 0f;
-        public bool isFrozen => frozenTimer > 0f;
 
         public virtual void SetStun(float duration)
         {
@@ -24,8 +22,6 @@ namespace RoR2
         {
             if (!canBeFrozen || !Hold(InterruptPriority.Frozen)) return;
             frozenTimer = Mathf.Max(frozenTimer, duration);
-            var hc = GetComponent<HealthComponent>();
-            if (hc) hc.isInFrozenState = true;
         }
 
         bool Hold(InterruptPriority priority)
@@ -46,7 +42,6 @@ namespace RoR2
             frozenTimer = Mathf.Max(0f, frozenTimer - Time.fixedDeltaTime);
             if (stunTimer > 0f || frozenTimer > 0f) return;
             var hc = GetComponent<HealthComponent>();
-            if (hc) hc.isInFrozenState = false;
             if (held != null && targetStateMachine && targetStateMachine.state == held && hc && hc.alive) targetStateMachine.SetNextStateToMain();
             held = null;
         }

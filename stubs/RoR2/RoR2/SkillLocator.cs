@@ -9,7 +9,6 @@ namespace RoR2
         public PassiveSkill passiveSkill;
 
         public GenericSkill[] allSkills => GetComponents<GenericSkill>();
-        public int skillSlotCount => allSkills.Length;
 
         public GenericSkill GetSkill(SkillSlot skillSlot)
         {
@@ -33,32 +32,10 @@ namespace RoR2
             return SkillSlot.None;
         }
 
-        public GenericSkill FindSkill(string skillName)
-        {
-            foreach (var s in allSkills) if (s.skillName == skillName) return s;
-            return null;
-        }
-
-        public GenericSkill FindSkillByFamilyName(string familyName)
-        {
-            foreach (var s in allSkills) if (s.skillFamily && s.skillFamily.name == familyName) return s;
-            return null;
-        }
-
-        public GenericSkill FindSkillByDef(RoR2.Skills.SkillDef skillDef)
-        {
-            foreach (var s in allSkills) if (s.skillDef == skillDef) return s;
-            return null;
-        }
-
-        public GenericSkill GetSkillAtIndex(int index) { var all = allSkills; return index >= 0 && index < all.Length ? all[index] : null; }
-        public int GetSkillSlotIndex(GenericSkill skillSlot) => System.Array.IndexOf(allSkills, skillSlot);
-        public void ResetSkills() { foreach (var s in allSkills) s.Reset(); }
-
         public partial struct PassiveSkill
         {
             public bool enabled;
-            public string skillNameToken, skillDescriptionToken, keywordToken;
+            public string skillNameToken, skillDescriptionToken;
             public Sprite icon;
         }
     }

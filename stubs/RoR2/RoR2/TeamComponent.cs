@@ -1,6 +1,5 @@
 // Stand-in for the game's TeamComponent: the body's team and the members of each team.
 using System.Collections.Generic;
-using System.Collections.ObjectModel;
 using UnityEngine;
 using UnityEngine.Networking;
 
@@ -16,13 +15,8 @@ namespace RoR2
         }
 
         public TeamIndex _teamIndex = TeamIndex.None;
-        public bool hideAllyCardDisplay;
 
         public TeamIndex teamIndex { get => _teamIndex; set => _teamIndex = value; }
-        public CharacterBody body => GetComponent<CharacterBody>();
-
-        public static ReadOnlyCollection<TeamComponent> GetTeamMembers(TeamIndex teamIndex)
-            => members.FindAll(m => m && m.isActiveAndEnabled && m.teamIndex == teamIndex).AsReadOnly();
 
         public void OnEnable() { if (!members.Contains(this)) members.Add(this); }
         public void OnDisable() => members.Remove(this);

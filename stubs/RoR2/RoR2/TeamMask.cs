@@ -5,16 +5,13 @@ namespace RoR2
     {
         public byte a;
 
-        public static readonly TeamMask none = default;
         public static readonly TeamMask all = new TeamMask { a = 0x1F };
         public static readonly TeamMask allButNeutral = AllExcept(TeamIndex.Neutral);
 
         public bool HasTeam(TeamIndex teamIndex) => teamIndex >= 0 && teamIndex < TeamIndex.Count && (a & (1 << (int)teamIndex)) != 0;
-        public void AddTeam(TeamIndex teamIndex) { if (teamIndex >= 0 && teamIndex < TeamIndex.Count) a |= (byte)(1 << (int)teamIndex); }
         public void RemoveTeam(TeamIndex teamIndex) { if (teamIndex >= 0 && teamIndex < TeamIndex.Count) a &= (byte)~(1 << (int)teamIndex); }
 
         public static TeamMask AllExcept(TeamIndex teamIndex) { TeamMask m = all; m.RemoveTeam(teamIndex); return m; }
         public static TeamMask GetEnemyTeams(TeamIndex teamIndex) { TeamMask m = allButNeutral; m.RemoveTeam(teamIndex); return m; }
-        public static TeamMask GetUnprotectedTeams(TeamIndex teamIndex) => AllExcept(teamIndex);
     }
 }

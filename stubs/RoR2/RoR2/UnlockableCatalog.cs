@@ -6,15 +6,13 @@ namespace RoR2
     public static partial class UnlockableCatalog
     {
         static readonly List<UnlockableDef> defs = new List<UnlockableDef>();
-        public static int unlockableCount => defs.Count;
 
         public static void SetUnlockableDefs(UnlockableDef[] newDefs)
         {
             defs.Clear();
-            foreach (var d in newDefs) if (d && !defs.Contains(d)) { d.index = (UnlockableIndex)defs.Count; defs.Add(d); }
+            foreach (var d in newDefs) if (d && !defs.Contains(d)) defs.Add(d);
         }
 
-        public static UnlockableDef GetUnlockableDef(UnlockableIndex i) => (int)i >= 0 && (int)i < defs.Count ? defs[(int)i] : null;
         public static UnlockableDef GetUnlockableDef(string name) => string.IsNullOrEmpty(name) ? null : defs.Find(d => d.cachedName == name);
     }
 }

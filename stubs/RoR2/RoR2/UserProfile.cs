@@ -5,7 +5,6 @@ namespace RoR2
 {
     public partial class UserProfile
     {
-        public string name = "Player";
         public readonly List<string> achievementsList = new List<string>();
         public readonly List<UnlockableDef> unlockables = new List<UnlockableDef>();
 

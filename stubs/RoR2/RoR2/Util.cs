@@ -13,35 +13,11 @@ namespace RoR2
 
         public static uint PlaySound(string soundString, GameObject gameObject) => string.IsNullOrEmpty(soundString) ? 0u : AkSoundEngine.PostEvent(soundString, gameObject);
         public static uint PlayAttackSpeedSound(string soundString, GameObject gameObject, float attackSpeedStat) => PlaySound(soundString, gameObject);
-        public static uint PlayScaledSound(string soundString, GameObject gameObject, float playbackRate) => PlaySound(soundString, gameObject);
-
-        public static bool CheckRoll(float percentChance, float luck = 0f, CharacterMaster effectOriginMaster = null)
-            => percentChance >= 100f || (percentChance > 0f && UnityEngine.Random.Range(0f, 100f) < percentChance);
-        public static bool CheckRoll(float percentChance, CharacterMaster effectOriginMaster) => CheckRoll(percentChance, 0f, effectOriginMaster);
 
         public static Quaternion QuaternionSafeLookRotation(Vector3 forward) => forward.sqrMagnitude > Mathf.Epsilon ? Quaternion.LookRotation(forward) : Quaternion.identity;
         public static Quaternion QuaternionSafeLookRotation(Vector3 forward, Vector3 upwards) => forward.sqrMagnitude > Mathf.Epsilon && upwards.sqrMagnitude > Mathf.Epsilon ? Quaternion.LookRotation(forward, upwards) : Quaternion.identity;
 
-        public static Vector3 GetCorePosition(CharacterBody body) => body ? body.corePosition : Vector3.zero;
-        public static Vector3 GetCorePosition(GameObject gameObject)
-        {
-            var body = gameObject ? gameObject.GetComponent<CharacterBody>() : null;
-            return body ? body.corePosition : gameObject ? gameObject.transform.position : Vector3.zero;
-        }
-
-        public static bool HasEffectiveAuthority(GameObject gameObject) => gameObject;
-        public static bool HasEffectiveAuthority(NetworkIdentity networkIdentity) => networkIdentity;
         public static GameObject FindNetworkObject(NetworkInstanceId id) => NetworkServer.FindLocalObject(id);
-
-        public static NetworkUser LookUpBodyNetworkUser(CharacterBody body)
-            => body && body.master && body.master.playerCharacterMasterController ? body.master.playerCharacterMasterController.networkUser : null;
-        public static NetworkUser LookUpBodyNetworkUser(GameObject bodyObject) => LookUpBodyNetworkUser(bodyObject ? bodyObject.GetComponent<CharacterBody>() : null);
-
-        public static string GetBestBodyName(GameObject bodyObject)
-        {
-            var body = bodyObject ? bodyObject.GetComponent<CharacterBody>() : null;
-            return body ? Language.GetString(body.baseNameToken) : "???";
-        }
 
         public static bool CharacterRaycast(GameObject bodyObject, Ray ray, out RaycastHit hitInfo, float maxDistance, LayerMask layerMask, QueryTriggerInteraction queryTriggerInteraction)
         {

@@ -1,16 +1,10 @@
-// Stand-in for the game's VFXAttributes: effect priority and pooling flags, kept as values.
+// Stand-in for the game's VFXAttributes: the pooling flag, kept as a value.
 using UnityEngine;
 
 namespace RoR2
 {
     public partial class VFXAttributes : MonoBehaviour
     {
-        public enum VFXPriority { Low, Medium, Always }
-        public enum VFXIntensity { Low, Medium, High }
-        public VFXPriority vfxPriority;
-        public VFXIntensity vfxIntensity;
-        public bool DoNotPool, DoNotCullPool;
-        public Light[] optionalLights;
-        public ParticleSystem[] secondaryParticleSystem;
+        public bool DoNotPool;
     }
 }

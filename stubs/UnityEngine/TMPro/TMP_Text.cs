@@ -4,5 +4,4 @@ namespace TMPro;
 public partial class TMP_Text : UnityEngine.UI.MaskableGraphic
 {
     public string text { get; set; }
-    public float fontSize { get; set; } = 36;
 }

@@ -3,6 +3,5 @@ namespace UnityEngine;
 
 public partial class AnimationClip : Motion
 {
-    public float length { get; set; }
     public void SampleAnimation(GameObject go, float time) { }
 }

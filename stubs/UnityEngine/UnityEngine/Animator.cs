@@ -9,7 +9,6 @@ public partial class Animator : Behaviour
     public RuntimeAnimatorController runtimeAnimatorController { get; set; }
     public AnimatorControllerParameter[] parameters { get; set; } = new AnimatorControllerParameter[0];
     public float speed { get; set; } = 1;
-    public bool applyRootMotion { get; set; }
     public static int StringToHash(string n)
     {
         uint h = 2166136261;
@@ -19,11 +18,7 @@ public partial class Animator : Behaviour
     T Get<T>(int id) => v.TryGetValue(id, out var o) && o is T t ? t : default;
     public void SetFloat(int id, float f) => v[id] = f;
     public void SetFloat(string n, float f) => v[StringToHash(n)] = f;
-    public float GetFloat(int id) => Get<float>(id);
     public float GetFloat(string n) => Get<float>(StringToHash(n));
-    public void SetBool(string n, bool b) => v[StringToHash(n)] = b;
-    public bool GetBool(string n) => Get<bool>(StringToHash(n));
-    public void SetTrigger(string n) => v[StringToHash(n)] = true;
     public int GetLayerIndex(string n) => -1;
     public bool HasState(int layer, int hash) => false;
     public void Play(string s, int layer = -1, float t = float.NegativeInfinity) { }

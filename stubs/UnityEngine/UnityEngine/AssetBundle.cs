@@ -71,6 +71,4 @@ public partial class AssetBundle : Object
     }
     static string Key(string n) => (n.Contains("/") ? Path.GetFileNameWithoutExtension(n) : n).ToLowerInvariant();
     public T LoadAsset<T>(string n) => assets.Where(a => Key(a.name) == Key(n)).OfType<T>().FirstOrDefault();
-    public T[] LoadAllAssets<T>() => assets.OfType<T>().ToArray();
-    public void Unload(bool unloadAllLoadedObjects) { if (unloadAllLoadedObjects) foreach (var a in assets) DestroyNow(a); }
 }

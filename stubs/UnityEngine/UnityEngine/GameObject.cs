@@ -9,14 +9,11 @@ public partial class GameObject : Object
     internal readonly List<Component> comps = new List<Component>();
     internal bool self = true, asset;
     GameObject(string name, bool raw) { _name = name; PlayerLoop.scene.Add(this); }
-    public GameObject() : this("New Game Object") { }
     public GameObject(string name) : this(name, true) { comps.Add(new Transform { go = this }); }
     public GameObject(string name, params Type[] components) : this(name) { foreach (var t in components) AddComponent(t); }
     public Transform transform => (Transform)comps[0];
-    public GameObject gameObject => this;
     public int layer { get; set; }
     public string tag { get; set; } = "Untagged";
-    public bool CompareTag(string t) => tag == t;
     public bool activeSelf => self;
     public bool activeInHierarchy => self && ((object)transform.par == null || transform.par.go.activeInHierarchy);
     internal bool live => activeInHierarchy && !asset && !destroyed;
@@ -89,8 +86,6 @@ public partial class GameObject : Object
         return n;
     }
     public T GetComponent<T>() { foreach (var c in comps) if (c is T t) return t; return default; }
-    public Component GetComponent(Type t) { foreach (var c in comps) if (t.IsInstanceOfType(c)) return c; return null; }
-    public bool TryGetComponent<T>(out T component) => (component = GetComponent<T>()) != null;
     public T[] GetComponents<T>() { var l = new List<T>(); foreach (var c in comps) if (c is T t) l.Add(t); return l.ToArray(); }
     public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
     public T GetComponentInChildren<T>(bool includeInactive) { var a = GetComponentsInChildren<T>(includeInactive); return a.Length > 0 ? a[0] : default; }

@@ -8,7 +8,6 @@ public static partial class Input
     static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>(), taps = new HashSet<KeyCode>();
     public static bool GetKey(KeyCode k) => held.Contains(k);
     public static bool GetKeyDown(KeyCode k) => down.Contains(k);
-    public static bool GetKeyUp(KeyCode k) => up.Contains(k);
     // Host side: Press = down and held for the next frame only; Hold = down until Release.
     public static void Press(KeyCode k) { Hold(k); taps.Add(k); }
     public static void Hold(KeyCode k) { if (held.Add(k)) down.Add(k); }
@@ -19,5 +18,4 @@ public static partial class Input
         foreach (var k in taps) Release(k);
         taps.Clear();
     }
-    internal static void Clear() { held.Clear(); down.Clear(); up.Clear(); taps.Clear(); }
 }

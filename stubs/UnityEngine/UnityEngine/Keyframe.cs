@@ -1,9 +1,7 @@
-// Stand-in for UnityEngine.Keyframe: a time and a value.
+// Stand-in for UnityEngine.Keyframe: a time and a value (nothing reads them).
 namespace UnityEngine;
 
 public partial struct Keyframe
 {
-    public Keyframe(float time, float value) { this.time = time; this.value = value; }
-    public float time { get; set; }
-    public float value { get; set; }
+    public Keyframe(float time, float value) { }
 }

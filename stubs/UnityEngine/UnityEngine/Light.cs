@@ -4,6 +4,4 @@ namespace UnityEngine;
 public partial class Light : Behaviour
 {
     public float intensity { get; set; } = 1;
-    public float range { get; set; } = 10;
-    public Color color { get; set; } = Color.white;
 }

@@ -13,10 +13,7 @@ public partial class Material : Object
     internal override void Copied(Object from) { p = new Dictionary<string, object>(p); kw = new List<string>(kw); }
     public Shader shader { get; set; }
     public int renderQueue { get; set; } = 2000;
-    public string[] shaderKeywords { get => kw.ToArray(); set => kw = new List<string>(value ?? new string[0]); }
     public void EnableKeyword(string k) { if (!kw.Contains(k)) kw.Add(k); }
-    public void DisableKeyword(string k) => kw.Remove(k);
-    public bool IsKeywordEnabled(string k) => kw.Contains(k);
     public void CopyPropertiesFromMaterial(Material m) { p = new Dictionary<string, object>(m.p); kw = new List<string>(m.kw); }
     T Get<T>(string n) => p.TryGetValue(n, out var v) && v is T t ? t : default;
     public bool HasProperty(string n) => p.ContainsKey(n);
@@ -29,9 +26,6 @@ public partial class Material : Object
     public void SetFloat(string n, float f) => p[n] = f;
     public float GetFloat(string n) => Get<float>(n);
     public void SetInt(string n, int v) => p[n] = (float)v;
-    public int GetInt(string n) => (int)Get<float>(n);
-    public void SetVector(string n, Vector4 v) => p[n] = v;
-    public Vector4 GetVector(string n) => Get<Vector4>(n);
     public void SetTexture(string n, Texture t) => p[n] = t;
     public Texture GetTexture(string n) => Get<Texture>(n);
     public void SetTextureOffset(string n, Vector2 v) => p[n + "_ST.o"] = v;

@@ -5,22 +5,17 @@ namespace UnityEngine;
 
 public static partial class Mathf
 {
-    public const float PI = (float)Math.PI, Infinity = float.PositiveInfinity, NegativeInfinity = float.NegativeInfinity;
+    public const float PI = (float)Math.PI, Infinity = float.PositiveInfinity;
     public const float Deg2Rad = PI * 2f / 360f, Rad2Deg = 1f / Deg2Rad;
     public static readonly float Epsilon = float.Epsilon;
     public static float Abs(float f) => Math.Abs(f);
-    public static int Abs(int f) => Math.Abs(f);
     public static float Sqrt(float f) => (float)Math.Sqrt(f);
-    public static float Pow(float f, float p) => (float)Math.Pow(f, p);
     public static float Exp(float f) => (float)Math.Exp(f);
-    public static float Log(float f) => (float)Math.Log(f);
     public static float Sin(float f) => (float)Math.Sin(f);
     public static float Cos(float f) => (float)Math.Cos(f);
     public static float Asin(float f) => (float)Math.Asin(f);
-    public static float Acos(float f) => (float)Math.Acos(f);
     public static float Atan2(float y, float x) => (float)Math.Atan2(y, x);
     public static float Floor(float f) => (float)Math.Floor(f);
-    public static float Ceil(float f) => (float)Math.Ceiling(f);
     public static float Round(float f) => (float)Math.Round(f);
     public static int FloorToInt(float f) => (int)Math.Floor(f);
     public static int CeilToInt(float f) => (int)Math.Ceiling(f);
@@ -34,12 +29,9 @@ public static partial class Mathf
     public static int Clamp(int v, int min, int max) => v < min ? min : v > max ? max : v;
     public static float Clamp01(float v) => Clamp(v, 0, 1);
     public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
-    public static float LerpUnclamped(float a, float b, float t) => a + (b - a) * t;
     public static float InverseLerp(float a, float b, float v) => a != b ? Clamp01((v - a) / (b - a)) : 0;
     public static float Repeat(float t, float length) => Clamp(t - Floor(t / length) * length, 0, length);
-    public static float PingPong(float t, float length) { t = Repeat(t, length * 2); return length - Abs(t - length); }
     public static float DeltaAngle(float a, float b) { float d = Repeat(b - a, 360); return d > 180 ? d - 360 : d; }
-    public static float LerpAngle(float a, float b, float t) => a + DeltaAngle(a, b) * Clamp01(t);
     public static float MoveTowards(float a, float b, float d) => Abs(b - a) <= d ? b : a + Sign(b - a) * d;
     public static float MoveTowardsAngle(float a, float b, float d)
     {
@@ -47,18 +39,4 @@ public static partial class Mathf
         return -d < delta && delta < d ? b : MoveTowards(a, a + delta, d);
     }
     public static float SmoothStep(float from, float to, float t) { t = Clamp01(t); t = -2f * t * t * t + 3f * t * t; return to * t + from * (1f - t); }
-    public static bool Approximately(float a, float b) => Abs(b - a) < Max(1e-6f * Max(Abs(a), Abs(b)), Epsilon * 8);
-    public static float SmoothDamp(float current, float target, ref float velocity, float smoothTime) => SmoothDamp(current, target, ref velocity, smoothTime, Infinity, Time.deltaTime);
-    public static float SmoothDamp(float current, float target, ref float velocity, float smoothTime, float maxSpeed, float deltaTime)
-    {
-        smoothTime = Max(0.0001f, smoothTime);
-        float omega = 2f / smoothTime, x = omega * deltaTime, exp = 1f / (1f + x + 0.48f * x * x + 0.235f * x * x * x);
-        float change = Clamp(current - target, -maxSpeed * smoothTime, maxSpeed * smoothTime), to = target;
-        target = current - change;
-        float temp = (velocity + omega * change) * deltaTime;
-        velocity = (velocity - omega * temp) * exp;
-        float output = target + (change + temp) * exp;
-        if (to - current > 0 == output > to) { output = to; velocity = (output - to) / deltaTime; }
-        return output;
-    }
 }

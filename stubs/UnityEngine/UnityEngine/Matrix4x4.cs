@@ -9,7 +9,6 @@ public partial struct Matrix4x4
     float[,] A() => new float[,] { { m00, m01, m02, m03 }, { m10, m11, m12, m13 }, { m20, m21, m22, m23 }, { m30, m31, m32, m33 } };
     static Matrix4x4 M(float[,] a) => new Matrix4x4 { m00 = a[0, 0], m01 = a[0, 1], m02 = a[0, 2], m03 = a[0, 3], m10 = a[1, 0], m11 = a[1, 1], m12 = a[1, 2], m13 = a[1, 3],
         m20 = a[2, 0], m21 = a[2, 1], m22 = a[2, 2], m23 = a[2, 3], m30 = a[3, 0], m31 = a[3, 1], m32 = a[3, 2], m33 = a[3, 3] };
-    public float this[int row, int col] { get => A()[row, col]; set { var a = A(); a[row, col] = value; this = M(a); } }
     public static Matrix4x4 identity => new Matrix4x4 { m00 = 1, m11 = 1, m22 = 1, m33 = 1 };
     public static Matrix4x4 zero => default;
     public static Matrix4x4 TRS(Vector3 pos, Quaternion q, Vector3 s)
@@ -23,14 +22,8 @@ public partial struct Matrix4x4
         for (int i = 0; i < 4; i++) for (int j = 0; j < 4; j++) for (int k = 0; k < 4; k++) r[i, j] += x[i, k] * y[k, j];
         return M(r);
     }
-    public Vector3 MultiplyPoint(Vector3 p)
-    {
-        float w = 1f / (m30 * p.x + m31 * p.y + m32 * p.z + m33);
-        return MultiplyPoint3x4(p) * w;
-    }
     public Vector3 MultiplyPoint3x4(Vector3 p) => new Vector3(m00 * p.x + m01 * p.y + m02 * p.z + m03, m10 * p.x + m11 * p.y + m12 * p.z + m13, m20 * p.x + m21 * p.y + m22 * p.z + m23);
     public Vector3 MultiplyVector(Vector3 v) => new Vector3(m00 * v.x + m01 * v.y + m02 * v.z, m10 * v.x + m11 * v.y + m12 * v.z, m20 * v.x + m21 * v.y + m22 * v.z);
-    public Vector3 GetPosition() => new Vector3(m03, m13, m23);
     // Gauss-Jordan with partial pivoting; a singular matrix gives zero, as in the engine.
     public Matrix4x4 inverse
     {

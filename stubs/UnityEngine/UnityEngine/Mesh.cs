@@ -10,16 +10,8 @@ public partial class Mesh : Object
     public int[] triangles { get; set; } = new int[0];
     public BoneWeight[] boneWeights { get; set; } = new BoneWeight[0];
     public Matrix4x4[] bindposes { get; set; } = new Matrix4x4[0];
-    public Bounds bounds { get; set; }
     public int vertexCount => vertices.Length;
     public bool isReadable => vertices.Length > 0;
     public void MarkDynamic() { }
-    public void RecalculateNormals() { }
-    public void RecalculateBounds()
-    {
-        if (vertices.Length == 0) { bounds = default; return; }
-        var b = new Bounds(vertices[0], Vector3.zero);
-        foreach (var v in vertices) b.Encapsulate(v);
-        bounds = b;
-    }
+    public void RecalculateBounds() { }
 }

@@ -4,5 +4,4 @@ namespace UnityEngine;
 public partial class MeshFilter : Component
 {
     public Mesh sharedMesh { get; set; }
-    public Mesh mesh { get => sharedMesh; set => sharedMesh = value; }
 }

@@ -17,7 +17,6 @@ public partial class Object
         get => this is Component c ? c.go?._name : _name;
         set { if (!(this is Component c)) _name = value; else if ((object)c.go != null) c.go._name = value; }
     }
-    public int GetInstanceID() => id;
     public override string ToString() => $"{name} ({GetType().FullName})";
     static bool Alive(Object o) => (object)o != null && !o.destroyed;
     public static implicit operator bool(Object o) => Alive(o);
@@ -39,13 +38,11 @@ public partial class Object
         l.Sort((a, b) => a.id.CompareTo(b.id));
         return l.ToArray();
     }
-    public static T FindObjectOfType<T>() where T : Object { var a = FindObjectsOfType<T>(); return a.Length > 0 ? a[0] : null; }
     internal static void Flush(bool timed)
     {
         if (timed) for (int i = 0; i < later.Count; i++) if (later[i].due <= Time.time + 1e-4f) { Destroy(later[i].o); later.RemoveAt(i--); }
         while (pending.Count > 0) { var o = pending[0]; pending.RemoveAt(0); DestroyNow(o); }
     }
-    internal static void ClearPending() { pending.Clear(); later.Clear(); }
     internal static void DestroyNow(Object o)
     {
         if (!o || o.dying || o is Transform) return;
@@ -59,7 +56,6 @@ public partial class Object
     public static T Instantiate<T>(T original, Transform parent) => Make(original, parent, false, null, default);
     public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) => Make(original, parent, worldPositionStays, null, default);
     public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) => Make(original, null, false, position, rotation);
-    public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) => Make(original, parent, false, position, rotation);
     static T Make<T>(T original, Transform parent, bool stays, Vector3? pos, Quaternion rot)
     {
         var o = original as Object;

@@ -5,7 +5,7 @@ namespace UnityEngine;
 
 public partial class ParticleSystem : Component
 {
-    internal bool loop = true, emit = true, sheet, playing = true;
+    internal bool loop = true, emit = true, sheet;
     internal int maxParticles = 1000;
     internal ParticleSystemSimulationSpace space;
     internal MinMaxGradient startColor = Color.white;
@@ -14,13 +14,8 @@ public partial class ParticleSystem : Component
     public MainModule main => new MainModule { s = this };
     public EmissionModule emission => new EmissionModule { s = this };
     public TextureSheetAnimationModule textureSheetAnimation => new TextureSheetAnimationModule { s = this };
-    public bool isPlaying => playing;
-    public void Play() => Play(true);
-    public void Play(bool withChildren) { foreach (var p in Of(withChildren)) p.playing = true; }
-    public void Stop() => Stop(true, ParticleSystemStopBehavior.StopEmitting);
-    public void Stop(bool withChildren, ParticleSystemStopBehavior b = ParticleSystemStopBehavior.StopEmitting) { foreach (var p in Of(withChildren)) p.playing = false; }
+    public void Stop(bool withChildren, ParticleSystemStopBehavior b = ParticleSystemStopBehavior.StopEmitting) { }
     public void Clear() { }
-    ParticleSystem[] Of(bool children) => children ? GetComponentsInChildren<ParticleSystem>(true) : new[] { this };
 
     public partial struct MainModule
     {
@@ -49,18 +44,12 @@ public partial class ParticleSystem : Component
     }
     public partial struct Burst
     {
-        public Burst(float time, MinMaxCurve count) { this.time = time; this.count = count; }
-        public float time { get; set; }
         public MinMaxCurve count { get; set; }
     }
     public partial struct MinMaxCurve
     {
-        public MinMaxCurve(float c) { constantMin = 0; constantMax = c; }
-        public MinMaxCurve(float min, float max) { constantMin = min; constantMax = max; }
-        public float constant { get => constantMax; set => constantMax = value; }
-        public float constantMin { get; set; }
+        public MinMaxCurve(float c) { constantMax = c; }
         public float constantMax { get; set; }
-        public static implicit operator MinMaxCurve(float c) => new MinMaxCurve(c);
     }
     public partial struct MinMaxGradient
     {

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Physics: ray, sphere and overlap queries against box, sphere and capsule colliders.
+// Stand-in for UnityEngine.Physics: ray, sphere and overlap queries against box and capsule colliders.
 using System;
 using System.Collections.Generic;
 
@@ -8,7 +8,6 @@ public static partial class Physics
 {
     public const int IgnoreRaycastLayer = 1 << 2, DefaultRaycastLayers = ~IgnoreRaycastLayer, AllLayers = ~0;
     public static bool queriesHitTriggers { get; set; } = true;
-    public static Vector3 gravity { get; set; } = new Vector3(0, -9.81f, 0);
     const QueryTriggerInteraction G = QueryTriggerInteraction.UseGlobal;
     const float Inf = float.PositiveInfinity;
 
@@ -134,15 +133,9 @@ public static partial class Physics
     const int D = DefaultRaycastLayers, A = AllLayers;
     public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = Inf, int layerMask = D, QueryTriggerInteraction q = G) => Hits(origin, direction, 0, maxDistance, layerMask, q).Count > 0;
     public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = Inf, int layerMask = D, QueryTriggerInteraction q = G) => First(Hits(origin, direction, 0, maxDistance, layerMask, q), out hitInfo);
-    public static bool Raycast(Ray ray, float maxDistance = Inf, int layerMask = D, QueryTriggerInteraction q = G) => Raycast(ray.origin, ray.direction, maxDistance, layerMask, q);
-    public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = Inf, int layerMask = D, QueryTriggerInteraction q = G) => Raycast(ray.origin, ray.direction, out hitInfo, maxDistance, layerMask, q);
-    public static bool Linecast(Vector3 start, Vector3 end, int layerMask = D, QueryTriggerInteraction q = G) => Raycast(start, end - start, (end - start).magnitude, layerMask, q);
-    public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo, int layerMask = D, QueryTriggerInteraction q = G) => Raycast(start, end - start, out hitInfo, (end - start).magnitude, layerMask, q);
     public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance = Inf, int layerMask = D, QueryTriggerInteraction q = G) => Hits(origin, direction, 0, maxDistance, layerMask, q).ToArray();
-    public static RaycastHit[] RaycastAll(Ray ray, float maxDistance = Inf, int layerMask = D, QueryTriggerInteraction q = G) => RaycastAll(ray.origin, ray.direction, maxDistance, layerMask, q);
     public static int RaycastNonAlloc(Ray ray, RaycastHit[] results, float maxDistance = Inf, int layerMask = D, QueryTriggerInteraction q = G) => Fill(Hits(ray.origin, ray.direction, 0, maxDistance, layerMask, q), results);
     public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hitInfo, float maxDistance = Inf, int layerMask = D, QueryTriggerInteraction q = G) => First(Hits(origin, direction, radius, maxDistance, layerMask, q), out hitInfo);
-    public static RaycastHit[] SphereCastAll(Vector3 origin, float radius, Vector3 direction, float maxDistance = Inf, int layerMask = D, QueryTriggerInteraction q = G) => Hits(origin, direction, radius, maxDistance, layerMask, q).ToArray();
 
     static List<Collider> Over(Shape s, int mask, QueryTriggerInteraction q)
     {
@@ -153,7 +146,5 @@ public static partial class Physics
     static Shape Sphere(Vector3 c, float r) => new Shape { k = 0, c = c, r = r };
     static Shape Box(Vector3 c, Vector3 e, Quaternion q) => new Shape { k = 2, c = c, e = e, q = Quaternion.Dot(q, q) < 1e-6f ? Quaternion.identity : q };
     public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = A, QueryTriggerInteraction q = G) => Over(Sphere(position, radius), layerMask, q).ToArray();
-    public static int OverlapSphereNonAlloc(Vector3 position, float radius, Collider[] results, int layerMask = A, QueryTriggerInteraction q = G) => Fill(Over(Sphere(position, radius), layerMask, q), results);
-    public static bool CheckSphere(Vector3 position, float radius, int layerMask = D, QueryTriggerInteraction q = G) => Over(Sphere(position, radius), layerMask, q).Count > 0;
     public static Collider[] OverlapBox(Vector3 center, Vector3 halfExtents, Quaternion orientation = default, int layerMask = A, QueryTriggerInteraction q = G) => Over(Box(center, halfExtents, orientation), layerMask, q).ToArray();
 }

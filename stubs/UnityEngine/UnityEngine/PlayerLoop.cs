@@ -2,17 +2,13 @@
 using System;
 using System.Collections.Generic;
 using System.Reflection;
-using UnityEngine.AddressableAssets;
-using UnityEngine.Networking;
 
 namespace UnityEngine;
 
 public static partial class PlayerLoop
 {
     public const float step = 0.02f;
-    public static event Action onFixedUpdate, onUpdate;
-    // Exceptions thrown by messages and loop events are caught (as the engine logs them) and kept here.
-    public static event Action<Exception> onError;
+    // Exceptions thrown by messages are caught (as the engine logs them) and kept here.
     public static readonly List<Exception> errors = new List<Exception>();
     internal static bool inTick;
     internal static readonly HashSet<GameObject> scene = new HashSet<GameObject>();
@@ -42,7 +38,7 @@ public static partial class PlayerLoop
     static void Report(Exception e)
     {
         errors.Add(e);
-        if (onError != null) onError(e); else Console.Error.WriteLine(e);
+        Console.Error.WriteLine(e);
     }
     internal static void Track(Behaviour b)
     {
@@ -65,33 +61,16 @@ public static partial class PlayerLoop
         inTick = true;
         try
         {
-            Time.fixedDeltaTime = Time.deltaTime = Time.unscaledDeltaTime = step;
+            Time.fixedDeltaTime = Time.deltaTime = step;
             Time.frameCount++; Time.time = Time.fixedTime = Time.unscaledTime = (float)(Time.frameCount * (double)step);
             Starts();
-            Phase(3); Raise(onFixedUpdate); Object.Flush(false);
+            Phase(3); Object.Flush(false);
             Starts();
-            Phase(4); Raise(onUpdate); Phase(5);
+            Phase(4); Phase(5);
             Object.Flush(true);
         }
         finally { inTick = false; Input.EndFrame(); }
     }
-    public static void Run(float seconds) { for (int n = (int)Math.Ceiling(seconds / step - 1e-3); n > 0; n--) Tick(); }
     static void Starts() { foreach (var b in loop.ToArray()) if (b.on && !b.started) { b.started = true; Send(b, 2); } }
     static void Phase(int m) { foreach (var b in loop.ToArray()) if (b.on && b.started) Send(b, m); }
-    static void Raise(Action a)
-    {
-        if (a == null) return;
-        foreach (Action d in a.GetInvocationList()) try { d(); } catch (Exception e) { Report(e); }
-    }
-    // Destroys every scene object; prefabs and other assets stay.
-    public static void Reset()
-    {
-        inTick = false;
-        foreach (var g in new List<GameObject>(scene)) if ((object)g.transform.par == null) Object.DestroyNow(g);
-        foreach (var g in new List<GameObject>(scene)) Object.DestroyNow(g);
-        scene.Clear(); loop.Clear(); colliders.RemoveAll(c => !c || !c.go.asset); Object.ClearPending();
-        Time.time = Time.fixedTime = Time.unscaledTime = 0; Time.frameCount = 0;
-        Time.deltaTime = Time.fixedDeltaTime = Time.unscaledDeltaTime = step; Time.timeScale = 1;
-        Input.Clear(); Addressables.Clear(); NetworkIdentity.Clear(); errors.Clear();
-    }
 }

@@ -25,7 +25,6 @@ public partial struct Quaternion
     public static float Dot(Quaternion a, Quaternion b) => a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
     public static Quaternion Inverse(Quaternion q) => new Quaternion(-q.x, -q.y, -q.z, q.w);
     public Quaternion normalized { get { float m = (float)Math.Sqrt(Dot(this, this)); return m < Mathf.Epsilon ? identity : new Quaternion(x / m, y / m, z / m, w / m); } }
-    public void Normalize() => this = normalized;
     public static float Angle(Quaternion a, Quaternion b)
     {
         float d = Math.Min(Math.Abs(Dot(a, b)), 1f);
@@ -102,7 +101,6 @@ public partial struct Quaternion
         Vector3 c = Vector3.Cross(a, b);
         return new Quaternion(c.x, c.y, c.z, 1 + d).normalized;
     }
-    public static Quaternion Lerp(Quaternion a, Quaternion b, float t) => LerpUnclamped(a, b, Mathf.Clamp01(t));
     public static Quaternion LerpUnclamped(Quaternion a, Quaternion b, float t)
     {
         float s = Dot(a, b) < 0 ? -1 : 1, u = 1 - t;
@@ -117,10 +115,5 @@ public partial struct Quaternion
         double th = Math.Acos(Math.Min(d, 1f)), sn = Math.Sin(th);
         float wa = (float)(Math.Sin((1 - t) * th) / sn), wb = (float)(Math.Sin(t * th) / sn);
         return new Quaternion(a.x * wa + b.x * wb, a.y * wa + b.y * wb, a.z * wa + b.z * wb, a.w * wa + b.w * wb).normalized;
-    }
-    public static Quaternion RotateTowards(Quaternion from, Quaternion to, float maxDegreesDelta)
-    {
-        float a = Angle(from, to);
-        return a == 0 ? to : SlerpUnclamped(from, to, Math.Min(1f, maxDegreesDelta / a));
     }
 }

@@ -7,6 +7,4 @@ public partial struct RaycastHit
     public float distance { get; set; }
     public Vector3 normal { get; set; }
     public Vector3 point { get; set; }
-    public Transform transform => collider ? collider.transform : null;
-    public Rigidbody rigidbody => collider ? collider.attachedRigidbody : null;
 }

@@ -5,15 +5,10 @@ public partial struct Rect
 {
     public float x, y, width, height;
     public Rect(float x, float y, float w, float h) { this.x = x; this.y = y; width = w; height = h; }
-    public Rect(Vector2 position, Vector2 size) : this(position.x, position.y, size.x, size.y) { }
-    public static Rect zero => default;
     public float xMin => x;
     public float yMin => y;
     public float xMax => x + width;
     public float yMax => y + height;
-    public Vector2 position => new Vector2(x, y);
-    public Vector2 size => new Vector2(width, height);
-    public Vector2 center => new Vector2(x + width / 2, y + height / 2);
     public bool Contains(Vector2 p) => p.x >= xMin && p.x < xMax && p.y >= yMin && p.y < yMax;
     public override string ToString() => $"(x:{x:F2}, y:{y:F2}, width:{width:F2}, height:{height:F2})";
 }

@@ -13,8 +13,6 @@ public partial class Renderer : Component
     public Bounds bounds { get; set; }
     public bool receiveShadows { get; set; } = true;
     public ShadowCastingMode shadowCastingMode { get; set; } = ShadowCastingMode.On;
-    public int sortingOrder { get; set; }
-    public bool isVisible => enabled && go.activeInHierarchy;
     public Material sharedMaterial { get => m.Length > 0 ? m[0] : null; set { if (m.Length == 0) m = new Material[1]; m[0] = value; own = false; } }
     public Material[] sharedMaterials { get => (Material[])m.Clone(); set { m = (Material[])(value ?? new Material[0]).Clone(); own = false; } }
     // As in the engine, reading material(s) gives this renderer its own copies the first time.

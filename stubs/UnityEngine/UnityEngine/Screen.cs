@@ -3,6 +3,5 @@ namespace UnityEngine;
 
 public static partial class Screen
 {
-    public static int width { get; set; } = 1920;
     public static int height { get; set; } = 1080;
 }

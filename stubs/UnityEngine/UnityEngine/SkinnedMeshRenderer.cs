@@ -4,7 +4,6 @@ namespace UnityEngine;
 public partial class SkinnedMeshRenderer : Renderer
 {
     public Transform[] bones { get; set; } = new Transform[0];
-    public Transform rootBone { get; set; }
     public Mesh sharedMesh { get; set; }
     public void BakeMesh(Mesh m)
     {

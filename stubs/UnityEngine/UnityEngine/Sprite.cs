@@ -1,10 +1,7 @@
-// Stand-in for UnityEngine.Sprite: a texture region.
+// Stand-in for UnityEngine.Sprite: a blank sprite asset.
 namespace UnityEngine;
 
 public partial class Sprite : Object
 {
-    public Texture2D texture { get; set; }
-    public Rect rect { get; set; }
-    public Vector2 pivot { get; set; }
-    public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { texture = texture, rect = rect, pivot = pivot, _name = "" };
+    public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { _name = "" };
 }

@@ -5,10 +5,8 @@ public static partial class Time
 {
     public static float deltaTime { get; set; } = PlayerLoop.step;
     public static float fixedDeltaTime { get; set; } = PlayerLoop.step;
-    public static float unscaledDeltaTime { get; set; } = PlayerLoop.step;
     public static float time { get; set; }
     public static float fixedTime { get; set; }
     public static float unscaledTime { get; set; }
-    public static float timeScale { get; set; } = 1;
     public static int frameCount { get; set; }
 }

@@ -12,5 +12,4 @@ public partial class TrailRenderer : Renderer
     public float time { get; set; } = 5;
     public AnimationCurve widthCurve { get; set; }
     public float widthMultiplier { get; set; } = 1;
-    public void Clear() { }
 }

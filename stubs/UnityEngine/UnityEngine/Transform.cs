@@ -12,7 +12,6 @@ public partial class Transform : Component, IEnumerable
     internal List<Transform> kids = new List<Transform>();
     bool P => (object)par != null;
     public Transform parent { get => par; set => SetParent(value, true); }
-    public void SetParent(Transform p) => SetParent(p, true);
     public void SetParent(Transform p, bool worldPositionStays) => SetParent(p, worldPositionStays, true);
     internal void SetParent(Transform p, bool stays, bool sync)
     {
@@ -29,9 +28,6 @@ public partial class Transform : Component, IEnumerable
         if (sync) GameObject.Sync(go);
     }
     internal void Attach(Transform p) { par?.kids.Remove(this); par = p; p?.kids.Add(this); }
-    public Transform root => P ? par.root : this;
-    public int childCount => kids.Count;
-    public Transform GetChild(int i) => kids[i];
     public IEnumerator GetEnumerator() => kids.ToArray().GetEnumerator();
     public Transform Find(string n)
     {
@@ -49,8 +45,6 @@ public partial class Transform : Component, IEnumerable
     public Vector3 position { get => P ? par.TransformPoint(lp) : lp; set => lp = P ? par.InverseTransformPoint(value) : value; }
     public Quaternion rotation { get => P ? par.rotation * lr : lr; set => lr = P ? Quaternion.Inverse(par.rotation) * value : value; }
     public Vector3 lossyScale => P ? Vector3.Scale(par.lossyScale, ls) : ls;
-    public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
-    public Vector3 localEulerAngles { get => lr.eulerAngles; set => lr = Quaternion.Euler(value); }
     public Vector3 forward { get => rotation * Vector3.forward; set => rotation = Quaternion.LookRotation(value); }
     public Vector3 up { get => rotation * Vector3.up; set => rotation = Quaternion.FromToRotation(Vector3.up, value); }
     public Vector3 right { get => rotation * Vector3.right; set => rotation = Quaternion.FromToRotation(Vector3.right, value); }
@@ -62,17 +56,8 @@ public partial class Transform : Component, IEnumerable
     public Vector3 TransformPoint(Vector3 p) { p = lr * Vector3.Scale(ls, p) + lp; return P ? par.TransformPoint(p) : p; }
     public Vector3 InverseTransformPoint(Vector3 p) { if (P) p = par.InverseTransformPoint(p); return Vector3.Scale(Quaternion.Inverse(lr) * (p - lp), Inv(ls)); }
     public Vector3 TransformVector(Vector3 v) { v = lr * Vector3.Scale(ls, v); return P ? par.TransformVector(v) : v; }
-    public Vector3 InverseTransformVector(Vector3 v) { if (P) v = par.InverseTransformVector(v); return Vector3.Scale(Quaternion.Inverse(lr) * v, Inv(ls)); }
     public Vector3 TransformDirection(Vector3 d) => rotation * d;
     public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
     public void Rotate(Vector3 axis, float angle, Space relativeTo = Space.Self) =>
         rotation = Quaternion.AngleAxis(angle, relativeTo == Space.Self ? TransformDirection(axis) : axis) * rotation;
-    public void Rotate(Vector3 eulers, Space relativeTo = Space.Self)
-    {
-        var q = Quaternion.Euler(eulers);
-        if (relativeTo == Space.Self) lr *= q; else rotation = q * rotation;
-    }
-    public void LookAt(Transform target) => LookAt(target.position, Vector3.up);
-    public void LookAt(Vector3 worldPosition) => LookAt(worldPosition, Vector3.up);
-    public void LookAt(Vector3 worldPosition, Vector3 worldUp) { var d = worldPosition - position; if (d != Vector3.zero) rotation = Quaternion.LookRotation(d, worldUp); }
 }

@@ -13,7 +13,6 @@ public partial struct Vector3
     public static Vector3 up => new Vector3(0, 1, 0);
     public static Vector3 down => new Vector3(0, -1, 0);
     public static Vector3 right => new Vector3(1, 0, 0);
-    public static Vector3 left => new Vector3(-1, 0, 0);
     public static Vector3 forward => new Vector3(0, 0, 1);
     public static Vector3 back => new Vector3(0, 0, -1);
     public float sqrMagnitude => x * x + y * y + z * z;
@@ -36,8 +35,6 @@ public partial struct Vector3
     public static Vector3 Cross(Vector3 a, Vector3 b) => new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
     public static Vector3 Scale(Vector3 a, Vector3 b) => new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
     public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
-    public static float Magnitude(Vector3 v) => v.magnitude;
-    public static Vector3 Normalize(Vector3 v) => v.normalized;
     public static Vector3 Min(Vector3 a, Vector3 b) => new Vector3(Math.Min(a.x, b.x), Math.Min(a.y, b.y), Math.Min(a.z, b.z));
     public static Vector3 Max(Vector3 a, Vector3 b) => new Vector3(Math.Max(a.x, b.x), Math.Max(a.y, b.y), Math.Max(a.z, b.z));
     public static Vector3 Lerp(Vector3 a, Vector3 b, float t) => LerpUnclamped(a, b, Mathf.Clamp01(t));
@@ -47,16 +44,13 @@ public partial struct Vector3
         float d = (float)Math.Sqrt(from.sqrMagnitude * to.sqrMagnitude);
         return d < 1e-15f ? 0 : (float)Math.Acos(Mathf.Clamp(Dot(from, to) / d, -1, 1)) * Mathf.Rad2Deg;
     }
-    public static float SignedAngle(Vector3 from, Vector3 to, Vector3 axis) => Angle(from, to) * Mathf.Sign(Dot(axis, Cross(from, to)));
     public static Vector3 ClampMagnitude(Vector3 v, float max) { float s = v.sqrMagnitude; return s > max * max ? v * (max / (float)Math.Sqrt(s)) : v; }
     public static Vector3 MoveTowards(Vector3 a, Vector3 b, float d)
     {
         Vector3 t = b - a; float s = t.sqrMagnitude;
         return s == 0 || (d >= 0 && s <= d * d) ? b : a + t / (float)Math.Sqrt(s) * d;
     }
-    public static Vector3 Project(Vector3 v, Vector3 n) { float s = Dot(n, n); return s < Mathf.Epsilon ? zero : n * (Dot(v, n) / s); }
     public static Vector3 ProjectOnPlane(Vector3 v, Vector3 n) { float s = Dot(n, n); return s < Mathf.Epsilon ? v : v - n * (Dot(v, n) / s); }
-    public static Vector3 Reflect(Vector3 v, Vector3 n) => -2f * Dot(n, v) * n + v;
     public static Vector3 Slerp(Vector3 a, Vector3 b, float t) => SlerpUnclamped(a, b, Mathf.Clamp01(t));
     public static Vector3 SlerpUnclamped(Vector3 a, Vector3 b, float t)
     {

@@ -7,7 +7,6 @@ public partial struct Vector3Int : System.IEquatable<Vector3Int>
     public Vector3Int(int x, int y, int z) { this.x = x; this.y = y; this.z = z; }
     public static bool operator ==(Vector3Int a, Vector3Int b) => a.x == b.x && a.y == b.y && a.z == b.z;
     public static bool operator !=(Vector3Int a, Vector3Int b) => !(a == b);
-    public static implicit operator Vector3(Vector3Int v) => new Vector3(v.x, v.y, v.z);
     public bool Equals(Vector3Int o) => this == o;
     public override bool Equals(object o) => o is Vector3Int v && this == v;
     public override int GetHashCode() => (x * 73856093) ^ (y * 19349663) ^ (z * 83492791);

@@ -1,12 +1,10 @@
 // Stand-in for BepInEx.Configuration.ConfigEntry<T>: a typed setting that saves its file when it changes.
-using System;
 using System.Collections.Generic;
 
 namespace BepInEx.Configuration
 {
     public partial class ConfigEntry<T> : ConfigEntryBase
     {
-        public event EventHandler SettingChanged;
         T value;
         internal ConfigEntry(ConfigFile file, ConfigDefinition definition, T defaultValue, ConfigDescription description)
             : base(file, definition, typeof(T), defaultValue, description) { value = defaultValue; }
@@ -17,9 +15,7 @@ namespace BepInEx.Configuration
             {
                 if (EqualityComparer<T>.Default.Equals(this.value, value)) return;
                 this.value = value;
-                var args = new SettingChangedEventArgs(this);
-                SettingChanged?.Invoke(this, args);
-                ConfigFile.OnSettingChanged(this, args);
+                ConfigFile.OnSettingChanged();
             }
         }
         public override object BoxedValue { get => Value; set => Value = (T)value; }

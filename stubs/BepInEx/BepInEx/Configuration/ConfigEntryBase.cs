@@ -51,15 +51,8 @@ namespace BepInEx.Configuration
     public partial class ConfigDescription
     {
         public static ConfigDescription Empty { get; } = new ConfigDescription("");
-        public ConfigDescription(string description, params object[] tags) { Description = description ?? ""; Tags = tags ?? new object[0]; }
+        public ConfigDescription(string description, params object[] tags) { Description = description ?? ""; }
         public string Description { get; }
-        public object[] Tags { get; }
-    }
-
-    public sealed partial class SettingChangedEventArgs : EventArgs
-    {
-        public SettingChangedEventArgs(ConfigEntryBase changedSetting) { ChangedSetting = changedSetting; }
-        public ConfigEntryBase ChangedSetting { get; }
     }
 
     public static partial class TomlTypeConverter

@@ -14,10 +14,7 @@ namespace BepInEx.Configuration
         bool loading;
         public string ConfigFilePath { get; }
         public bool SaveOnConfigSet { get; set; } = true;
-        public event EventHandler ConfigReloaded;
-        public event EventHandler<SettingChangedEventArgs> SettingChanged;
 
-        public ConfigFile(string configPath, bool saveOnInit) : this(configPath, saveOnInit, null) { }
         public ConfigFile(string configPath, bool saveOnInit, BepInPlugin ownerMetadata)
         {
             ConfigFilePath = Path.GetFullPath(configPath);
@@ -26,21 +23,8 @@ namespace BepInEx.Configuration
             else if (saveOnInit) Save();
         }
 
-        public ConfigEntryBase this[ConfigDefinition key] => entries[key];
-        public ConfigEntryBase this[string section, string key] => entries[new ConfigDefinition(section, key)];
-        public bool ContainsKey(ConfigDefinition key) => entries.ContainsKey(key);
-        public ICollection<ConfigDefinition> Keys => entries.Keys;
-        public int Count => entries.Count;
-        public bool TryGetEntry<T>(string section, string key, out ConfigEntry<T> entry)
-        {
-            entries.TryGetValue(new ConfigDefinition(section, key), out var e);
-            return (entry = e as ConfigEntry<T>) != null;
-        }
-
         public ConfigEntry<T> Bind<T>(string section, string key, T defaultValue, string description)
             => Bind(new ConfigDefinition(section, key), defaultValue, new ConfigDescription(description));
-        public ConfigEntry<T> Bind<T>(string section, string key, T defaultValue, ConfigDescription configDescription = null)
-            => Bind(new ConfigDefinition(section, key), defaultValue, configDescription);
         public ConfigEntry<T> Bind<T>(ConfigDefinition definition, T defaultValue, ConfigDescription configDescription = null)
         {
             if (!TomlTypeConverter.CanConvert(typeof(T)))
@@ -78,7 +62,6 @@ namespace BepInEx.Configuration
                 }
             }
             finally { loading = false; }
-            ConfigReloaded?.Invoke(this, EventArgs.Empty);
         }
 
         public void Save()
@@ -109,10 +92,6 @@ namespace BepInEx.Configuration
             }
         }
 
-        internal void OnSettingChanged(object sender, SettingChangedEventArgs args)
-        {
-            SettingChanged?.Invoke(sender, args);
-            if (SaveOnConfigSet && !loading) Save();
-        }
+        internal void OnSettingChanged() { if (SaveOnConfigSet && !loading) Save(); }
     }
 }

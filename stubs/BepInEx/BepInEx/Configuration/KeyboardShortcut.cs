@@ -40,8 +40,6 @@ namespace BepInEx.Configuration
         public string Serialize() => keys == null ? "" : string.Join(" + ", keys.Select(k => k.ToString()));
 
         public bool IsDown() => MainKey != KeyCode.None && Input.GetKeyDown(MainKey) && ModifiersHeld();
-        public bool IsPressed() => MainKey != KeyCode.None && Input.GetKey(MainKey) && ModifiersHeld();
-        public bool IsUp() => MainKey != KeyCode.None && Input.GetKeyUp(MainKey) && ModifiersHeld();
         bool ModifiersHeld() => Modifiers.All(Input.GetKey);
 
         public override string ToString() => MainKey == KeyCode.None ? "Not set" : Serialize();

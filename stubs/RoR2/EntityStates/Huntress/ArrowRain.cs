@@ -6,6 +6,5 @@ namespace EntityStates.Huntress
     public partial class ArrowRain : BaseState
     {
         public static GameObject areaIndicatorPrefab;
-        public static float arrowRainRadius = 7.5f;
     }
 }

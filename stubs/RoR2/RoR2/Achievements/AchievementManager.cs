@@ -8,10 +8,8 @@ namespace RoR2
 {
     public partial class AchievementDef
     {
-        public string identifier, unlockableRewardIdentifier, prerequisiteAchievementIdentifier, nameToken, descriptionToken;
+        public string identifier, unlockableRewardIdentifier;
         public Type type, serverTrackerType;
-        public uint lunarCoinReward;
-        public int index;
     }
 
     public static partial class AchievementManager
@@ -24,9 +22,8 @@ namespace RoR2
         static bool ticking;
 
         public static AchievementDef GetAchievementDef(string identifier) => allAchievementDefs.Find(d => d.identifier == identifier);
-        public static AchievementDef GetAchievementDefFromUnlockable(string unlockableRewardIdentifier) => allAchievementDefs.Find(d => d.unlockableRewardIdentifier == unlockableRewardIdentifier);
 
-        internal static void CollectAchievementDefs()
+        public static void CollectAchievementDefs()
         {
             foreach (var a in installed.ToArray()) Uninstall(a);
             allAchievementDefs.Clear();
@@ -39,11 +36,9 @@ namespace RoR2
                 {
                     var attr = t.GetCustomAttribute<RegisterAchievementAttribute>(false);
                     if (attr == null || t.IsAbstract || !typeof(Achievements.BaseAchievement).IsAssignableFrom(t)) continue;
-                    string key = "ACHIEVEMENT_" + attr.identifier.ToUpperInvariant();
                     allAchievementDefs.Add(new AchievementDef
                     {
-                        identifier = attr.identifier, unlockableRewardIdentifier = attr.unlockableRewardIdentifier, prerequisiteAchievementIdentifier = attr.prerequisiteAchievementIdentifier,
-                        lunarCoinReward = attr.lunarCoinReward, type = t, serverTrackerType = attr.serverTrackerType, nameToken = key + "_NAME", descriptionToken = key + "_DESCRIPTION", index = allAchievementDefs.Count,
+                        identifier = attr.identifier, unlockableRewardIdentifier = attr.unlockableRewardIdentifier, type = t, serverTrackerType = attr.serverTrackerType,
                     });
                 }
             }
@@ -52,7 +47,6 @@ namespace RoR2
                 if (granted.Contains(def.identifier)) continue;
                 var a = (Achievements.BaseAchievement)Activator.CreateInstance(def.type, true);
                 a.achievementDef = def;
-                a.userProfile = userProfile;
                 installed.Add(a);
                 a.OnInstall();
             }

@@ -6,18 +6,15 @@ namespace RoR2.Achievements
     public abstract partial class BaseAchievement
     {
         public AchievementDef achievementDef;
-        public UserProfile userProfile;
         public BaseServerAchievement serverAchievement;
         public BodyIndex requiredBodyIndex { get; private set; } = BodyIndex.None;
         public bool meetsBodyRequirement { get; private set; }
-        public LocalUser localUser { get { var u = LocalUserManager.readOnlyLocalUsersList; return u != null && u.Count > 0 ? u[0] : null; } }
 
         public virtual void OnInstall() => requiredBodyIndex = LookUpRequiredBodyIndex();
         public virtual void OnUninstall() => SetServerTracked(false);
         public virtual BodyIndex LookUpRequiredBodyIndex() => BodyIndex.None;
         public virtual void OnBodyRequirementMet() { }
         public virtual void OnBodyRequirementBroken() { }
-        public virtual float ProgressForAchievement() => 0f;
         public virtual void Grant() => AchievementManager.Grant(this);
 
         internal void UpdateBodyRequirement(CharacterBody body)
@@ -33,7 +30,6 @@ namespace RoR2.Achievements
             if (setTracked && serverAchievement == null && achievementDef?.serverTrackerType != null)
             {
                 serverAchievement = (BaseServerAchievement)Activator.CreateInstance(achievementDef.serverTrackerType, true);
-                serverAchievement.achievementDef = achievementDef;
                 serverAchievement.clientAchievement = this;
                 serverAchievement.OnInstall();
             }

@@ -3,7 +3,6 @@ namespace RoR2.Achievements
 {
     public partial class BaseServerAchievement
     {
-        public AchievementDef achievementDef;
         public BaseAchievement clientAchievement;
 
         public virtual void OnInstall() { }

@@ -9,7 +9,7 @@ namespace RoR2.CharacterAI
         public string customName;
         public SkillSlot skillSlot = SkillSlot.None;
         public SkillDef requiredSkill;
-        public bool requireSkillReady, requireEquipmentReady;
+        public bool requireSkillReady;
         public float minUserHealthFraction = float.NegativeInfinity, maxUserHealthFraction = float.PositiveInfinity;
         public float minTargetHealthFraction = float.NegativeInfinity, maxTargetHealthFraction = float.PositiveInfinity;
         public float minDistance, maxDistance = float.PositiveInfinity;
@@ -20,7 +20,7 @@ namespace RoR2.CharacterAI
         public MovementType movementType = MovementType.ChaseMoveTarget;
         public float moveInputScale = 1f;
         public AimType aimType = AimType.AtMoveTarget;
-        public bool ignoreNodeGraph, shouldSprint, shouldFireEquipment, shouldTapButton, resetCurrentEnemyOnNextDriverSelection, noRepeat;
+        public bool shouldSprint, noRepeat;
         public ButtonPressType buttonPressType;
         public float driverUpdateTimerOverride = -1f;
         public AISkillDriver nextHighPriorityOverride;

@@ -10,7 +10,6 @@ namespace RoR2.CharacterAI
     public partial class BaseAI : MonoBehaviour
     {
         public float aimVectorDampTime = 0.2f, aimVectorMaxSpeed = 180f;
-        public bool fullVision = true, neverRetaliateFriendlies = true;
         public Target currentEnemy, leader, buddy, customTarget;
         public SkillDriverEvaluation skillDriverEvaluation;
         public string selectedSkilldriverName;
@@ -28,7 +27,6 @@ namespace RoR2.CharacterAI
         {
             public AISkillDriver dominantSkillDriver;
             public Target target, aimTarget;
-            public float separationSqrMagnitude;
         }
 
         public void Awake()
@@ -84,7 +82,6 @@ namespace RoR2.CharacterAI
                 dominantSkillDriver = chosen,
                 target = target,
                 aimTarget = chosen ? AimTarget(chosen, target) : null,
-                separationSqrMagnitude = target != null && target.gameObject ? (target.position - self.corePosition).sqrMagnitude : 0f,
             };
             selectedSkilldriverName = chosen ? chosen.customName : null;
             if (chosen)
@@ -212,10 +209,9 @@ namespace RoR2.CharacterAI
 
         public partial class Target
         {
-            readonly BaseAI owner;
             GameObject _gameObject;
 
-            public Target(BaseAI owner) { this.owner = owner; }
+            public Target(BaseAI owner) { }
 
             public GameObject gameObject
             {
@@ -231,15 +227,6 @@ namespace RoR2.CharacterAI
             public CharacterBody characterBody { get; private set; }
             public HealthComponent healthComponent { get; private set; }
             public Vector3 position => characterBody ? characterBody.corePosition : _gameObject ? _gameObject.transform.position : Vector3.zero;
-            public bool hasLoS => owner && owner.body && gameObject && LineOfSight(owner.body, this);
-
-            public bool GetBullseyePosition(out Vector3 position)
-            {
-                position = this.position;
-                return gameObject;
-            }
-
-            public void Reset() => gameObject = null;
         }
     }
 }

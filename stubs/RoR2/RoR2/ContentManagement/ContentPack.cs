@@ -10,8 +10,7 @@ namespace RoR2.ContentManagement
         static string N(UnityEngine.Object o) => o ? o.name : null;
         public string identifier;
         public NamedAssetCollection<GameObject> bodyPrefabs = new NamedAssetCollection<GameObject>(N), masterPrefabs = new NamedAssetCollection<GameObject>(N),
-            projectilePrefabs = new NamedAssetCollection<GameObject>(N), gameModePrefabs = new NamedAssetCollection<GameObject>(N),
-            networkedObjectPrefabs = new NamedAssetCollection<GameObject>(N);
+            projectilePrefabs = new NamedAssetCollection<GameObject>(N);
         public NamedAssetCollection<SkillDef> skillDefs = new NamedAssetCollection<SkillDef>(N);
         public NamedAssetCollection<SkillFamily> skillFamilies = new NamedAssetCollection<SkillFamily>(N);
         public NamedAssetCollection<BuffDef> buffDefs = new NamedAssetCollection<BuffDef>(N);
@@ -21,16 +20,5 @@ namespace RoR2.ContentManagement
         public NamedAssetCollection<GameEndingDef> gameEndingDefs = new NamedAssetCollection<GameEndingDef>(N);
         public NamedAssetCollection<EffectDef> effectDefs = new NamedAssetCollection<EffectDef>(d => d.prefabName);
         public NamedAssetCollection<Type> entityStateTypes = new NamedAssetCollection<Type>(t => t.FullName);
-
-        public static void Copy(ContentPack src, ContentPack dest)
-        {
-            dest.identifier = src.identifier;
-            dest.bodyPrefabs.CopyFrom(src.bodyPrefabs); dest.masterPrefabs.CopyFrom(src.masterPrefabs); dest.projectilePrefabs.CopyFrom(src.projectilePrefabs);
-            dest.gameModePrefabs.CopyFrom(src.gameModePrefabs); dest.networkedObjectPrefabs.CopyFrom(src.networkedObjectPrefabs);
-            dest.skillDefs.CopyFrom(src.skillDefs); dest.skillFamilies.CopyFrom(src.skillFamilies); dest.buffDefs.CopyFrom(src.buffDefs);
-            dest.survivorDefs.CopyFrom(src.survivorDefs); dest.unlockableDefs.CopyFrom(src.unlockableDefs);
-            dest.networkSoundEventDefs.CopyFrom(src.networkSoundEventDefs); dest.gameEndingDefs.CopyFrom(src.gameEndingDefs);
-            dest.effectDefs.CopyFrom(src.effectDefs); dest.entityStateTypes.CopyFrom(src.entityStateTypes);
-        }
     }
 }

@@ -11,7 +11,7 @@ namespace RoR2.ContentManagement
         IEnumerator FinalizeAsync(FinalizeAsyncArgs args);
     }
 
-    public class LoadStaticContentAsyncArgs { public float progress; public void ReportProgress(float progress) => this.progress = progress; }
-    public class GetContentPackAsyncArgs { public ContentPack output = new ContentPack(); public int retriesRemaining; public float progress; public void ReportProgress(float progress) => this.progress = progress; }
-    public class FinalizeAsyncArgs { public float progress; public void ReportProgress(float progress) => this.progress = progress; }
+    public class LoadStaticContentAsyncArgs { public void ReportProgress(float progress) { } }
+    public class GetContentPackAsyncArgs { public ContentPack output = new ContentPack(); public void ReportProgress(float progress) { } }
+    public class FinalizeAsyncArgs { public void ReportProgress(float progress) { } }
 }

@@ -5,13 +5,11 @@ namespace RoR2.Projectile
 {
     public partial struct FireProjectileInfo
     {
-        public GameObject projectilePrefab, owner, target;
+        public GameObject projectilePrefab, owner;
         public Vector3 position;
         public Quaternion rotation;
         public float damage, force;
         public bool crit;
-        public DamageColorIndex damageColorIndex;
-        public ProcChainMask procChainMask;
         public DamageTypeCombo? damageTypeOverride;
         public bool useSpeedOverride;
         float _speedOverride;

@@ -10,10 +10,7 @@ namespace RoR2.Projectile
         public GameObject owner { get; set; }
         public TeamFilter teamFilter;
         public float procCoefficient = 1f;
-        public ProcChainMask procChainMask;
-        public GameObject ghostPrefab, target;
         public string startSound;
-        public bool cannotBeDeleted;
         public Rigidbody rigidbody;
 
         void Awake()

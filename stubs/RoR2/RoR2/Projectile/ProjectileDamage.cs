@@ -7,7 +7,6 @@ namespace RoR2.Projectile
     {
         public float damage, force;
         public bool crit;
-        public DamageColorIndex damageColorIndex;
         public DamageTypeCombo damageType;
     }
 }

@@ -60,8 +60,8 @@ namespace RoR2.Projectile
                 victim.TakeDamage(new DamageInfo
                 {
                     attacker = pc ? pc.owner : null, inflictor = gameObject, damage = pd.damage, crit = pd.crit, position = at,
-                    force = transform.forward * pd.force, procCoefficient = pc ? pc.procCoefficient : 1f, procChainMask = pc ? pc.procChainMask : default,
-                    damageType = pd.damageType, damageColorIndex = pd.damageColorIndex, inflictedHurtbox = hurtBox,
+                    force = transform.forward * pd.force, procCoefficient = pc ? pc.procCoefficient : 1f,
+                    damageType = pd.damageType,
                 });
             if (impactEffect) EffectManager.SimpleImpactEffect(impactEffect, at, -transform.forward, true);
             Destroy(gameObject);

@@ -16,16 +16,13 @@ namespace RoR2.Skills
         public int baseMaxStock = 1, rechargeStock = 1, requiredStock = 1, stockToConsume = 1;
         public bool resetCooldownTimerOnUse, fullRestockOnAssign = true, dontAllowPastMaxStocks, beginSkillCooldownOnSkillEnd,
             isCooldownBlockedUntilManuallyReset, cancelSprintingOnActivation = true, forceSprintDuringState, canceledFromSprinting,
-            isCombatSkill = true, mustKeyPress, hideStockCount;
-        public int skillIndex { get; set; } = -1;
+            isCombatSkill = true, mustKeyPress;
 
         public class BaseSkillInstanceData { }
 
         public virtual BaseSkillInstanceData OnAssigned(GenericSkill skillSlot) => null;
         public virtual void OnUnassigned(GenericSkill skillSlot) { }
         public virtual Sprite GetCurrentIcon(GenericSkill skillSlot) => icon;
-        public virtual string GetCurrentNameToken(GenericSkill skillSlot) => skillNameToken;
-        public virtual string GetCurrentDescriptionToken(GenericSkill skillSlot) => skillDescriptionToken;
         public virtual int GetMaxStock(GenericSkill skillSlot) => baseMaxStock;
         public virtual float GetRechargeInterval(GenericSkill skillSlot) => baseRechargeInterval;
         public virtual int GetRechargeStock(GenericSkill skillSlot) => rechargeStock;

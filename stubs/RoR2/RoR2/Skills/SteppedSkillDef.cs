@@ -7,7 +7,6 @@ namespace RoR2.Skills
     {
         public int stepCount = 2;
         public float stepGraceDuration = 0.1f;
-        public bool resetStepsOnIdle;
 
         public class InstanceData : BaseSkillInstanceData
         {

@@ -1,13 +1,10 @@
-// Stand-in for the game's SurvivorMannequinSlotController: a lobby slot's survivor and user (values the host sets).
+// Stand-in for the game's SurvivorMannequinSlotController: a lobby slot's user (a value the host sets).
 using UnityEngine;
 
 namespace RoR2.SurvivorMannequins
 {
     public partial class SurvivorMannequinSlotController : MonoBehaviour
     {
-        public SurvivorDef currentSurvivorDef;
         public NetworkUser networkUser { get; set; }
-        public Transform mannequinInstanceTransform;
-        public bool loadoutDirty;
     }
 }

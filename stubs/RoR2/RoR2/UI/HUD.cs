@@ -9,12 +9,10 @@ namespace RoR2.UI
     public partial class HUD : MonoBehaviour
     {
         static readonly List<HUD> instancesList = new List<HUD>();
-        public static IReadOnlyList<HUD> readOnlyInstanceList => instancesList;
         public GameObject mainContainer, mainUIPanel;
         public SkillIcon[] skillIcons;
         public CharacterMaster targetMaster;
         public LocalUser localUserViewer;
-        public CameraRigController cameraRigController;
         GameObject target;
 
         public GameObject targetBodyObject
@@ -48,7 +46,7 @@ namespace RoR2.UI
                 icon.tooltipProvider = r.gameObject.AddComponent<TooltipProvider>();
                 var key = Rect("SkillKeyText", r, new Vector2(40f, 20f), new Vector2(0f, -50f)).gameObject;
                 key.AddComponent<TextMeshProUGUI>();
-                key.AddComponent<InputBindingDisplayController>().actionName = "Skill" + (i + 1);
+                key.AddComponent<InputBindingDisplayController>();
             }
         }
 

@@ -1,11 +1,9 @@
-// Stand-in for the game's InputBindingDisplayController: which input action a label shows (value only).
+// Stand-in for the game's InputBindingDisplayController: marks a skill slot's key label.
 using UnityEngine;
 
 namespace RoR2.UI
 {
     public partial class InputBindingDisplayController : MonoBehaviour
     {
-        public string actionName;
-        public bool useExplicitInputSource;
     }
 }

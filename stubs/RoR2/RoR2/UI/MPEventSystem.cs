@@ -3,8 +3,5 @@ namespace RoR2.UI
 {
     public partial class MPEventSystem : UnityEngine.EventSystems.EventSystem
     {
-        public int cursorOpenerCount, playerSlot;
-        public LocalUser localUser;
-        public bool isCursorVisible => cursorOpenerCount > 0;
     }
 }

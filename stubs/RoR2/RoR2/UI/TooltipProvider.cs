@@ -5,9 +5,7 @@ namespace RoR2.UI
 {
     public partial class TooltipProvider : MonoBehaviour
     {
-        public string titleToken = "", bodyToken = "", overrideTitleText = "", overrideBodyText = "";
-        public Color titleColor = Color.clear, bodyColor;
-        public string titleText => string.IsNullOrEmpty(overrideTitleText) ? Language.GetString(titleToken) : overrideTitleText;
-        public string bodyText => string.IsNullOrEmpty(overrideBodyText) ? Language.GetString(bodyToken) : overrideBodyText;
+        public string titleToken = "", bodyToken = "", overrideBodyText = "";
+        public Color titleColor = Color.clear;
     }
 }

@@ -6,7 +6,6 @@ namespace RoR2.WwiseUtils
     public partial class SoundbankLoader : MonoBehaviour
     {
         public string[] soundbankStrings;
-        public bool decodeBanks;
 
         void Start()
         {

@@ -8,7 +8,6 @@ public static partial class Addressables
 {
     static readonly Dictionary<string, Object> keys = new Dictionary<string, Object>();
     public static void Register(string key, Object asset) => keys[key] = asset;
-    internal static void Clear() => keys.Clear();
     public static AsyncOperationHandle<T> LoadAssetAsync<T>(string key) =>
         new AsyncOperationHandle<T>(key != null && keys.TryGetValue(key, out var a) && a is T t ? t : default);
 }

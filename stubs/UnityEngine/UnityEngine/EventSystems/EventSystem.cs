@@ -3,6 +3,5 @@ namespace UnityEngine.EventSystems;
 
 public partial class EventSystem : UIBehaviour
 {
-    public static EventSystem current { get; set; }
     public GameObject currentSelectedGameObject { get; set; }
 }

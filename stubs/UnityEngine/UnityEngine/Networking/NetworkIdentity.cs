@@ -9,15 +9,9 @@ public partial class NetworkIdentity : MonoBehaviour
     static uint last;
     static readonly Dictionary<uint, NetworkIdentity> ids = new Dictionary<uint, NetworkIdentity>();
     [NonSerialized] uint id;
-    public bool hasAuthority { get; set; } = true;
-    public bool isServer { get; set; } = true;
-    public bool isClient { get; set; } = true;
-    public bool isLocalPlayer { get; set; } = true;
-    public bool localPlayerAuthority { get; set; } = true;
     public NetworkInstanceId netId
     {
         get { if (id == 0 && gameObject && !gameObject.asset) ids[id = ++last] = this; return new NetworkInstanceId(id); }
     }
     internal static GameObject Find(NetworkInstanceId n) => ids.TryGetValue(n.Value, out var i) && i ? i.gameObject : null;
-    internal static void Clear() => ids.Clear();
 }

@@ -5,10 +5,6 @@ public partial struct NetworkInstanceId : System.IEquatable<NetworkInstanceId>
 {
     public NetworkInstanceId(uint value) { Value = value; }
     public uint Value { get; }
-    public static NetworkInstanceId Invalid => new NetworkInstanceId(uint.MaxValue);
-    public bool IsEmpty() => Value == 0;
-    public static bool operator ==(NetworkInstanceId a, NetworkInstanceId b) => a.Value == b.Value;
-    public static bool operator !=(NetworkInstanceId a, NetworkInstanceId b) => a.Value != b.Value;
     public bool Equals(NetworkInstanceId o) => Value == o.Value;
     public override bool Equals(object o) => o is NetworkInstanceId n && n.Value == Value;
     public override int GetHashCode() => (int)Value;

@@ -7,7 +7,6 @@ namespace UnityEngine.Networking;
 public partial class NetworkReader
 {
     readonly Queue<object> q;
-    public NetworkReader(NetworkWriter writer) { q = writer.q; }
     T R<T>()
     {
         object v = q.Dequeue();
@@ -15,13 +14,5 @@ public partial class NetworkReader
     }
     public GameObject ReadGameObject() => R<GameObject>();
     public Vector3 ReadVector3() => R<Vector3>();
-    public Quaternion ReadQuaternion() => R<Quaternion>();
     public int ReadInt32() => R<int>();
-    public uint ReadUInt32() => R<uint>();
-    public byte ReadByte() => R<byte>();
-    public float ReadSingle() => R<float>();
-    public bool ReadBoolean() => R<bool>();
-    public string ReadString() => R<string>();
-    public NetworkInstanceId ReadNetworkId() => R<NetworkInstanceId>();
-    public uint ReadPackedUInt32() => R<uint>();
 }

@@ -5,6 +5,5 @@ public partial class Graphic : EventSystems.UIBehaviour
 {
     public Color color { get; set; } = Color.white;
     public bool raycastTarget { get; set; } = true;
-    public Material material { get; set; }
     public RectTransform rectTransform => transform as RectTransform ?? gameObject.AddComponent<RectTransform>();
 }

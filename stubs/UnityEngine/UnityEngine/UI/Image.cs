@@ -1,8 +1,7 @@
-// Stand-in for UnityEngine.UI.Image: keeps its sprite and fill.
+// Stand-in for UnityEngine.UI.Image: keeps its sprite.
 namespace UnityEngine.UI;
 
 public partial class Image : MaskableGraphic
 {
     public Sprite sprite { get; set; }
-    public float fillAmount { get; set; } = 1;
 }

@@ -1,7 +1,6 @@
-// Stand-in for UnityEngine.UI.RawImage: keeps its texture.
+// Stand-in for UnityEngine.UI.RawImage: a texture graphic (keeps nothing).
 namespace UnityEngine.UI;
 
 public partial class RawImage : MaskableGraphic
 {
-    public Texture texture { get; set; }
 }

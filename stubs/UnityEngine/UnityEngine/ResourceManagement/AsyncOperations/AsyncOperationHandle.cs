@@ -5,6 +5,5 @@ public partial struct AsyncOperationHandle<T>
 {
     public AsyncOperationHandle(T result) { Result = result; }
     public T Result { get; }
-    public bool IsDone => true;
     public T WaitForCompletion() => Result;
 }
