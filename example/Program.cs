@@ -19,6 +19,7 @@ namespace MadaraExample
             var host = Host.Load(Path.Combine(AppContext.BaseDirectory, "config"));
             Registered();
             host.NewRun();
+            UnityEngine.Random.InitState(1);
             TextReader script = args.Length > 0 ? new StringReader(File.ReadAllText(args[0])) : Console.In;
             string line;
             while ((line = script.ReadLine()) != null)

@@ -5,7 +5,7 @@ namespace MadaraMod
     // The mod's log lines, through the plug-in's logger (set by the plug-in's Awake).
     public static class Log
     {
-        public static ManualLogSource logger;
+        private static ManualLogSource logger;
 
         public static void Init(ManualLogSource source) => logger = source;
         public static void Debug(object data) => logger?.LogDebug(data);

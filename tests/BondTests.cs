@@ -1,4 +1,4 @@
-// Bonds with the other characters and the Susanoo gift (issue 19): partners spawned under their character keys.
+// Bonds with the other characters and the Susanoo gift: partners spawned under their character keys.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -30,12 +30,7 @@ namespace MadaraTests
 
         static float Uncrit(DamageReport r) => r.damageDealt / (r.damageInfo.crit ? 2f : 1f);
 
-        static CharacterBody Madara(Host host)
-        {
-            var madara = host.Spawn("madara", null, Vector3.zero, 0f);
-            host.Wait(8f);
-            return madara;
-        }
+        static CharacterBody Madara(Host host) => Game.Madara(host);
 
         [Fact]
         public void PartnerSignalsChangeMadara()

@@ -1,4 +1,4 @@
-// The passive, dance stacks (issue 14).
+// The passive, dance stacks.
 using MadaraMod.Forms;
 using MadaraMod.Survivors.Madara;
 using MadaraMod.Survivors.Madara.Components;

@@ -1,4 +1,4 @@
-// The form's first kit (issue 16): wood lashes, Goryuka, the grasp, the wood dragon, and the riders of MadaraDamage.
+// The form's first kit: wood lashes, Goryuka, the grasp, the wood dragon, and the riders of MadaraDamage.
 using System;
 using System.Collections.Generic;
 using System.Linq;

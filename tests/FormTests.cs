@@ -1,4 +1,4 @@
-// The Susanoo form (issue 15): gauge, form key, entry and exit, drain, leftover, saved recharge, mastery, AI, HUD slot.
+// The Susanoo form: gauge, form key, entry and exit, drain, leftover, saved recharge, mastery, AI, HUD slot.
 using MadaraExample;
 using MadaraMod.Forms;
 using MadaraMod.Survivors.Madara;

@@ -1,4 +1,4 @@
-// Goka Mekkyaku (issue 11): the fire wall along the ground, held waves, the fire screen, stock and cooldown.
+// Goka Mekkyaku: the fire wall along the ground, held waves, the fire screen, stock and cooldown.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -44,21 +44,13 @@ namespace MadaraTests
 
     public class GokaTests
     {
-        static CharacterBody Madara(Host host, Vector3 aim)
-        {
-            var madara = host.Spawn("madara", null, Vector3.zero, 0f);
-            host.Aim(aim);
-            host.Wait(8f);
-            return madara;
-        }
-
         [Fact]
         public void GroundWaveBurnsTheEnemyAheadOnceAndStartsTheCooldownWhenItEnds()
         {
             var host = Game.Fresh();
             var ahead = host.Spawn("dummy", null, new Vector3(0f, 0f, 8f), 2000f);
             var behind = host.Spawn("dummy", null, new Vector3(0f, 0f, -8f), 2000f);
-            var madara = Madara(host, new Vector3(0f, 1f, 20f));
+            var madara = Game.Madara(host, new Vector3(0f, 1f, 20f));
             var slot = madara.skillLocator.secondary;
             using var seen = new Seen();
             host.Press("secondary");
@@ -89,7 +81,7 @@ namespace MadaraTests
         {
             var host = Game.Fresh();
             var ahead = host.Spawn("dummy", null, new Vector3(0f, 0f, 8f), 3000f);
-            Madara(host, new Vector3(0f, 1f, 20f));
+            Game.Madara(host, new Vector3(0f, 1f, 20f));
             using var seen = new Seen();
             host.Hold("secondary");
             host.Wait(held);
@@ -110,7 +102,7 @@ namespace MadaraTests
         {
             var host = Game.Fresh();
             var ahead = host.Spawn("dummy", null, new Vector3(0f, 0f, 8f), 2000f);
-            Madara(host, new Vector3(0f, 5f, 10f));
+            Game.Madara(host, new Vector3(0f, 5f, 10f));
             using var seen = new Seen();
             host.Press("secondary");
             host.Wait(1f);
@@ -128,7 +120,7 @@ namespace MadaraTests
             var near = host.Spawn("dummy", null, new Vector3(0f, 0f, 8f), 2000f);
             var far = host.Spawn("dummy", null, new Vector3(0f, 0f, 20f), 2000f);
             if (wall) host.Wall(new Vector3(0f, 0f, 14f), 10f, 30f);
-            Madara(host, new Vector3(0f, 2f, 30f));
+            Game.Madara(host, new Vector3(0f, 2f, 30f));
             using var seen = new Seen();
             host.Press("jump");
             host.Wait(0.2f);

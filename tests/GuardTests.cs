@@ -1,4 +1,4 @@
-// Uchiha Gaeshi and the guard (issue 12): blocks from the front, charge, the gust, reflected shots.
+// Uchiha Gaeshi and the guard: blocks from the front, charge, the gust, reflected shots.
 using System.Collections.Generic;
 using MadaraExample;
 using MadaraMod.Survivors.Madara;
@@ -13,9 +13,7 @@ namespace MadaraTests
         // Madara at the origin, past his intro, facing +z with the guard up.
         static CharacterBody Guarding(Host host)
         {
-            var madara = host.Spawn("madara", null, Vector3.zero, 0f);
-            host.Aim(new Vector3(0f, 1f, 10f));
-            host.Wait(8f);
+            var madara = Game.Madara(host, new Vector3(0f, 1f, 10f));
             host.Hold("utility");
             host.Wait(0.2f);
             Assert.True(madara.HasBuff(MadaraBuffs.gaeshiBuff));

@@ -1,4 +1,4 @@
-// Loading (issue 9): the survivor and his content, text, config entry, skins and skin achievements.
+// Loading: the survivor and his content, text, config entry, skins and skin achievements.
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;

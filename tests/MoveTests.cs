@@ -1,4 +1,4 @@
-// Issue 18: the intro, wall climbing, aiming on the move and the AI, through the plug-in as the example loads it.
+// The intro, wall climbing, aiming on the move and the AI, through the plug-in as the example loads it.
 using MadaraExample;
 using MadaraMod.Survivors.Madara.SkillStates;
 using RoR2;

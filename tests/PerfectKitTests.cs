@@ -1,4 +1,4 @@
-// The form's perfect kit (issue 17): blades, giant magatama, flight, mountain cut.
+// The form's perfect kit: blades, giant magatama, flight, mountain cut.
 using System.Linq;
 using MadaraMod.Survivors.Madara;
 using MadaraMod.Survivors.Madara.SkillStates;

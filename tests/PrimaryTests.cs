@@ -1,4 +1,4 @@
-// The Gunbai combo, air swings and the dive (issue 10).
+// The Gunbai combo, air swings and the dive.
 using System;
 using System.Collections.Generic;
 using System.Linq;

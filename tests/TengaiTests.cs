@@ -1,4 +1,4 @@
-// Tengai Shinsei (issue 13): the aim, the meteor and its numbers, the second meteor at 20 dance, the refund.
+// Tengai Shinsei: the aim, the meteor and its numbers, the second meteor at 20 dance, the refund.
 using System.Linq;
 using MadaraExample;
 using MadaraMod.Survivors.Madara;
@@ -13,9 +13,7 @@ namespace MadaraTests
     {
         static CharacterBody Madara(Host host, Vector3 aim, int dance = 0)
         {
-            var madara = host.Spawn("madara", null, Vector3.zero, 0f);
-            host.Aim(aim);
-            host.Wait(8f);
+            var madara = Game.Madara(host, aim);
             Dance.Add(madara, dance);
             return madara;
         }

@@ -1,4 +1,4 @@
-// Voice, lobby line, damage meter and hit stop (issue 20).
+// Voice, lobby line, damage meter and hit stop.
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -15,13 +15,7 @@ namespace MadaraTests
 {
     public class VoiceMeterTests
     {
-        static CharacterBody Madara(Host host)
-        {
-            var madara = host.Spawn("madara", null, Vector3.zero, 0f);
-            host.Aim(new Vector3(0f, 1f, 4f));
-            host.Wait(8f);
-            return madara;
-        }
+        static CharacterBody Madara(Host host) => Game.Madara(host, new Vector3(0f, 1f, 4f));
 
         // His fire wave's hit is reported under its tag, with his body note, when the run ends.
         [Fact]

@@ -10,7 +10,7 @@ namespace MadaraMod.Modules
         public static ConfigFile file;
 
         // The d-pad's up and down buttons on a standard pad (the engine's JoystickButton13 and 14).
-        public static KeyCode padUp = (KeyCode)343, padDown = (KeyCode)344;
+        private const KeyCode padUp = (KeyCode)343, padDown = (KeyCode)344;
 
         public static ConfigEntry<T> BindAndOptions<T>(string section, string name, T defaultValue, string description, bool restartRequired)
         {

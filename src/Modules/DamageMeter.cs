@@ -12,7 +12,7 @@ namespace MadaraMod.Modules
         public static Func<DamageInfo, string> tag;
         public static Func<CharacterBody, string> bodyNote;
 
-        internal static readonly Dictionary<string, float> totals = new Dictionary<string, float>();
+        private static readonly Dictionary<string, float> totals = new Dictionary<string, float>();
         private static string label;
         private static string note = "";
         private static Func<CharacterBody, bool> tracked;
@@ -22,7 +22,7 @@ namespace MadaraMod.Modules
             label = name;
             tracked = isTracked;
             GlobalEventManager.onServerDamageDealt += Count;
-            Run.onRunDestroyGlobal += run => { if (totals.Count > 0) Log.Info(Report(true)); };
+            Run.onRunDestroyGlobal += run => { if (totals.Count > 0) Log.Info(Report()); };
         }
 
         private static void Count(DamageReport report)
@@ -34,18 +34,15 @@ namespace MadaraMod.Modules
             note = bodyNote?.Invoke(report.attackerBody) ?? "";
         }
 
-        // "Madara, dance 3, Susanoo: 1234 damage (Tengai Shinsei 800 65%, other 434 35%)".
-        public static string Report(bool clear)
+        // "Madara, dance 3, Susanoo: 1234 damage (Tengai Shinsei 800 65%, other 434 35%)"; the tally starts over.
+        private static string Report()
         {
             float all = totals.Values.Sum();
             string parts = string.Join(", ", totals.OrderByDescending(p => p.Value)
                 .Select(p => p.Key + " " + Mathf.RoundToInt(p.Value) + " " + Mathf.RoundToInt(100f * p.Value / Mathf.Max(all, 1f)) + "%"));
             string line = label + note + ": " + Mathf.RoundToInt(all) + " damage (" + parts + ")";
-            if (clear)
-            {
-                totals.Clear();
-                note = "";
-            }
+            totals.Clear();
+            note = "";
             return line;
         }
     }

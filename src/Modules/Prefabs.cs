@@ -179,15 +179,9 @@ namespace MadaraMod.Modules
 
         private static EntityStateMachine AddMachine(GameObject bodyPrefab, string machineName, Type mainStateType, Type initialStateType)
         {
-            EntityStateMachine machine = null;
-            foreach (EntityStateMachine m in bodyPrefab.GetComponents<EntityStateMachine>())
-                if (m.customName == machineName) machine = m;
-            if (!machine)
-            {
-                machine = bodyPrefab.AddComponent<EntityStateMachine>();
-                NetworkStateMachine network = Need<NetworkStateMachine>(bodyPrefab);
-                network.stateMachines = Append(network.stateMachines, machine);
-            }
+            EntityStateMachine machine = bodyPrefab.AddComponent<EntityStateMachine>();
+            NetworkStateMachine network = Need<NetworkStateMachine>(bodyPrefab);
+            network.stateMachines = Append(network.stateMachines, machine);
             machine.customName = machineName;
             machine.mainStateType = new SerializableEntityStateType(mainStateType);
             machine.initialStateType = new SerializableEntityStateType(initialStateType);
@@ -208,7 +202,6 @@ namespace MadaraMod.Modules
             UnityEngine.Object.Destroy(template);
             Need<CharacterMaster>(master).bodyPrefab = bodyPrefab;
             Need<BaseAI>(master);
-            foreach (AISkillDriver driver in master.GetComponents<AISkillDriver>()) UnityEngine.Object.DestroyImmediate(driver);
             Content.masters.Add(master);
             return master;
         }

@@ -9,7 +9,7 @@ namespace MadaraMod.Modules
 {
     public static class Skills
     {
-        // A cloned body's own skill slots go; its SkillLocator stays.
+        // The body's own skill slots go; its SkillLocator stays.
         public static void ClearGenericSkills(GameObject bodyPrefab)
         {
             foreach (GenericSkill skill in bodyPrefab.GetComponentsInChildren<GenericSkill>()) UnityEngine.Object.DestroyImmediate(skill);

@@ -13,7 +13,7 @@ namespace MadaraMod.Modules
         // A settled line holds its speaker this long: barks meanwhile are dropped.
         public const float settleTime = 2.5f;
 
-        internal static readonly HashSet<string> loaded = new HashSet<string>();
+        private static readonly HashSet<string> loaded = new HashSet<string>();
         private static readonly Dictionary<string[], int> turns = new Dictionary<string[], int>();
 
         // Loads the mod's sound banks from beside the plug-in's dll; a missing one is noted, and the

@@ -67,10 +67,7 @@ namespace MadaraMod.Modules.BaseStates
 
         protected virtual void ModifyOverlapAttack(OverlapAttack attack) { }
 
-        protected virtual void PlayAttackAnimation()
-        {
-            PlayCrossfade("Gesture, Override", "Slash" + (1 + swingIndex), playbackRateParam, duration, 0.05f);
-        }
+        protected abstract void PlayAttackAnimation();
 
         protected virtual void PlaySwingEffect() { }
 

@@ -1,4 +1,4 @@
-// Stand-in for the game's RagdollController (added by MODULES, declaration only): the bones that fall on death.
+// Stand-in for the game's RagdollController: the bones that fall on death.
 using UnityEngine;
 
 namespace RoR2
