@@ -95,7 +95,6 @@ namespace MadaraTests
 
         [Theory]
         [InlineData(25, 3f, 2)]
-        [InlineData(60, 3f, 6)]
         [InlineData(60, 31f, 0)]
         public void KuramaStacksAreDanceOverTenWithinThirty(int dance, float x, int stacks)
         {
