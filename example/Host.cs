@@ -27,13 +27,15 @@ namespace MadaraExample
         public Vector3 move;
         readonly HashSet<string> held = new HashSet<string>(), pressed = new HashSet<string>();
 
-        // Loads the plug-in once per process, as the loader does, and the content into the game's catalogs.
+        // Loads the plug-in once per process, as the loader does (after the game's UI assets are at their addresses),
+        // and the content into the game's catalogs.
         public static Host Load(string configDir)
         {
             if (instance != null) return instance;
             instance = new Host();
             Directory.CreateDirectory(configDir);
             Paths.ConfigPath = configDir;
+            RoR2Content.RegisterUi();
             ManualLogSource.onLog += (source, level, message) => print($"[{level}:{source}] {message}");
             Type type = typeof(MadaraSurvivor).Assembly.GetTypes().First(t => t.IsDefined(typeof(BepInPlugin), false));
             instance.plugin = (BaseUnityPlugin)new GameObject(type.Name).AddComponent(type);
@@ -330,6 +332,14 @@ namespace MadaraExample
                 print($"reaction {element} from {Name(source)} at {point}");
                 return true;
             });
+
+        // A blank prefab shared under a name, as another character's mod shares its effects.
+        public void Share(string name)
+        {
+            var prefab = new GameObject(name);
+            GameObject.MarkAsPrefab(prefab);
+            Kizuna.Share(name, prefab);
+        }
 
         public void Signal(string name, CharacterBody source, Vector3? point, float value) =>
             Kizuna.Raise(name, new Kizuna.Signal { source = source, point = point ?? source.corePosition, value = value });

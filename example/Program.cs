@@ -35,7 +35,7 @@ namespace MadaraExample
 
         static void Registered()
         {
-            Console.WriteLine($"registered bodies: {string.Join(", ", BodyCatalog.allBodyPrefabs.Select(b => b.name))}");
+            Console.WriteLine($"registered bodies: {string.Join(", ", BodyCatalog.allBodyPrefabs.Select(b => $"{b.name} (crosshair {b.GetComponent<CharacterBody>().defaultCrosshairPrefab?.name ?? "none"})"))}");
             Console.WriteLine($"registered masters: {string.Join(", ", MasterCatalog.allMasters.Select(m => m.name))}");
             Console.WriteLine($"registered survivors: {string.Join(", ", SurvivorCatalog.allSurvivorDefs.Select(s => s.cachedName))}");
             Console.WriteLine($"registered skill families: {string.Join(", ", SkillCatalog.allSkillFamilies.Select(f => $"{f.name} ({string.Join(" ", f.variants.Select(v => v.skillDef.skillName))})"))}");
@@ -67,7 +67,8 @@ namespace MadaraExample
                 case "wait": host.Wait(F(a[1])); break;
                 case "ticks": for (int i = 0; i < int.Parse(a[1]); i++) host.Tick(); break;
                 case "hit": host.Hit(Body(host, a[1]), F(a[2]), V(a, 4)); break;
-                case "shoot": host.Shoot(Body(host, a[1]), V(a, 3)); break;
+                case "shoot": host.Shoot(Body(host, a[1]), V(a, 3), a.Length > 6 ? F(a[6]) : 20f); break;
+                case "share": host.Share(a[1]); break;
                 case "wall": host.Wall(V(a, 1), F(a[4]), F(a[5]), a.Length > 6 ? F(a[6]) : 0f); break;
                 case "deal": host.Deal(Body(host, a[1]), Body(host, a[2]), F(a[3]), a.Skip(4).ToArray()); break;
                 case "signal": host.Signal(a[1], Body(host, a[2]), a.Length > 5 ? V(a, 3) : (Vector3?)null, a.Length > 6 ? F(a[6]) : 0f); break;

@@ -93,6 +93,7 @@ namespace MadaraTests
             Assert.All(reports, r => Assert.True(KizunaKit.IsEcho(r.damageInfo)));
         }
 
+        // Dance/10 stacks on a Naruto within 30, with the cloak his mod shares shown on him while he holds them.
         [Theory]
         [InlineData(25, 3f, 2)]
         [InlineData(60, 31f, 0)]
@@ -101,9 +102,11 @@ namespace MadaraTests
             var host = Game.Fresh();
             var madara = host.Spawn("madara", null, Vector3.zero, 0f);
             var naruto = Ally(host, "NarutoShippudenBody", x, 0f);
+            host.Share("Kizuna.KuramaCloak");
             Dance.Add(madara, dance);
             host.Wait(0.6f);
             Assert.Equal(stacks, naruto.GetBuffCount(MadaraBuffs.kuramaBuff));
+            Assert.Equal(stacks > 0, (bool)naruto.transform.Find("Kizuna.KuramaCloak(Clone)"));
             Assert.Equal(7f * (1f + 0.05f * stacks), naruto.moveSpeed, 3);
         }
 
@@ -202,7 +205,7 @@ namespace MadaraTests
             Assert.True(KizunaKit.IsEcho(shatter.damageInfo));
         }
 
-        // With a Minato partner, a meteor aimed within 15 of his marked enemy lands on it after a 0.35 s fall.
+        // With a Minato partner, a meteor aimed within 15 of his marked enemy lands on it after a 0.35 s fall, with his shared flash.
         [Theory]
         [InlineData(true)]
         [InlineData(false)]
@@ -212,6 +215,10 @@ namespace MadaraTests
             Ally(host, "MinatoBody", 3f, -3f);
             var enemy = Dummy(host, 20f, 20f);
             Kizuna.SetCheck("Minato.Marked", enemy, marked);
+            host.Share("Minato.Flash");
+            var flashes = new List<GameObject>();
+            Action<GameObject, EffectData> add = (effect, data) => { if (effect.name.StartsWith("Minato.Flash")) flashes.Add(effect); };
+            EffectManager.onEffectSpawned += add;
             Madara(host);
             host.Aim(new Vector3(8f, 0f, 26f));
             host.Press("special");
@@ -220,6 +227,8 @@ namespace MadaraTests
             // Cast 0.32 s after the press, then the fall: landed by 0.8 s (not yet at 0.6 s).
             Assert.DoesNotContain(During(() => host.Wait(0.6f)), r => r.victimBody == enemy);
             Assert.Equal(marked, During(() => host.Wait(marked ? 0.2f : 2f)).Any(r => r.victimBody == enemy));
+            EffectManager.onEffectSpawned -= add;
+            Assert.Equal(marked ? 1 : 0, flashes.Count);
         }
 
         // Zabuza's demon lets the guard block from behind; Haku's mirrors within 30 echo the gust at enemies near them.

@@ -87,6 +87,24 @@ namespace MadaraTests
             Assert.False(dummy.GetComponent<SusanooHold>());
         }
 
+        // Goryuka aimed at the ground lands there, past a body killed earlier: a corpse doesn't stop the aim ray.
+        [Fact]
+        public void GoryukaLandsOnTheAimedGroundPastACorpse()
+        {
+            var host = Game.Fresh();
+            var corpse = host.Spawn("dummy", null, new Vector3(12f, 0f, 0f), 10f);
+            var madara = Risen(host);
+            host.Deal(madara, corpse, 50f);
+            host.Aim(new Vector3(16f, 0f, 0f));
+            var impacts = new List<Vector3>();
+            Action<GameObject, EffectData> add = (effect, data) => { if (effect.name.StartsWith("MadaraMeteorImpact")) impacts.Add(data.origin); };
+            EffectManager.onEffectSpawned += add;
+            host.Press("secondary");
+            host.Wait(1.7f);
+            EffectManager.onEffectSpawned -= add;
+            Assert.True(Vector3.Distance(new Vector3(16f, 0f, 0f), Assert.Single(impacts)) < 0.01f);
+        }
+
         // woodBind and dragon entangle a living victim (1.5 s, 1.3 s); a killed one is not bound.
         [Theory]
         [InlineData("woodBind", 1.5f)]

@@ -24,6 +24,7 @@ namespace MadaraTests
             var body = prefab.GetComponent<CharacterBody>();
             Assert.Equal((140f, 2.5f, 20f, 12f, 7f, 2), (body.baseMaxHealth, body.baseRegen, body.baseArmor, body.baseDamage, body.baseMoveSpeed, body.baseJumpCount));
             Assert.Equal(typeof(EntityStates.Commando.DeathState), prefab.GetComponent<CharacterDeathBehavior>().deathState.stateType);
+            Assert.Equal("StandardCrosshair", body.defaultCrosshairPrefab.name);
             var model = prefab.GetComponent<ModelLocator>().modelTransform;
             var fan = model.GetComponents<HitBoxGroup>().Single(g => g.groupName == "FanGroup").hitBoxes[0].transform;
             Assert.True(fan.lossyScale == new Vector3(8.25f, 3.6f, 5.5f), fan.lossyScale.ToString());
@@ -70,7 +71,8 @@ namespace MadaraTests
             Assert.Equal("Dance With Me", RoR2.Language.GetString("QUANENIA_MADARA_PASSIVE_NAME"));
         }
 
-        // The form key is written to the plug-in's config file as X; a change made there is read back.
+        // The form key is written to the plug-in's config file as X; a change made there is read back, and the lobby
+        // row and the HUD slot label it by its main key alone.
         [Fact]
         public void FormKeyIsWrittenToTheConfigFileAndReadBack()
         {
@@ -81,10 +83,12 @@ namespace MadaraTests
             Assert.Contains("Form key = X", text);
             try
             {
-                File.WriteAllText(config.ConfigFilePath, text.Replace("Form key = X", "Form key = Z"));
+                File.WriteAllText(config.ConfigFilePath, text.Replace("Form key = X", "Form key = Z + LeftShift"));
                 config.Reload();
                 Assert.Equal(KeyCode.Z, MadaraSusanoo.definition.key.Value.MainKey);
                 Assert.Equal("Z / D-pad", KizunaSkillList.Rows("QuaneniaMadaraBody")[0].keyLabel);
+                host.Spawn("madara", null, Vector3.zero, 0f);
+                Assert.Equal("Z / D-pad", host.Hud().GetComponentsInChildren<TMPro.TextMeshProUGUI>(true).First(t => t.name == "SkillKeyText").text);
             }
             finally
             {

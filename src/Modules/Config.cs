@@ -24,11 +24,11 @@ namespace MadaraMod.Modules
         // True on the frame the d-pad button (up, or down) is pressed on this local user's pad.
         public static bool DPadPressed(LocalUser user, bool up) => user != null && Input.GetKeyDown(up ? padUp : padDown);
 
-        // The short label of a key: its main key alone ("LeftShift + X" and "X" both give "X"),
+        // The short label of a key: its main key alone, written first ("X + LeftShift" and "X" both give "X"),
         // followed by the d-pad when pad is set.
         public static string KeyLabel(string key, bool pad)
         {
-            string main = string.IsNullOrEmpty(key) ? "X" : key.Substring(key.LastIndexOf('+') + 1).Trim();
+            string main = string.IsNullOrEmpty(key) ? "X" : key.Split('+')[0].Trim();
             if (main.StartsWith("Alpha") && main.Length > 5) main = main.Substring(5);
             return pad ? main + " / D-pad" : main;
         }

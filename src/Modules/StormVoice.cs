@@ -16,8 +16,8 @@ namespace MadaraMod.Modules
         private static readonly HashSet<string> loaded = new HashSet<string>();
         private static readonly Dictionary<string[], int> turns = new Dictionary<string[], int>();
 
-        // Loads the mod's sound banks from beside the plug-in's dll; a missing one is noted, and the
-        // stock sounds stand in for its effects.
+        // Loads the mod's sound banks from beside the plug-in's dll; a missing one is noted, and for a
+        // missing sound-effects bank the stock sounds stand in.
         public static void Init(string[] soundbankFiles)
         {
             string folder = Path.GetDirectoryName(typeof(StormVoice).Assembly.Location);
@@ -25,7 +25,7 @@ namespace MadaraMod.Modules
             {
                 string path = Path.Combine(folder, file);
                 if (File.Exists(path) && AkSoundEngine.LoadBank(path, out uint bank) == AKRESULT.AK_Success) loaded.Add(file);
-                else Log.Warning("sound bank " + file + " not found; stock sounds stand in");
+                else Log.Warning("sound bank " + file + " not found" + (file == MadaraSfx.resource ? "; stock sounds stand in" : ""));
             }
         }
 

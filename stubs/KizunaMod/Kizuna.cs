@@ -17,12 +17,13 @@ namespace KizunaMod
         static readonly Dictionary<(string, CharacterBody), List<Vector3>> places = new Dictionary<(string, CharacterBody), List<Vector3>>();
         static readonly Dictionary<string, GameObject> shared = new Dictionary<string, GameObject>();
         static readonly List<(BuffDef buff, Func<GameObject> visual)> shows = new List<(BuffDef, Func<GameObject>)>();
+        static readonly Dictionary<(CharacterBody, BuffDef), GameObject> shown = new Dictionary<(CharacterBody, BuffDef), GameObject>();
         public static readonly List<(CharacterBody from, CharacterBody to)> threads = new List<(CharacterBody, CharacterBody)>();
         public static event Action<string, Signal> onRaised;
         public static event Action<CharacterBody, CharacterBody> onThread;
         public const string prefix = "Quanenia";
 
-        static Kizuna() { Run.onRunDestroyGlobal += run => { checks.Clear(); places.Clear(); threads.Clear(); KizunaKit.Forget(); KizunaGifts.Forget(); }; }
+        static Kizuna() { Run.onRunDestroyGlobal += run => { checks.Clear(); places.Clear(); threads.Clear(); KizunaKit.Forget(); KizunaGifts.Forget(); }; CharacterBody.onBuffCountChanged += Show; }
 
         public static void On(string name, Action<Signal> handler)
         {
@@ -76,6 +77,7 @@ namespace KizunaMod
         public static IEnumerable<Vector3> Places(string name, CharacterBody owner)
             => owner && places.TryGetValue((name, owner), out var list) ? list.ToArray() : new Vector3[0];
 
+        public static void Share(string name, GameObject prefab) => shared[name] = prefab;
         public static GameObject Shared(string name) => shared.TryGetValue(name, out var prefab) && prefab ? prefab : null;
 
         // The visible link from the partner who lends to the one who benefits: kept for the host.
@@ -93,8 +95,29 @@ namespace KizunaMod
             return fallback.sqrMagnitude > 0.0001f ? fallback.normalized : Vector3.forward;
         }
 
-        // Visuals shown while a body holds the buff: kept for the host (ShowWhiles).
+        // Visuals shown while a body holds the buff: when the body gains it, a copy of the visual's prefab
+        // (if it gives one) is put on the body; the copy is taken away when the buff goes.
         public static void ShowWhile(BuffDef buff, Func<GameObject> visual) => shows.Add((buff, visual));
+
+        static void Show(CharacterBody body, BuffIndex index, int count)
+        {
+            foreach (var (buff, visual) in shows)
+            {
+                if (!buff || buff.buffIndex != index) continue;
+                shown.TryGetValue((body, buff), out GameObject copy);
+                if (count > 0 && !copy && visual() is GameObject prefab && prefab)
+                {
+                    shown[(body, buff)] = UnityEngine.Object.Instantiate(prefab, body.transform);
+                    log.LogInfo($"showing {prefab.name} on {body.name}");
+                }
+                else if (count <= 0 && copy)
+                {
+                    UnityEngine.Object.Destroy(copy);
+                    shown.Remove((body, buff));
+                }
+            }
+        }
+
         public static GameObject KuramaCloak() => Shared("Kizuna.KuramaCloak");
     }
 }

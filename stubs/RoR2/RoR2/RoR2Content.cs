@@ -39,7 +39,7 @@ namespace RoR2
             return fireball;
         }
 
-        // The game's own effect prefabs whose particle materials mods borrow, as blank objects at their addresses.
+        // The game's own prefabs (effects whose particle materials mods borrow, UI), as blank objects at their addresses.
         static void VanillaEffect(string address, params string[] systems)
         {
             var prefab = new GameObject(address.Substring(address.LastIndexOf('/') + 1).Replace(".prefab", ""));
@@ -53,6 +53,9 @@ namespace RoR2
             }
             UnityEngine.AddressableAssets.Addressables.Register(address, prefab);
         }
+
+        // The game's UI prefabs, at their addresses from the game's start: a plug-in's Awake loads them.
+        public static void RegisterUi() => VanillaEffect("RoR2/Base/UI/StandardCrosshair.prefab");
 
         internal static ContentPack CreateContentPack()
         {

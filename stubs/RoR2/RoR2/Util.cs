@@ -26,7 +26,7 @@ namespace RoR2
             foreach (var hit in hits)
             {
                 var hc = HealthOf(hit.collider.GetComponent<HurtBox>());
-                if (bodyObject && ((hc && hc.gameObject == bodyObject) || hit.collider.transform.IsChildOf(bodyObject.transform))) continue;
+                if ((hc && !hc.alive) || (bodyObject && ((hc && hc.gameObject == bodyObject) || hit.collider.transform.IsChildOf(bodyObject.transform)))) continue;
                 hitInfo = hit;
                 return true;
             }
