@@ -216,9 +216,7 @@ namespace MadaraTests
             var enemy = Dummy(host, 20f, 20f);
             Kizuna.SetCheck("Minato.Marked", enemy, marked);
             host.Share("Minato.Flash");
-            var flashes = new List<GameObject>();
-            Action<GameObject, EffectData> add = (effect, data) => { if (effect.name.StartsWith("Minato.Flash")) flashes.Add(effect); };
-            EffectManager.onEffectSpawned += add;
+            using var seen = new Seen();
             Madara(host);
             host.Aim(new Vector3(8f, 0f, 26f));
             host.Press("special");
@@ -227,8 +225,7 @@ namespace MadaraTests
             // Cast 0.32 s after the press, then the fall: landed by 0.8 s (not yet at 0.6 s).
             Assert.DoesNotContain(During(() => host.Wait(0.6f)), r => r.victimBody == enemy);
             Assert.Equal(marked, During(() => host.Wait(marked ? 0.2f : 2f)).Any(r => r.victimBody == enemy));
-            EffectManager.onEffectSpawned -= add;
-            Assert.Equal(marked ? 1 : 0, flashes.Count);
+            Assert.Equal(marked ? 1 : 0, seen.effects.Count(e => e == "Minato.Flash"));
         }
 
         // Zabuza's demon lets the guard block from behind; Haku's mirrors within 30 echo the gust at enemies near them.

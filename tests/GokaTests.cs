@@ -11,7 +11,7 @@ using Xunit;
 
 namespace MadaraTests
 {
-    // Records what the mod deals and spawns while a test runs (used by the Goka and Tengai tests).
+    // Records what the mod deals and spawns while a test runs (used by the Goka, Tengai and Formula bond tests).
     sealed class Seen : IDisposable
     {
         public readonly List<DamageReport> hits = new List<DamageReport>();
