@@ -61,6 +61,7 @@ namespace RoR2
         {
             VanillaEffect("RoR2/Base/Meteor/MeteorStrikeImpact.prefab", "Dust");
             VanillaEffect("RoR2/Base/Common/VFX/OmniExplosionVFX.prefab", "Unscaled Flames", "Physics Sparks");
+            VanillaEffect("ElephantDefense");
             var pack = new ContentPack { identifier = "RoR2.BaseContent" };
             pack.projectilePrefabs.Add(new[] { Fireball() });
             pack.buffDefs.Add(new[]
