@@ -48,6 +48,7 @@ namespace MadaraTests
             Assert.True(madara.HasBuff(MadaraSusanoo.formBuff));
             Assert.Equal(new[] { MadaraSusanoo.woodLashes, MadaraSusanoo.jukaiKotan, MadaraSusanoo.armGrab, MadaraSusanoo.mokuryu }, Slots(madara));
             Assert.Equal(20f + 60f, madara.armor);
+            Assert.NotNull(madara.modelLocator.modelTransform.Find("MadaraSusanooRibs(Clone)"));
             Assert.Equal(12f * 1.28f, madara.damage, 3);
             Assert.Equal(new Vector3(0f, 0.4f, -12.5f), madara.GetComponent<CameraTargetParams>().currentCameraParamsData.idealLocalCameraPos.value);
         }

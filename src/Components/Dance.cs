@@ -209,6 +209,7 @@ namespace MadaraMod.Survivors.Madara.Components
             tilt.restParent = body.modelLocator.modelBaseTransform;
             tilt.body = body;
             tilt.lastPosition = body.transform.position;
+            if (tilt.restParent) tilt.lastYaw = tilt.restParent.rotation.eulerAngles.y;
             tilt.enabled = true;
             return tilt;
         }

@@ -75,7 +75,8 @@ namespace MadaraMod.Survivors.Madara.Components
             perfectShown = perfect;
             //the ride follows the perfect form
             if (ride) ride.riding = perfect;
-            var ribsOn = false;
+            // the rib cage shows at every other stage while on
+            var ribsOn = on && !perfect;
             if (ribsOn && !ribsShown)
             {
                 ribsSince = Time.time;
@@ -158,6 +159,7 @@ namespace MadaraMod.Survivors.Madara.Components
             // with the ribs off, rib is 0 at once, so the cage is destroyed on the next frame
             if (!ribsShown && rib <= 0f)
             {
+                foreach (var material in ribMaterials) Destroy(material);
                 Destroy(ribs);
                 ribs = null;
                 return;
@@ -211,6 +213,8 @@ namespace MadaraMod.Survivors.Madara.Components
         private void OnDestroy()
         {
             if (ribs) Destroy(ribs);
+            foreach (var material in materials) Destroy(material);
+            foreach (var material in ribMaterials) if (material) Destroy(material);
         }
     }
 }

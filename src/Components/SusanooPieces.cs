@@ -65,7 +65,7 @@ namespace MadaraMod.Survivors.Madara.Components
         public static GameObject Play(GameObject prefab, CharacterBody body, string take, float speed, float length)
         {
             if (!prefab || !body) return null;
-            Transform model = body.modelLocator ? body.modelLocator.modelTransform : body.transform;
+            Transform model = body.modelLocator && body.modelLocator.modelTransform ? body.modelLocator.modelTransform : body.transform;
             SusanooPieces live = model ? Live(model, prefab) : null;
             if (live)
             {

@@ -87,11 +87,18 @@ namespace MadaraMod.Forms
 			var full = gauge >= definition.gaugeMax;
 			var pulse = 0.5f + 0.5f * Mathf.Sin(Time.unscaledTime * 8f);
 
-			// Flash the HUD's own ready flash once when the form comes up.
+			// Flash the HUD's own ready flash once when the form comes up. The tooltip takes each
+			// new target's form.
 			if (!primed)
 			{
 				primed = true;
 				wasUsable = usable;
+				if (tooltip)
+				{
+					tooltip.titleToken = definition.nameToken;
+					tooltip.bodyToken = definition.descriptionToken;
+					tooltip.titleColor = definition.color;
+				}
 			}
 			if (usable && !wasUsable)
 			{
@@ -193,13 +200,6 @@ namespace MadaraMod.Forms
 			}
 
 			if (!picture) return false;
-
-			if (tooltip)
-			{
-				tooltip.titleToken = definition.nameToken;
-				tooltip.bodyToken = definition.descriptionToken;
-				tooltip.titleColor = definition.color;
-			}
 
 			glow = Glow(picture);
 			built = true;
