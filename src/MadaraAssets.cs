@@ -165,7 +165,7 @@ namespace MadaraMod.Survivors.Madara
             // The meteor stays alive for 6.85 s. Only materials using Unity's "Standard" shader
             // are swapped to the Hopoo shader; all others are left as authored.
             chibakuMeteor = LoadEffect("MadaraChibakuMeteor", 6.85f, parentToTransform: false, MadaraSounds.meteorFall);
-            if ((bool)chibakuMeteor)
+            if (chibakuMeteor)
             {
                 chibakuMeteor.AddComponent<ChibakuLook>();
                 MeshRenderer[] componentsInChildren = chibakuMeteor.GetComponentsInChildren<MeshRenderer>(includeInactive: true);
@@ -173,7 +173,7 @@ namespace MadaraMod.Survivors.Madara
                 {
                     // The null check must come first, because reading .shader on a missing
                     // material throws.
-                    if ((bool)componentsInChildren[i].sharedMaterial && componentsInChildren[i].sharedMaterial.shader.name == "Standard")
+                    if (componentsInChildren[i].sharedMaterial && componentsInChildren[i].sharedMaterial.shader.name == "Standard")
                     {
                         componentsInChildren[i].sharedMaterial = Materials.ConvertDefaultShaderToHopoo(componentsInChildren[i].sharedMaterial);
                     }
@@ -184,29 +184,29 @@ namespace MadaraMod.Survivors.Madara
             susanooCut = LoadScaledEffect("MadaraSusanooCut", 1.2f);
             groundSplit = LoadScaledEffect("MadaraGroundSplit", 2.8f);
             cutWave = LoadScaledEffect("MadaraCutWave", 2.6f, MadaraSounds.rockCrush);
-            if ((bool)cutWave)
+            if (cutWave)
             {
                 cutWave.AddComponent<CutWaveLook>();
             }
             skyCut = LoadScaledEffect("MadaraSkyCut", 2.4727273f);
-            if ((bool)skyCut)
+            if (skyCut)
             {
                 skyCut.AddComponent<SkyCutLook>();
             }
             cutCharge = LoadScaledEffect("MadaraCutCharge", 1.4f);
             cutEruption = LoadScaledEffect("MadaraCutEruption", 2.2f);
-            if ((bool)cutEruption)
+            if (cutEruption)
             {
                 LightFade.AddTo(cutEruption, 0.6f);
             }
-            if ((bool)cutCharge)
+            if (cutCharge)
             {
                 LightFade.AddTo(cutCharge, 0.9f);
             }
             landDust = LoadScaledEffect("MadaraLandDust", 2.6f);
             // This is not a scaled effect, so its size ignores the EffectData scale.
             magatamaFlight = LoadEffect("MadaraMagatamaGhost", 3f);
-            if ((bool)magatamaFlight)
+            if (magatamaFlight)
             {
                 magatamaFlight.AddComponent<MagatamaFlight>();
             }
@@ -218,12 +218,12 @@ namespace MadaraMod.Survivors.Madara
             halfSusanooPrefab = LoadPrefab("MadaraHalfSusanoo");
             perfectSwordPrefab = LoadPrefab("MadaraPerfectSword");
             pillarPrefab = LoadPrefab("MadaraPillar");
-            if ((bool)pillarPrefab)
+            if (pillarPrefab)
             {
                 MeshRenderer[] componentsInChildren = pillarPrefab.GetComponentsInChildren<MeshRenderer>(includeInactive: true);
                 for (int i = 0; i < componentsInChildren.Length; i++)
                 {
-                    if ((bool)componentsInChildren[i].sharedMaterial && componentsInChildren[i].sharedMaterial.shader.name == "Standard")
+                    if (componentsInChildren[i].sharedMaterial && componentsInChildren[i].sharedMaterial.shader.name == "Standard")
                     {
                         componentsInChildren[i].sharedMaterial = Materials.ConvertDefaultShaderToHopoo(componentsInChildren[i].sharedMaterial);
                     }
@@ -245,7 +245,7 @@ namespace MadaraMod.Survivors.Madara
             woodLeaves = WoodEffect("MadaraWoodLeaves", "Leaves_atk01");
             woodSpike = WoodEffect("MadaraWoodSpike", "Spike_atk02");
             GameObject gameObject = LoadPrefab("MadaraWoodForest");
-            if ((bool)gameObject)
+            if (gameObject)
             {
                 // The effect is built on a clone, so the bundle's own prefab never gets
                 // WoodThicket or the shader swap.
@@ -255,7 +255,7 @@ namespace MadaraMod.Survivors.Madara
                 woodThicket = Modules.Asset.RegisterEffect(gameObject, 6f);
             }
             dragonPrefab = LoadPrefab("MadaraWoodDragon");
-            if ((bool)dragonPrefab)
+            if (dragonPrefab)
             {
                 Hopoo(dragonPrefab);
             }
@@ -272,7 +272,7 @@ namespace MadaraMod.Survivors.Madara
             Object.Destroy(original);
             dragonCoil = Modules.Asset.RegisterEffect(coil, 5.1f);
             dragonFireball = LoadEffect("MadaraDragonFireball", 4f);
-            if ((bool)dragonFireball)
+            if (dragonFireball)
             {
                 dragonFireball.AddComponent<FireballFlight>();
             }
@@ -311,7 +311,7 @@ namespace MadaraMod.Survivors.Madara
                 Material[] sharedMaterials = obj.sharedMaterials;
                 for (int j = 0; j < sharedMaterials.Length; j++)
                 {
-                    if ((bool)sharedMaterials[j] && !(sharedMaterials[j].shader.name != "Standard"))
+                    if (sharedMaterials[j] && !(sharedMaterials[j].shader.name != "Standard"))
                     {
                         sharedMaterials[j] = Materials.ConvertDefaultShaderToHopoo(sharedMaterials[j]);
                         // The name check runs on the material returned by the conversion. Matching
@@ -341,7 +341,7 @@ namespace MadaraMod.Survivors.Madara
         {
             get
             {
-                if ((bool)meteorIndicator || !(bool)EntityStates.Huntress.ArrowRain.areaIndicatorPrefab)
+                if (meteorIndicator || !EntityStates.Huntress.ArrowRain.areaIndicatorPrefab)
                 {
                     return meteorIndicator;
                 }
@@ -352,7 +352,7 @@ namespace MadaraMod.Survivors.Madara
                     Material[] sharedMaterials = componentsInChildren[i].sharedMaterials;
                     for (int k = 0; k < sharedMaterials.Length; k++)
                     {
-                        if ((bool)sharedMaterials[k])
+                        if (sharedMaterials[k])
                         {
                             // Each material is copied, so recolouring never touches the materials
                             // of the Huntress indicator.
@@ -383,28 +383,28 @@ namespace MadaraMod.Survivors.Madara
             // The three fire effects live 1.3333334 + 1.6 ≈ 2.93 s.
             float num = 1.3333334f;
             fireWallEffect = LoadEffect("MadaraFireWall", num + 1.6f);
-            if ((bool)fireWallEffect)
+            if (fireWallEffect)
             {
                 fireWallEffect.AddComponent<FireWallLook>();
             }
             fireTongueEffect = LoadEffect("MadaraFireTongue", num + 1.6f);
-            if ((bool)fireTongueEffect)
+            if (fireTongueEffect)
             {
                 fireTongueEffect.AddComponent<FireWallLook>();
             }
             fireScreenEffect = LoadEffect("MadaraFireScreen", num + 1.6f);
-            if ((bool)fireScreenEffect)
+            if (fireScreenEffect)
             {
                 fireScreenEffect.AddComponent<FireScreenLook>();
             }
             gaeshiWave = LoadScaledEffect("MadaraGaeshiWave", 1.2f, MadaraSounds.gustPuff);
-            if ((bool)gaeshiWave)
+            if (gaeshiWave)
             {
                 gaeshiWave.AddComponent<GaeshiWaveLook>();
             }
             fireHitEffect = LoadEffect("MadaraFireHit", 0.9f);
             meteorEffect = LoadEffect("MadaraMeteor", 4.25f, parentToTransform: false, MadaraSounds.meteorFall);
-            if ((bool)meteorEffect)
+            if (meteorEffect)
             {
                 meteorEffect.AddComponent<MeteorLook>();
                 MeshRenderer[] componentsInChildren = meteorEffect.GetComponentsInChildren<MeshRenderer>(includeInactive: true);
@@ -413,7 +413,7 @@ namespace MadaraMod.Survivors.Madara
                     // Unlike the other meshes, every meteor material is converted whatever its
                     // shader is. Emission is then raised to 2.5 with an orange tint.
                     Material material = (componentsInChildren[i].sharedMaterial ? Materials.ConvertDefaultShaderToHopoo(componentsInChildren[i].sharedMaterial) : null);
-                    if ((bool)material)
+                    if (material)
                     {
                         material.SetFloat("_EmPower", 2.5f);
                         material.SetColor("_EmColor", new Color(1f, 0.55f, 0.25f));
@@ -422,13 +422,13 @@ namespace MadaraMod.Survivors.Madara
                 }
             }
             meteorMarkEffect = LoadScaledEffect("MadaraMeteorMark", 1.85f);
-            if ((bool)meteorMarkEffect)
+            if (meteorMarkEffect)
             {
                 // The mark loops for 1.25 s, inside its 1.85 s lifetime.
                 meteorMarkEffect.AddComponent<LoopFor>().duration = 1.25f;
             }
             meteorImpactEffect = LoadScaledEffect("MadaraMeteorImpact", 4.5f, MadaraSounds.meteorImpact);
-            if ((bool)meteorImpactEffect)
+            if (meteorImpactEffect)
             {
                 LightFade.AddTo(meteorImpactEffect, 1.2f);
             }
@@ -455,7 +455,7 @@ namespace MadaraMod.Survivors.Madara
         internal static GameObject LoadEffect(string name, float lifetime, bool parentToTransform = false, string sound = "")
         {
             GameObject gameObject = Modules.Asset.LoadEffect(bundle, name, sound, parentToTransform);
-            if ((bool)gameObject)
+            if (gameObject)
             {
                 gameObject.GetComponent<DestroyOnTimer>().duration = lifetime;
                 gameObject.GetComponent<VFXAttributes>().DoNotPool = true;
@@ -466,7 +466,7 @@ namespace MadaraMod.Survivors.Madara
         internal static GameObject LoadScaledEffect(string name, float lifetime, string sound = "")
         {
             GameObject gameObject = LoadEffect(name, lifetime, parentToTransform: false, sound);
-            if ((bool)gameObject)
+            if (gameObject)
             {
                 // applyScale makes the spawned effect follow the scale passed in its EffectData.
                 gameObject.GetComponent<EffectComponent>().applyScale = true;

@@ -64,19 +64,19 @@ namespace MadaraMod.Survivors.Madara
                 return;
             }
             // Grab only seizes living victims that are not bosses, for 0.75 s.
-            if (Is(report.damageInfo, grab) && (bool)report.victim && report.victim.alive && !report.victimBody.isBoss)
+            if (Is(report.damageInfo, grab) && report.victim && report.victim.alive && !report.victimBody.isBoss)
             {
                 SusanooHold.Seize(report.victimBody, report.attackerBody, 0.75f);
             }
-            if (Is(report.damageInfo, woodBind) && (bool)report.victim && report.victim.alive)
+            if (Is(report.damageInfo, woodBind) && report.victim && report.victim.alive)
             {
                 report.victimBody.AddTimedBuff(RoR2Content.Buffs.Entangle, 1.5f);
             }
-            if (Is(report.damageInfo, dragon) && (bool)report.victim && report.victim.alive)
+            if (Is(report.damageInfo, dragon) && report.victim && report.victim.alive)
             {
                 report.victimBody.AddTimedBuff(RoR2Content.Buffs.Entangle, 1.3000001f);
             }
-            if (Is(report.damageInfo, dragonDrain) && (bool)report.attackerBody.healthComponent)
+            if (Is(report.damageInfo, dragonDrain) && report.attackerBody.healthComponent)
             {
                 // Drain heals 4% of the attacker's full health on each hit, even if the victim
                 // died. For example, 500 max health gives 20 HP.

@@ -28,7 +28,7 @@ namespace MadaraMod.Survivors.Madara
         /// </summary>
         public static UnlockableDef Unlockable(string skinNameToken, Sprite icon)
         {
-            if ((bool)unlockable)
+            if (unlockable)
             {
                 return unlockable;
             }

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using KinematicCharacterController;
 using R2API;
 using RoR2;
 using UnityEngine;
@@ -326,7 +325,7 @@ namespace MadaraMod.Survivors.Madara.Components
 
             if (motor)
             {
-                ((BaseCharacterController)motor).Motor.ForceUnground(0.1f);
+                motor.Motor.ForceUnground(0.1f);
                 motor.velocity = pull;
                 // Bodies with a motor never have their rigidbody set.
                 return;

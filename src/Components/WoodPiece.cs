@@ -35,7 +35,7 @@ namespace MadaraMod.Survivors.Madara.Components
             transform.localScale = size;
             start = transform.position;
             Animator a = GetComponent<Animator>();
-            if ((bool)a && take >= 0 && take < takes.Length)
+            if (a && take >= 0 && take < takes.Length)
             {
                 a.speed = speed;
                 a.Play(takes[take], 0, 0f);
@@ -46,7 +46,7 @@ namespace MadaraMod.Survivors.Madara.Components
             DestroyOnTimer timer = GetComponent<DestroyOnTimer>();
             // Lifetime is the hold shortened by speed, plus the sink, plus 0.2 s margin. With
             // stand 1.1, speed 2 and sinkTime 0.4 that is 0.55 + 0.4 + 0.2 = 1.15 s.
-            if ((bool)timer) timer.duration = stand / speed + sinkTime + 0.2f;
+            if (timer) timer.duration = stand / speed + sinkTime + 0.2f;
         }
 
         private void Update()

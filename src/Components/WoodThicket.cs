@@ -28,7 +28,7 @@ namespace MadaraMod.Survivors.Madara.Components
             DestroyOnTimer timer = GetComponent<DestroyOnTimer>();
             // Lifetime covers grow, stand and sink plus 0.2 s margin, which at defaults is 0.22 +
             // 0.8 + 0.45 + 0.2 = 1.67 s.
-            if ((bool)timer) timer.duration = growTime + stand + sinkTime + 0.2f;
+            if (timer) timer.duration = growTime + stand + sinkTime + 0.2f;
             // Applied here so the first frame starts from the ungrown state, not full size.
             Apply();
         }

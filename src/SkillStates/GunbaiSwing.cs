@@ -132,7 +132,7 @@ namespace MadaraMod.Survivors.Madara.SkillStates
             float lungeFraction = Mathf.Clamp01(stopwatch / lungeTime);
             base.characterMotor.rootMotion += lunge * (lungeFraction - lunged);
             lunged = lungeFraction;
-            if ((bool)base.characterDirection)
+            if (base.characterDirection)
             {
                 base.characterDirection.forward = lunge.normalized;
             }

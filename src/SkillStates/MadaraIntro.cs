@@ -66,7 +66,7 @@ namespace MadaraMod.Survivors.Madara.SkillStates
 
 			aimAnimator = GetAimAnimator();
 			// leaning toward a destination it does not have must not crease his waist or neck
-			if (aimAnimator) ((Behaviour)aimAnimator).enabled = false;
+			if (aimAnimator) aimAnimator.enabled = false;
 
 			ModelLocator locator = GetComponent<ModelLocator>();
 			modelBase = locator ? locator.modelBaseTransform : null;
@@ -291,7 +291,7 @@ namespace MadaraMod.Survivors.Madara.SkillStates
 			PlayCrossfade("FullBody, Override", "BufferEmpty", 0.3f);
 
 			if (characterDirection) characterDirection.forward = forward;
-			if (aimAnimator) ((Behaviour)aimAnimator).enabled = true;
+			if (aimAnimator) aimAnimator.enabled = true;
 
 			introCamera.Release(0.6f);
 

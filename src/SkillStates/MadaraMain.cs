@@ -517,7 +517,7 @@ namespace MadaraMod.Survivors.Madara.SkillStates
             // The probe reaches 0.6 beyond his capsule radius.
             float reach = characterMotor.capsuleRadius + maxWallNormalUp;
             return Physics.Raycast(height3, direction.normalized, out hit, reach,
-                       (int)LayerIndex.world.mask, QueryTriggerInteraction.Ignore)
+                       LayerIndex.world.mask, QueryTriggerInteraction.Ignore)
                 && Mathf.Abs(hit.normal.y) < maxWallNormalUp;
         }
 

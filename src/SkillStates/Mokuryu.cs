@@ -68,7 +68,7 @@ namespace MadaraMod.Survivors.Madara.SkillStates
                     rotation = Util.QuaternionSafeLookRotation(flat),
                     start = bitten,
                     genericFloat = flight,
-                    genericUInt = net ? (uint)net.netId.Value : 0u,
+                    genericUInt = net ? net.netId.Value : 0u,
                     scale = radius,
                     rootObject = gameObject
                 }, true);

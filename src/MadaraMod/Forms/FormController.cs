@@ -100,7 +100,7 @@ namespace MadaraMod.Forms
         public static FormDefinition DefinitionOf(CharacterBody body)
         {
             // Bodies with no catalog index never have a form, even if their name was registered.
-            if (!(bool)body || body.bodyIndex == BodyIndex.None) return null;
+            if (!body || body.bodyIndex == BodyIndex.None) return null;
             string name = BodyCatalog.GetBodyName(body.bodyIndex);
             FormDefinition definition;
             return name != null && definitions.TryGetValue(name, out definition) ? definition : null;
@@ -109,7 +109,7 @@ namespace MadaraMod.Forms
         public static bool Shown(CharacterBody body)
         {
             FormController controller = body ? body.GetComponent<FormController>() : null;
-            return (bool)controller && controller.shown;
+            return controller && controller.shown;
         }
 
         // One rule for "may this body use its form skill?", shared by the skill states and the AI.
@@ -128,7 +128,7 @@ namespace MadaraMod.Forms
         {
             FormDefinition definition = DefinitionOf(body);
             EntityStateMachine machine = EntityStateMachine.FindByCustomName(body.gameObject, "Body");
-            if (definition == null || definition.enterState == null || !(bool)machine) return;
+            if (definition == null || definition.enterState == null || !machine) return;
             // Entry interrupts at PrioritySkill while exit uses Skill, so entering can cut into
             // states that leaving cannot.
             machine.SetInterruptState(definition.enterState(), InterruptPriority.PrioritySkill);
@@ -138,7 +138,7 @@ namespace MadaraMod.Forms
         {
             FormDefinition definition = DefinitionOf(body);
             EntityStateMachine machine = EntityStateMachine.FindByCustomName(body.gameObject, "Body");
-            if (definition == null || definition.exitState == null || !(bool)machine) return;
+            if (definition == null || definition.exitState == null || !machine) return;
             machine.SetInterruptState(definition.exitState(), InterruptPriority.Skill);
         }
 
@@ -147,7 +147,7 @@ namespace MadaraMod.Forms
         public static void ShowNow(GameObject bodyObject, bool on)
         {
             FormController controller = bodyObject ? bodyObject.GetComponent<FormController>() : null;
-            if (!(bool)controller) return;
+            if (!controller) return;
             if (on)
             {
                 // Starting a show cancels any pending hide, so entering right after leaving is not
@@ -406,7 +406,7 @@ namespace MadaraMod.Forms
             FormController controller = body ? body.GetComponent<FormController>() : null;
             // Slots out of range or never saved are skipped. Only the stopwatch grows here;
             // Restore turns it into stock.
-            if (!(bool)controller || !controller.overridden) return false;
+            if (!controller || !controller.overridden) return false;
             foreach (int index in slots)
             {
                 if (index >= 0 && index < controller.ownSkills.Length && controller.ownSkills[index].saved)
