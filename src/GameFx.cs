@@ -89,20 +89,14 @@ namespace MadaraMod.Survivors.Madara
             // did not load, chakra stays null and renderers that ask for it keep their material.
             if (fire)
             {
-                var burst = new Material(fire);
-                burst.name = "matMadaraGameChakraFire";
-
-                chakra = burst;
+                chakra = new Material(fire) { name = "matMadaraGameChakraFire" };
 
                 chakra.SetTexture("_RemapTex", ramp);
             }
 
             if (sparks)
             {
-                var sparkChakra = new Material(sparks);
-                sparkChakra.name = "matMadaraGameChakraTracer";
-
-                chakraSparks = sparkChakra;
+                chakraSparks = new Material(sparks) { name = "matMadaraGameChakraTracer" };
 
                 chakraSparks.SetTexture("_RemapTex", ramp);
             }
@@ -129,7 +123,7 @@ namespace MadaraMod.Survivors.Madara
                 filterMode = FilterMode.Bilinear
             };
 
-            var line = new Color[256 * 8];
+            var pixels = new Color[256 * 8];
 
             for (var x = 0; x < 256; x++)
             {
@@ -147,11 +141,11 @@ namespace MadaraMod.Survivors.Madara
                 for (var y = 0; y < 8; y++)
                 {
                     // Every row is the same, so only the horizontal position matters.
-                    line[y * 256 + x] = colour;
+                    pixels[y * 256 + x] = colour;
                 }
             }
 
-            ramp.SetPixels(line);
+            ramp.SetPixels(pixels);
             // The second argument drops the CPU-side copy, so the pixels cannot be read or
             // rewritten afterwards.
             ramp.Apply(false, true);
@@ -189,10 +183,9 @@ namespace MadaraMod.Survivors.Madara
                 tint.SetColor("_TintColor", new Color(colour.r * 1.5f, colour.g * 1.5f, colour.b * 1.5f, 1f));
             }
 
-            made = tint;
-            tinted[ours.name] = made;
+            tinted[ours.name] = tint;
 
-            return made;
+            return tint;
         }
 
         /// <summary>

@@ -131,7 +131,7 @@ namespace MadaraMod.Survivors.Madara
             foreach (var shot in shots)
             {
                 var prefab = ProjectileCatalog.GetProjectilePrefab(shot.catalogIndex);
-                var damage = shot.GetComponent<RoR2.Projectile.ProjectileDamage>();
+                var projectileDamage = shot.GetComponent<RoR2.Projectile.ProjectileDamage>();
 
                 var at = shot.transform.position;
                 var toward = facing;
@@ -162,9 +162,9 @@ namespace MadaraMod.Survivors.Madara
                     position = at + toward * 0.6f,
                     rotation = Util.QuaternionSafeLookRotation(toward),
                     owner = body.gameObject,
-                    damage = Mathf.Min((damage ? damage.damage : body.damage) * 2f,
+                    damage = Mathf.Min((projectileDamage ? projectileDamage.damage : body.damage) * 2f,
                         body.damage * 15f),
-                    force = damage ? damage.force : 0f,
+                    force = projectileDamage ? projectileDamage.force : 0f,
                     crit = body.RollCrit()
                 });
             }

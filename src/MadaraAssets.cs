@@ -128,13 +128,7 @@ namespace MadaraMod.Survivors.Madara
             // filled them.
             RoR2Application.onLoad += delegate
             {
-                GameObject[] array = new GameObject[3]
-                {
-                    fireWallEffect,
-                    fireTongueEffect,
-                    fireBreathPrefab
-                };
-                foreach (GameObject fx in array)
+                foreach (GameObject fx in new[] { fireWallEffect, fireTongueEffect, fireBreathPrefab })
                 {
                     GameFx.HalveSmoke(fx, 0.3f, 0.7f);
                 }
@@ -145,9 +139,9 @@ namespace MadaraMod.Survivors.Madara
                 // Only the effects listed here are passed to OthersDim. The wood and Rinnegan
                 // effects are added separately in CreateWood.
                 OthersDim.AddTo(fireBreathPrefab, fireWallEffect, fireTongueEffect, fireScreenEffect, fireHitEffect, meteorEffect, meteorImpactEffect, chibakuMeteor, susanooBurst, susanooSlash, susanooCut, groundSplit, cutWave, cutCharge, cutEruption, skyCut, magatamaFlight, magatamaBlast, gaeshiWave, gustEffect, eyeFlash, landDust);
-                // A new effect that should be upgraded must be added here by hand, with the array
-                // size updated to match. The wood and Rinnegan effects are not in this list.
-                GameObject[] gs = new GameObject[25]
+                // A new effect that should be upgraded must be added here by hand. The wood and
+                // Rinnegan effects are not in this list.
+                GameObject[] gs = new[]
                 {
                     fireBreathPrefab, hitEffect, gustEffect, fireWallEffect, fireTongueEffect, fireScreenEffect, gaeshiWave, fireHitEffect, meteorEffect, meteorMarkEffect,
                     meteorImpactEffect, blockEffect, chibakuMeteor, susanooBurst, susanooSlash, susanooCut, groundSplit, cutWave, cutCharge, cutEruption,
@@ -168,14 +162,14 @@ namespace MadaraMod.Survivors.Madara
             if (chibakuMeteor)
             {
                 chibakuMeteor.AddComponent<ChibakuLook>();
-                MeshRenderer[] componentsInChildren = chibakuMeteor.GetComponentsInChildren<MeshRenderer>(includeInactive: true);
-                for (int i = 0; i < componentsInChildren.Length; i++)
+                MeshRenderer[] renderers = chibakuMeteor.GetComponentsInChildren<MeshRenderer>(includeInactive: true);
+                for (int i = 0; i < renderers.Length; i++)
                 {
                     // The null check must come first, because reading .shader on a missing
                     // material throws.
-                    if (componentsInChildren[i].sharedMaterial && componentsInChildren[i].sharedMaterial.shader.name == "Standard")
+                    if (renderers[i].sharedMaterial && renderers[i].sharedMaterial.shader.name == "Standard")
                     {
-                        componentsInChildren[i].sharedMaterial = Materials.ConvertDefaultShaderToHopoo(componentsInChildren[i].sharedMaterial);
+                        renderers[i].sharedMaterial = Materials.ConvertDefaultShaderToHopoo(renderers[i].sharedMaterial);
                     }
                 }
             }
@@ -220,12 +214,12 @@ namespace MadaraMod.Survivors.Madara
             pillarPrefab = LoadPrefab("MadaraPillar");
             if (pillarPrefab)
             {
-                MeshRenderer[] componentsInChildren = pillarPrefab.GetComponentsInChildren<MeshRenderer>(includeInactive: true);
-                for (int i = 0; i < componentsInChildren.Length; i++)
+                MeshRenderer[] renderers = pillarPrefab.GetComponentsInChildren<MeshRenderer>(includeInactive: true);
+                for (int i = 0; i < renderers.Length; i++)
                 {
-                    if (componentsInChildren[i].sharedMaterial && componentsInChildren[i].sharedMaterial.shader.name == "Standard")
+                    if (renderers[i].sharedMaterial && renderers[i].sharedMaterial.shader.name == "Standard")
                     {
-                        componentsInChildren[i].sharedMaterial = Materials.ConvertDefaultShaderToHopoo(componentsInChildren[i].sharedMaterial);
+                        renderers[i].sharedMaterial = Materials.ConvertDefaultShaderToHopoo(renderers[i].sharedMaterial);
                     }
                 }
             }
@@ -244,15 +238,15 @@ namespace MadaraMod.Survivors.Madara
             woodBranch = WoodEffect("MadaraWoodBranch", "Branch_atk00", "Branch_atk01");
             woodLeaves = WoodEffect("MadaraWoodLeaves", "Leaves_atk01");
             woodSpike = WoodEffect("MadaraWoodSpike", "Spike_atk02");
-            GameObject gameObject = LoadPrefab("MadaraWoodForest");
-            if (gameObject)
+            GameObject thicket = LoadPrefab("MadaraWoodForest");
+            if (thicket)
             {
                 // The effect is built on a clone, so the bundle's own prefab never gets
                 // WoodThicket or the shader swap.
-                gameObject = PrefabAPI.InstantiateClone(gameObject, "MadaraWoodThicketEffect", networked: false);
-                Hopoo(gameObject);
-                gameObject.AddComponent<WoodThicket>();
-                woodThicket = Modules.Asset.RegisterEffect(gameObject, 6f);
+                thicket = PrefabAPI.InstantiateClone(thicket, "MadaraWoodThicketEffect", networked: false);
+                Hopoo(thicket);
+                thicket.AddComponent<WoodThicket>();
+                woodThicket = Modules.Asset.RegisterEffect(thicket, 6f);
             }
             dragonPrefab = LoadPrefab("MadaraWoodDragon");
             if (dragonPrefab)
@@ -286,15 +280,15 @@ namespace MadaraMod.Survivors.Madara
         /// </summary>
         private static GameObject WoodEffect(string name, params string[] takes)
         {
-            GameObject gameObject = LoadPrefab(name);
-            if (!gameObject)
+            GameObject prefab = LoadPrefab(name);
+            if (!prefab)
             {
                 return null;
             }
-            GameObject gameObject2 = PrefabAPI.InstantiateClone(gameObject, name + "Effect", networked: false);
-            Hopoo(gameObject2);
-            gameObject2.AddComponent<WoodPiece>().takes = takes;
-            return Modules.Asset.RegisterEffect(gameObject2, 4f);
+            GameObject effect = PrefabAPI.InstantiateClone(prefab, name + "Effect", networked: false);
+            Hopoo(effect);
+            effect.AddComponent<WoodPiece>().takes = takes;
+            return Modules.Asset.RegisterEffect(effect, 4f);
         }
 
         /// <summary>
@@ -303,15 +297,15 @@ namespace MadaraMod.Survivors.Madara
         /// </summary>
         internal static void Hopoo(GameObject prefab)
         {
-            Renderer[] array = (from x in prefab.GetComponentsInChildren<Renderer>(includeInactive: true)
+            Renderer[] renderers = (from x in prefab.GetComponentsInChildren<Renderer>(includeInactive: true)
                                 where !(x is ParticleSystemRenderer)
                                 select x).ToArray();
-            foreach (Renderer obj in array)
+            foreach (Renderer renderer in renderers)
             {
-                Material[] sharedMaterials = obj.sharedMaterials;
+                Material[] sharedMaterials = renderer.sharedMaterials;
                 for (int j = 0; j < sharedMaterials.Length; j++)
                 {
-                    if (sharedMaterials[j] && !(sharedMaterials[j].shader.name != "Standard"))
+                    if (sharedMaterials[j] && sharedMaterials[j].shader.name == "Standard")
                     {
                         sharedMaterials[j] = Materials.ConvertDefaultShaderToHopoo(sharedMaterials[j]);
                         // The name check runs on the material returned by the conversion. Matching
@@ -328,8 +322,8 @@ namespace MadaraMod.Survivors.Madara
                 }
                 // sharedMaterials returns a copy of the array, so the edits only take effect once
                 // it is assigned back.
-                obj.sharedMaterials = sharedMaterials;
-                obj.shadowCastingMode = UnityEngine.Rendering.ShadowCastingMode.Off;
+                renderer.sharedMaterials = sharedMaterials;
+                renderer.shadowCastingMode = UnityEngine.Rendering.ShadowCastingMode.Off;
             }
         }
 
@@ -346,10 +340,10 @@ namespace MadaraMod.Survivors.Madara
                     return meteorIndicator;
                 }
                 meteorIndicator = PrefabAPI.InstantiateClone(EntityStates.Huntress.ArrowRain.areaIndicatorPrefab, "MadaraMeteorIndicator", networked: false);
-                Renderer[] componentsInChildren = meteorIndicator.GetComponentsInChildren<Renderer>(includeInactive: true);
-                for (int i = 0; i < componentsInChildren.Length; i++)
+                Renderer[] renderers = meteorIndicator.GetComponentsInChildren<Renderer>(includeInactive: true);
+                for (int i = 0; i < renderers.Length; i++)
                 {
-                    Material[] sharedMaterials = componentsInChildren[i].sharedMaterials;
+                    Material[] sharedMaterials = renderers[i].sharedMaterials;
                     for (int k = 0; k < sharedMaterials.Length; k++)
                     {
                         if (sharedMaterials[k])
@@ -357,20 +351,20 @@ namespace MadaraMod.Survivors.Madara
                             // Each material is copied, so recolouring never touches the materials
                             // of the Huntress indicator.
                             Material material = new Material(sharedMaterials[k]);
-                            foreach (string text in new string[] { "_TintColor", "_Color" })
+                            foreach (string property in new[] { "_TintColor", "_Color" })
                             {
-                                if (material.HasProperty(text))
+                                if (material.HasProperty(property))
                                 {
                                     // This sets orange RGB (1, 0.28, 0.12) and keeps each
                                     // material's own alpha. HasProperty is checked because the
                                     // materials may use different shaders.
-                                    material.SetColor(text, new Color(1f, 0.28f, 0.12f, material.GetColor(text).a));
+                                    material.SetColor(property, new Color(1f, 0.28f, 0.12f, material.GetColor(property).a));
                                 }
                             }
                             sharedMaterials[k] = material;
                         }
                     }
-                    componentsInChildren[i].sharedMaterials = sharedMaterials;
+                    renderers[i].sharedMaterials = sharedMaterials;
                 }
                 return meteorIndicator;
             }
@@ -381,18 +375,18 @@ namespace MadaraMod.Survivors.Madara
             hitEffect = LoadEffect("MadaraHit", 0.6f);
             gustEffect = LoadScaledEffect("MadaraGust", 1.2f, MadaraSounds.gustPuff);
             // The three fire effects live 1.3333334 + 1.6 ≈ 2.93 s.
-            float num = 1.3333334f;
-            fireWallEffect = LoadEffect("MadaraFireWall", num + 1.6f);
+            float travelTime = 1.3333334f;
+            fireWallEffect = LoadEffect("MadaraFireWall", travelTime + 1.6f);
             if (fireWallEffect)
             {
                 fireWallEffect.AddComponent<FireWallLook>();
             }
-            fireTongueEffect = LoadEffect("MadaraFireTongue", num + 1.6f);
+            fireTongueEffect = LoadEffect("MadaraFireTongue", travelTime + 1.6f);
             if (fireTongueEffect)
             {
                 fireTongueEffect.AddComponent<FireWallLook>();
             }
-            fireScreenEffect = LoadEffect("MadaraFireScreen", num + 1.6f);
+            fireScreenEffect = LoadEffect("MadaraFireScreen", travelTime + 1.6f);
             if (fireScreenEffect)
             {
                 fireScreenEffect.AddComponent<FireScreenLook>();
@@ -407,17 +401,17 @@ namespace MadaraMod.Survivors.Madara
             if (meteorEffect)
             {
                 meteorEffect.AddComponent<MeteorLook>();
-                MeshRenderer[] componentsInChildren = meteorEffect.GetComponentsInChildren<MeshRenderer>(includeInactive: true);
-                for (int i = 0; i < componentsInChildren.Length; i++)
+                MeshRenderer[] renderers = meteorEffect.GetComponentsInChildren<MeshRenderer>(includeInactive: true);
+                for (int i = 0; i < renderers.Length; i++)
                 {
                     // Unlike the other meshes, every meteor material is converted whatever its
                     // shader is. Emission is then raised to 2.5 with an orange tint.
-                    Material material = (componentsInChildren[i].sharedMaterial ? Materials.ConvertDefaultShaderToHopoo(componentsInChildren[i].sharedMaterial) : null);
+                    Material material = (renderers[i].sharedMaterial ? Materials.ConvertDefaultShaderToHopoo(renderers[i].sharedMaterial) : null);
                     if (material)
                     {
                         material.SetFloat("_EmPower", 2.5f);
                         material.SetColor("_EmColor", new Color(1f, 0.55f, 0.25f));
-                        componentsInChildren[i].sharedMaterial = material;
+                        renderers[i].sharedMaterial = material;
                     }
                 }
             }
@@ -440,12 +434,12 @@ namespace MadaraMod.Survivors.Madara
         /// </summary>
         internal static GameObject LoadPrefab(string name)
         {
-            GameObject gameObject = bundle.LoadAsset<GameObject>(name);
-            if (!gameObject)
+            GameObject prefab = bundle.LoadAsset<GameObject>(name);
+            if (!prefab)
             {
                 Log.ErrorAssetBundle(name, bundle.name);
             }
-            return gameObject;
+            return prefab;
         }
 
         /// <summary>
@@ -454,36 +448,36 @@ namespace MadaraMod.Survivors.Madara
         /// </summary>
         internal static GameObject LoadEffect(string name, float lifetime, bool parentToTransform = false, string sound = "")
         {
-            GameObject gameObject = Modules.Asset.LoadEffect(bundle, name, sound, parentToTransform);
-            if (gameObject)
+            GameObject effect = Modules.Asset.LoadEffect(bundle, name, sound, parentToTransform);
+            if (effect)
             {
-                gameObject.GetComponent<DestroyOnTimer>().duration = lifetime;
-                gameObject.GetComponent<VFXAttributes>().DoNotPool = true;
+                effect.GetComponent<DestroyOnTimer>().duration = lifetime;
+                effect.GetComponent<VFXAttributes>().DoNotPool = true;
             }
-            return gameObject;
+            return effect;
         }
 
         internal static GameObject LoadScaledEffect(string name, float lifetime, string sound = "")
         {
-            GameObject gameObject = LoadEffect(name, lifetime, parentToTransform: false, sound);
-            if (gameObject)
+            GameObject effect = LoadEffect(name, lifetime, parentToTransform: false, sound);
+            if (effect)
             {
                 // applyScale makes the spawned effect follow the scale passed in its EffectData.
-                gameObject.GetComponent<EffectComponent>().applyScale = true;
+                effect.GetComponent<EffectComponent>().applyScale = true;
             }
-            return gameObject;
+            return effect;
         }
 
         public static T LoadVanillaAsset<T>(string guid) where T : Object
         {
             // Blocks the calling thread until the load completes. A failed load is logged and
             // returns null.
-            T val = UnityEngine.AddressableAssets.Addressables.LoadAssetAsync<T>(guid).WaitForCompletion();
-            if (!val)
+            T asset = UnityEngine.AddressableAssets.Addressables.LoadAssetAsync<T>(guid).WaitForCompletion();
+            if (!asset)
             {
                 Log.Error("Could not load vanilla asset " + guid + " as " + typeof(T).Name);
             }
-            return val;
+            return asset;
         }
     }
 }

@@ -34,8 +34,7 @@ namespace MadaraMod.Survivors.Madara
             gaeshiBuff = Content.CreateAndAddBuff("MadaraUchihaGaeshi", assetBundle.LoadAsset<Sprite>("texMadaraGaeshiBuffIcon"), windPale, false, false);
             strideBuff = Content.CreateAndAddBuff("MadaraGaeshiStride", assetBundle.LoadAsset<Sprite>("texMadaraGaeshiBuffIcon"), new Color(0.55f, 1f, 0.7f), false, false);
             gaeshiCharge = Content.CreateAndAddBuff("MadaraGaeshiCharge", assetBundle.LoadAsset<Sprite>("texMadaraGaeshiBuffIcon"), uchihaRed, true, false);
-            Sprite icon = assetBundle.LoadAsset<Sprite>("texMadaraDanceBuffIcon");
-            kuramaBuff = Content.CreateAndAddBuff("MadaraKizunaKurama", icon, new Color(1f, 0.45f, 0.1f), true, false);
+            kuramaBuff = Content.CreateAndAddBuff("MadaraKizunaKurama", assetBundle.LoadAsset<Sprite>("texMadaraDanceBuffIcon"), new Color(1f, 0.45f, 0.1f), true, false);
             shelterBuff = Content.CreateAndAddBuff("MadaraKizunaShelter", assetBundle.LoadAsset<Sprite>("texMadaraSusanooIcon"), new Color(0.3f, 0.55f, 1f), false, false);
             chibakuBuff = Content.CreateAndAddBuff("MadaraKizunaChibaku", assetBundle.LoadAsset<Sprite>("texMadaraSpecialDoubleIcon"), new Color(0.65f, 0.4f, 1f), false, false);
         }

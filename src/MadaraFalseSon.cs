@@ -1,4 +1,3 @@
-using System;
 using R2API;
 using RoR2;
 using RoR2.Achievements;
@@ -22,13 +21,13 @@ namespace MadaraMod.Survivors.Madara
                 base.OnInstall();
                 // The event is static, so it must be removed in OnUninstall. Otherwise a stale
                 // handler would keep granting.
-                SkyJumpDeathState.falseSonDeathEvent += new Action(this.OnFalseSonDefeated);
+                SkyJumpDeathState.falseSonDeathEvent += OnFalseSonDefeated;
             }
 
             public override void OnUninstall()
             {
                 base.OnUninstall();
-                SkyJumpDeathState.falseSonDeathEvent -= new Action(this.OnFalseSonDefeated);
+                SkyJumpDeathState.falseSonDeathEvent -= OnFalseSonDefeated;
             }
 
             /// <summary>
@@ -81,8 +80,7 @@ namespace MadaraMod.Survivors.Madara
             string key = "ACHIEVEMENT_" + identifier.ToUpperInvariant();
             Modules.Language.Add(key + "_NAME", "Madara: Hashirama's Cells");
             Modules.Language.Add(key + "_DESCRIPTION", "As Madara, defeat the False Son.");
-            string[] array = new string[2] { "es-419", "es-ES" };
-            foreach (string lang in array)
+            foreach (string lang in new[] { "es-419", "es-ES" })
             {
                 Modules.Language.Add(key + "_NAME", "Madara: Células de Hashirama", lang);
                 Modules.Language.Add(key + "_DESCRIPTION", "Con Madara, derrota al Falso Hijo.", lang);

@@ -36,8 +36,7 @@ namespace MadaraMod.Survivors.Madara
             string key = "ACHIEVEMENT_" + identifier.ToUpperInvariant();
             Modules.Language.Add(key + "_NAME", "Madara: Mastery");
             Modules.Language.Add(key + "_DESCRIPTION", "As Madara, beat the game or obliterate on Monsoon.");
-            string[] array = new string[2] { "es-419", "es-ES" };
-            foreach (string lang in array)
+            foreach (string lang in new[] { "es-419", "es-ES" })
             {
                 Modules.Language.Add(key + "_NAME", "Madara: Maestría", lang);
                 Modules.Language.Add(key + "_DESCRIPTION", "Con Madara, completa el juego o destrúyete en Monzón.", lang);

@@ -241,10 +241,10 @@ namespace MadaraMod.Survivors.Madara
             {
                 // Angles 30, 90, 150, 210, 270 and 330 from his facing, so no stake stands
                 // straight ahead.
-                Vector3 out_ = Quaternion.AngleAxis(360f * i / 6f + 30f, Vector3.up) * facing;
-                Quaternion outward = Quaternion.LookRotation(out_);
+                Vector3 outDirection = Quaternion.AngleAxis(360f * i / 6f + 30f, Vector3.up) * facing;
+                Quaternion outward = Quaternion.LookRotation(outDirection);
                 // Each stake goes 4.5 out, snapped to ground searched within 6.
-                Vector3 at = Targets.Ground(from + out_ * 4.5f, 6f);
+                Vector3 at = Targets.Ground(from + outDirection * 4.5f, 6f);
                 // Local offset (-0.6, 0, 2.4) × 0.936 = (-0.56, 0, 2.25), turned by the stake's
                 // facing and taken off the origin.
                 Vector3 standing = outward * (new Vector3(-0.6f, 0f, 2.4f) * 1.17f * 0.8f);

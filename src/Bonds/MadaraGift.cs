@@ -98,17 +98,17 @@ namespace MadaraMod.Survivors.Madara.Bonds
             if (KizunaKit.IsEcho(report.damageInfo) || KizunaKit.IsDot(report.damageInfo) || report.damageInfo.procCoefficient <= 0f) return;
             // This is the nearest risen Madara whose Susanoo reaches this attacker, not the
             // attacker.
-            CharacterBody ally = Nearest(attacker);
+            CharacterBody madara = Nearest(attacker);
             bool perfect = perfectBuff && attacker.HasBuff(perfectBuff);
             // Gated per attacker and Madara pair under "MadaraSlash": at most one slash every 0.6
             // s, or 0.5 s when perfect.
-            if (!ally || !KizunaKit.Ready(attacker, ally, "MadaraSlash", perfect ? perfectSlashGap : slashGap)) return;
+            if (!madara || !KizunaKit.Ready(attacker, madara, "MadaraSlash", perfect ? perfectSlashGap : slashGap)) return;
 
             Vector3 at = report.victimBody.corePosition;
             // From attacker to victim. It falls back to forward when the two are within 0.1 units.
             Vector3 outward = at - attacker.corePosition;
             // The blast is dealt by the Madara at the victim's core.
-            KizunaKit.Blast(ally, at, perfect ? perfectSlashRadius : slashRadius,
+            KizunaKit.Blast(madara, at, perfect ? perfectSlashRadius : slashRadius,
                 perfect ? perfectSlashCoefficient : slashCoefficient);
             if (MadaraAssets.susanooSlash)
                 EffectManager.SpawnEffect(MadaraAssets.susanooSlash, new EffectData

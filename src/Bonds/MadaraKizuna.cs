@@ -47,7 +47,7 @@ namespace MadaraMod.Survivors.Madara.Bonds
             RecalculateStatsAPI.GetStatCoefficients += Stats;
 
             Kizuna.ShowWhile(MadaraBuffs.kuramaBuff, Kizuna.KuramaCloak);
-            Kizuna.ShowWhile(MadaraBuffs.shelterBuff, delegate { return KizunaKit.GameVisual("ElephantDefense"); });
+            Kizuna.ShowWhile(MadaraBuffs.shelterBuff, () => KizunaKit.GameVisual("ElephantDefense"));
         }
 
         // Kurama and shelter buffs for Narutos near Madara
@@ -171,16 +171,16 @@ namespace MadaraMod.Survivors.Madara.Bonds
 
         private static void OnKirin(Kizuna.Signal signal)
         {
-            CharacterBody sharingan = signal.source;
-            if (!sharingan) return;
+            CharacterBody sasuke = signal.source;
+            if (!sasuke) return;
             // Partners are searched around where the Kirin landed, not around Sasuke.
-            foreach (CharacterBody madara in KizunaKit.PartnersNear(sharingan, "MadaraBody", signal.point, 40f))
+            foreach (CharacterBody madara in KizunaKit.PartnersNear(sasuke, "MadaraBody", signal.point, 40f))
             {
                 // A risen Madara gets 15 put straight into his gauge, clamped. Any other Madara
                 // gets 20 through FormGauge.Add.
                 if (MadaraSusanoo.IsRisen(madara)) Lend(madara, 15f);
                 else FormGauge.Add(madara, 20f);
-                Kizuna.Thread(sharingan, madara);
+                Kizuna.Thread(sasuke, madara);
             }
         }
 
@@ -225,10 +225,10 @@ namespace MadaraMod.Survivors.Madara.Bonds
             {
                 // Four gusts at 90° steps around the level facing, each 0.8 units out from the
                 // arrival point.
-                Vector3 right = Kizuna.Level(minato.transform.forward, Vector3.forward);
+                Vector3 facing = Kizuna.Level(minato.transform.forward, Vector3.forward);
                 for (int i = 0; i < 4; i++)
                 {
-                    Vector3 direction = Quaternion.AngleAxis(i * 90f, Vector3.up) * right;
+                    Vector3 direction = Quaternion.AngleAxis(i * 90f, Vector3.up) * facing;
                     EffectManager.SpawnEffect(MadaraAssets.gustEffect,
                         new EffectData { origin = at + direction * 0.8f, rotation = Util.QuaternionSafeLookRotation(direction), scale = 8f }, true);
                 }
@@ -244,8 +244,7 @@ namespace MadaraMod.Survivors.Madara.Bonds
             // With no Minato partner, the point is left unchanged and false is returned.
             if (!madara || Kizuna.Partners(madara, "MinatoBody").Count == 0) return false;
 
-            List<HurtBox> boxes = Targets.Near(KizunaKit.TeamOf(madara), point, 15f);
-            foreach (HurtBox box in boxes)
+            foreach (HurtBox box in Targets.Near(KizunaKit.TeamOf(madara), point, 15f))
             {
                 CharacterBody victim = box.healthComponent ? box.healthComponent.body : null;
                 // The first marked enemy in the order Targets.Near returns wins.
@@ -438,8 +437,8 @@ namespace MadaraMod.Survivors.Madara.Bonds
             }
             // Fire tongues and the freeze blast need a burning, living victim.
             if (!KizunaKit.Burning(victim) || !KizunaKit.Alive(victim)) return;
-            CharacterBody toad = KizunaKit.PartnerNear(sage, "MadaraBody", victim.corePosition, 40f);
-            if (!toad || !KizunaKit.Ready(sage, null, "madara.sage.whirl", 2.5f)) return;
+            CharacterBody nearest = KizunaKit.PartnerNear(sage, "MadaraBody", victim.corePosition, 40f);
+            if (!nearest || !KizunaKit.Ready(sage, null, "madara.sage.whirl", 2.5f)) return;
 
             Vector3 target = victim.corePosition;
             Vector3 center = Targets.Ground(victim.footPosition, 8f);
@@ -448,16 +447,16 @@ namespace MadaraMod.Survivors.Madara.Bonds
                 {
                     // Eight tongues at 45° steps, 1.2 units from the center, each turned 35° off
                     // its spoke. genericUInt numbers them 1 to 8.
-                    Vector3 right = Quaternion.AngleAxis(i * 45f, Vector3.up) * Vector3.forward;
-                    Vector3 tip = center + right * 1.2f;
+                    Vector3 spoke = Quaternion.AngleAxis(i * 45f, Vector3.up) * Vector3.forward;
+                    Vector3 tip = center + spoke * 1.2f;
                     tip.y = GroundPath.GroundY(tip);
                     EffectManager.SpawnEffect(MadaraAssets.fireTongueEffect,
-                        new EffectData { origin = tip, rotation = Util.QuaternionSafeLookRotation(Quaternion.AngleAxis(35f, Vector3.up) * right), genericFloat = 0.3f, genericUInt = (uint)(i + 1) }, true);
+                        new EffectData { origin = tip, rotation = Util.QuaternionSafeLookRotation(Quaternion.AngleAxis(35f, Vector3.up) * spoke), genericFloat = 0.3f, genericUInt = (uint)(i + 1) }, true);
                 }
 
             KizunaKit.Blast(sage, target, 8f, 3f, Vector3.up * 600f, DamageType.Freeze2s);
             Util.PlaySound(MadaraSounds.fire, sage.gameObject);
-            Kizuna.Thread(toad, sage);
+            Kizuna.Thread(nearest, sage);
         }
 
         // before the hit lands: the shelter's reduction, doubled fire on Sasuke's burning enemy, Zabuza's crit

@@ -89,8 +89,7 @@ namespace MadaraMod.Survivors.Madara.Components
             }
             foreach (Light l in GetComponentsInChildren<Light>())
             {
-                LightFade fade = l.gameObject.AddComponent<LightFade>();
-                fade.duration = 0.3f;
+                l.gameObject.AddComponent<LightFade>().duration = 0.3f;
             }
         }
     }

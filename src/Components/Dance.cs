@@ -67,8 +67,7 @@ namespace MadaraMod.Survivors.Madara.Components
                 }
                 else if (!(now - entry.Value < 3f) && Count(body) > 0)
                 {
-                    float lost;
-                    if (!lastLoss.TryGetValue(body, out lost) || !(now - lost < 1f))
+                    if (!lastLoss.TryGetValue(body, out float lost) || !(now - lost < 1f))
                     {
                         lastLoss[body] = now;
                         // Count is above zero here, so the result is never negative.
@@ -103,8 +102,7 @@ namespace MadaraMod.Survivors.Madara.Components
 
             float now = Time.fixedTime;
             (CharacterBody, HealthComponent) key = (attacker, report.victim);
-            float given;
-            if (lastGiven.TryGetValue(key, out given) && now - given < 0.25f) return;
+            if (lastGiven.TryGetValue(key, out float given) && now - given < 0.25f) return;
             lastGiven[key] = now;
 
             Add(attacker, 1);
@@ -125,8 +123,7 @@ namespace MadaraMod.Survivors.Madara.Components
             {
                 (CharacterBody, HealthComponent) key = (body, enemy);
                 float now = Time.fixedTime;
-                float given;
-                if (lastGiven.TryGetValue(key, out given) && now - given < 0.25f) return;
+                if (lastGiven.TryGetValue(key, out float given) && now - given < 0.25f) return;
                 lastGiven[key] = now;
             }
 

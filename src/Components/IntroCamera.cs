@@ -122,9 +122,9 @@ namespace MadaraMod.Survivors.Madara.Components
                     // The forward-facing state is in place only for the SetOverrideCam call.
                     // Afterwards the lerp start and the current state are both put back to the
                     // held pose.
-                    CameraState released = last;
-                    released.rotation = Quaternion.LookRotation(forward);
-                    rig.currentCameraState = released;
+                    CameraState handoff = last;
+                    handoff.rotation = Quaternion.LookRotation(forward);
+                    rig.currentCameraState = handoff;
                     rig.SetOverrideCam(null, blend);
                     if (lerpCameraState != null) { lerpCameraState.SetValue(rig, last); }
                     rig.currentCameraState = last;
@@ -245,14 +245,14 @@ namespace MadaraMod.Survivors.Madara.Components
 
             public static Letterbox Create()
             {
-                GameObject objects = new GameObject("MadaraIntroLetterbox");
-                Canvas canvas = objects.AddComponent<Canvas>();
+                GameObject root = new GameObject("MadaraIntroLetterbox");
+                Canvas canvas = root.AddComponent<Canvas>();
                 canvas.renderMode = RenderMode.ScreenSpaceOverlay;
                 // A high sorting order so the bars draw over the game's other overlay canvases.
                 canvas.sortingOrder = 30000;
-                Letterbox bars = objects.AddComponent<Letterbox>();
-                bars.top = Band(objects.transform, 1f);
-                bars.bottom = Band(objects.transform, 0f);
+                Letterbox bars = root.AddComponent<Letterbox>();
+                bars.top = Band(root.transform, 1f);
+                bars.bottom = Band(root.transform, 0f);
                 // Unscaled time, so a paused or slowed game still animates the bars.
                 bars.opened = Time.unscaledTime;
                 bars.Apply(0f);

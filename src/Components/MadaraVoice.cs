@@ -62,10 +62,10 @@ namespace MadaraMod.Survivors.Madara.Components
                 return;
             }
             var now = Time.time;
-            var current = this.health.combinedHealth;
+            var current = health.combinedHealth;
             // a heavy hit is a drop of 15% of full combined health since the last frame, e.g. 150
             // or more of 1000, with at most one hurt line every 4 seconds
-            if (lastHealth - current >= heavyHit * this.health.fullCombinedHealth && now - lastHurt > hurtCooldown)
+            if (lastHealth - current >= heavyHit * health.fullCombinedHealth && now - lastHurt > hurtCooldown)
             {
                 lastHurt = now;
                 Modules.StormVoice.Say(gameObject, MadaraVoiceLines.Hurt, 1f, false);

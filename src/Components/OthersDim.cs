@@ -8,7 +8,7 @@ namespace MadaraMod.Survivors.Madara.Components
     //its lights dimmed and its opaque materials swapped for a ghost copy
     public class OthersDim : MonoBehaviour
     {
-        public const string body = "QuaneniaMadaraBody";
+        public const string bodyName = "QuaneniaMadaraBody";
         public const float fade = 0.36f;
         public const float lightLeft = 0.22f;
 
@@ -48,7 +48,7 @@ namespace MadaraMod.Survivors.Madara.Components
                 var mine = user != null ? user.cachedBody : null;
                 // with no owner recorded, any local player on a body whose name starts with the
                 // body name counts as the owner, and the effect keeps full strength
-                if (mine && (owner ? mine == owner : mine.name.StartsWith(body)))
+                if (mine && (owner ? mine == owner : mine.name.StartsWith(bodyName)))
                     return false;
             }
             return true;

@@ -39,11 +39,11 @@ namespace MadaraMod.Survivors.Madara.Components
 
             // The cap is taken as the top 15% of the height range; its extent
             // across x and z gives the centre of the top.
-            float caps = high - (high - low) * 0.15f;
+            float capFloor = high - (high - low) * 0.15f;
             float minX = float.MaxValue, maxX = float.MinValue, minZ = float.MaxValue, maxZ = float.MinValue;
             foreach (Vector3 point in points)
             {
-                if (point.y < caps) continue;
+                if (point.y < capFloor) continue;
                 minX = Mathf.Min(minX, point.x); maxX = Mathf.Max(maxX, point.x);
                 minZ = Mathf.Min(minZ, point.z); maxZ = Mathf.Max(maxZ, point.z);
             }

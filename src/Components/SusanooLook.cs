@@ -143,12 +143,12 @@ namespace MadaraMod.Survivors.Madara.Components
                 // fades
                 intensity = 1f - Mathf.Clamp01((Time.time - perfectGone) / fadeTime);
             }
-            var perfect = transform.position.y;
+            var baseY = transform.position.y;
             foreach (var material in materials)
             {
                 // _Build is a world height running from 0.5 below his feet to perfectHeight+0.5
                 // above, e.g. at y 10 from 9.5 up to 17.988
-                material.SetFloat("_Build", perfect - 0.5f + build * (perfectHeight + 1f));
+                material.SetFloat("_Build", baseY - 0.5f + build * (perfectHeight + 1f));
                 material.SetFloat("_Intensity", visible ? intensity : 0f);
             }
             if (!ribs) return;
@@ -165,12 +165,12 @@ namespace MadaraMod.Survivors.Madara.Components
                 return;
             }
             //a fixed size, whatever the scale of what carries them
-            var parent = ribs.transform.parent ? ribs.transform.parent.lossyScale : Vector3.one;
+            var parentScale = ribs.transform.parent ? ribs.transform.parent.lossyScale : Vector3.one;
             // dividing by the parent's world scale keeps the cage at 1.17, e.g. a parent scaled 2
             // gives a local scale of 0.585
-            ribs.transform.localScale = new Vector3(1.17f / parent.x, 1.17f / parent.y, 1.17f / parent.z);
+            ribs.transform.localScale = new Vector3(1.17f / parentScale.x, 1.17f / parentScale.y, 1.17f / parentScale.z);
             //just above the pelvis
-            ribs.transform.localPosition = new Vector3(0f, ribLift / Mathf.Max(0.01f, parent.y), 0f);
+            ribs.transform.localPosition = new Vector3(0f, ribLift / Mathf.Max(0.01f, parentScale.y), 0f);
             ribs.transform.localRotation = Quaternion.identity;
             // when pelvis and chest are found this sets the rotation and position again; the local
             // values above only hold when they are not
@@ -191,9 +191,9 @@ namespace MadaraMod.Survivors.Madara.Components
             //the hip height is only sampled while he stands close to upright
             if (Vector3.Angle(transform.up, up) < 15f || hipHeight < 0f)
             {
-                var blend = Vector3.Dot(pelvis.position - transform.position, transform.up);
+                var sampled = Vector3.Dot(pelvis.position - transform.position, transform.up);
                 // eased at a rate of 2 per second so one crouch does not shift the cage at once
-                hipHeight = hipHeight < 0f ? blend : Mathf.Lerp(hipHeight, blend, Time.deltaTime * 2f);
+                hipHeight = hipHeight < 0f ? sampled : Mathf.Lerp(hipHeight, sampled, Time.deltaTime * 2f);
             }
             //the axis is eased before it is used, so a shivering body does not spin the cage
             if (cageUp.sqrMagnitude < 0.5f) cageUp = up;

@@ -54,8 +54,7 @@ namespace MadaraMod.Survivors.Madara.Components
             foreach (Renderer renderer in piece.GetComponentsInChildren<Renderer>(true))
             {
                 // reading materials gives each renderer its own copies, which OnDestroy destroys.
-                Material[] each = renderer.materials;
-                copies.AddRange(each);
+                copies.AddRange(renderer.materials);
             }
             return copies.ToArray();
         }

@@ -19,10 +19,9 @@ namespace MadaraMod.Survivors.Madara.Components
         /// every bone looked for is named with this prefix and then its part; the root bone is the
         /// prefix alone, without the trailing space.
         /// </summary>
-        private const string B = "3mdr00t0 ";
+        private const string bonePrefix = "3mdr00t0 ";
         /// <summary>
-        /// seconds to ease fully in or out of riding; also the size he keeps when neither the gem
-        /// nor its head could be measured.
+        /// seconds to ease fully in or out of riding.
         /// </summary>
         private const float easeTime = 0.3f;
 
@@ -83,7 +82,7 @@ namespace MadaraMod.Survivors.Madara.Components
         /// </summary>
         private Transform First(params string[] names)
         {
-            foreach (string n in names) { Transform t = Bone(B + n); if (t) return t; }
+            foreach (string n in names) { Transform t = Bone(bonePrefix + n); if (t) return t; }
             return null;
         }
 
@@ -92,7 +91,7 @@ namespace MadaraMod.Survivors.Madara.Components
             // a failed search isn't repeated, so the error is logged once and LateUpdate returns
             // early from then on.
             if (found || missing) return found;
-            center = Bone(B.Trim());
+            center = Bone(bonePrefix.Trim());
             hisChest = First("spine1"); hisNeck = First("neck"); hisHead = First("head");
             hisRight = First("r upperarm", "r clavicle"); hisLeft = First("l upperarm", "l clavicle");
             itsChest = First("spine1 form"); itsNeck = First("neck form"); itsHead = First("head form");
@@ -200,7 +199,7 @@ namespace MadaraMod.Survivors.Madara.Components
             // pieces lying wholly on the gem's spot of the texture, and of those the one
             // lying farthest forward
             Dictionary<int, List<int>> pieces = new Dictionary<int, List<int>>();
-            HashSet<int> sketched = new HashSet<int>();
+            HashSet<int> offSpot = new HashSet<int>();
             for (int v = 0; v < n; v++)
             {
                 if (!held[v]) continue;
@@ -210,15 +209,15 @@ namespace MadaraMod.Survivors.Madara.Components
                 Vector2 onCloth = flipped ? new Vector2(uv[v].x, 1f - uv[v].y) : uv[v];
                 // one vertex off the spot marks its whole piece, so only pieces lying wholly on
                 // the spot are kept.
-                if (!gemUv.Contains(onCloth)) { sketched.Add(piece); continue; }
+                if (!gemUv.Contains(onCloth)) { offSpot.Add(piece); continue; }
                 if (!pieces.TryGetValue(piece, out List<int> part)) pieces[piece] = part = new List<int>();
                 part.Add(v);
             }
-            float pointing = float.MinValue;
-            List<int> pickFrom = null;
+            float farthest = float.MinValue;
+            List<int> chosen = null;
             foreach (KeyValuePair<int, List<int>> part in pieces)
             {
-                if (sketched.Contains(part.Key)) continue;
+                if (offSpot.Contains(part.Key)) continue;
                 Vector3 middle = Vector3.zero;
                 foreach (int v in part.Value) middle += points[v];
                 middle /= part.Value.Count;
@@ -226,23 +225,23 @@ namespace MadaraMod.Survivors.Madara.Components
                 float ahead = Vector3.Dot(middle, facing);
                 // strictly greater, so of two pieces equally far forward the first one met is
                 // kept.
-                if (ahead > pointing) { pointing = ahead; pickFrom = part.Value; }
+                if (ahead > farthest) { farthest = ahead; chosen = part.Value; }
             }
-            if (pickFrom == null) return false;
+            if (chosen == null) return false;
 
-            Vector3 take = Vector3.zero;
+            Vector3 sum = Vector3.zero;
             Vector3 lowest = Vector3.one * float.MaxValue, highest = Vector3.one * float.MinValue;
-            foreach (int v in pickFrom)
+            foreach (int v in chosen)
             {
-                take += points[v];
+                sum += points[v];
                 lowest = Vector3.Min(lowest, points[v]); highest = Vector3.Max(highest, points[v]);
             }
-            gemMiddle = take / pickFrom.Count;
+            gemMiddle = sum / chosen.Count;
             gemSize = highest - lowest;
             // his forward at the time of the search; HeadFrame turns it with its head bone from
             // then on.
             headForward = facing;
-            Log.Info($"SusanooRide: its forehead gem from {pickFrom.Count} vertices ({pieces.Count} pieces drawn from its spot{(flipped ? ", texture flipped" : "")}), middle {gemMiddle} size {gemSize}, facing {headForward} (its head bone's space)");
+            Log.Info($"SusanooRide: its forehead gem from {chosen.Count} vertices ({pieces.Count} pieces drawn from its spot{(flipped ? ", texture flipped" : "")}), middle {gemMiddle} size {gemSize}, facing {headForward} (its head bone's space)");
             return true;
         }
 
@@ -313,7 +312,7 @@ namespace MadaraMod.Survivors.Madara.Components
             center.rotation = twist * center.rotation;
 
             // and how big: to its gem when it has one, to its head otherwise
-            float size = easeTime;
+            float size = MadaraStaticValues.rideScale;
             Vector3 toHead;
             if (gem)
             {
@@ -466,14 +465,14 @@ namespace MadaraMod.Survivors.Madara.Components
                 if (look.effectData.scale > 0) size = look.effectData.scale;
             }
             transform.localScale = Vector3.one * size;
-            Vector3 across = to - from;
+            Vector3 span = to - from;
             // a flight straight up or down has a zero cross product and no sideways bend.
-            Vector3 aside = Vector3.Cross(Vector3.up, across).normalized;
+            Vector3 aside = Vector3.Cross(Vector3.up, span).normalized;
             // the side comes from the landing point rather than chance, so copies given the same
             // point bend the same way.
             float side = Mathf.Sin(to.x * 3.1f + to.z * 1.7f) >= 0 ? 1f : -1f;
             // 10 units apart gives 1.8 to one side and 0.8 up at the middle.
-            bend = aside * side * across.magnitude * 0.18f + Vector3.up * across.magnitude * 0.08f;
+            bend = aside * side * span.magnitude * 0.18f + Vector3.up * span.magnitude * 0.08f;
             transform.position = from;
         }
 

@@ -30,7 +30,7 @@ namespace MadaraMod.Survivors.Madara.SkillStates
             // 0.42 / (13/16) ≈ 0.52 s.
             PlayCrossfade("Gesture, Override", "FireSeal", "ThrowBomb.playbackRate", sealTime / blowShare, 0.08f);
             StartAimMode(sealTime + 1f);
-            MadaraMod.Survivors.Madara.Components.MadaraVoice.Call(gameObject, MadaraVoiceLines.Fire, false);
+            MadaraVoice.Call(gameObject, MadaraVoiceLines.Fire, false);
         }
 
         public override void FixedUpdate()

@@ -78,11 +78,11 @@ namespace MadaraMod.Survivors.Madara.SkillStates
             float pillar = 1.6f * damageStat;
             // The pillars sit 120° apart from a random start, each jittered ±20°. Each is 7.5 ×
             // 0.8–1.15 (6 to about 8.6) units out, dropped to ground from 4 units up.
-            float a0 = Random.Range(0f, 120f);
+            float startAngle = Random.Range(0f, 120f);
             Vector3[] spots = new Vector3[3];
             for (int i = 0; i < 3; i++)
             {
-                Vector3 d = Quaternion.AngleAxis(a0 + i * 120f + Random.Range(-20f, 20f), Vector3.up) * flat;
+                Vector3 d = Quaternion.AngleAxis(startAngle + i * 120f + Random.Range(-20f, 20f), Vector3.up) * flat;
                 spots[i] = Components.Targets.Ground(landing + d * (7.5f * Random.Range(0.8f, 1.15f)) + Vector3.up * 4f, 12f);
             }
             Later.Do(time, delegate

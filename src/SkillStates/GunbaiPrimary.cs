@@ -40,12 +40,12 @@ namespace MadaraMod.Survivors.Madara.SkillStates
             if (!chain.spent && AirChain.LookingDown(GetAimRay().direction, 40f))
             {
                 chain.spent = true;
-                EntityStateMachine body = EntityStateMachine.FindByCustomName(gameObject, "Body");
-                if (body)
+                EntityStateMachine bodyMachine = EntityStateMachine.FindByCustomName(gameObject, "Body");
+                if (bodyMachine)
                 {
                     // The dive goes on the Body machine, and the Weapon machine drops back to
                     // main.
-                    body.SetInterruptState(new GunbaiDive(), InterruptPriority.Skill);
+                    bodyMachine.SetInterruptState(new GunbaiDive(), InterruptPriority.Skill);
                 }
                 outer.SetNextStateToMain();
                 return;

@@ -98,16 +98,16 @@ namespace MadaraMod.Survivors.Madara.SkillStates
             {
                 return Vector3.zero;
             }
-            Vector3 vector = body.footPosition - base.characterBody.footPosition;
-            vector.y = 0f;
+            Vector3 toTarget = body.footPosition - base.characterBody.footPosition;
+            toTarget.y = 0f;
             // Distance to a point 1.6 short of the target's edge. A target of radius 1 at 6 units
             // gives 3.4, capped to lungeMax (2 for swing 0).
-            float num = vector.magnitude - body.radius - lungeStop;
-            if (vector.magnitude > lungeRange + body.radius || !(num > 0.05f))
+            float gap = toTarget.magnitude - body.radius - lungeStop;
+            if (toTarget.magnitude > lungeRange + body.radius || !(gap > 0.05f))
             {
                 return Vector3.zero;
             }
-            return vector.normalized * Mathf.Min(num, lungeMax[step]);
+            return toTarget.normalized * Mathf.Min(gap, lungeMax[step]);
         }
 
         public override void FixedUpdate()

@@ -21,8 +21,8 @@ namespace MadaraMod.Survivors.Madara.SkillStates
             duration = 0.9f / attackSpeedStat;
             PlayCrossfade("FullBody, Override", "HalfReach", "Roll.playbackRate", duration, 0.05f);
             // The rate stretches the piece clip to the swing, so duration * rate always comes out
-            // to 0.93333334 whatever the attack speed.
-            float rate = 0.93333334f / duration;
+            // to 28/30 whatever the attack speed.
+            float rate = 28f / 30f / duration;
             SusanooPieces.Play(MadaraAssets.halfSusanooPrefab, characterBody, "Half_cmr01", rate, duration * rate);
             SusanooPieces.Play(MadaraAssets.susanooSwordPrefab, characterBody, "Sword_cmr01", rate, duration * rate);
             Util.PlaySound(MadaraSounds.susanooRise, gameObject);
@@ -123,7 +123,7 @@ namespace MadaraMod.Survivors.Madara.SkillStates
                         {
                             origin = position - Vector3.up * 1.5f,
                             rotation = facing * Quaternion.Euler(-30f, 0f, index % 2 == 0 ? 18f : -18f),
-                            scale = 7f * 1f
+                            scale = 7f
                         }, true);
                 });
             }

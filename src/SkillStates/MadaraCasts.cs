@@ -116,17 +116,17 @@ namespace MadaraMod.Survivors.Madara.SkillStates
             step = Mathf.Clamp(step, 0, 3);
             air = base.characterMotor && !base.characterMotor.isGrounded;
             // Hit and end frames are counted in clip frames and scaled to the swing's duration.
-            int frame = step % 2;
-            float length = air ? MadaraStaticValues.woodAirDurations[frame] : MadaraStaticValues.woodDurations[step];
-            int clipFrames = air ? MadaraStaticValues.woodAirClipFrames[frame] : MadaraStaticValues.woodClipFrames[step];
+            int airStep = step % 2;
+            float length = air ? MadaraStaticValues.woodAirDurations[airStep] : MadaraStaticValues.woodDurations[step];
+            int clipFrames = air ? MadaraStaticValues.woodAirClipFrames[airStep] : MadaraStaticValues.woodClipFrames[step];
             duration = length / attackSpeedStat;
             // Time per clip frame: a length of 0.6 at attack speed 1.5 lasts 0.4; over 20 clip
             // frames that is 0.02 each, so a hit on frame 4 lands at 0.08.
-            float second = duration / clipFrames;
-            hitAt = (air ? 4 : MadaraStaticValues.woodHitFrames[step]) * second;
-            endAt = (air ? 10 : MadaraStaticValues.woodEndFrames[step]) * second;
+            float frameTime = duration / clipFrames;
+            hitAt = (air ? 4 : MadaraStaticValues.woodHitFrames[step]) * frameTime;
+            endAt = (air ? 10 : MadaraStaticValues.woodEndFrames[step]) * frameTime;
             PlayCrossfade("FullBody, Override",
-                air ? "WoodAir" + (frame + 1) : "WoodLash" + (step + 1),
+                air ? "WoodAir" + (airStep + 1) : "WoodLash" + (step + 1),
                 "Roll.playbackRate", duration, 0.05f);
             StartAimMode(duration + 0.3f);
             RoR2.Util.PlaySound(step == 3 && !air ? MadaraSounds.swingHeavy : MadaraSounds.swing, gameObject);
@@ -442,15 +442,15 @@ namespace MadaraMod.Survivors.Madara.SkillStates
             Vector3 ahead = horizontal.sqrMagnitude > 0.0001f ? horizontal.normalized : transform.forward;
             if (MadaraAssets.woodThicket)
             {
-                for (int sweep = 0; sweep < 3; sweep++)
+                for (int i = 0; i < 3; i++)
                 {
                     // The thickets sit at 60°, 180° and 300° from his aim; each stands at distance
                     // 7.45875 back along its own direction, so it faces the point.
-                    Vector3 dash = Quaternion.AngleAxis(sweep * 360f / 3f + 360f / (2f * 3f), Vector3.up) * ahead;
+                    Vector3 inward = Quaternion.AngleAxis(i * 360f / 3f + 360f / (2f * 3f), Vector3.up) * ahead;
                     EffectManager.SpawnEffect(MadaraAssets.woodThicket, new EffectData
                     {
-                        origin = point - dash * 7.45875f,
-                        rotation = RoR2.Util.QuaternionSafeLookRotation(dash),
+                        origin = point - inward * 7.45875f,
+                        rotation = RoR2.Util.QuaternionSafeLookRotation(inward),
                         genericFloat = 1.6f,
                         scale = 0.75f,
                         rootObject = gameObject,

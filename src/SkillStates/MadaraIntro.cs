@@ -83,11 +83,11 @@ namespace MadaraMod.Survivors.Madara.SkillStates
 			introCamera = new IntroCamera(gameObject, feet, forward, new IntroCamera.Shot[]
 			{
 				new IntroCamera.Shot(0f,       24f, 34f, 1.2f,       high * 0.6f, 50f, stand,       0f, false),
-				new IntroCamera.Shot(1f,       14f, 25f, leapAt,     high * 0.72f,46f, stand,       0f, false),
+				new IntroCamera.Shot(1f,       14f, 25f, 2.4f,       high * 0.72f,46f, stand,       0f, false),
 				new IntroCamera.Shot(1f,       28f, 5.6f, high - 0.4f, high + 1.5f,     40f, stand, 0f, true),
-				new IntroCamera.Shot(leapAt,  12f, poseAt,   high + 1.1f,  high + 1.6f,      36f, stand, 0f, false),
+				new IntroCamera.Shot(leapAt,  12f, 4.3f,     high + 1.1f,  high + 1.6f,      36f, stand, 0f, false),
 				new IntroCamera.Shot(leapAt,  82f, 18f,      high * 0.45f, high * 0.7f,     56f, stand * 0.5f, 0f, true),
-				new IntroCamera.Shot(landAt,  66f, 14f,      leapAt,       1.5f,            56f, stand * 0.2f, 0f, false),
+				new IntroCamera.Shot(landAt,  66f, 14f,      2.4f,         1.5f,            56f, stand * 0.2f, 0f, false),
 				new IntroCamera.Shot(landAt, -26f, 6.4f,     0.35f,        1.3f,            64f, 0f, 0f, true),
 				new IntroCamera.Shot(poseAt, -22f, 6f,       0.45f,        1.4f,            62f, 0f, 0f, false),
 				new IntroCamera.Shot(poseAt, -14f, 3.8f,     1.8f,         1.6f,            40f, 0f, 0f, true),
@@ -109,8 +109,7 @@ namespace MadaraMod.Survivors.Madara.SkillStates
 		{
 			// Tries directions nearest the original facing first. A direction is taken only if 13
 			// behind is clear at heights 2 and 12. If none qualifies, the original facing is kept.
-			float[] angles = { 0f, 45f, -45f, 90f, -90f, 135f, -135f, 180f };
-			foreach (float degree in angles)
+			foreach (float degree in new[] { 0f, 45f, -45f, 90f, -90f, 135f, -135f, 180f })
 			{
 				Vector3 candidate = Quaternion.AngleAxis(degree, Vector3.up) * facing;
 				Vector3 eye = feet + Vector3.up * 2f;
@@ -239,7 +238,7 @@ namespace MadaraMod.Survivors.Madara.SkillStates
 				Util.PlaySound(MadaraSounds.land, gameObject);
 				if (MadaraAssets.landDust)
 					EffectManager.SpawnEffect(MadaraAssets.landDust,
-						new EffectData { origin = feet, scale = leapAt }, false);
+						new EffectData { origin = feet, scale = 2.4f }, false);
 				ShakeEmitter.CreateSimpleShakeEmitter(feet, new Wave
 				{
 					amplitude = 2f,

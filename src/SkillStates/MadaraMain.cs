@@ -324,7 +324,6 @@ namespace MadaraMod.Survivors.Madara.SkillStates
             SetGravity(false);
 
             // Pushing toward the wall climbs up it; pushing sideways moves along it.
-            Vector3 into3 = intoWall;
             Vector3 move = moveVector;
             move.y = 0f;
             // Only input above 0.1 in length is normalized, so a light push stays light.
@@ -335,14 +334,14 @@ namespace MadaraMod.Survivors.Madara.SkillStates
 
             // Pushing straight in gives along = 1 and climbs straight up at the climb speed;
             // pulling away gives −1 and climbs down.
-            float along = Vector3.Dot(move, into3);
-            Vector3 sideways = move - into3 * along;
+            float along = Vector3.Dot(move, intoWall);
+            Vector3 sideways = move - intoWall * along;
             float rise = ClimbSpeed();
             Vector3 intended = (Vector3.up * along + sideways) * rise;
 
             // At 90 a second and a 0.02 step, the velocity changes by at most 1.8 per step.
             wallVelocity = Vector3.MoveTowards(wallVelocity, intended, wallAcceleration * Time.fixedDeltaTime);
-            characterMotor.velocity = wallVelocity + into3 * stickSpeed;
+            characterMotor.velocity = wallVelocity + intoWall * stickSpeed;
             // Zeroed so the motor's own steering does not fight the wall velocity.
             characterMotor.moveDirection = Vector3.zero;
         }
@@ -462,31 +461,31 @@ namespace MadaraMod.Survivors.Madara.SkillStates
 
         void UpdateRemoteClimbing(bool winged)
         {
-            bool was = climbing;
+            bool wasClimbing = climbing;
             climbing = false;
             // Downward speed still taken as clinging: climb speed plus 1.5 once on the wall, since
             // he may be climbing down, but only 2 for a fresh contact.
-            float overGround = was ? ClimbSpeed() + remoteFallMargin : remoteStickSpeed;
+            float maxSinkSpeed = wasClimbing ? ClimbSpeed() + remoteFallMargin : remoteStickSpeed;
 
             // Passing true skips wall contact entirely.
             if (!winged && hasCharacterMotor && !characterMotor.isGrounded
-                && estimatedVelocity.y >= -overGround)
+                && estimatedVelocity.y >= -maxSinkSpeed)
             {
-                Vector3 direction = was
+                Vector3 direction = wasClimbing
                     ? intoWall
                     : hasCharacterDirection ? characterDirection.forward : transform.forward;
                 if (FindWall(chestHeight, direction, out RaycastHit wall))
                 {
                     climbing = true;
                     Vector3 into = WallInto(wall);
-                    intoWall = was
+                    intoWall = wasClimbing
                         ? Vector3.Slerp(intoWall, into, 1f - Mathf.Exp(-wallTurnRate * Time.fixedDeltaTime))
                             .normalized
                         : into;
                     // Only the part of his movement along the wall counts, and it drives the run
                     // clip and its rate.
                     wallVelocity = estimatedVelocity - intoWall * Vector3.Dot(estimatedVelocity, intoWall);
-                    if (!was)
+                    if (!wasClimbing)
                     {
                         targetHeading = 0f;
                         snapHeading = true;
@@ -497,7 +496,7 @@ namespace MadaraMod.Survivors.Madara.SkillStates
             if (!climbing)
             {
                 wallVelocity = Vector3.zero;
-                if (was)
+                if (wasClimbing)
                 {
                     // Only a copy that was climbing has a saved turn speed to give back.
                     ReleaseFacing();
@@ -513,10 +512,10 @@ namespace MadaraMod.Survivors.Madara.SkillStates
                 hit = default;
                 return false;
             }
-            Vector3 height3 = characterBody.footPosition + Vector3.up * height;
+            Vector3 probeOrigin = characterBody.footPosition + Vector3.up * height;
             // The probe reaches 0.6 beyond his capsule radius.
             float reach = characterMotor.capsuleRadius + maxWallNormalUp;
-            return Physics.Raycast(height3, direction.normalized, out hit, reach,
+            return Physics.Raycast(probeOrigin, direction.normalized, out hit, reach,
                        LayerIndex.world.mask, QueryTriggerInteraction.Ignore)
                 && Mathf.Abs(hit.normal.y) < maxWallNormalUp;
         }

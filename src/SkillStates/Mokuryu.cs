@@ -102,19 +102,19 @@ namespace MadaraMod.Survivors.Madara.SkillStates
             Later.Do(flight + 1.1f + 0.3f, delegate
             {
                 if (!self) return;
-                Vector3 under2 = Components.Targets.Ground(held);
+                Vector3 shatterAt = Components.Targets.Ground(held);
                 if (MadaraAssets.landDust)
-                    EffectManager.SpawnEffect(MadaraAssets.landDust, new EffectData { origin = under2, scale = radius * 1.1f }, true);
+                    EffectManager.SpawnEffect(MadaraAssets.landDust, new EffectData { origin = shatterAt, scale = radius * 1.1f }, true);
                 if (MadaraAssets.woodThicket)
                     for (int i = 0; i < 3; i++)
                     {
                         // Thickets sit at 30°, 150° and 270° from the facing. Each is placed 5.967
                         // units back along its own direction and faces that way.
                         Vector3 d = Quaternion.AngleAxis(i * 120f + 30f, Vector3.up) * flat;
-                        EffectManager.SpawnEffect(MadaraAssets.woodThicket, new EffectData { origin = under2 - d * 5.967f, rotation = Util.QuaternionSafeLookRotation(d), genericFloat = 0.8f, scale = 0.6f, rootObject = self }, true);
+                        EffectManager.SpawnEffect(MadaraAssets.woodThicket, new EffectData { origin = shatterAt - d * 5.967f, rotation = Util.QuaternionSafeLookRotation(d), genericFloat = 0.8f, scale = 0.6f, rootObject = self }, true);
                     }
                 Util.PlaySound(MadaraSounds.meteorImpact, self);
-                ShakeEmitter.CreateSimpleShakeEmitter(under2, new Wave { amplitude = 3f, frequency = 18f }, 0.6f, 70f, true);
+                ShakeEmitter.CreateSimpleShakeEmitter(shatterAt, new Wave { amplitude = 3f, frequency = 18f }, 0.6f, 70f, true);
             });
         }
 

@@ -120,8 +120,7 @@ namespace MadaraMod.Survivors.Madara.SkillStates
         void SkyCut()
         {
             Ray aim = GetAimRay();
-            Vector3 aimed = aim.direction;
-            Vector3 dir = aimed.normalized;
+            Vector3 dir = aim.direction.normalized;
 
             Vector3 flat = dir; flat.y = 0f;
             flat = flat.sqrMagnitude > .0001f ? flat.normalized : transform.forward;
@@ -132,9 +131,8 @@ namespace MadaraMod.Survivors.Madara.SkillStates
             Vector3 start = from + dir * 8f;
             float travel = 140f;
 
-            RaycastHit hit;
             // Only world geometry stops it, and triggers are ignored. A miss keeps the full 140.
-            bool struck = Physics.Raycast(start, dir, out hit, 140f, LayerIndex.world.mask, QueryTriggerInteraction.Ignore);
+            bool struck = Physics.Raycast(start, dir, out RaycastHit hit, 140f, LayerIndex.world.mask, QueryTriggerInteraction.Ignore);
             if (struck)
                 travel = Mathf.Max(1f, hit.distance);
 
@@ -307,11 +305,11 @@ namespace MadaraMod.Survivors.Madara.SkillStates
             GameObject go = new GameObject("MadaraBladeSweep");
             go.transform.SetPositionAndRotation(line[0], Util.QuaternionSafeLookRotation(direction));
 
-            GameObject h = new GameObject("Hitbox");
-            h.transform.SetParent(go.transform, false);
+            GameObject hitbox = new GameObject("Hitbox");
+            hitbox.transform.SetParent(go.transform, false);
             // Width and height come from the caller; the box is always 4 deep.
-            h.transform.localScale = new Vector3(width, height, 4f);
-            HitBox box = h.AddComponent<HitBox>();
+            hitbox.transform.localScale = new Vector3(width, height, 4f);
+            HitBox box = hitbox.AddComponent<HitBox>();
             HitBoxGroup group = go.AddComponent<HitBoxGroup>();
             group.groupName = "MadaraBladeSweep";
             group.hitBoxes = new[] { box };

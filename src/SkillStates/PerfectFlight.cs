@@ -45,9 +45,9 @@ namespace MadaraMod.Survivors.Madara.SkillStates
                 CharacterGravityParameters gravity = characterMotor.gravityParameters;
                 gravity.channeledAntiGravityGranterCount++;
                 characterMotor.gravityParameters = gravity;
-                CharacterFlightParameters vol = characterMotor.flightParameters;
-                vol.channeledFlightGranterCount++;
-                characterMotor.flightParameters = vol;
+                CharacterFlightParameters flight = characterMotor.flightParameters;
+                flight.channeledFlightGranterCount++;
+                characterMotor.flightParameters = flight;
                 // This flag makes OnExit release only what was granted here.
                 grantedFlight = true;
 
@@ -63,7 +63,7 @@ namespace MadaraMod.Survivors.Madara.SkillStates
                 // launch tick.
                 characterMotor.Motor.ForceUnground(0.1f);
 
-                UnityEngine.Vector3 aim = inputBank ? inputBank.aimDirection : transform.forward;
+                Vector3 aim = inputBank ? inputBank.aimDirection : transform.forward;
                 Vector3 horizontal = new Vector3(aim.x, 0f, aim.z);
                 horizontal = horizontal.sqrMagnitude > 0.0001f ? horizontal.normalized : transform.forward;
                 float pitch = Mathf.Asin(Mathf.Clamp(aim.normalized.y, -1f, 1f)) * Mathf.Rad2Deg;
@@ -190,12 +190,12 @@ namespace MadaraMod.Survivors.Madara.SkillStates
             if (weapon && !(weapon.state is Idle)) { playing = null; return; }
             if (!flying) return;
 
-            Vector3 still = characterMotor ? characterMotor.velocity : Vector3.zero;
-            still.y = 0f;
-            Vector3 body = characterDirection ? characterDirection.forward : transform.forward;
+            Vector3 flatVelocity = characterMotor ? characterMotor.velocity : Vector3.zero;
+            flatVelocity.y = 0f;
+            Vector3 forward = characterDirection ? characterDirection.forward : transform.forward;
             // Above 4 units per second of forward travel the dash clip plays; otherwise the hover
             // clip plays. The crossfade runs only on a change so it doesn't restart every tick.
-            string wanted = Vector3.Dot(still, body) > 4f ? "SusFly" : "SusHover";
+            string wanted = Vector3.Dot(flatVelocity, forward) > 4f ? "SusFly" : "SusHover";
             if (wanted == playing) return;
 
             playing = wanted;
@@ -210,9 +210,9 @@ namespace MadaraMod.Survivors.Madara.SkillStates
                 CharacterGravityParameters gravity = characterMotor.gravityParameters;
                 gravity.channeledAntiGravityGranterCount--;
                 characterMotor.gravityParameters = gravity;
-                CharacterFlightParameters vol = characterMotor.flightParameters;
-                vol.channeledFlightGranterCount--;
-                characterMotor.flightParameters = vol;
+                CharacterFlightParameters flight = characterMotor.flightParameters;
+                flight.channeledFlightGranterCount--;
+                characterMotor.flightParameters = flight;
                 characterMotor.airControl = airControl;
             }
 

@@ -20,16 +20,16 @@ namespace MadaraMod.Survivors.Madara.SkillStates
             // the grab. At attack speed 3 the grab takes 1 / 2 = 0.5 s.
             duration = 1f / Mathf.Max(1f, attackSpeedStat * 0.5f + 0.5f);
             PlayCrossfade("FullBody, Override", "ArmGrab", "Roll.playbackRate", duration, 0.05f);
-            // duration * rate always equals 1.0666667.
-            float rate = 1.0666667f / duration;
+            // duration * rate always equals 32/30.
+            float rate = 32f / 30f / duration;
             GameObject arm = SusanooPieces.Play(MadaraAssets.susanooArmsPrefab, characterBody, "Arms_hola0", rate, duration * rate);
             if (arm)
             {
-                PieceSpin rotation = arm.GetComponent<PieceSpin>();
-                if (!rotation) rotation = arm.AddComponent<PieceSpin>();
+                PieceSpin spin = arm.GetComponent<PieceSpin>();
+                if (!spin) spin = arm.AddComponent<PieceSpin>();
                 // The 0.3 and 0.55 fractions match the grab moment and the span of the slash
                 // schedule below.
-                rotation.Begin(duration * 0.3f, duration * 0.55f);
+                spin.Begin(duration * 0.3f, duration * 0.55f);
             }
             Util.PlaySound(MadaraSounds.susanooSwing, gameObject);
             StartAimMode(duration + 0.3f);

@@ -253,7 +253,7 @@ namespace MadaraMod.Survivors.Madara.SkillStates
             // The slash layout is flattened to the ground plane. With no horizontal facing, it
             // falls back to world forward.
             facing.y = 0f;
-            Quaternion f = Util.QuaternionSafeLookRotation(facing.sqrMagnitude > 0.0001f ? facing.normalized : Vector3.forward);
+            Quaternion flatFacing = Util.QuaternionSafeLookRotation(facing.sqrMagnitude > 0.0001f ? facing.normalized : Vector3.forward);
             int blow = Mathf.Clamp(swingIndex, 0, 3);
             // Every table entry tagged with this blow spawns a slash, so a blow may get several or
             // none.
@@ -262,8 +262,8 @@ namespace MadaraMod.Survivors.Madara.SkillStates
                 if (s.blow != blow) continue;
                 EffectManager.SpawnEffect(MadaraAssets.susanooSlash, new EffectData
                 {
-                    origin = characterBody.footPosition + f * s.centre,
-                    rotation = f * Quaternion.LookRotation(s.forward, s.up),
+                    origin = characterBody.footPosition + flatFacing * s.centre,
+                    rotation = flatFacing * Quaternion.LookRotation(s.forward, s.up),
                     scale = s.reach * 1.5f
                 }, true);
             }

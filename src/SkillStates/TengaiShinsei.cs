@@ -76,29 +76,29 @@ namespace MadaraMod.Survivors.Madara.SkillStates
 			// radius reaches its 22.8 cap at 100 charge.
 			float damage = 11f * (1f + 0.02f * dance) * damageStat;
 			float radius = Mathf.Min(22.8f, 11.4f + 0.114f * dance);
-			Vector3 kiza = characterBody.footPosition - aim;
-			kiza.y = 0f;
+			Vector3 back = characterBody.footPosition - aim;
+			back.y = 0f;
 			// If the caster stands on the aim point, the approach direction falls back to behind
 			// the caster.
-			kiza = kiza.sqrMagnitude > 0.0001f ? kiza.normalized : -transform.forward;
+			back = back.sqrMagnitude > 0.0001f ? back.normalized : -transform.forward;
 			bool crit = RollCrit();
 			GameObject body = gameObject;
-			float clinchFall = 1.25f;
+			float fallTime = 1.25f;
 			// When this check succeeds, it replaces the aim point and shortens the fall to 0.35 s.
 			if (MadaraKizuna.Formula(characterBody, aim, out Vector3 formula))
 			{
 				aim = formula;
-				clinchFall = 0.35f;
+				fallTime = 0.35f;
 			}
 
-			Vector3 sky = aim + Vector3.up * 75f + kiza * 35f;
+			Vector3 sky = aim + Vector3.up * 75f + back * 35f;
 
 			CharacterBody victim = chased ? chased.GetComponent<CharacterBody>() : null;
 			if (victim && victim.healthComponent && victim.healthComponent.alive)
 			{
 				Vector3 feet = Targets.Ground(victim.footPosition, 400f);
 
-				sky = feet + Vector3.up * 75f + kiza * 35f;
+				sky = feet + Vector3.up * 75f + back * 35f;
 				Vector3 heart = victim.corePosition;
 				// If the core is more than 4 above the ground, the meteor passes through the body
 				// to a point behind it. A smaller hit at the core is timed to when the meteor
@@ -113,19 +113,19 @@ namespace MadaraMod.Survivors.Madara.SkillStates
 					// The fraction of the path covered by the core. The 0.1 floor prevents a
 					// division by zero.
 					float along = Vector3.Distance(sky, heart) / Mathf.Max(0.1f, Vector3.Distance(sky, aim));
-					Later.Do(clinchFall * along, () => Crash(body, heart, radius * 0.7f, damage, crit, false, true));
+					Later.Do(fallTime * along, () => Crash(body, heart, radius * 0.7f, damage, crit, false, true));
 				}
 				else aim = feet;
 			}
 
 			// The rest time is sent in milliseconds, because genericUInt is an integer.
-			DropChibaku(body, aim, sky, radius, damage, crit, second ? 2.6f : 0f, clinchFall);
+			DropChibaku(body, aim, sky, radius, damage, crit, second ? 2.6f : 0f, fallTime);
 
 			// The second strike starts 1 s after the first one lands. At the cap, its radius is
 			// about 22.07.
 			if (second)
-				DropSecond(body, aim, kiza, radius * 0.9684211f, damage, crit,
-					clinchFall + 1f, 1.6f);
+				DropSecond(body, aim, back, radius * 0.9684211f, damage, crit,
+					fallTime + 1f, 1.6f);
 		}
 
 		private static void DropChibaku(GameObject body, Vector3 target, Vector3 sky,

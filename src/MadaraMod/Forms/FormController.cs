@@ -102,8 +102,7 @@ namespace MadaraMod.Forms
             // Bodies with no catalog index never have a form, even if their name was registered.
             if (!body || body.bodyIndex == BodyIndex.None) return null;
             string name = BodyCatalog.GetBodyName(body.bodyIndex);
-            FormDefinition definition;
-            return name != null && definitions.TryGetValue(name, out definition) ? definition : null;
+            return name != null && definitions.TryGetValue(name, out FormDefinition definition) ? definition : null;
         }
 
         public static bool Shown(CharacterBody body)
@@ -368,13 +367,13 @@ namespace MadaraMod.Forms
             // skill's recharge.
             if (!locator || overridden == on) return;
             overridden = on;
-            GenericSkill[] around = { locator.primary, locator.secondary, locator.utility, locator.special };
+            GenericSkill[] slots = { locator.primary, locator.secondary, locator.utility, locator.special };
             SkillDef[] target = on ? definition.Skills(shownPhase)
                                    : (overriddenWith ?? definition.Skills(shownPhase));
             overriddenWith = on ? target : null;
-            for (int index = 0; index < around.Length; ++index)
+            for (int index = 0; index < slots.Length; ++index)
             {
-                GenericSkill skill = around[index];
+                GenericSkill skill = slots[index];
                 // Every skill array must hold at least four entries, one per slot.
                 SkillDef form = target[index];
                 // A null form skill leaves that slot on its own skill, with nothing saved or

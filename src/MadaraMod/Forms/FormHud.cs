@@ -244,7 +244,7 @@ namespace MadaraMod.Forms
 			Transform found = icons[0].transform.parent;
 			// The search climbs until a parent contains every non-null icon. It returns null if no
 			// such parent exists.
-			while (found && Array.TrueForAll(icons, icon => !icon || icon.transform.IsChildOf(found)) == false)
+			while (found && !Array.TrueForAll(icons, icon => !icon || icon.transform.IsChildOf(found)))
 				found = found.parent;
 			return found;
 		}

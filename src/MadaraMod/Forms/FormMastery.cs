@@ -7,7 +7,7 @@ using UnityEngine.Networking;
 
 namespace MadaraMod.Forms
 {
-	// Veteran upgrade: evolution in use makes the current form better. The XP is the damage
+	// Evolution in use makes the current form better. The XP is the damage
 	// the player deals - their minions' included - so the level grows out of playing with
 	// the form. Owned by the master (it must outlive the body), networked through a buff
 	// count, and read on both sides.
@@ -177,10 +177,10 @@ namespace MadaraMod.Forms
 			var skill = RoR2.Language.GetString(definition.descriptionToken);
 			var damage = Mathf.RoundToInt(100f * DamageBonus(level));
 			var fill = Mathf.RoundToInt(100f * (FillScale(body) - 1f));
-			var apply = spanish
+			var masteryText = spanish
 				? $"<style=cIsUtility>Maestría {level}/{maxLevel}</style>: <style=cIsDamage>+{damage}% de daño</style> en todo tu kit, transformado o no, y la barra se llena un {fill}% más rápido. Sube con el daño que haces en la partida."
 				: $"<style=cIsUtility>Mastery {level}/{maxLevel}</style>: <style=cIsDamage>+{damage}% damage</style> in your whole kit, transformed or not, and the gauge fills {fill}% faster. It grows with the damage you deal this run.";
-			return skill + "\n\n" + apply;
+			return skill + "\n\n" + masteryText;
 		}
 	}
 }
