@@ -57,7 +57,7 @@ namespace MadaraMod.Survivors.Madara
             }
 
             // 75 degrees to either side, a 150 degree arc in all.
-            return Vector3.Angle(Facing(body), toward) <= 75f;
+            return Vector3.Angle(Facing(body), toward) <= MadaraStaticValues.gaeshiArc;
         }
 
         /// <summary>A circle of chakra where the blow was taken.</summary>
@@ -99,7 +99,7 @@ namespace MadaraMod.Survivors.Madara
             }
 
             var facing = Facing(body);
-            var mouth = body.corePosition + facing * 2f;
+            var mouth = body.corePosition + facing * MadaraStaticValues.gaeshiReflectReach;
             // A squared distance: 4.5 around a point 2 ahead of the body.
             var reach = 20.25f;
             var team = body.teamComponent.teamIndex;
@@ -162,8 +162,8 @@ namespace MadaraMod.Survivors.Madara
                     position = at + toward * 0.6f,
                     rotation = Util.QuaternionSafeLookRotation(toward),
                     owner = body.gameObject,
-                    damage = Mathf.Min((projectileDamage ? projectileDamage.damage : body.damage) * 2f,
-                        body.damage * 15f),
+                    damage = Mathf.Min((projectileDamage ? projectileDamage.damage : body.damage) * MadaraStaticValues.gaeshiReflectMultiplier,
+                        body.damage * MadaraStaticValues.gaeshiReflectMax),
                     force = projectileDamage ? projectileDamage.force : 0f,
                     crit = body.RollCrit()
                 });
@@ -174,7 +174,7 @@ namespace MadaraMod.Survivors.Madara
                 Util.PlaySound(MadaraSounds.reflect, body.gameObject);
 
                 // Each reflected shot pays 3 stacks.
-                Charge(body, shots.Count * 3);
+                Charge(body, shots.Count * MadaraStaticValues.gaeshiChargePerShot);
             }
 
             return shots.Count;
@@ -192,7 +192,7 @@ namespace MadaraMod.Survivors.Madara
             }
 
             // 100 stacks is the ceiling.
-            var room = 100 - body.GetBuffCount(MadaraBuffs.gaeshiCharge);
+            var room = MadaraStaticValues.gaeshiChargeMax - body.GetBuffCount(MadaraBuffs.gaeshiCharge);
             for (var i = 0; i < Mathf.Min(room, amount); i++) body.AddBuff(MadaraBuffs.gaeshiCharge);
         }
     }
@@ -266,7 +266,7 @@ namespace MadaraMod.Survivors.Madara
             // Charge is the blow's percentage of full health, at least 4. A blow of 30 against 200
             // gives 15, and a blow of 2 gives 4.
             Guard.Charge(body, Mathf.Max(
-                4,
+                MadaraStaticValues.gaeshiChargePerBlow,
                 Mathf.RoundToInt(damageInfo.damage / fullHealth
                                  * 100f)));
         }

@@ -66,11 +66,11 @@ namespace MadaraMod.Survivors.Madara
             // Grab only seizes living victims that are not bosses, for 0.75 s.
             if (Is(report.damageInfo, grab) && report.victim && report.victim.alive && !report.victimBody.isBoss)
             {
-                SusanooHold.Seize(report.victimBody, report.attackerBody, 0.75f);
+                SusanooHold.Seize(report.victimBody, report.attackerBody, MadaraStaticValues.grabHold);
             }
             if (Is(report.damageInfo, woodBind) && report.victim && report.victim.alive)
             {
-                report.victimBody.AddTimedBuff(RoR2Content.Buffs.Entangle, 1.5f);
+                report.victimBody.AddTimedBuff(RoR2Content.Buffs.Entangle, MadaraStaticValues.woodBindTime);
             }
             if (Is(report.damageInfo, dragon) && report.victim && report.victim.alive)
             {
@@ -80,7 +80,7 @@ namespace MadaraMod.Survivors.Madara
             {
                 // Drain heals 4% of the attacker's full health on each hit, even if the victim
                 // died. For example, 500 max health gives 20 HP.
-                report.attackerBody.healthComponent.HealFraction(0.04f, default(ProcChainMask));
+                report.attackerBody.healthComponent.HealFraction(MadaraStaticValues.dragonDrainHeal, default(ProcChainMask));
             }
         }
 

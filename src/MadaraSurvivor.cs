@@ -131,9 +131,9 @@ namespace MadaraMod.Survivors.Madara
 
             // This scale must be set before AdditionalBodySetup. CreateHitboxTransform divides by
             // lossyScale, so hitboxes built before scaling would end up 1.17 times too large.
-            characterModelObject.transform.localScale = Vector3.one * 1.17f;
+            characterModelObject.transform.localScale = Vector3.one * MadaraStaticValues.modelScale;
             // The lobby model gets the same 1.17 scale as the in-game model.
-            if (displayPrefab) displayPrefab.transform.localScale = Vector3.one * 1.17f; // lobby parity
+            if (displayPrefab) displayPrefab.transform.localScale = Vector3.one * MadaraStaticValues.modelScale; // lobby parity
 
             var aimAnim = characterModelObject.GetComponent<AimAnimator>();
             if (aimAnim) aimAnim.enableAimWeight = true;
@@ -187,7 +187,7 @@ namespace MadaraMod.Survivors.Madara
 
         private void AddHitboxes()
         {
-            var fan = 5.5f;
+            var fan = MadaraStaticValues.swingReach;
             // The box is centred at half its depth, so it reaches from the body to 5.5 units
             // ahead. It is 8.25 wide and spans y -0.6 to 3.0.
             Prefabs.SetupHitBoxGroup(characterModelObject, "FanGroup", new[] { CreateHitboxTransform("FanHitbox", new Vector3(0f, 1.20f, fan * 0.5f), new Vector3(fan * 1.50f, 3.60f, fan)) });
@@ -200,19 +200,19 @@ namespace MadaraMod.Survivors.Madara
             // is 7.15 wide and 5 tall.
             Prefabs.SetupHitBoxGroup(characterModelObject, "AirGroup", new[] { CreateHitboxTransform("AirHitbox", new Vector3(0f, 0.60f, fan * 0.4f), new Vector3(fan * 1.30f, 5f, fan)) });
 
-            var arm = 8f;
+            var arm = MadaraStaticValues.armReach;
             // The centre is at z 3.6 and the depth is 9.2, so it covers z -1.0 to 8.2. The box is
             // 13.6 wide.
             Prefabs.SetupHitBoxGroup(characterModelObject, "SusanooArmGroup", new[] { CreateHitboxTransform("SusanooArmHitbox", new Vector3(0f, 1.60f, arm * 0.45f), new Vector3(arm * 1.70f, 5.50f, arm * 1.15f)) });
 
-            var perfect = 13f;
+            var perfect = MadaraStaticValues.perfectReach;
             // The centre is at z 5.2 and the depth is 15.6, so it covers z -2.6 to 12.8. The box
             // is 23.4 wide and spans y -1.5 to 7.5.
             Prefabs.SetupHitBoxGroup(characterModelObject, "PerfectGroup", new[] { CreateHitboxTransform("PerfectHitbox", new Vector3(0f, 3.00f, perfect * 0.4f), new Vector3(perfect * 1.8f, 9f, perfect * 1.2f)) });
 
             // The centre is at z 8 and the depth is 16, so it reaches from the body to 16 units
             // ahead.
-            Prefabs.SetupHitBoxGroup(characterModelObject, "HalfReachGroup", new[] { CreateHitboxTransform("HalfReachHitbox", new Vector3(0f, 2f, 8f), new Vector3(6f, 6f, 16f)) });
+            Prefabs.SetupHitBoxGroup(characterModelObject, "HalfReachGroup", new[] { CreateHitboxTransform("HalfReachHitbox", new Vector3(0f, 2f, 8f), new Vector3(MadaraStaticValues.halfReachWidth, 6f, MadaraStaticValues.halfReachLength)) });
         }
 
         // Positions and sizes are given in world units; divide out the model's scale.
@@ -273,7 +273,7 @@ namespace MadaraMod.Survivors.Madara
                 activationState = new EntityStates.SerializableEntityStateType(typeof(GokaMekkyaku)),
                 activationStateMachineName = "Weapon",
                 interruptPriority = EntityStates.InterruptPriority.Skill,
-                baseRechargeInterval = 4.5f,
+                baseRechargeInterval = MadaraStaticValues.fireCooldown,
                 beginSkillCooldownOnSkillEnd = true,
                 baseMaxStock = 1,
                 rechargeStock = 1,
@@ -296,7 +296,7 @@ namespace MadaraMod.Survivors.Madara
                 activationState = new EntityStates.SerializableEntityStateType(typeof(UchihaGaeshi)),
                 activationStateMachineName = "Weapon",
                 interruptPriority = EntityStates.InterruptPriority.PrioritySkill,
-                baseRechargeInterval = 8f,
+                baseRechargeInterval = MadaraStaticValues.gaeshiCooldown,
                 baseMaxStock = 1,
                 rechargeStock = 1,
                 requiredStock = 1,
@@ -317,7 +317,7 @@ namespace MadaraMod.Survivors.Madara
                 activationState = new EntityStates.SerializableEntityStateType(typeof(TengaiShinseiAim)),
                 activationStateMachineName = "Weapon",
                 interruptPriority = EntityStates.InterruptPriority.Skill,
-                baseRechargeInterval = 14f,
+                baseRechargeInterval = MadaraStaticValues.meteorCooldown,
                 baseMaxStock = 1,
                 rechargeStock = 1,
                 requiredStock = 1,

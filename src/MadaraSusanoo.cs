@@ -72,12 +72,12 @@ namespace MadaraMod.Survivors.Madara
             d.gaugeBuff = gaugeBuff;
             // The gauge runs from 0 to 100 and entry needs 20. At 5 per second, a gauge entered at
             // exactly 20 lasts 4 seconds with no gains, and a full one lasts 20.
-            d.gaugeMax = 100f;
-            d.enterThreshold = 20f;
-            d.drainPerSecond = 5f;
-            d.power = 1.28f;
+            d.gaugeMax = MadaraStaticValues.gaugeMax;
+            d.enterThreshold = MadaraStaticValues.enterThreshold;
+            d.drainPerSecond = MadaraStaticValues.drainPerSecond;
+            d.power = MadaraStaticValues.formPower;
             // Indexed by Stage: 0 gives 1.28 and 1 gives 1.44. The plain power matches stage 0.
-            d.phasePower = new[] { 1.28f, 1.44f };
+            d.phasePower = new[] { MadaraStaticValues.formPower, MadaraStaticValues.perfectFormPower };
             d.key = key;
             // These four match the stage 0 row of phaseSkills below.
             d.primary = woodLashes;
@@ -132,7 +132,7 @@ namespace MadaraMod.Survivors.Madara
         /// </summary>
         public static int Stage(CharacterBody body)
         {
-            return FormMastery.Level(body) >= 20 ? 1 : 0;
+            return FormMastery.Level(body) >= MadaraStaticValues.perfectLevel ? 1 : 0;
         }
 
         public static bool IsRisen(CharacterBody body)
@@ -152,7 +152,7 @@ namespace MadaraMod.Survivors.Madara
         /// </summary>
         public static void OnDanceGained(CharacterBody body)
         {
-            FormGauge.Add(body, 1.5f);
+            FormGauge.Add(body, MadaraStaticValues.gaugePerDance);
         }
         private static void OnServerExit(CharacterBody body)
         {
@@ -173,7 +173,7 @@ namespace MadaraMod.Survivors.Madara
             {
                 return;
             }
-            FormGauge.Add(report.attackerBody, 2f);
+            FormGauge.Add(report.attackerBody, MadaraStaticValues.gaugePerKill);
         }
         /// <summary>
         /// With left = 0.37 this adds FloorToInt(18.5) = 18. Anything below 0.02 rounds down to 0.
@@ -326,7 +326,7 @@ namespace MadaraMod.Survivors.Madara
             }
             // RoR2 armour scales damage by 100/(100+armour): 60 gives ×0.625 and 80 gives about
             // ×0.556.
-            args.armorAdd += Stage(sender) == 1 ? 80f : 60f;
+            args.armorAdd += Stage(sender) == 1 ? MadaraStaticValues.perfectArmor : MadaraStaticValues.susanooArmor;
         }
 
         private static void CreateSkills()
@@ -377,26 +377,26 @@ namespace MadaraMod.Survivors.Madara
 
             armSwings = Stepped("MadaraSusanooArms", "SUSANOO_PRIMARY", "texMadaraSusanooPrimaryIcon", typeof(ArmPrimary));
             halfReach = Jutsu("MadaraHalfSusanoo", "SUSANOO_SECONDARY", "texMadaraSusanooSecondaryIcon",
-                typeof(HalfReach), 6f, "Weapon", InterruptPriority.Skill);
+                typeof(HalfReach), MadaraStaticValues.halfReachCooldown, "Weapon", InterruptPriority.Skill);
             armGrab = Jutsu("MadaraSusanooGrab", "SUSANOO_UTILITY", "texMadaraSusanooUtilityIcon",
-                typeof(SusanooGrab), 8f, "Weapon", InterruptPriority.PrioritySkill);
+                typeof(SusanooGrab), MadaraStaticValues.grabCooldown, "Weapon", InterruptPriority.PrioritySkill);
             halfMagatama = Jutsu("MadaraYasakaMagatama", "SUSANOO_SPECIAL", "texMadaraSusanooSpecialIcon",
-                typeof(HalfMagatama), 12f, "Weapon", InterruptPriority.PrioritySkill);
+                typeof(HalfMagatama), MadaraStaticValues.magatamaCooldown, "Weapon", InterruptPriority.PrioritySkill);
 
             woodLashes = Stepped("MadaraRinneganWood", "RINNEGAN_PRIMARY", "texMadaraRinneganPrimaryIcon", typeof(WoodPrimary));
             jukaiKotan = Jutsu("MadaraJukaiKotan", "RINNEGAN_SECONDARY", "texMadaraRinneganGoryukaIcon",
-                typeof(Goryuka), 7f, "Weapon", InterruptPriority.Skill);
+                typeof(Goryuka), MadaraStaticValues.goryukaCooldown, "Weapon", InterruptPriority.Skill);
             mokuryu = Jutsu("MadaraMokuryu", "RINNEGAN_SPECIAL", "texMadaraRinneganSpecialIcon",
-                typeof(Mokuryu), 12f, "Weapon", InterruptPriority.PrioritySkill);
+                typeof(Mokuryu), MadaraStaticValues.dragonCooldown, "Weapon", InterruptPriority.PrioritySkill);
 
             perfectSwings = Stepped("MadaraPerfectBlades", "PERFECT_PRIMARY", "texMadaraPerfectPrimaryIcon", typeof(PerfectPrimary));
             bigMagatama = Jutsu("MadaraPerfectMagatama", "PERFECT_SECONDARY", "texMadaraPerfectSecondaryIcon",
-                typeof(PerfectMagatama), 6f, "Weapon", InterruptPriority.Skill);
+                typeof(PerfectMagatama), MadaraStaticValues.bigMagatamaCooldown, "Weapon", InterruptPriority.Skill);
             // Runs on the Body machine, unlike the rest, so it does not take the Weapon machine.
             wingLeap = Jutsu("MadaraPerfectWings", "PERFECT_UTILITY", "texMadaraPerfectUtilityIcon",
-                typeof(PerfectFlight), 10f, "Body", InterruptPriority.PrioritySkill);
+                typeof(PerfectFlight), MadaraStaticValues.flightCooldown, "Body", InterruptPriority.PrioritySkill);
             mountainCut = Jutsu("MadaraMountainCut", "PERFECT_SPECIAL", "texMadaraPerfectSpecialIcon",
-                typeof(MountainCut), 14f, "Weapon", InterruptPriority.PrioritySkill);
+                typeof(MountainCut), MadaraStaticValues.cutCooldown, "Weapon", InterruptPriority.PrioritySkill);
         }
 
         /// <summary>

@@ -12,8 +12,8 @@ namespace MadaraMod.Survivors.Madara {
 
         public override Sprite GetCurrentIcon(GenericSkill skillSlot) {
             // Unity's bool check rejects a missing icon or slot before characterBody is read. The
-            // 20 must match the texts.
-            if (doubleIcon && skillSlot && Dance.Count(skillSlot.characterBody) >= 20)
+            // texts show the same meteorSecondAt.
+            if (doubleIcon && skillSlot && Dance.Count(skillSlot.characterBody) >= MadaraStaticValues.meteorSecondAt)
                 return doubleIcon;
             return base.GetCurrentIcon(skillSlot);
         }

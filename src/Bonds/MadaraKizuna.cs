@@ -308,8 +308,8 @@ namespace MadaraMod.Survivors.Madara.Bonds
             if (!madara) return;
             TeamIndex team = KizunaKit.TeamOf(madara);
             // 4 × (1 + charge × 0.05): a charge of 10 gives 6 × Madara's damage.
-            float damage = 4f * (1f + charge * 0.05f);
-            float radius = 13f;
+            float damage = MadaraStaticValues.gaeshiGustDamage * (1f + charge * MadaraStaticValues.gaeshiChargeDamage);
+            float radius = MadaraStaticValues.gaeshiGustReach;
 
             foreach (CharacterBody haku in Kizuna.Partners(madara, "HakuBody"))
             {
@@ -332,7 +332,7 @@ namespace MadaraMod.Survivors.Madara.Bonds
                         attackerFiltering = AttackerFiltering.NeverHitSelf,
                         position = point + direction * (radius * 0.5f), radius = radius * 0.5f,
                         falloffModel = BlastAttack.FalloffModel.None,
-                        baseDamage = damage * madara.damage, baseForce = 0f, bonusForce = direction * 3600f + Vector3.up * 900f,
+                        baseDamage = damage * madara.damage, baseForce = 0f, bonusForce = direction * MadaraStaticValues.gaeshiGustForce + Vector3.up * 900f,
                         crit = madara.RollCrit(), damageType = new DamageTypeCombo(DamageType.Generic, DamageTypeExtended.Generic, DamageSource.Utility), procCoefficient = 1f
                     };
                     DamageAPI.AddModdedDamageType(blast, MadaraDamage.gust);

@@ -28,7 +28,7 @@ namespace MadaraMod.Survivors.Madara.Components
         {
             EffectComponent e = GetComponent<EffectComponent>();
             to = transform.position;
-            from = to + Vector3.up * 75f;
+            from = to + Vector3.up * MadaraStaticValues.meteorHeight;
             if (e && e.effectData != null)
             {
                 to = e.effectData.origin;

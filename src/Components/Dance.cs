@@ -42,7 +42,7 @@ namespace MadaraMod.Survivors.Madara.Components
 
             int before = Count(body);
             // The cap is 60: 58 plus 5 gives 60.
-            int after = Mathf.Min(60, before + amount);
+            int after = Mathf.Min(MadaraStaticValues.danceMax, before + amount);
             if (after > before)
                 body.SetBuffCount(MadaraBuffs.danceBuff.buffIndex, after);
             // This is refreshed even at the cap, so holding the cap postpones decay.
@@ -65,9 +65,9 @@ namespace MadaraMod.Survivors.Madara.Components
                     gone = gone ?? new List<CharacterBody>();
                     gone.Add(body);
                 }
-                else if (!(now - entry.Value < 3f) && Count(body) > 0)
+                else if (!(now - entry.Value < MadaraStaticValues.danceHold) && Count(body) > 0)
                 {
-                    if (!lastLoss.TryGetValue(body, out float lost) || !(now - lost < 1f))
+                    if (!lastLoss.TryGetValue(body, out float lost) || !(now - lost < MadaraStaticValues.danceDecay))
                     {
                         lastLoss[body] = now;
                         // Count is above zero here, so the result is never negative.
@@ -102,7 +102,7 @@ namespace MadaraMod.Survivors.Madara.Components
 
             float now = Time.fixedTime;
             (CharacterBody, HealthComponent) key = (attacker, report.victim);
-            if (lastGiven.TryGetValue(key, out float given) && now - given < 0.25f) return;
+            if (lastGiven.TryGetValue(key, out float given) && now - given < MadaraStaticValues.danceEnemyInterval) return;
             lastGiven[key] = now;
 
             Add(attacker, 1);
@@ -123,11 +123,11 @@ namespace MadaraMod.Survivors.Madara.Components
             {
                 (CharacterBody, HealthComponent) key = (body, enemy);
                 float now = Time.fixedTime;
-                if (lastGiven.TryGetValue(key, out float given) && now - given < 0.25f) return;
+                if (lastGiven.TryGetValue(key, out float given) && now - given < MadaraStaticValues.danceEnemyInterval) return;
                 lastGiven[key] = now;
             }
 
-            Add(body, 1);
+            Add(body, MadaraStaticValues.dancePerBlock);
             MadaraSusanoo.OnDanceGained(body);
         }
 
@@ -136,7 +136,7 @@ namespace MadaraMod.Survivors.Madara.Components
             List<(CharacterBody, HealthComponent)> stale = new List<(CharacterBody, HealthComponent)>();
             foreach (KeyValuePair<(CharacterBody, HealthComponent), float> entry in lastGiven)
             {
-                if (!entry.Key.Item1 || !entry.Key.Item2 || now - entry.Value >= 0.25f)
+                if (!entry.Key.Item1 || !entry.Key.Item2 || now - entry.Value >= MadaraStaticValues.danceEnemyInterval)
                     stale.Add(entry.Key);
             }
             foreach ((CharacterBody, HealthComponent) key in stale)
@@ -164,10 +164,10 @@ namespace MadaraMod.Survivors.Madara.Components
         private static void OnGetStatCoefficients(CharacterBody sender, RecalculateStatsAPI.StatHookEventArgs args)
         {
             if (sender && MadaraBuffs.gaeshiBuff && sender.HasBuff(MadaraBuffs.gaeshiBuff))
-                args.moveSpeedReductionMultAdd += 0.25f;
+                args.moveSpeedReductionMultAdd += MadaraStaticValues.gaeshiSlow;
 
             if (sender && MadaraBuffs.strideBuff && sender.HasBuff(MadaraBuffs.strideBuff))
-                args.moveSpeedMultAdd += 0.3f;
+                args.moveSpeedMultAdd += MadaraStaticValues.gaeshiStrideSpeed;
         }
     }
 
@@ -262,7 +262,7 @@ namespace MadaraMod.Survivors.Madara.Components
             }
 
             tilted = true;
-            Vector3 pivot = Vector3.up * 3.978f;
+            Vector3 pivot = Vector3.up * MadaraStaticValues.flightPivot;
             // The model turns about a point 3.978 above its base rather than about its feet.
             transform.SetPositionAndRotation(restPosition + restRotation * (pivot - current * pivot), restRotation * current);
         }
@@ -317,7 +317,7 @@ namespace MadaraMod.Survivors.Madara.Components
             // The pull speed is twelve times the gap to a spot 2.2 beyond both radii, capped at
             // 60. A gap of 3 gives 36 units/s.
             Vector3 pull = Vector3.ClampMagnitude(
-                (holder.corePosition + away * (holder.radius + body.radius + 2.2f) - body.corePosition) * 12f,
+                (holder.corePosition + away * (holder.radius + body.radius + MadaraStaticValues.grabHoldGap) - body.corePosition) * 12f,
                 pullSpeed);
 
             if (motor)

@@ -19,7 +19,7 @@ namespace MadaraMod.Survivors.Madara.Components
         // from the chest, on the aim, stopping short of wall: the screen grows from the caster
         public static Vector3 Start(Vector3 chest, Vector3 way)
         {
-            float room = 6f;
+            float room = MadaraStaticValues.fireScreenAhead;
             if (Physics.Raycast(chest, way, out RaycastHit hit, room + 1f, LayerIndex.world.mask, QueryTriggerInteraction.Ignore))
             {
                 // A wall 4 ahead puts the screen 3 out. It is never placed closer than 0.5 from
@@ -34,18 +34,18 @@ namespace MadaraMod.Survivors.Madara.Components
         {
             const float deadline = 0.15f * 2f;
             // Both branches come to 24 per second: 0.5 seconds gives 12.
-            return age < deadline ? 24f * age : 24f * (1f * deadline + (age - deadline));
+            return age < deadline ? MadaraStaticValues.fireSpeed * age : MadaraStaticValues.fireSpeed * (1f * deadline + (age - deadline));
         }
 
         // how far the screen can travel before it meets the world, up to 32
         public static float Travel(Vector3 from, Vector3 way)
         {
-            if (Physics.Raycast(from, way, out RaycastHit hit, 32f, LayerIndex.world.mask, QueryTriggerInteraction.Ignore))
+            if (Physics.Raycast(from, way, out RaycastHit hit, MadaraStaticValues.fireRange, LayerIndex.world.mask, QueryTriggerInteraction.Ignore))
             {
                 // Stops 0.5 short of the hit, but never less than 0.5 in all.
                 return Mathf.Max(0.5f, hit.distance - 0.5f);
             }
-            return 32f;
+            return MadaraStaticValues.fireRange;
         }
     }
 
@@ -61,7 +61,7 @@ namespace MadaraMod.Survivors.Madara.Components
         private void Start()
         {
             from = transform.position;
-            to = from + transform.forward * 32f;
+            to = from + transform.forward * MadaraStaticValues.fireRange;
             EffectComponent effect = GetComponent<EffectComponent>();
             if (effect && effect.effectData != null)
             {
@@ -121,7 +121,7 @@ namespace MadaraMod.Survivors.Madara.Components
             boxObj.transform.SetParent(root.transform, false);
             // The box centre is raised 2.5 so the 6-tall box sits on the ground at the root.
             boxObj.transform.localPosition = new Vector3(0f, 2.5f, 0f);
-            boxObj.transform.localScale = new Vector3(14f, 6f, 3f);
+            boxObj.transform.localScale = new Vector3(MadaraStaticValues.fireWidth, MadaraStaticValues.fireHeight, MadaraStaticValues.fireDepth);
             HitBox hitBox = boxObj.AddComponent<HitBox>();
             HitBoxGroup hitBoxGroup = root.AddComponent<HitBoxGroup>();
             hitBoxGroup.groupName = "MadaraFireWall";
@@ -170,10 +170,10 @@ namespace MadaraMod.Survivors.Madara.Components
             group.groupName = "MadaraFireScreen";
             // All three boxes share the root's centre. Only the first is named "Hitbox", so it is
             // the one FixedUpdate finds and Touch samples.
-            group.hitBoxes = new[] { Box("Hitbox", 20f, 6.6000004f), Box("HitboxMiddle", 16f, 9.6f), Box("HitboxTall", 10f, 12f) };
+            group.hitBoxes = new[] { Box("Hitbox", MadaraStaticValues.fireScreenWidth, 6.6000004f), Box("HitboxMiddle", 16f, 9.6f), Box("HitboxTall", 10f, MadaraStaticValues.fireScreenHeight) };
 
             // Matches Spread(0) so the hitbox and the screen effect open together.
-            root.transform.localScale = Vector3.one * 0.12f;
+            root.transform.localScale = Vector3.one * MadaraStaticValues.fireScreenBorn;
             FireWallSweep sweep = root.AddComponent<FireWallSweep>();
             sweep.owner = owner;
             sweep.direction = facing * Vector3.forward;
@@ -197,9 +197,9 @@ namespace MadaraMod.Survivors.Madara.Components
         // the screen opens from 0.12 to full size, easing out over its first 0.3 seconds
         public static float Spread(float age)
         {
-            float k = Mathf.Clamp01(age / 0.3f);
+            float k = Mathf.Clamp01(age / MadaraStaticValues.fireScreenSpread);
             // Ease-out: at 0.15 seconds k is 0.5, giving 0.12 + 0.88 × 0.75 = 0.78.
-            return Mathf.Lerp(0.12f, 1f, 1f - (1f - k) * (1f - k));
+            return Mathf.Lerp(MadaraStaticValues.fireScreenBorn, 1f, 1f - (1f - k) * (1f - k));
         }
 
         private void FixedUpdate()
@@ -221,12 +221,12 @@ namespace MadaraMod.Survivors.Madara.Components
             {
                 // 24 per second. A free wall keeps its aim; otherwise it steps along the ground.
                 transform.position = free
-                    ? transform.position + direction * (24f * Time.fixedDeltaTime)
-                    : GroundPath.Step(transform.position, direction, 24f * Time.fixedDeltaTime);
+                    ? transform.position + direction * (MadaraStaticValues.fireSpeed * Time.fixedDeltaTime)
+                    : GroundPath.Step(transform.position, direction, MadaraStaticValues.fireSpeed * Time.fixedDeltaTime);
             }
             if (!box) { box = transform.Find("Hitbox"); }
             // The wall widens 5.28 per second: from 14 to about 21 by the end of its lifetime.
-            if (box && !screen) { box.localScale = new Vector3(14f + 5.2799997f * age, 6f, 3f); }
+            if (box && !screen) { box.localScale = new Vector3(MadaraStaticValues.fireWidth + 5.2799997f * age, MadaraStaticValues.fireHeight, MadaraStaticValues.fireDepth); }
 
             // An exception from Fire ends the sweep rather than repeating every tick.
             try { attack.Fire(); }

@@ -75,8 +75,8 @@ namespace MadaraMod.Survivors.Madara.Components
             age += Time.deltaTime;
             // At pace 1 this matches FireWallSweep's 24 per second.
             transform.position = free
-                ? transform.position + direction * (24f * pace * Time.deltaTime)
-                : GroundPath.Step(transform.position, direction, 24f * pace * Time.deltaTime);
+                ? transform.position + direction * (MadaraStaticValues.fireSpeed * pace * Time.deltaTime)
+                : GroundPath.Step(transform.position, direction, MadaraStaticValues.fireSpeed * pace * Time.deltaTime);
 
             if (age < lifetime) { return; }
 

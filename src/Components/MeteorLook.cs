@@ -19,7 +19,7 @@ namespace MadaraMod.Survivors.Madara.Components
             to = transform.position;
             // with no effect data the stone starts 75 units straight above where the effect was
             // placed
-            from = to + Vector3.up * 75f;
+            from = to + Vector3.up * MadaraStaticValues.meteorHeight;
             var scale = 1f;
             if (effect && effect.effectData != null)
             {

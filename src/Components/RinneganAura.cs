@@ -22,8 +22,8 @@ namespace MadaraMod.Survivors.Madara.Components
                 // Dividing by the parent's world scale cancels it, so the aura is 1.17 in world
                 // units at any model scale. The 0.001 floor keeps a zero scale from dividing by
                 // zero.
-                aura.transform.localScale = new Vector3(1.17f / Mathf.Max(0.001f, scale.x),
-                    1.17f / Mathf.Max(0.001f, scale.y), 1.17f / Mathf.Max(0.001f, scale.z));
+                aura.transform.localScale = new Vector3(MadaraStaticValues.modelScale / Mathf.Max(0.001f, scale.x),
+                    MadaraStaticValues.modelScale / Mathf.Max(0.001f, scale.y), MadaraStaticValues.modelScale / Mathf.Max(0.001f, scale.z));
                 CharacterModel model = GetComponent<CharacterModel>();
                 if (OthersDim.ForOthers(model ? model.body : null)) OthersDim.Soften(aura);
                 return;

@@ -168,7 +168,7 @@ namespace MadaraMod.Survivors.Madara.Components
             var parentScale = ribs.transform.parent ? ribs.transform.parent.lossyScale : Vector3.one;
             // dividing by the parent's world scale keeps the cage at 1.17, e.g. a parent scaled 2
             // gives a local scale of 0.585
-            ribs.transform.localScale = new Vector3(1.17f / parentScale.x, 1.17f / parentScale.y, 1.17f / parentScale.z);
+            ribs.transform.localScale = new Vector3(MadaraStaticValues.modelScale / parentScale.x, MadaraStaticValues.modelScale / parentScale.y, MadaraStaticValues.modelScale / parentScale.z);
             //just above the pelvis
             ribs.transform.localPosition = new Vector3(0f, ribLift / Mathf.Max(0.01f, parentScale.y), 0f);
             ribs.transform.localRotation = Quaternion.identity;

@@ -73,7 +73,7 @@ namespace MadaraMod.Survivors.Madara.Components
             }
 
             GameObject copy = Object.Instantiate(prefab, body.footPosition, model.rotation);
-            copy.transform.localScale = prefab.transform.localScale * 1.17f;
+            copy.transform.localScale = prefab.transform.localScale * MadaraStaticValues.modelScale;
             // world position and scale are kept, so the 1.17 holds in world space under the model.
             copy.transform.SetParent(model, true);
             SusanooPieces piece = copy.AddComponent<SusanooPieces>();

@@ -335,7 +335,7 @@ namespace MadaraMod.Survivors.Madara.Components
                 size = Mathf.Clamp(Mathf.Min(biggest * 0.72f / hisHeight, smallest * 0.8f / hisDepth), 0.12f, 0.7f);
                 toHead = itsHead.TransformPoint(headMiddle);
             }
-            else toHead = itsHead.position + (itsHead.position - itsNeck.position).normalized * 0.35f * 1.17f;
+            else toHead = itsHead.position + (itsHead.position - itsNeck.position).normalized * 0.35f * MadaraStaticValues.modelScale;
             float scale = Mathf.Lerp(1f, size, weight);
             center.localScale = Vector3.one * scale;
 
@@ -546,10 +546,10 @@ namespace MadaraMod.Survivors.Madara.Components
             if (stopped) return;
             age += Time.deltaTime;
             // only on the frame whose age crosses that time.
-            if (age * 140f >= bladeShownAfter && age - Time.deltaTime < bladeShownAfter / 140f) ShowBlades(true);
+            if (age * MadaraStaticValues.cutSpeed >= bladeShownAfter && age - Time.deltaTime < bladeShownAfter / MadaraStaticValues.cutSpeed) ShowBlades(true);
             // how far this frame is left to go, out of the travel time that's left
             float step = Mathf.Min(Time.deltaTime, Mathf.Max(0, travel - (age - Time.deltaTime)));
-            transform.position = GroundPath.Step(transform.position, direction, 140f * step);
+            transform.position = GroundPath.Step(transform.position, direction, MadaraStaticValues.cutSpeed * step);
             if (age < travel) return;
             stopped = true;
             // only looping systems are stopped; the others end by themselves.

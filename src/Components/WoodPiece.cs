@@ -31,7 +31,7 @@ namespace MadaraMod.Survivors.Madara.Components
                 if (e.effectData.genericFloat > 0f) speed = e.effectData.genericFloat;
                 if (e.effectData.scale > 0f) scale = e.effectData.scale;
             }
-            size = Vector3.one * (1.17f * scale);
+            size = Vector3.one * (MadaraStaticValues.modelScale * scale);
             transform.localScale = size;
             start = transform.position;
             Animator a = GetComponent<Animator>();
@@ -58,7 +58,7 @@ namespace MadaraMod.Survivors.Madara.Components
             // The drop is quadratic, slow then fast. At the end the piece is sinkDepth * 1.17
             // lower (8.19 m at defaults, whatever the scale) and at 65% of its size.
             float crush = t * t;
-            transform.position = start - Vector3.up * (sinkDepth * 1.17f * crush);
+            transform.position = start - Vector3.up * (sinkDepth * MadaraStaticValues.modelScale * crush);
             transform.localScale = size * (1f - 0.35f * crush);
         }
     }

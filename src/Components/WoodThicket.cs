@@ -41,7 +41,7 @@ namespace MadaraMod.Survivors.Madara.Components
 
         private void Apply()
         {
-            float size = 1.17f * scale;
+            float size = MadaraStaticValues.modelScale * scale;
             float up = Mathf.Clamp01(age / growTime);
             // Cubic ease-out, so at up = 0.5 rise is already 0.875.
             float rise = up < 1f ? 1f - (1f - up) * (1f - up) * (1f - up) : 1f;

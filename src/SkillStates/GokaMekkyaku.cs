@@ -24,7 +24,7 @@ namespace MadaraMod.Survivors.Madara.SkillStates
         {
             base.OnEnter();
             // Scales with attack speed. At 2.0 the fire leaves after 0.21 s.
-            sealTime = 0.42f / attackSpeedStat;   // the hands come together before the fire leaves them
+            sealTime = MadaraStaticValues.fireSealTime / attackSpeedStat;   // the hands come together before the fire leaves them
 
             // The clip is stretched so its lead-in ends with the seal. At attack speed 1 that is
             // 0.42 / (13/16) ≈ 0.52 s.
@@ -48,7 +48,7 @@ namespace MadaraMod.Survivors.Madara.SkillStates
                 // first wave is not counted in waves.
                 if (isAuthority) FireWave(true);
                 // Follow-up waves come every 0.25 s at attack speed 1, four a second.
-                nextWave = fixedAge + 0.25f / attackSpeedStat;   // waves run straight on from the first
+                nextWave = fixedAge + MadaraStaticValues.fireWaveInterval / attackSpeedStat;   // waves run straight on from the first
             }
 
             if (!blowing || !isAuthority) return;
@@ -58,15 +58,15 @@ namespace MadaraMod.Survivors.Madara.SkillStates
             if (!released && (!inputBank || !inputBank.skill2.down)) released = true;
 
             // Keeps going for as long as the button is held, up to six more waves.
-            if (!released && waves < 6 && fixedAge >= nextWave)
+            if (!released && waves < MadaraStaticValues.fireExtraWaves && fixedAge >= nextWave)
             {
                 FireWave(false);
-                nextWave = fixedAge + 0.25f / attackSpeedStat;
+                nextWave = fixedAge + MadaraStaticValues.fireWaveInterval / attackSpeedStat;
             }
 
             // nextWave minus one interval is when the last wave went out, so the state ends 0.2 s
             // after it. Let go straight away at attack speed 1 and that is at 0.42 + 0.2 = 0.62 s.
-            if ((released || waves >= 6) && fixedAge >= (nextWave - 0.25f / attackSpeedStat) + 0.2f)
+            if ((released || waves >= MadaraStaticValues.fireExtraWaves) && fixedAge >= (nextWave - MadaraStaticValues.fireWaveInterval / attackSpeedStat) + 0.2f)
                 outer.SetNextStateToMain();
         }
 
@@ -83,12 +83,12 @@ namespace MadaraMod.Survivors.Madara.SkillStates
             if (characterDirection) characterDirection.forward = bearing;
 
             // The opening wave hits for 5.5× damage, each follow-up for 1.3×.
-            float hit = first ? 5.5f : 1.3f;
+            float hit = first ? MadaraStaticValues.fireDamage : MadaraStaticValues.fireExtraDamage;
             bool airborne = characterMotor && !characterMotor.isGrounded;
 
             // Aimed up, or fired in the air, the breath goes out along the aim
             // as a screen of fire instead.
-            if (aim.y > 0.26f || airborne)
+            if (aim.y > MadaraStaticValues.fireAloftPitch || airborne)
             {
                 Vector3 dir = aim.normalized;
                 Quaternion facing = FireScreen.Facing(dir, bearing);
@@ -126,20 +126,20 @@ namespace MadaraMod.Survivors.Madara.SkillStates
             if (MadaraAssets.fireTongueEffect)
             {
                 Vector3 across = Vector3.Cross(Vector3.up, direction).normalized;
-                for (int i = 0; i < 6; i++)
+                for (int i = 0; i < MadaraStaticValues.fireTongues; i++)
                 {
                     // Six points spaced 7/3 apart, centred on the start: from -5.83 to +5.83,
                     // about 11.7 units wide.
                     float lateral = (i - 2.5f) * (7f / 3f);
                     // Points alternate 1.4 forward and back. Odd waves also shift back by 0.7, so
                     // back-to-back waves stagger.
-                    float along = (i % 2 == 0 ? 1f : -1f) * 1.4f + (waves % 2 == 1 ? -1.4f : 0f) * 0.5f;
+                    float along = (i % 2 == 0 ? 1f : -1f) * MadaraStaticValues.fireStagger + (waves % 2 == 1 ? -MadaraStaticValues.fireStagger : 0f) * 0.5f;
                     Vector3 point = start + across * lateral + direction * along;
                     // In the air the points keep their own height instead of
                     // being set down on the ground.
                     if (!free) point.y = GroundPath.GroundY(point);
                     // Fans the tongues out 2.6° per step, ±6.5° at the edges.
-                    Quaternion spread = Quaternion.AngleAxis((i - 2.5f) * 2.6f, Vector3.up);
+                    Quaternion spread = Quaternion.AngleAxis((i - 2.5f) * MadaraStaticValues.fireFan, Vector3.up);
                     EffectManager.SpawnEffect(MadaraAssets.fireTongueEffect, new EffectData
                     {
                         origin = point,

@@ -21,9 +21,9 @@ namespace MadaraMod.Survivors.Madara.SkillStates
             air = characterMotor && !characterMotor.isGrounded;
             // Only attack speed above 1 shortens the cast: the divisor is 0.5×speed + 0.5, floored
             // at 1. At speed 3 it is 2, so the ground cast drops from 1.2 s to 0.6 s.
-            duration = (air ? 1.05f : 1.20f) / Mathf.Max(1f, attackSpeedStat * 0.5f + 0.5f);
+            duration = (air ? MadaraStaticValues.goryukaAirDuration : MadaraStaticValues.goryukaDuration) / Mathf.Max(1f, attackSpeedStat * 0.5f + 0.5f);
             // The blast leaves 42% of the way through the cast, whatever the duration.
-            fireAt = duration * 0.42f;
+            fireAt = duration * MadaraStaticValues.goryukaShare;
             PlayCrossfade("FullBody, Override", air ? "FireDragonAir" : "FireDragon", "Roll.playbackRate", duration, 0.05f);
             StartAimMode(duration + 0.3f);
             Components.MadaraVoice.Call(gameObject, MadaraVoiceLines.Fire);
@@ -55,9 +55,9 @@ namespace MadaraMod.Survivors.Madara.SkillStates
         void Blow()
         {
             Ray aim = GetAimRay();
-            HurtBox under = Components.Targets.UnderCrosshair(gameObject, GetTeam(), aim, 70f, 20f);
+            HurtBox under = Components.Targets.UnderCrosshair(gameObject, GetTeam(), aim, MadaraStaticValues.goryukaRange, 20f);
             CharacterBody prey = under && under.healthComponent ? under.healthComponent.body : null;
-            Vector3 landing = prey ? prey.footPosition : Components.Targets.Ground(Components.Targets.AimPoint(gameObject, aim, 70f));
+            Vector3 landing = prey ? prey.footPosition : Components.Targets.Ground(Components.Targets.AimPoint(gameObject, aim, MadaraStaticValues.goryukaRange));
             Transform mouth = FindModelChild("MouthPoint");
             Vector3 origin = mouth ? mouth.position : characterBody.corePosition + Vector3.up * 0.5f;
             Vector3 flat = new Vector3(aim.direction.x, 0f, aim.direction.z);
@@ -66,16 +66,16 @@ namespace MadaraMod.Survivors.Madara.SkillStates
             flat = flat.sqrMagnitude > 0.0001f ? flat.normalized : transform.forward;
             origin += flat * 1.5f;
             // Travel time assumes 60 units/s, clamped to 0.3–1.2 s. A 30-unit throw takes 0.5 s.
-            float time = Mathf.Clamp(Vector3.Distance(origin, landing) / 60f, 0.3f, 1.2f);
-            Fly(origin, landing, time, 2.4f);
+            float time = Mathf.Clamp(Vector3.Distance(origin, landing) / MadaraStaticValues.goryukaSpeed, 0.3f, 1.2f);
+            Fly(origin, landing, time, MadaraStaticValues.goryukaBallSize);
             // Everything the delayed callbacks need is copied to locals now, because the state may
             // have exited when they run. Crit is rolled once and shared by the impact and every
             // pillar.
             GameObject self = gameObject;
             TeamIndex team = GetTeam();
             bool crit = RollCrit();
-            float damage = 4.5f * damageStat;
-            float pillar = 1.6f * damageStat;
+            float damage = MadaraStaticValues.goryukaDamage * damageStat;
+            float pillar = MadaraStaticValues.goryukaPillarDamage * damageStat;
             // The pillars sit 120° apart from a random start, each jittered ±20°. Each is 7.5 ×
             // 0.8–1.15 (6 to about 8.6) units out, dropped to ground from 4 units up.
             float startAngle = Random.Range(0f, 120f);
@@ -83,7 +83,7 @@ namespace MadaraMod.Survivors.Madara.SkillStates
             for (int i = 0; i < 3; i++)
             {
                 Vector3 d = Quaternion.AngleAxis(startAngle + i * 120f + Random.Range(-20f, 20f), Vector3.up) * flat;
-                spots[i] = Components.Targets.Ground(landing + d * (7.5f * Random.Range(0.8f, 1.15f)) + Vector3.up * 4f, 12f);
+                spots[i] = Components.Targets.Ground(landing + d * (MadaraStaticValues.goryukaScatter * Random.Range(0.8f, 1.15f)) + Vector3.up * 4f, 12f);
             }
             Later.Do(time, delegate
             {
@@ -91,7 +91,7 @@ namespace MadaraMod.Survivors.Madara.SkillStates
                 // The impact follows the target only if it is still alive and within 8 units of
                 // the planned landing. Otherwise it hits the landing point.
                 Vector3 point = prey && prey.healthComponent && prey.healthComponent.alive && Vector3.Distance(prey.footPosition, landing) < 8f ? prey.footPosition : landing;
-                Burn(self, team, point + Vector3.up, 9f, damage, crit, 1800f);
+                Burn(self, team, point + Vector3.up, MadaraStaticValues.goryukaRadius, damage, crit, 1800f);
                 if (MadaraAssets.meteorImpactEffect)
                     EffectManager.SpawnEffect(MadaraAssets.meteorImpactEffect, new EffectData { origin = point, scale = 9f * 0.55f }, true);
                 Util.PlaySound(MadaraSounds.meteorImpact, self);
@@ -105,7 +105,7 @@ namespace MadaraMod.Survivors.Madara.SkillStates
                     Later.Do(0.45f, delegate
                     {
                         if (!self) return;
-                        Burn(self, team, spot + Vector3.up * 1.5f, 5f, pillar, crit, 1200f);
+                        Burn(self, team, spot + Vector3.up * 1.5f, MadaraStaticValues.goryukaPillarRadius, pillar, crit, 1200f);
                         if (MadaraAssets.firePillar)
                             EffectManager.SpawnEffect(MadaraAssets.firePillar, new EffectData { origin = spot, rotation = Quaternion.identity, scale = 1.5f }, true);
                     });

@@ -30,12 +30,12 @@ namespace MadaraMod.Survivors.Madara.SkillStates
             state = MadaraAnimator.AirSwingStates[step];
             windowStarts = starts[step];
             windowEnds = ends[step];
-            windowDamage = new float[] { 2.5f };
+            windowDamage = new float[] { MadaraStaticValues.airSwingDamage };
             procCoefficient = 1f;
             // No push and no bonus force, so an airborne target stays where the swing finds it.
             pushForce = 0f;
             bonusForce = Vector3.zero;
-            baseDuration = 0.50f;
+            baseDuration = MadaraStaticValues.airSwingDuration;
             earlyExitPercentTime = 0.65f;
             hitStopDuration = 0.05f;
             attackRecoil = 0.5f;

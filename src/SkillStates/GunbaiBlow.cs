@@ -148,22 +148,22 @@ namespace MadaraMod.Survivors.Madara.SkillStates
             direction = direction.sqrMagnitude > 0.0001f ? direction.normalized : Vector3.forward;
             bool straight = false;
             // An aim y above 0.26 is roughly 15° above level.
-            if (body.inputBank && body.inputBank.GetAimRay().direction.y > 0.26f)
+            if (body.inputBank && body.inputBank.GetAimRay().direction.y > MadaraStaticValues.gustAloftPitch)
             {
                 // Skyward: the push follows their aim, so it can be thrown straight up. Twice the reach too.
                 straight = true;
                 direction = body.inputBank.GetAimRay().direction.normalized;
-                reach *= 2f;
+                reach *= MadaraStaticValues.gustAloftReach;
             }
             bool signature = source == DamageSource.Utility;
             if (signature)
             {
                 // At charge 25: damage ×2.25, reach ×1.325, force ×1.5, and the stun below starts.
-                coefficient *= 1f + charge * 0.05f;
-                reach *= 1f + charge * 0.013f;
-                force *= 1f + charge * 0.02f;
+                coefficient *= 1f + charge * MadaraStaticValues.gaeshiChargeDamage;
+                reach *= 1f + charge * MadaraStaticValues.gaeshiChargeReach;
+                force *= 1f + charge * MadaraStaticValues.gaeshiChargeForce;
             }
-            bool deep = signature && charge >= 25;
+            bool deep = signature && charge >= MadaraStaticValues.gaeshiChargeStun;
             BlastAttack attack = new BlastAttack
             {
                 attacker = body.gameObject,

@@ -90,14 +90,14 @@ namespace MadaraMod.Survivors.Madara.SkillStates
 
             // direction is unit length, so the dive always travels at 46 units a second along the
             // slope.
-            characterMotor.velocity = direction * 46f;
+            characterMotor.velocity = direction * MadaraStaticValues.diveSpeed;
 
             // && binds before ||. Ground contact counts only after 0.25 s, so a dive started from
             // the ground is not ended by the floor it left. At 1.6 s it detonates wherever it is,
             // even in mid-air.
             if (touched && fixedAge > 0.25f ||
                 Targets.EnemyNear(gameObject, GetTeam(), characterBody.footPosition, contactRadius) ||
-                fixedAge > 1.6f)
+                fixedAge > MadaraStaticValues.diveMaxDuration)
                 Land();
         }
 
@@ -114,9 +114,9 @@ namespace MadaraMod.Survivors.Madara.SkillStates
                 teamIndex = GetTeam(),
                 attackerFiltering = AttackerFiltering.NeverHitSelf,
                 position = spot + Vector3.up * 0.5f,
-                radius = 7f,
+                radius = MadaraStaticValues.diveRadius,
                 falloffModel = BlastAttack.FalloffModel.None,
-                baseDamage = 6.5f * damageStat,
+                baseDamage = MadaraStaticValues.diveDamage * damageStat,
                 baseForce = 1500f,
                 bonusForce = Vector3.up * 900f,
                 crit = RollCrit(),

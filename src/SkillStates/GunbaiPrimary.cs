@@ -37,7 +37,7 @@ namespace MadaraMod.Survivors.Madara.SkillStates
             }
             AirChain chain = AirChain.Get(gameObject);
             // One dive per air chain: once spent, later presses in the air give air swings.
-            if (!chain.spent && AirChain.LookingDown(GetAimRay().direction, 40f))
+            if (!chain.spent && AirChain.LookingDown(GetAimRay().direction, MadaraStaticValues.diveAimAngle))
             {
                 chain.spent = true;
                 EntityStateMachine bodyMachine = EntityStateMachine.FindByCustomName(gameObject, "Body");

@@ -121,7 +121,7 @@ namespace MadaraMod.Survivors.Madara.SkillStates
             if (step == 3 && !gusted && stopwatch >= duration * gustAt)
             {
                 gusted = true;
-                Gust(this, 2f, 11f, 2400f, DamageSource.Primary);
+                Gust(this, MadaraStaticValues.gustDamage, MadaraStaticValues.gustReach, MadaraStaticValues.gustForce, DamageSource.Primary);
             }
             if (lunge == Vector3.zero || inHitPause || !base.characterMotor || !base.characterMotor.isGrounded || lunged >= 1f)
             {

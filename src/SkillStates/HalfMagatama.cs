@@ -11,11 +11,11 @@ namespace MadaraMod.Survivors.Madara.SkillStates
         {
             // Fields come before base.OnEnter, which reads duration. Attack speed counts at half
             // strength with a floor of 1.
-            duration = 1.15f / Mathf.Max(1f, attackSpeedStat * 0.5f + 0.5f);
-            share = 0.42f;
-            count = 5;
-            damage = 6f;
-            radius = 6f;
+            duration = MadaraStaticValues.magatamaDuration / Mathf.Max(1f, attackSpeedStat * 0.5f + 0.5f);
+            share = MadaraStaticValues.magatamaShare;
+            count = MadaraStaticValues.magatamaCount;
+            damage = MadaraStaticValues.magatamaDamage;
+            radius = MadaraStaticValues.magatamaRadius;
             size = 2f * 0.5f;
             base.OnEnter();
             PlayCrossfade("FullBody, Override", "HalfMagatama", "Roll.playbackRate", duration, 0.05f);

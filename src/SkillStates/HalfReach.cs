@@ -18,7 +18,7 @@ namespace MadaraMod.Survivors.Madara.SkillStates
         {
             base.OnEnter();
             // Swing length scales fully with attack speed: 0.9 s at 1, 0.45 s at 2.
-            duration = 0.9f / attackSpeedStat;
+            duration = MadaraStaticValues.halfReachDuration / attackSpeedStat;
             PlayCrossfade("FullBody, Override", "HalfReach", "Roll.playbackRate", duration, 0.05f);
             // The rate stretches the piece clip to the swing, so duration * rate always comes out
             // to 28/30 whatever the attack speed.
@@ -37,7 +37,7 @@ namespace MadaraMod.Survivors.Madara.SkillStates
                     attacker = gameObject,
                     inflictor = gameObject,
                     teamIndex = GetTeam(),
-                    damage = 9f * damageStat,
+                    damage = MadaraStaticValues.halfReachDamage * damageStat,
                     procCoefficient = 1f,
                     hitEffectPrefab = MadaraAssets.hitEffect,
                     pushAwayForce = 1500f,
@@ -57,7 +57,7 @@ namespace MadaraMod.Survivors.Madara.SkillStates
 
             // The blow lands once, at 40% of the swing. The sound plays on every client, but
             // damage and the sweep stay with the authority.
-            if (!fired && fixedAge >= duration * 0.4f)
+            if (!fired && fixedAge >= duration * MadaraStaticValues.halfReachHitShare)
             {
                 fired = true;
                 Util.PlaySound(MadaraSounds.perfectSwing, gameObject);
@@ -89,7 +89,7 @@ namespace MadaraMod.Survivors.Madara.SkillStates
 
             // Aim pitch is limited to 25° down and 80° up. It is negated because a positive turn
             // about Cross(up, horizontal) tips the vector downward.
-            float pitch = -Mathf.Clamp(Mathf.Asin(Mathf.Clamp(aim.normalized.y, -1f, 1f)) * Mathf.Rad2Deg, -25f, 80f);
+            float pitch = -Mathf.Clamp(Mathf.Asin(Mathf.Clamp(aim.normalized.y, -1f, 1f)) * Mathf.Rad2Deg, -25f, MadaraStaticValues.halfFlightMaxPitch);
             Vector3 up = Quaternion.AngleAxis(pitch, Vector3.Cross(Vector3.up, horizontal)) * horizontal;
 
             // The sweep starts 12.8 units ahead (40 * 0.32) and reaches 34 units (40 * 0.85). A
@@ -101,9 +101,9 @@ namespace MadaraMod.Survivors.Madara.SkillStates
                 reach = Mathf.Max(2f, wall.distance);
             points.Add(start + up * reach);
 
-            float blast = 5f * damageStat;
+            float blast = MadaraStaticValues.halfFlightDamage * damageStat;
             bool crit = RollCrit();
-            CutSweep.Along(gameObject, points, blast, crit, GetTeam(), 75f, 6f, 6f, DamageSource.Secondary);
+            CutSweep.Along(gameObject, points, blast, crit, GetTeam(), MadaraStaticValues.halfFlightSpeed, 6f, 6f, DamageSource.Secondary);
 
             GameObject owner = gameObject;
             Quaternion facing = Util.QuaternionSafeLookRotation(up);
@@ -114,7 +114,7 @@ namespace MadaraMod.Survivors.Madara.SkillStates
                 Vector3 position = start + up * distance;
                 // Even and odd slashes roll +18° and -18° in turn, giving a zigzag.
                 int index = Mathf.RoundToInt(distance / 5f);
-                Later.Do(distance / 75f, () =>
+                Later.Do(distance / MadaraStaticValues.halfFlightSpeed, () =>
                 {
                     // The owner is captured so that slashes due after the character is gone are
                     // skipped.

@@ -140,7 +140,7 @@ namespace MadaraMod.Survivors.Madara.SkillStates
             {
                 // Only a downward aim is used, up to 70°: aiming 30° down tilts the facing 30°
                 // down, and aiming up leaves it level.
-                float pitch = Mathf.Clamp(Mathf.Asin(Mathf.Clamp(aim.direction.normalized.y, -1f, 1f)) * Mathf.Rad2Deg, -70f, 0f);
+                float pitch = Mathf.Clamp(Mathf.Asin(Mathf.Clamp(aim.direction.normalized.y, -1f, 1f)) * Mathf.Rad2Deg, -MadaraStaticValues.woodAirMaxDive, 0f);
                 facing = Quaternion.AngleAxis(-pitch, Vector3.Cross(Vector3.up, flat)) * flat;
             }
             if (characterDirection)
@@ -164,7 +164,7 @@ namespace MadaraMod.Survivors.Madara.SkillStates
             // Playback speed from the clip length at 30 frames a second.
             float speed = clipFrames / 30f / Mathf.Max(0.05f, duration);
             Quaternion turn = RoR2.Util.QuaternionSafeLookRotation(facing);
-            Vector3 origin = characterBody.footPosition + flat * 3.5f;
+            Vector3 origin = characterBody.footPosition + flat * MadaraStaticValues.woodAhead;
             if (air || step == 0)
             {
                 Wood(MadaraAssets.woodRoot, origin, turn, 0u, speed);
@@ -188,10 +188,10 @@ namespace MadaraMod.Survivors.Madara.SkillStates
         Vector3 SpikeOrigin(Ray aim, Quaternion turn)
         {
             HurtBox target = Targets.UnderCrosshair(gameObject, GetTeam(), aim,
-                30f, 12f, true);
+                MadaraStaticValues.spikeRange, MadaraStaticValues.spikeAngle, true);
             Vector3 toHit = target && target.healthComponent
                 ? target.healthComponent.body.footPosition
-                : base.characterBody.footPosition + facing * 6f;
+                : base.characterBody.footPosition + facing * MadaraStaticValues.spikeAhead;
             spikePoint = Targets.Ground(toHit, 30f);
 
             // The ground search can stop on a ledge above a target standing lower, so the target's
@@ -201,7 +201,7 @@ namespace MadaraMod.Survivors.Madara.SkillStates
                 spikePoint = target.healthComponent.body.footPosition;
             }
 
-            Vector3 hand = new Vector3(-0.6f, 0f, 2.4f) * 1.17f;
+            Vector3 hand = new Vector3(-0.6f, 0f, 2.4f) * MadaraStaticValues.modelScale;
             // The hand offset, about (−0.70, 0, 2.81) in the effect's own frame, is turned and
             // subtracted so the hand sits on the spike point.
             return spikePoint - turn * hand;
@@ -274,23 +274,23 @@ namespace MadaraMod.Survivors.Madara.SkillStates
 
             if (air)
             {
-                Line(origin + Vector3.up * 0.5f, facing, length: 20f
+                Line(origin + Vector3.up * 0.5f, facing, length: MadaraStaticValues.woodAirLength
                 , damage: damage, crit: crit,time: time);
                 return;
             }
             switch (step)
             {
                 case 0:
-                    Line(origin + Vector3.up * 1f, facing, length: 24f, damage: damage,
+                    Line(origin + Vector3.up * 1f, facing, length: MadaraStaticValues.rootLength, damage: damage,
                         crit: crit, time: time);
                     break;
 
                 case 1:
-                    Line(origin + Vector3.up * 1f, facing, length: 19.5f, damage: damage,
+                    Line(origin + Vector3.up * 1f, facing, length: MadaraStaticValues.rootLength2, damage: damage,
                         crit: crit, time: time);
                     // A second, shorter branch to the side.
                     Vector3 fork = Quaternion.AngleAxis(-16f, Vector3.up) * facing;
-                    Line(origin + Vector3.up * 1f, fork, length: 13f, damage: damage, crit: crit,
+                    Line(origin + Vector3.up * 1f, fork, length: MadaraStaticValues.branchLength, damage: damage, crit: crit,
                         time: time * 0.5f);
                     break;
 
@@ -302,11 +302,11 @@ namespace MadaraMod.Survivors.Madara.SkillStates
                         teamIndex = GetTeam(),
                         attackerFiltering = AttackerFiltering.NeverHitSelf,
                         position = spikePoint + Vector3.up * 1.5f,
-                        radius = 4.5f,
+                        radius = MadaraStaticValues.spikeRadius,
                         falloffModel = BlastAttack.FalloffModel.None,
                         baseDamage = damage,
                         baseForce = 0f,
-                        bonusForce = Vector3.up * 2600f,
+                        bonusForce = Vector3.up * MadaraStaticValues.spikeLift,
                         crit = crit,
                         damageType = new DamageTypeCombo(DamageType.Generic, DamageTypeExtended.Generic,
                             DamageSource.Primary),
@@ -330,9 +330,9 @@ namespace MadaraMod.Survivors.Madara.SkillStates
                     {
                         EffectManager.SpawnEffect(MadaraAssets.woodThicket, new EffectData
                         {
-                            origin = origin + facing * 3.5f,
+                            origin = origin + facing * MadaraStaticValues.woodAhead,
                             rotation = RoR2.Util.QuaternionSafeLookRotation(facing),
-                            genericFloat = 0.9f,
+                            genericFloat = MadaraStaticValues.thicketStand,
                             scale = 1f,
                             rootObject = gameObject,
                         }, true);
@@ -340,8 +340,8 @@ namespace MadaraMod.Survivors.Madara.SkillStates
                     CutSweep.Along(gameObject, new List<Vector3>
                     {
                         origin + Vector3.up * 1.5f,
-                        origin + Vector3.up * 1.5f + facing * 19f,
-                    }, damage, crit, GetTeam(), 158.33334f, 8f, 7f,
+                        origin + Vector3.up * 1.5f + facing * MadaraStaticValues.thicketLength,
+                    }, damage, crit, GetTeam(), 158.33334f, MadaraStaticValues.thicketWidth, 7f,
                         DamageSource.Primary, new[] { MadaraDamage.wood, MadaraDamage.woodBind });
                     if (MadaraAssets.landDust)
                     {
@@ -362,7 +362,7 @@ namespace MadaraMod.Survivors.Madara.SkillStates
             {
                 from,
                 from + way * length,
-            }, damage, crit, GetTeam(), length / time, 4f, 6f,
+            }, damage, crit, GetTeam(), length / time, MadaraStaticValues.rootWidth, MadaraStaticValues.rootHeight,
                 DamageSource.Primary, new[] { MadaraDamage.wood });
         }
 
@@ -398,7 +398,7 @@ namespace MadaraMod.Survivors.Madara.SkillStates
             base.OnEnter();
             // At attack speed 1 the cast lasts 0.75; at 3 it lasts 0.75 / 2 = 0.375; below 1 it
             // stays at 0.75.
-            duration = 0.75f / Mathf.Max(1f, attackSpeedStat * 0.5f + 0.5f);
+            duration = MadaraStaticValues.forestDuration / Mathf.Max(1f, attackSpeedStat * 0.5f + 0.5f);
             PlayCrossfade("FullBody, Override", "WoodCast", "Roll.playbackRate", duration, 0.05f);
             StartAimMode(duration + 0.3f);
             RoR2.Util.PlaySound(MadaraSounds.swing, gameObject);
@@ -414,7 +414,7 @@ namespace MadaraMod.Survivors.Madara.SkillStates
             }
 
             // The blast goes off 35% of the way through the cast, only once.
-            if (!fired && base.fixedAge >= duration * 0.35f)
+            if (!fired && base.fixedAge >= duration * MadaraStaticValues.forestShare)
             {
                 fired = true;
                 RoR2.Util.PlaySound(MadaraSounds.woodHeavy, gameObject);
@@ -434,7 +434,7 @@ namespace MadaraMod.Survivors.Madara.SkillStates
         {
             // The blast lands where the crosshair is aimed, on the ground.
             Ray aim = GetAimRay();
-            Vector3 toward = Targets.AimPoint(gameObject, aim, 45f);
+            Vector3 toward = Targets.AimPoint(gameObject, aim, MadaraStaticValues.forestRange);
             Vector3 point = Targets.Ground(toward, 30f);
 
             // Three thickets around the point, each facing inward.
@@ -451,7 +451,7 @@ namespace MadaraMod.Survivors.Madara.SkillStates
                     {
                         origin = point - inward * 7.45875f,
                         rotation = RoR2.Util.QuaternionSafeLookRotation(inward),
-                        genericFloat = 1.6f,
+                        genericFloat = MadaraStaticValues.forestStand,
                         scale = 0.75f,
                         rootObject = gameObject,
                     }, true);
@@ -470,9 +470,9 @@ namespace MadaraMod.Survivors.Madara.SkillStates
                 attacker = gameObject, inflictor = gameObject,
                 teamIndex = GetTeam(), attackerFiltering = AttackerFiltering.NeverHitSelf,
                 position = point + Vector3.up * 2f,
-                radius = 10f,
+                radius = MadaraStaticValues.forestRadius,
                 falloffModel = BlastAttack.FalloffModel.None,
-                baseDamage = 7f * damageStat, baseForce = 0f,
+                baseDamage = MadaraStaticValues.forestDamage * damageStat, baseForce = 0f,
                 bonusForce = Vector3.up * 900f,
                 crit = base.RollCrit(),
                 damageType = new DamageTypeCombo(DamageType.Generic, DamageTypeExtended.Generic,

@@ -83,8 +83,8 @@ namespace MadaraMod.Survivors.Madara.SkillStates
 			introCamera = new IntroCamera(gameObject, feet, forward, new IntroCamera.Shot[]
 			{
 				new IntroCamera.Shot(0f,       24f, 34f, 1.2f,       high * 0.6f, 50f, stand,       0f, false),
-				new IntroCamera.Shot(1f,       14f, 25f, 2.4f,       high * 0.72f,46f, stand,       0f, false),
-				new IntroCamera.Shot(1f,       28f, 5.6f, high - 0.4f, high + 1.5f,     40f, stand, 0f, true),
+				new IntroCamera.Shot(closeUpAt, 14f, 25f, 2.4f,       high * 0.72f,46f, stand,       0f, false),
+				new IntroCamera.Shot(closeUpAt, 28f, 5.6f, high - 0.4f, high + 1.5f,     40f, stand, 0f, true),
 				new IntroCamera.Shot(leapAt,  12f, 4.3f,     high + 1.1f,  high + 1.6f,      36f, stand, 0f, false),
 				new IntroCamera.Shot(leapAt,  82f, 18f,      high * 0.45f, high * 0.7f,     56f, stand * 0.5f, 0f, true),
 				new IntroCamera.Shot(landAt,  66f, 14f,      2.4f,         1.5f,            56f, stand * 0.2f, 0f, false),

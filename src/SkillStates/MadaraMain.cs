@@ -295,7 +295,7 @@ namespace MadaraMod.Survivors.Madara.SkillStates
                 {
                     // An upward kick of at least 9, plus a push over the top: at a move speed of 8
                     // that is 8 × 0.5 = 4 forward.
-                    float step = Mathf.Max(9f, ClimbSpeed());
+                    float step = Mathf.Max(MadaraStaticValues.climbLedgeBoost, ClimbSpeed());
                     characterMotor.velocity = Vector3.up * step + against * characterBody.moveSpeed * ledgeForwardCoefficient;
                 }
             }
@@ -351,7 +351,7 @@ namespace MadaraMod.Survivors.Madara.SkillStates
         {
             if (!characterBody)
             {
-                return moveSpeedStat * 1.25f;
+                return moveSpeedStat * MadaraStaticValues.climbSpeedCoefficient;
             }
             float speed = characterBody.moveSpeed;
             // The move speed already includes the sprint bonus only while sprinting: at 7 with a
@@ -360,7 +360,7 @@ namespace MadaraMod.Survivors.Madara.SkillStates
             {
                 speed *= characterBody.sprintingSpeedMultiplier;
             }
-            return speed * 1.25f;
+            return speed * MadaraStaticValues.climbSpeedCoefficient;
         }
 
         void StopClimbing()
@@ -514,7 +514,7 @@ namespace MadaraMod.Survivors.Madara.SkillStates
             }
             Vector3 probeOrigin = characterBody.footPosition + Vector3.up * height;
             // The probe reaches 0.6 beyond his capsule radius.
-            float reach = characterMotor.capsuleRadius + maxWallNormalUp;
+            float reach = characterMotor.capsuleRadius + MadaraStaticValues.climbWallDistance;
             return Physics.Raycast(probeOrigin, direction.normalized, out hit, reach,
                        LayerIndex.world.mask, QueryTriggerInteraction.Ignore)
                 && Mathf.Abs(hit.normal.y) < maxWallNormalUp;

@@ -107,7 +107,7 @@ namespace MadaraMod.Survivors.Madara.SkillStates
                 // Flight runs at 70 units per second with a 0.15 s minimum, so a point 35 units
                 // away takes 0.5 s. The effect and the delayed blast share this time so the
                 // explosion lands on arrival.
-                float travel = Mathf.Max(0.15f, Vector3.Distance(muzzle, point) / 70f);
+                float travel = Mathf.Max(0.15f, Vector3.Distance(muzzle, point) / MadaraStaticValues.magatamaSpeed);
                 if (MadaraAssets.magatamaFlight)
                 {
                     EffectManager.SpawnEffect(MadaraAssets.magatamaFlight, new EffectData

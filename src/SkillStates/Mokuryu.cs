@@ -21,7 +21,7 @@ namespace MadaraMod.Survivors.Madara.SkillStates
         {
             base.OnEnter();
             // Same attack-speed divisor as the fire dragon: 0.55 s at speed 1 or below.
-            duration = 0.55f / Mathf.Max(1f, attackSpeedStat * 0.5f + 0.5f);
+            duration = MadaraStaticValues.dragonDuration / Mathf.Max(1f, attackSpeedStat * 0.5f + 0.5f);
             PlayCrossfade("Gesture, Override", "MeteorSeal", "ThrowBomb.playbackRate", duration, 0.08f);
             StartAimMode(duration + 0.5f);
             Modules.StormVoice.Say(gameObject, MadaraVoiceLines.Dragon, settle: true);
@@ -46,7 +46,7 @@ namespace MadaraMod.Survivors.Madara.SkillStates
         void Send()
         {
             Ray aim = GetAimRay();
-            HurtBox under = Components.Targets.UnderCrosshair(gameObject, GetTeam(), aim, 70f, 20f);
+            HurtBox under = Components.Targets.UnderCrosshair(gameObject, GetTeam(), aim, MadaraStaticValues.dragonRange, MadaraStaticValues.dragonAngle);
             CharacterBody prey = under && under.healthComponent ? under.healthComponent.body : null;
             // With no target, it aims at ground under the aim point up to 49 units out, lifted 1
             // unit.
@@ -60,7 +60,7 @@ namespace MadaraMod.Survivors.Madara.SkillStates
             flat = flat.sqrMagnitude > 0.01f ? flat.normalized : transform.forward;
             // Flight time is (distance + 14) / 55, clamped to 0.35–1.4 s. A 30-unit bite takes 0.8
             // s.
-            float flight = Mathf.Clamp((Vector3.Distance(from, bitten) + 14f) / 55f, 0.35f, 1.4f);
+            float flight = Mathf.Clamp((Vector3.Distance(from, bitten) + 14f) / MadaraStaticValues.dragonSpeed, 0.35f, 1.4f);
             if (MadaraAssets.dragonCoil)
                 EffectManager.SpawnEffect(MadaraAssets.dragonCoil, new EffectData
                 {
@@ -75,8 +75,8 @@ namespace MadaraMod.Survivors.Madara.SkillStates
             GameObject self = gameObject;
             TeamIndex team = GetTeam();
             bool crit = RollCrit();
-            float bite = 6f * damageStat;
-            float crush = 9f * damageStat;
+            float bite = MadaraStaticValues.dragonDamage * damageStat;
+            float crush = MadaraStaticValues.dragonCrushDamage * damageStat;
             // The bite and crush closures share this one variable. The bite moves it to the live
             // target's position, so the crush lands where the bite did, even if the target moves
             // afterwards.
@@ -87,7 +87,7 @@ namespace MadaraMod.Survivors.Madara.SkillStates
                 Squeeze(self, team, held, radius + 2f, bite, crit, MadaraDamage.dragon, MadaraSounds.woodHeavy);
             });
             // The crush comes 1.1 s after the bite, with a 0.5 wider radius than the bite.
-            Later.Do(flight + 1.1f, delegate
+            Later.Do(flight + MadaraStaticValues.dragonHold, delegate
             {
                 Squeeze(self, team, held, radius + 2.5f, crush, crit, MadaraDamage.dragonDrain, MadaraSounds.rockCrush);
             });
@@ -99,7 +99,7 @@ namespace MadaraMod.Survivors.Madara.SkillStates
             Util.PlaySound(MadaraSounds.woodHeavy, gameObject);
             ShakeEmitter.CreateSimpleShakeEmitter(ground, new Wave { amplitude = 2.2f, frequency = 16f }, 0.6f, 60f, true);
             // The ground shatter follows 0.3 s after the crush.
-            Later.Do(flight + 1.1f + 0.3f, delegate
+            Later.Do(flight + MadaraStaticValues.dragonHold + 0.3f, delegate
             {
                 if (!self) return;
                 Vector3 shatterAt = Components.Targets.Ground(held);

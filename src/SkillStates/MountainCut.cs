@@ -24,7 +24,7 @@ namespace MadaraMod.Survivors.Madara.SkillStates
 
             // The divisor is never below 1, so the swing is never slower than 1.3 s. At attack
             // speed 2 it is 1.3 / 1.5 ≈ 0.87 s.
-            duration = 1.30f / Mathf.Max(1f, attackSpeedStat * 0.5f + 0.5f);
+            duration = MadaraStaticValues.cutDuration / Mathf.Max(1f, attackSpeedStat * 0.5f + 0.5f);
 
             PlayCrossfade("FullBody, Override", "SusCut", "Roll.playbackRate", duration, 0.05f);
             // Aim is held 0.3 s past the end of the swing.
@@ -92,7 +92,7 @@ namespace MadaraMod.Survivors.Madara.SkillStates
 
             // The shake lasts until the cut, which falls at 60% of the duration.
             ShakeEmitter.CreateSimpleShakeEmitter(spot,
-                new Wave { amplitude = 0.2f, frequency = 28f, cycleOffset = 0f }, duration * 0.6f, 90f, true);
+                new Wave { amplitude = 0.2f, frequency = 28f, cycleOffset = 0f }, duration * MadaraStaticValues.cutShare, 90f, true);
         }
 
         public override void FixedUpdate()
@@ -104,7 +104,7 @@ namespace MadaraMod.Survivors.Madara.SkillStates
 
             // The flag is set on every instance, so the sound plays everywhere but damage comes
             // only from the authority.
-            if (!cut && fixedAge >= duration * 0.6f)
+            if (!cut && fixedAge >= duration * MadaraStaticValues.cutShare)
             {
                 cut = true;
                 Util.PlaySound(MadaraSounds.cut, gameObject);
@@ -128,25 +128,25 @@ namespace MadaraMod.Survivors.Madara.SkillStates
 
             // The sweep starts 8 units out along the aim from a point 3.978 above the feet.
             Vector3 from = characterBody.footPosition + Vector3.up * 3.978f;
-            Vector3 start = from + dir * 8f;
-            float travel = 140f;
+            Vector3 start = from + dir * MadaraStaticValues.skyCutAhead;
+            float travel = MadaraStaticValues.cutLength;
 
             // Only world geometry stops it, and triggers are ignored. A miss keeps the full 140.
-            bool struck = Physics.Raycast(start, dir, out RaycastHit hit, 140f, LayerIndex.world.mask, QueryTriggerInteraction.Ignore);
+            bool struck = Physics.Raycast(start, dir, out RaycastHit hit, MadaraStaticValues.cutLength, LayerIndex.world.mask, QueryTriggerInteraction.Ignore);
             if (struck)
                 travel = Mathf.Max(1f, hit.distance);
 
             Quaternion facing = FireScreen.Facing(dir, flat);
 
-            CutSweep.Sky(gameObject, start, facing, travel, 28f * damageStat, RollCrit(), GetTeam());
+            CutSweep.Sky(gameObject, start, facing, travel, MadaraStaticValues.cutDamage * damageStat, RollCrit(), GetTeam());
 
             if (MadaraAssets.skyCut)
                 EffectManager.SpawnEffect(MadaraAssets.skyCut, new EffectData
                 {
                     origin = start,
                     rotation = facing,
-                    scale = 16f,
-                    genericFloat = travel / 110f,
+                    scale = MadaraStaticValues.skyCutSize,
+                    genericFloat = travel / MadaraStaticValues.skyCutSpeed,
                     start = start + dir * travel
                 }, true);
 
@@ -160,7 +160,7 @@ namespace MadaraMod.Survivors.Madara.SkillStates
             // Locals are captured so the callback never touches this state. If the body is gone,
             // the effects are skipped.
             GameObject body = gameObject;
-            Later.Do(travel / 110f, () =>
+            Later.Do(travel / MadaraStaticValues.skyCutSpeed, () =>
             {
                 if (!body) return;
 
@@ -202,14 +202,14 @@ namespace MadaraMod.Survivors.Madara.SkillStates
 
             // The ground sweep covers 140 units in one second (see CutSweep.FixedUpdate), and the
             // effects below are timed to that.
-            CutSweep.Launch(gameObject, ahead, forward, 28f * damageStat, RollCrit(), GetTeam());
+            CutSweep.Launch(gameObject, ahead, forward, MadaraStaticValues.cutDamage * damageStat, RollCrit(), GetTeam());
 
             Quaternion turn = Util.QuaternionSafeLookRotation(forward);
 
             if (MadaraAssets.susanooCut)
                 EffectManager.SpawnEffect(MadaraAssets.susanooCut, new EffectData
                 {
-                    origin = Targets.Ground(ahead + forward * 11f, 30f) + Vector3.up * 16.34f,
+                    origin = Targets.Ground(ahead + forward * MadaraStaticValues.cutSlashAhead, 30f) + Vector3.up * 16.34f,
                     rotation = turn,
                     scale = 38f
                 }, true);
@@ -227,12 +227,12 @@ namespace MadaraMod.Survivors.Madara.SkillStates
             GameObject body = gameObject;
             // There are 21 split points, 7 units apart from 0 to 140. Each is delayed along/140 s
             // so it lands as the sweep passes. Ground points are sampled now, not when they spawn.
-            for (float along = 0f; along <= 140f; along += 7f)
+            for (float along = 0f; along <= MadaraStaticValues.cutLength; along += 7f)
             {
                 Vector3 point = Targets.Ground(ahead + forward * along, 30f);
                 // Only the point at 140 is last and adds dust.
-                bool last = along + 7f > 140f;
-                Later.Do(along / 140f, () =>
+                bool last = along + 7f > MadaraStaticValues.cutLength;
+                Later.Do(along / MadaraStaticValues.cutSpeed, () =>
                 {
                     if (!body) return;
 
@@ -254,10 +254,10 @@ namespace MadaraMod.Survivors.Madara.SkillStates
             }
 
             // There are 10 eruptions, at 8.4, 22.4 … 134.4. Each trails the sweep by 0.3 s.
-            for (float along = 8.4f; along <= 140f; along += 14f)
+            for (float along = 8.4f; along <= MadaraStaticValues.cutLength; along += MadaraStaticValues.cutEruptionSpacing)
             {
                 Vector3 point = Targets.Ground(ahead + forward * along, 30f);
-                Later.Do(along / 140f + 0.3f, () =>
+                Later.Do(along / MadaraStaticValues.cutSpeed + MadaraStaticValues.cutEruptionDelay, () =>
                 {
                     if (body && MadaraAssets.cutEruption)
                         EffectManager.SpawnEffect(MadaraAssets.cutEruption, new EffectData
@@ -360,7 +360,7 @@ namespace MadaraMod.Survivors.Madara.SkillStates
             GameObject hitbox = new GameObject("Hitbox");
             hitbox.transform.SetParent(go.transform, false);
             // The box is 26 wide and 10 high, flying along its 8-unit depth.
-            hitbox.transform.localScale = new Vector3(26f, 10f, 8f);
+            hitbox.transform.localScale = new Vector3(MadaraStaticValues.skyCutWidth, MadaraStaticValues.skyCutHeight, 8f);
             HitBox box = hitbox.AddComponent<HitBox>();
             HitBoxGroup group = go.AddComponent<HitBoxGroup>();
             group.groupName = "MadaraSkyCutSweep";
@@ -372,7 +372,7 @@ namespace MadaraMod.Survivors.Madara.SkillStates
             sweep.flying = true;
             sweep.to = from + direction * travel;
             // At 110 units/s it reaches its end after travel / 110 s, the delay SkyCut uses.
-            sweep.speed = 110f;
+            sweep.speed = MadaraStaticValues.skyCutSpeed;
 
             sweep.attack = new OverlapAttack
             {
@@ -402,7 +402,7 @@ namespace MadaraMod.Survivors.Madara.SkillStates
             hitbox.transform.SetParent(go.transform, false);
             // Raised 10 and 22 tall, the box spans from 1 below the path to 21 above it.
             hitbox.transform.localPosition = new Vector3(0f, 10f, 0f);
-            hitbox.transform.localScale = new Vector3(14f, 22f, 6f);
+            hitbox.transform.localScale = new Vector3(MadaraStaticValues.cutWidth, MadaraStaticValues.cutHeight, 6f);
             HitBox box = hitbox.AddComponent<HitBox>();
             HitBoxGroup group = go.AddComponent<HitBoxGroup>();
             group.groupName = "MadaraCutSweep";
@@ -444,7 +444,7 @@ namespace MadaraMod.Survivors.Madara.SkillStates
             if (flying)
                 transform.position = Vector3.MoveTowards(transform.position, to, speed * Time.fixedDeltaTime);
             else
-                transform.position = GroundPath.Step(transform.position, direction, 140f * Time.fixedDeltaTime);
+                transform.position = GroundPath.Step(transform.position, direction, MadaraStaticValues.cutSpeed * Time.fixedDeltaTime);
 
             try
             {

@@ -73,7 +73,7 @@ namespace MadaraMod.Survivors.Madara.SkillStates
                 dash = Quaternion.AngleAxis(-pitch, Vector3.Cross(Vector3.up, horizontal)) * horizontal;
 
                 // The launch sets 36 units per second along the dash.
-                characterMotor.velocity = dash * 36f;
+                characterMotor.velocity = dash * MadaraStaticValues.flightDashSpeed;
                 TakeOff();
             }
         }
@@ -88,9 +88,9 @@ namespace MadaraMod.Survivors.Madara.SkillStates
                 teamIndex = GetTeam(),
                 attackerFiltering = AttackerFiltering.NeverHitSelf,
                 position = launch,
-                radius = 9f,
+                radius = MadaraStaticValues.takeoffRadius,
                 falloffModel = BlastAttack.FalloffModel.None,
-                baseDamage = 5f * damageStat,
+                baseDamage = MadaraStaticValues.takeoffDamage * damageStat,
                 baseForce = 2200f,
                 bonusForce = Vector3.up * 600f,
                 crit = RollCrit(),
@@ -120,12 +120,12 @@ namespace MadaraMod.Survivors.Madara.SkillStates
             Steer();
 
             // Les premiers instants portent l'élan donné à la sortie; au-delà, le joueur dirige.
-            if (fixedAge < 0.55f)
+            if (fixedAge < MadaraStaticValues.flightDashTime)
             {
                 // The take-off speed's weight falls with the square of time. At 0.275 s it still
                 // holds 75% of the velocity.
-                float carried = fixedAge / 0.55f;
-                characterMotor.velocity = Vector3.Lerp(dash * 36f, characterMotor.velocity, carried * carried);
+                float carried = fixedAge / MadaraStaticValues.flightDashTime;
+                characterMotor.velocity = Vector3.Lerp(dash * MadaraStaticValues.flightDashSpeed, characterMotor.velocity, carried * carried);
             }
 
             if (inputBank)
@@ -165,7 +165,7 @@ namespace MadaraMod.Survivors.Madara.SkillStates
             Vector3 horizontal = new Vector3(aim.x, 0f, aim.z);
             horizontal = horizontal.sqrMagnitude > 0.0001f ? horizontal.normalized : transform.forward;
 
-            float speed = characterBody.moveSpeed * 2.3f;
+            float speed = characterBody.moveSpeed * MadaraStaticValues.flightSpeedFactor;
             // Climb applies only when moving along the aim direction. Strafing or backing off
             // keeps altitude whatever the pitch.
             float climb = Mathf.Max(0f, Vector3.Dot(move, horizontal));
@@ -173,7 +173,7 @@ namespace MadaraMod.Survivors.Madara.SkillStates
 
             // Holding jump guarantees at least 11 upward.
             if (inputBank && inputBank.jump.down)
-                flight.y = Mathf.Max(flight.y, 11f);
+                flight.y = Mathf.Max(flight.y, MadaraStaticValues.flightClimb);
 
             // moveDirection is given as a multiple of walkSpeed. The 0.1 floor keeps the division
             // finite.

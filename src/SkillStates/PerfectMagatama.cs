@@ -11,11 +11,11 @@ namespace MadaraMod.Survivors.Madara.SkillStates
         {
             // Unlike the half form, this scales fully with attack speed: 0.75 s at 1, 0.375 s at
             // 2.
-            duration = 0.75f / attackSpeedStat;
-            share = 0.42f;
-            count = 3;
-            damage = 7.5f;
-            radius = 9f;
+            duration = MadaraStaticValues.bigMagatamaDuration / attackSpeedStat;
+            share = MadaraStaticValues.bigMagatamaShare;
+            count = MadaraStaticValues.bigMagatamaCount;
+            damage = MadaraStaticValues.bigMagatamaDamage;
+            radius = MadaraStaticValues.bigMagatamaRadius;
             size = 4f;
             source = DamageSource.Special;
             base.OnEnter();

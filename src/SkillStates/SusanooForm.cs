@@ -24,7 +24,7 @@ namespace MadaraMod.Survivors.Madara.SkillStates
             // The stage picks the clip, sounds, voice line and eye flash. Stage 0 uses the
             // rinnegan flash when that asset exists; every other case uses eyeFlash.
             stage = Madara.MadaraSusanoo.Stage(characterBody);
-            duration = 0.6f;
+            duration = MadaraStaticValues.enterDuration;
             PlayCrossfade("FullBody, Override", stage == 1 ? "SusEnter" : "SusanooRise", "Roll.playbackRate", duration, 0.05f);
             if (stage == 1)
                 Util.PlaySound(MadaraSounds.susanooRise, gameObject);
@@ -96,7 +96,7 @@ namespace MadaraMod.Survivors.Madara.SkillStates
             base.FixedUpdate();
             // The state lasts 0.45 s. For the first 0.15 s, only PrioritySkill or higher can cut
             // it.
-            if (isAuthority && fixedAge >= 0.45f)
+            if (isAuthority && fixedAge >= MadaraStaticValues.exitDuration)
                 outer.SetNextStateToMain();
         }
 

@@ -18,7 +18,7 @@ namespace MadaraMod.Survivors.Madara.SkillStates
             base.OnEnter();
             // Attack speed counts at half strength and is floored at 1, so slows never lengthen
             // the grab. At attack speed 3 the grab takes 1 / 2 = 0.5 s.
-            duration = 1f / Mathf.Max(1f, attackSpeedStat * 0.5f + 0.5f);
+            duration = MadaraStaticValues.grabDuration / Mathf.Max(1f, attackSpeedStat * 0.5f + 0.5f);
             PlayCrossfade("FullBody, Override", "ArmGrab", "Roll.playbackRate", duration, 0.05f);
             // duration * rate always equals 32/30.
             float rate = 32f / 30f / duration;
@@ -29,7 +29,7 @@ namespace MadaraMod.Survivors.Madara.SkillStates
                 if (!spin) spin = arm.AddComponent<PieceSpin>();
                 // The 0.3 and 0.55 fractions match the grab moment and the span of the slash
                 // schedule below.
-                spin.Begin(duration * 0.3f, duration * 0.55f);
+                spin.Begin(duration * MadaraStaticValues.grabSpinStart, duration * 0.55f);
             }
             Util.PlaySound(MadaraSounds.susanooSwing, gameObject);
             StartAimMode(duration + 0.3f);
@@ -58,9 +58,9 @@ namespace MadaraMod.Survivors.Madara.SkillStates
                 teamIndex = GetTeam(),
                 attackerFiltering = AttackerFiltering.NeverHitSelf,
                 position = characterBody.corePosition,
-                radius = 14f,
+                radius = MadaraStaticValues.grabSpinRadius,
                 falloffModel = BlastAttack.FalloffModel.None,
-                baseDamage = 5.5f * damageStat,
+                baseDamage = MadaraStaticValues.grabDamage * damageStat,
                 baseForce = 0f,
                 crit = RollCrit(),
                 damageType = new DamageTypeCombo(DamageType.Stun1s, DamageTypeExtended.Generic, DamageSource.Utility),
@@ -73,9 +73,9 @@ namespace MadaraMod.Survivors.Madara.SkillStates
             // The same blast is reused for the crosshair target, keeping its damage, crit and
             // types. It fires again only when the target's core lies beyond the first 14-unit
             // radius.
-            HurtBox caught = Targets.UnderCrosshair(gameObject, GetTeam(), GetAimRay(), 40f, 12f, true);
+            HurtBox caught = Targets.UnderCrosshair(gameObject, GetTeam(), GetAimRay(), MadaraStaticValues.grabReach, MadaraStaticValues.grabAimAngle, true);
             CharacterBody victim = caught ? caught.healthComponent.body : null;
-            if (victim && (victim.corePosition - characterBody.corePosition).sqrMagnitude > 14f * 14f)
+            if (victim && (victim.corePosition - characterBody.corePosition).sqrMagnitude > MadaraStaticValues.grabSpinRadius * MadaraStaticValues.grabSpinRadius)
             {
                 blast.position = victim.corePosition;
                 // Radius is floored at 2 so small bodies still get a usable blast.

@@ -170,7 +170,7 @@ namespace MadaraMod.Survivors.Madara.SkillStates
             damageCoefficient = MadaraStaticValues.armDamage[s];
             baseDuration = MadaraStaticValues.armDurations[s];
             hitShare = MadaraStaticValues.armHitShare[s];
-            slashReach = 8f;
+            slashReach = MadaraStaticValues.armReach;
             procCoefficient = 1f;
             // The fourth swing is the finisher: it pushes three times harder and holds the hit
             // stop longer.
@@ -234,7 +234,7 @@ namespace MadaraMod.Survivors.Madara.SkillStates
             damageCoefficient = MadaraStaticValues.perfectDamage[s];
             baseDuration = MadaraStaticValues.perfectDurations[s];
             hitShare = MadaraStaticValues.perfectHitShare[s];
-            slashReach = 13f;
+            slashReach = MadaraStaticValues.perfectReach;
             procCoefficient = 1f;
             pushForce = s == 3 ? 2400f : 900f;
             hitStopDuration = s == 3 ? 0.10f : 0.06f;

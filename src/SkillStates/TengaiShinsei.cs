@@ -30,7 +30,7 @@ namespace MadaraMod.Survivors.Madara.SkillStates
 			// the server spends it.
 			dance = Dance.Count(characterBody);
 			// The second strike needs at least 20 charge, or the bond check passing.
-			second = dance >= 20 || MadaraKizuna.ChibakuBond(characterBody);
+			second = dance >= MadaraStaticValues.meteorSecondAt || MadaraKizuna.ChibakuBond(characterBody);
 			// Without a second strike, the special recharges by 2/7 of its full interval. For a 7
 			// s cooldown, that is 2 s back.
 			if (!second && isAuthority && skillLocator && skillLocator.special)
@@ -51,7 +51,7 @@ namespace MadaraMod.Survivors.Madara.SkillStates
 					});
 			}
 
-			PlayCrossfade("Gesture, Override", "MeteorSeal", "ThrowBomb.playbackRate", 0.45f, 0.08f);
+			PlayCrossfade("Gesture, Override", "MeteorSeal", "ThrowBomb.playbackRate", MadaraStaticValues.meteorCastTime, 0.08f);
 			StartAimMode(0.95f, false);
 			MadaraVoice.Call(gameObject, MadaraVoiceLines.Meteor, second);
 		}
@@ -66,7 +66,7 @@ namespace MadaraMod.Survivors.Madara.SkillStates
 				cast = true;
 				Cast();
 			}
-			if (fixedAge >= 0.45f) outer.SetNextStateToMain();
+			if (fixedAge >= MadaraStaticValues.meteorCastTime) outer.SetNextStateToMain();
 		}
 
 		private void Cast()
@@ -74,8 +74,8 @@ namespace MadaraMod.Survivors.Madara.SkillStates
 			Vector3 aim = Targets.Ground(target, 40f);
 			// With 10 charge: damage is 11 × 1.2 = 13.2 × damageStat, and radius is 12.54. The
 			// radius reaches its 22.8 cap at 100 charge.
-			float damage = 11f * (1f + 0.02f * dance) * damageStat;
-			float radius = Mathf.Min(22.8f, 11.4f + 0.114f * dance);
+			float damage = MadaraStaticValues.meteorDamage * (1f + MadaraStaticValues.meteorDamagePerDance * dance) * damageStat;
+			float radius = Mathf.Min(MadaraStaticValues.meteorMaxRadius, MadaraStaticValues.meteorRadius + MadaraStaticValues.meteorRadiusPerDance * dance);
 			Vector3 back = characterBody.footPosition - aim;
 			back.y = 0f;
 			// If the caster stands on the aim point, the approach direction falls back to behind
@@ -83,7 +83,7 @@ namespace MadaraMod.Survivors.Madara.SkillStates
 			back = back.sqrMagnitude > 0.0001f ? back.normalized : -transform.forward;
 			bool crit = RollCrit();
 			GameObject body = gameObject;
-			float fallTime = 1.25f;
+			float fallTime = MadaraStaticValues.meteorFallTime;
 			// When this check succeeds, it replaces the aim point and shortens the fall to 0.35 s.
 			if (MadaraKizuna.Formula(characterBody, aim, out Vector3 formula))
 			{
@@ -91,19 +91,19 @@ namespace MadaraMod.Survivors.Madara.SkillStates
 				fallTime = 0.35f;
 			}
 
-			Vector3 sky = aim + Vector3.up * 75f + back * 35f;
+			Vector3 sky = aim + Vector3.up * MadaraStaticValues.meteorHeight + back * MadaraStaticValues.meteorBehind;
 
 			CharacterBody victim = chased ? chased.GetComponent<CharacterBody>() : null;
 			if (victim && victim.healthComponent && victim.healthComponent.alive)
 			{
 				Vector3 feet = Targets.Ground(victim.footPosition, 400f);
 
-				sky = feet + Vector3.up * 75f + back * 35f;
+				sky = feet + Vector3.up * MadaraStaticValues.meteorHeight + back * MadaraStaticValues.meteorBehind;
 				Vector3 heart = victim.corePosition;
 				// If the core is more than 4 above the ground, the meteor passes through the body
 				// to a point behind it. A smaller hit at the core is timed to when the meteor
 				// crosses it.
-				if (heart.y - feet.y > 4f)
+				if (heart.y - feet.y > MadaraStaticValues.meteorAloft)
 				{
 					// chase seal: own star, behind them first, then down them
 					Vector3 rear = (heart - sky).normalized;
@@ -119,13 +119,13 @@ namespace MadaraMod.Survivors.Madara.SkillStates
 			}
 
 			// The rest time is sent in milliseconds, because genericUInt is an integer.
-			DropChibaku(body, aim, sky, radius, damage, crit, second ? 2.6f : 0f, fallTime);
+			DropChibaku(body, aim, sky, radius, damage, crit, second ? MadaraStaticValues.meteorRestTime : 0f, fallTime);
 
 			// The second strike starts 1 s after the first one lands. At the cap, its radius is
 			// about 22.07.
 			if (second)
-				DropSecond(body, aim, back, radius * 0.9684211f, damage, crit,
-					fallTime + 1f, 1.6f);
+				DropSecond(body, aim, back, radius * MadaraStaticValues.meteorSecondRadius, damage, crit,
+					fallTime + MadaraStaticValues.meteorSecondWait, MadaraStaticValues.meteorSecondFall);
 		}
 
 		private static void DropChibaku(GameObject body, Vector3 target, Vector3 sky,
@@ -159,7 +159,7 @@ namespace MadaraMod.Survivors.Madara.SkillStates
 						new EffectData
 						{
 							origin = target,
-							start = target + Vector3.up * 75f * 1.3f + back * 35f * 0.6f,
+							start = target + Vector3.up * MadaraStaticValues.meteorHeight * 1.3f + back * MadaraStaticValues.meteorBehind * 0.6f,
 							scale = radius * 0.5f * 2f,
 							genericFloat = fall,
 						}, true);
@@ -187,7 +187,7 @@ namespace MadaraMod.Survivors.Madara.SkillStates
 				radius = radius,
 				falloffModel = BlastAttack.FalloffModel.None,
 				baseDamage = damage,
-				baseForce = 2500f,
+				baseForce = MadaraStaticValues.meteorForce,
 				bonusForce = Vector3.up * 1250f,
 				crit = crit,
 				damageType = new DamageTypeCombo(DamageType.Generic, DamageTypeExtended.Generic, DamageSource.Special),

@@ -33,7 +33,7 @@ namespace MadaraMod.Survivors.Madara.SkillStates
             // The circle grows with the dances built up, up to twice its size.
             int dances = Dance.Count(characterBody);
             // 0.114 per dance, reaching the 22.8 cap at 100 dances.
-            radius = Mathf.Min(11.4f + 0.114f * dances, 22.8f);
+            radius = Mathf.Min(MadaraStaticValues.meteorRadius + MadaraStaticValues.meteorRadiusPerDance * dances, MadaraStaticValues.meteorMaxRadius);
             Util.PlaySound(MadaraSounds.meteorCast, gameObject);
             if (!isAuthority) return;
 
@@ -46,7 +46,7 @@ namespace MadaraMod.Survivors.Madara.SkillStates
                 indicator = Object.Instantiate(prefab);
                 indicator.transform.localScale = Vector3.one * radius;
                 // With enough dances an inner circle is shown as well.
-                if (dances >= 20)
+                if (dances >= MadaraStaticValues.meteorSecondAt)
                 {
                     innerIndicator = Object.Instantiate(prefab);
                     innerIndicator.transform.localScale = Vector3.one * radius * 0.45f;
@@ -57,7 +57,7 @@ namespace MadaraMod.Survivors.Madara.SkillStates
         private Vector3 AimedPoint()
         {
             Ray ray = GetAimRay();
-            HurtBox hurtbox = Targets.UnderCrosshair(gameObject, GetTeam(), ray, 120f, 10f, true);
+            HurtBox hurtbox = Targets.UnderCrosshair(gameObject, GetTeam(), ray, MadaraStaticValues.meteorAimRange, MadaraStaticValues.meteorLockAngle, true);
             // Recomputed on every call, so the lock follows the crosshair. It clears when no enemy
             // is under it.
             locked = hurtbox ? hurtbox.healthComponent.body : null;
@@ -65,7 +65,7 @@ namespace MadaraMod.Survivors.Madara.SkillStates
 
             // Otherwise the first thing the crosshair is on: scenery or an
             // enemy, passing through the caster and allies.
-            int count = Physics.RaycastNonAlloc(ray, aimHits, 120f,
+            int count = Physics.RaycastNonAlloc(ray, aimHits, MadaraStaticValues.meteorAimRange,
                 LayerIndex.world.mask | LayerIndex.entityPrecise.mask, QueryTriggerInteraction.Ignore);
             // Only the first count entries are sorted. Entries past them are left over from
             // earlier casts.
@@ -82,7 +82,7 @@ namespace MadaraMod.Survivors.Madara.SkillStates
                     return Targets.Ground(body.footPosition, 200f);
             }
             // Nothing hit within 120: the circle goes to the ground below the ray's far end.
-            return Targets.Ground(ray.GetPoint(120f), 400f);
+            return Targets.Ground(ray.GetPoint(MadaraStaticValues.meteorAimRange), 400f);
         }
 
         public override void Update()
@@ -113,7 +113,7 @@ namespace MadaraMod.Survivors.Madara.SkillStates
             // && binds before ||. Primary and secondary are ignored for the first 0.1 s, and after
             // 6 s the strike drops where the circle is.
             if ((released && inputBank.skill4.justPressed) || inputBank.skill1.justPressed && fixedAge > 0.1f
-                || fixedAge >= 6f)
+                || fixedAge >= MadaraStaticValues.meteorAimMaxTime)
                 Drop();
             else if (inputBank.skill3.justPressed || inputBank.skill2.justPressed && fixedAge > 0.1f)
             {

@@ -34,7 +34,7 @@ namespace MadaraMod.Survivors.Madara.SkillStates
             base.FixedUpdate();
             if (characterBody) characterBody.SetAimTimer(0.5f);
 
-            if (!holding && fixedAge >= 0.2f)
+            if (!holding && fixedAge >= MadaraStaticValues.gaeshiRaiseTime)
             {
                 holding = true;
                 PlayCrossfade("Gesture, Override", "GaeshiHold", 0.08f);

@@ -27,7 +27,7 @@ namespace MadaraMod.Survivors.Madara.SkillStates
             base.OnEnter();
             // Attack speed counts half. At 3.0 the divisor is 2 and the swing takes 0.2 s. Below
             // 1.0 the swing is never slower than 0.4 s.
-            duration = 0.40f / Mathf.Max(1f, attackSpeedStat * 0.5f + 0.5f);
+            duration = MadaraStaticValues.gaeshiSwingTime / Mathf.Max(1f, attackSpeedStat * 0.5f + 0.5f);
             PlayCrossfade("Gesture, Override", "GaeshiSwing", "ThrowBomb.playbackRate", duration, 0.05f);
             Util.PlaySound(MadaraSounds.gust, gameObject);
             // Read on entry, before the server clears the stacks at the gust point, so the gust
@@ -49,7 +49,7 @@ namespace MadaraMod.Survivors.Madara.SkillStates
             {
                 cleared = true;
                 // The stride buff is granted and the charge is spent.
-                if (characterBody) characterBody.AddTimedBuff(MadaraBuffs.strideBuff, 3f);
+                if (characterBody) characterBody.AddTimedBuff(MadaraBuffs.strideBuff, MadaraStaticValues.gaeshiStrideDuration);
                 if (characterBody) while (characterBody.HasBuff(MadaraBuffs.gaeshiCharge)) characterBody.RemoveBuff(MadaraBuffs.gaeshiCharge);
             }
 
@@ -57,7 +57,7 @@ namespace MadaraMod.Survivors.Madara.SkillStates
             if (!gusted && fixedAge >= duration * gustAt)
             {
                 gusted = true;
-                GunbaiBlow.Gust(this, 4f, 13f, 3600f, DamageSource.Utility, charge);
+                GunbaiBlow.Gust(this, MadaraStaticValues.gaeshiGustDamage, MadaraStaticValues.gaeshiGustReach, MadaraStaticValues.gaeshiGustForce, DamageSource.Utility, charge);
                 MadaraMod.Survivors.Madara.Bonds.MadaraKizuna.MirrorGusts(characterBody, charge);
             }
             if (fixedAge >= duration) outer.SetNextStateToMain();
